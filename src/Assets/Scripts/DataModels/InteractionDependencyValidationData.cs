@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InteractionDependencyValidationData{
+	public bool interactionDependencyIssueFound;
+	public string interactionDependencyIssueMessage;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ManagementPanelUI : MonoBehaviour {
+
+    [Header("--- Management Panel UI ---")]
+
+    public Enums.ManagementPanelType managementPanelType;
+    public bool isDisplayed;
+    public bool initialLoadPerformed;
+
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BusStopController : TransitStructureController {
+    private void Awake() {
+        base.Awake();
+    }
+}

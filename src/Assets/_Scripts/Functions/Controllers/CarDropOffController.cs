@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CarDropOffController : TransitStructureController {
+    private void Awake() {
+        base.Awake();
+    }
+}

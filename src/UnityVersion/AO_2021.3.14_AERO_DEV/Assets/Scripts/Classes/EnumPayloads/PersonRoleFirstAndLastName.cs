@@ -1,0 +1,11 @@
+using Enums;
+
+public class PersonNameWrapper
+{
+    public PersonName[] personNames;
+
+    public static PersonNameWrapper CreateFromJSON(string jsonString)
+    {
+        return UnityEngine.JsonUtility.FromJson<PersonNameWrapper>(jsonString);
+    }
+}

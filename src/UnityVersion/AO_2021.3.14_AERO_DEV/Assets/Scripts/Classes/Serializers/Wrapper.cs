@@ -1,0 +1,9 @@
+public class Wrapper<T>
+{
+    public T[] array;
+
+    public static Wrapper<T> CreateFromJSON(string jsonString)
+    {
+        return UnityEngine.JsonUtility.FromJson<Wrapper<T>>(jsonString);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using Enums;
+
+public class ConnectedObjectDataPackage
+{
+	public ConnectableObjectType connectedObjectType;
+	public string connectedObjectReferenceID;
+
+	public ConnectedObjectDataPackage(ConnectableObjectType connectedObjectType, string connectedObjectReferenceID)
+	{
+		this.connectedObjectType = connectedObjectType;
+		this.connectedObjectReferenceID = connectedObjectReferenceID;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class LiveryListItem
+{
+  public string airlineName;
+  public Livery[] liveries;
+}
