@@ -196,7 +196,7 @@ namespace PlacementStrategies
                             if (plo is PlaceableRoom)
                             {
                                 PlaceableRoom p = (plo as PlaceableRoom);
-                                if (p.roomType == Enums.RoomType.StaffZone)
+                                if (p.roomType == Enums.RoomType.StaffRoom)
                                 {
                                     SpecificZone zone = GameObject.Instantiate(BuildingController.Instance.specificZone).GetComponent<SpecificZone>();
                                     zone.specificZoneType = Enums.SpecificZoneType.StaffZone;

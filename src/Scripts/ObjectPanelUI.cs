@@ -184,7 +184,7 @@ public class ObjectPanelUI : GenericObjectPanelUI
                 updateTextFrequency = 0.5f;
             }
             //Staff Room
-            else if ((placeableObject as PlaceableRoom).roomType == Enums.RoomType.StaffRoom_1)
+            else if ((placeableObject as PlaceableRoom).roomType == Enums.RoomType.StaffRoom)
             {
                 staffRoomDisplay.LoadDisplay(placeableObject as PlaceableRoom);
                 currentDisplay = staffRoomDisplay;

@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
 using UnityEngine;
 using static Enums;
-using static Nodes;
+using Nodes;
 using static Utils;
 
 //the same if statements were added because the enums

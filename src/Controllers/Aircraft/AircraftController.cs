@@ -1,4 +1,4 @@
-using Enums;
+using static Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -282,7 +282,7 @@ public class RoadBuilder : MonoBehaviour, IBuilderObject
 
     public void SetBuilderPiece(Enums.BuilderPieceType _pieceType, int rotation)
     {
-        if(nodeAttacher.roadType == Enums.RoadType.DirtRoad)
+        if(nodeAttacher.roadType == Enums.RoadType.NormalRoad)
         {
         switch (_pieceType)
         {

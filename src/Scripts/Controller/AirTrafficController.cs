@@ -345,7 +345,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
             if (!rwModel.isActivated) continue;
             if (flight is CommercialFlightModel && !rwModel.acceptCommercial) continue;
             if (flight is GeneralFlightModel && !rwModel.acceptGA) continue;
-            if (rwModel.runwayOperationTypes == Enums.RunwayOperationTypes.General)
+            if (rwModel.runwayOperationTypes == Enums.RunwayOperationTypes.Both)
             {
                 assignedRunway = rwModel;
                 break;
@@ -515,7 +515,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
 
         if (flightType == Enums.FlightType.GeneralAviation && foundStand.acceptGA) return true;
         if (flightType == Enums.FlightType.Commercial && foundStand.acceptCommercial) return true;
-        if (flightType == Enums.FlightType.All) return true;
+        if (flightType == Enums.FlightType.Unspeficied) return true;
 
         return false;
     }

@@ -714,9 +714,9 @@ public class Enums
 
     public enum PlacementType { NonDragable, LineDragable, SquareDragable, LineDragableAlt }
 
-    public enum RoadType { NormalRoad, ServiceRoad, Both, Unspecified }
+    public enum RoadType { NormalRoad, ServiceRoad, Both, Unspecified, Terrain }
 
-    public enum FoundationType { Grass, Asphalt, Concrete, Unspecified }
+    public enum FoundationType { Grass, Asphalt, Concrete, Unspecified, Yellow }
 
     public enum FilthTileType { HumanBodyFluids, Water, Trash, Dust, Snow, Oil, Unspecified }
 
@@ -913,7 +913,7 @@ public class Enums
 
     // Specific Zone
 
-    public enum SpecificZoneType { StaffZone, PriorityZone, ConstructionZone, None, RestrictedZone }
+    public enum SpecificZoneType { StaffZone, PriorityZone, ConstructionZone, None, RestrictedZone, Nursery }
 
     // Room
 
@@ -1036,6 +1036,8 @@ public class Enums
     public enum AudioOrigin { CoreSimulation, BuildingSimulation, AgentSimulation, UI }
 
     public enum OperatorType { Add, Subtract, Multiply, Divide }
+
+    public enum DeveloperColumns { Column1, Column2, Column3, Column4, Column5 }
 
     public enum BoolIdentifier
     {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Enums;
+using static Enums;
 using System.Linq;
 using Nodes;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Enums;
+using static Enums;
 
 public class TravelController : MonoBehaviour {
 

@@ -1,5 +1,4 @@
-using Enums;
-using Interfaces;
+using static Enums;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

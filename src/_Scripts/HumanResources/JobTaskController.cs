@@ -398,7 +398,7 @@ public class JobTaskController : Singleton<JobTaskController>
                 {
                     tempAllEmployeeJobTaskList.Add(jobTaskKeyValue.Value as JobTaskModelEmployee);
                 }
-                else if (distancePreference == Enums.DistanceType.Any)
+                else if (distancePreference == Enums.DistanceType.None)
                 {
                     jobTaskKeyValue.Value.isAssigned = true;
                     jobTaskKeyValue.Value.jobTaskOperatorReferenceID = employeeReferenceID;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Common;
 
 public class ConstructionController : MonoBehaviour
 {
@@ -526,7 +525,7 @@ public class ConstructionController : MonoBehaviour
 
         switch (constructionLocation)
         {
-            case Enums.ConstructionLocation.Nearest:
+            case Enums.ConstructionLocation.Near:
                 constructionOrder = GetNearestConstructionOrder(contractor.transform.position, contractor.GetPersonReferenceID());
                 break;
             case Enums.ConstructionLocation.Random:

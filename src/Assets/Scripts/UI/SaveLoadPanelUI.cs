@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 using UnityEngine;
 using System;
-using Enums = GameManager.Enums;
+using static Enums;
 using UnityEngine.Events;
 using System.IO;
 using UnityEngine.EventSystems;

@@ -947,7 +947,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
                 if (TimeController.Instance.GetCurrentContinuousTime().AddMinutes(-10)
                     >= CurrentFlight.departureTimeDT && CurrentFlight.deboardingCompleted && CurrentQueuers == 0 && !AnyServiceVehicleIsParked)
                 {
-                    if (AirportController.Instance.AirportData.delayActionType == Enums.DelayActionType.Confirm)
+                    if (AirportController.Instance.AirportData.delayActionType == Enums.DelayActionType.Ask)
                     {
                         DialogPanel.Instance.ShowQuestionPanel(DelayFlight, "Flight " + CurrentFlight.CurrentFlightNumber + " is running late. Do you wish to delay flight by one hour?", true);
                     }

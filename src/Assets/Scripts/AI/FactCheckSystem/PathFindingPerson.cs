@@ -566,7 +566,7 @@ public class PathFindingPerson : MonoBehaviour {
 
         if (astarDistanceType == Enums.AstarDistanceType.Greedy) {
             return Octile(dstX, dstY) * 1000000;
-        } else if (astarDistanceType == Enums.AstarDistanceType.Fastest) {
+        } else if (astarDistanceType == Enums.AstarDistanceType.Manhattan) {
             if (dstX > dstY) {
                 return 14 * dstY + 10 * (dstX - dstY);
             }

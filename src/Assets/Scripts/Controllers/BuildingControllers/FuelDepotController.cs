@@ -349,7 +349,7 @@ public class FuelDepotController : PlaceableStructure, IObserverOnPlaced, IVaria
 
     public string TotalFuelDepotCapacityString {
         get {
-            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystems.Metric) {
+            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return GetTotalFuelDepotCapacity() + " (L)";
             } else {
                 return GetTotalFuelDepotCapacity() + " (gal)";
@@ -490,7 +490,7 @@ public class FuelTankModel  {
 
     public float CurrentFuelLevel {
         get {
-            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystems.Metric) {
+            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return this.currentFuelLevelLiters;
             } else {
                 return this.currentFuelLevelLiters * 0.264172052f;
@@ -500,7 +500,7 @@ public class FuelTankModel  {
 
     public float TankCapacity {
         get {
-            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystems.Metric) {
+            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return this.tankCapacityLiters;
             } else {
                 return this.tankCapacityLiters * 0.264172052f;
@@ -510,7 +510,7 @@ public class FuelTankModel  {
 
     public string CurrentFuelLevelKString {
         get {
-            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystems.Metric) {
+            if (GameController.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return ((int)this.CurrentFuelLevel / 1000) + "K/" + ((int)this.TankCapacity / 1000) + "K (L)";
             } else {
                 return ((int)this.CurrentFuelLevel / 1000) + "K/" + ((int)this.TankCapacity / 1000) + "K (gal)";

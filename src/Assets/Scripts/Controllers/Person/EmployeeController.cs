@@ -273,7 +273,7 @@ public class EmployeeController : PersonController {
 
                         if (currentJobTask != null) {
                             if (!tempEmployeeModel.permissions.unrestrictedAccess) {
-                                if (tempEmployeeModel.currentGenericZoneType == Enums.GenericZoneType.PublicZone &&
+                                if (tempEmployeeModel.currentGenericZoneType == Enums.GenericZoneType.OpenZone &&
                                 currentJobTask.SecurityAreaNumber == 0 &&
                                 ActivityNotRecentlyFailed(Enums.EmployeeActivity.Work)) {
                                     tempEmployeeModel.currentActivity = Enums.EmployeeActivity.Work;
@@ -283,7 +283,7 @@ public class EmployeeController : PersonController {
                                 ActivityNotRecentlyFailed(Enums.EmployeeActivity.LeaveSecureZone)) {
                                     tempEmployeeModel.currentActivity = Enums.EmployeeActivity.LeaveSecureZone;
 
-                                } else if (tempEmployeeModel.currentGenericZoneType == Enums.GenericZoneType.PublicZone && 
+                                } else if (tempEmployeeModel.currentGenericZoneType == Enums.GenericZoneType.OpenZone && 
                                 currentJobTask.SecurityAreaNumber > 0 && 
                                 ActivityNotRecentlyFailed(Enums.EmployeeActivity.PassSecurity)) {
                                     tempEmployeeModel.currentActivity = Enums.EmployeeActivity.PassSecurity;

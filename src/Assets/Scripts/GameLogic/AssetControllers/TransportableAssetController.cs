@@ -1124,7 +1124,7 @@ public class TransportableAssetController : AssetController
                             return false;
                         }
 
-                        else if (targetWaypoint.conveyorBeltSortingSetting == Enums.ConveyorBeltSortingSetting.Disabled)
+                        else if (targetWaypoint.conveyorBeltSortingSetting == Enums.ConveyorBeltSortingSetting.None)
                         {
                             return false;
                         }
@@ -1591,7 +1591,7 @@ public class TransportableAssetController : AssetController
 
                     if (TransportableAssetModel is BagModel)
                     {
-                        if (GetModel<BagModel>().bagModelType == Enums.BagModelType.Flat)
+                        if (GetModel<BagModel>().bagModelType == Enums.BagModelType.Briefcase)
                         {
                             spriteRenderer.sprite = Singleton<DataPlaceholder>.Instance.checkedInBaggageSprites[0];
                         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI.Dialogs;
 using System;
 using System.Linq;
 using System.Collections.Generic;
@@ -1234,7 +1233,7 @@ public class BuildingController : Singleton<BuildingController> {
 		{
 			return serviceRoad;
 		}
-		else if (roadType == Enums.RoadType.Normal)
+		else if (roadType == Enums.RoadType.NormalRoad)
 		{
 			return road;
 		}

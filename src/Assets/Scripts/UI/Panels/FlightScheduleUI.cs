@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.Events;
-using Enums = GameManager.Enums;
+using static Enums;
 
 /// <summary> A drop down panel that displays information about operational flights </summary>
 public class FlightScheduleUI : TopPanelDropDownUI, IDropDownPanel

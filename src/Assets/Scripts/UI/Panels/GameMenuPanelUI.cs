@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Enums = GameManager.Enums;
+using static Enums;
 
 /// <summary> A drop down panel with the game menu: saving, loading, settings and quitting. </summary>
 public class GameMenuPanelUI : TopPanelDropDownUI, IDropDownPanel

@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.Events;
-using Enums = GameManager.Enums;
+using static Enums;
 
 /// <summary> UI Popups for the main game window </summary>
 public class NotificationsBarUI : MonoBehaviour

@@ -19,7 +19,7 @@ public class WeatherData
     public float TemperatureFarenheit{ get { return temperatureCelcius * 1.8F + 32; } }
     public string TemperatureAsString {
         get {
-            if(Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.Unit.Metric) {
+            if(Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return (temperatureCelcius).ToString("F1") + " °C";
             }else {
                 return (TemperatureFarenheit).ToString("F1") + " °F";
@@ -29,7 +29,7 @@ public class WeatherData
 
     public string CurrentTemperatureFormat {
         get {
-            if (Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.Unit.Metric){
+            if (Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric){
                 return " °C";
             }else {
                 return " °F";
@@ -43,7 +43,7 @@ public class WeatherData
     public string WindSpeedKnotsAsString { get { return WindSpeedKnots.ToString("F0") + " kts"; } }
     public float PrecipitationAmountInches { get { return precipitationAmountMetric * 0.03937F; } }
     public string PrecipitationAmountAsString { get {
-            if (Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.Unit.Metric) {
+            if (Singleton<GameController>.Instance.gameSettings.unitSystem == Enums.UnitSystem.Metric) {
                 return precipitationAmountMetric.ToString("F1") + " mm";
             } else {
                 return PrecipitationAmountInches.ToString("F1") + " ''";

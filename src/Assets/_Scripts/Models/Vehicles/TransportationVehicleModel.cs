@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Enums = Enumerators;
+using static Enums;
 
 [Serializable]
 public class TransportationVehicleModel : VehicleModel {

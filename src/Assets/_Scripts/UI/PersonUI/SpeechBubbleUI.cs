@@ -157,7 +157,7 @@ public class SpeechBubbleUI : MonoBehaviour
 
 	void SetIcon (Enums.IconType iconType)
 	{
-		if (iconType == Enums.IconType.None) {
+		if (iconType == Enums.IconType.TimeIcon) {
 			icon.sprite = Singleton<DataPlaceholder>.Instance.speechBubbleIcons [0];
 		} else if (iconType == Enums.IconType.BathroomIcon) {
 			icon.sprite = Singleton<DataPlaceholder>.Instance.speechBubbleIcons [1];

@@ -145,7 +145,7 @@ public class PlaceableRoad : PlaceableStructure, IFoundation, IVariation
     {
         get
         {
-            if (this.roadType == Enums.RoadType.BasicRoad)
+            if (this.roadType == Enums.RoadType.NormalRoad)
             {
                 return new Variation[] { 
             new Variation(0, Singleton<DataPlaceholder>.Instance.GetRandomAsphalt(),"ASPHALT $" + this.GetObjectCost(Enums.FoundationType.Asphalt)),
@@ -167,7 +167,7 @@ public class PlaceableRoad : PlaceableStructure, IFoundation, IVariation
         switch (index)
         {
             case 0:
-                if (this.roadType == Enums.RoadType.BasicRoad)
+                if (this.roadType == Enums.RoadType.NormalRoad)
                 {
                     SetFoundationType(Enums.FoundationType.Asphalt);
                 }
@@ -178,7 +178,7 @@ public class PlaceableRoad : PlaceableStructure, IFoundation, IVariation
                 break;
 
             case 1:
-                  if (this.roadType == Enums.RoadType.BasicRoad)
+                  if (this.roadType == Enums.RoadType.NormalRoad)
                     {
                         SetFoundationType(Enums.FoundationType.Concrete);
                     }

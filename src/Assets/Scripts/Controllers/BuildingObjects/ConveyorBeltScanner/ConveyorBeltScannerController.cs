@@ -104,7 +104,7 @@ public class ConveyorBeltScannerController : PlaceableItem, IObserverOnPlaced, I
     public virtual bool InteractWithAsset(TransportableAssetController asset)
     {
         UseObject(0f, true, false);
-        if (scannerType == Enums.DeliveryContentType.Gun)
+        if (scannerType == Enums.DeliveryContentType.Guns)
         {
             if(asset.GetModel<TransportableAssetModel>().threatLevel < 3)
             {

@@ -495,7 +495,7 @@ public class ObjectPoolController : MonoBehaviour {
                 SelectionController.Instance.RemoveClickableObjectFromList(returnObject.GetComponent<IGameWorldClickHandler>());
             }
 
-            if(returnObject.GetComponent<IPoolableObject>().ObjectPoolType == Enums.ObjectPoolType.None) {
+            if(returnObject.GetComponent<IPoolableObject>().ObjectPoolType == Enums.ObjectPoolType.Unspecified) {
                 Destroy(returnObject);
             } else {
                 DetermineQueue(returnObject.GetComponent<IPoolableObject>().ObjectPoolType).Enqueue(returnObject);

@@ -110,7 +110,7 @@ public class StructureUpgradeUI : MonoBehaviour
     }
     private void AddUpgradeContainers(StandModel sm)
     {
-        if (sm.size == Enums.StandSize.Small)
+        if (sm.size == Enums.ThreeStepScale.Small)
         {
             if (sm.FoundationType == Enums.FoundationType.Grass)
             {

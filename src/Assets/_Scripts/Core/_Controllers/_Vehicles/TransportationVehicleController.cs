@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Enums = Enumerators;
+using static Enums;
 
 public class TransportationVehicleController : VehicleController {
 

@@ -1,4 +1,4 @@
-using Enums;
+using static Enums;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -444,7 +444,7 @@ public class FlightPlannerPanelUI : MonoBehaviour, IObserverMinutesTime, IObserv
 
         for (int i = 0; i < tempAllAvailableStandsList.Count; i++)
         {
-            if ((tempAllAvailableStandsList[i] as StandModel).size == Size.Narrow)
+            if ((tempAllAvailableStandsList[i] as StandModel).size == ThreeStepScale.Small)
             {
                 FlightScheduleDisplayController.Instance.GenerateFlightScheduleRow(tempAllAvailableStandsList[i].GetReferenceID(), tempAllAvailableStandsList[i].ObjectName, Singleton<DataPlaceholderColors>.Instance.airportStaffLightColor);
             }

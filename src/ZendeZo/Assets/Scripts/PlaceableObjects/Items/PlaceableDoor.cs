@@ -1,5 +1,5 @@
 using UnityEngine;
-using Enums;
+using static Enums;
 
 public class PlaceableDoor : PlaceableItem, INodeInteractable
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Enums;
+using static Enums;
 
 public class PlaceableItem : PlaceableObject
 {

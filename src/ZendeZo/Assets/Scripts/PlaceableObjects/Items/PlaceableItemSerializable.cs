@@ -1,5 +1,5 @@
 using UnityEngine;
-using Enums;
+using static Enums;
 
 [System.Serializable]
 public class PlaceableItemSerializable : PlaceableObjectSerializable

@@ -109,7 +109,7 @@ public class VehicleLightManager : MonoBehaviour
 			rearLightLeft.intensity = rearLightIntensity;
 			rearIntensityHasChanged = false;
 		} else if (Singleton<TimeController>.Instance.GetCurrentDayState() == Enums.DayState.Noon ||
-		           Singleton<TimeController>.Instance.GetCurrentDayState() == Enums.DayState.Day) {
+		           Singleton<TimeController>.Instance.GetCurrentDayState() == Enums.DayState.Morning || Singleton<TimeController>.Instance.GetCurrentDayState() == Enums.DayState.Forenoon || Singleton<TimeController>.Instance.GetCurrentDayState() == Enums.DayState.Afternoon) {
 			rearLightRight.intensity = 0f;
 			rearLightLeft.intensity = 0f;
 			rearIntensityHasChanged = false;

@@ -896,7 +896,7 @@ public class AirportController : Singleton<AirportController>
                 }
             }
 
-            if (pr.allowedGender != Enums.BiologicalGender.Any)
+            if (pr.allowedGender != Enums.Gender.Any)
             {
                 if (pr.allowedGender != requestingPerson.gender)
                 {
@@ -1449,9 +1449,9 @@ public class AirportController : Singleton<AirportController>
                 continue;
             }
 
-            if (enumerator.Current.AssetModel.containerType == containerType || containerType  == Enums.DeliveryContainerType.Any)
+            if (enumerator.Current.AssetModel.containerType == containerType || containerType  == Enums.DeliveryContainerType.Unspecified)
             {
-                if (enumerator.Current.AssetModel.contentType == contentType || contentType == Enums.DeliveryContentType.Any)
+                if (enumerator.Current.AssetModel.contentType == contentType || contentType == Enums.DeliveryContentType.Unspecified)
                 {
                     tempAllAssetsList.Add(enumerator.Current);
                 }

@@ -1,0 +1,4 @@
+public interface INodeInteractable
+{
+    void Interact();
+}

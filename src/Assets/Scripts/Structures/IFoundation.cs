@@ -1,0 +1,4 @@
+public interface IFoundation
+{
+    Enums.FoundationType FoundationType { get; set; }
+}

@@ -1,0 +1,7 @@
+public interface IDropDownPanel
+{
+    bool IsDisplayed { get; }
+    void InitializePanel();
+    void ShowHidePanel(bool status);
+    void UpdatePanel();
+}

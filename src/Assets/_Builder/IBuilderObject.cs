@@ -1,0 +1,4 @@
+public interface IBuilderObject
+{
+    void UpdatePiece();
+}

@@ -1,0 +1,5 @@
+public interface IVariation
+{
+    Variation[] Variations { get; }
+    void SetVariation(int index);
+}

@@ -1,0 +1,5 @@
+public interface IObjectPanel
+{
+    void UpdatePanel();
+    void HidePanel();
+}
