@@ -890,7 +890,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
     /// <param name="asset"></param>
     /// <param name="hasBeenCarriedBefore"></param>
     /// <param name="activateAsset"></param>
-    public void StartCarryAsset(AssetController asset, bool hasBeenCarriedBefore, bool activateAsset)
+    public void StartCarryAsset(AssetController asset, bool hasBeenCarriedBefore = false, bool activateAsset = true)
     {
         if (!hasBeenCarriedBefore)
         {
