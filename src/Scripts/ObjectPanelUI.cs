@@ -317,7 +317,7 @@ public class ObjectPanelUI : GenericObjectPanelUI
         return false;
     }
 
-    public Button SpawnButton(string buttonText, Color buttonColor, System.Action buttonCallback, bool isInteractable)
+    public Button SpawnButton(string buttonText, Color buttonColor, System.Action buttonCallback, bool isInteractable = true)
     {
         tempUIObject = Instantiate(objectPanelButtonPrefab, objectUITransform);
         tempButton = tempUIObject.GetComponent<Button>();
@@ -327,7 +327,7 @@ public class ObjectPanelUI : GenericObjectPanelUI
         return tempButton;
     }
 
-    public void SetButton(Button button, string buttonText, Color buttonColor, System.Action buttonCallback, bool isInteractable)
+    public void SetButton(Button button, string buttonText, Color buttonColor, System.Action buttonCallback, bool isInteractable = true)
     {
         button.onClick.RemoveAllListeners();
 

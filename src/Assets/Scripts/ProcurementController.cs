@@ -455,7 +455,7 @@ public class ProcurementController : MonoBehaviour {
         if (hasNotificationPosition) {
             NotificationsController.Instance.AttemptSendNotification("A new product has arrived!", CameraController.Instance.GetWorldCenter(), Enums.NotificationType.Generic, Enums.MessageSeverity.Unspecified, tempNotificationTitle + "NewProduct", tempNotificationTitle, Enums.NotificationObjectType.Vehicle);
         } else {
-            NotificationsController.Instance.AttemptSendNotification("A new product has arrived!", Enums.NotificationType.Generic, Enums.MessageSeverity.Unspecified, tempNotificationTitle + "NewProduct");
+            NotificationsController.Instance.AttemptSendNotification("A new product has arrived!", Enums.NotificationType.Generic, Enums.MessageSeverity.Unspecified, tempNotificationTitle + "NewProduct", false);
         }
 
 

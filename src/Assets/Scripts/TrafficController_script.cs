@@ -144,12 +144,12 @@ public class TrafficController : Singleton<TrafficController>
                         if(Utils.ChanceOccured(0.6f))
 						{
                             spawnedVehicleType = Enums.VehicleType.Bus;
-                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus);
+                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus, false);
                         }
                         else
 						{
                             spawnedVehicleType = Enums.VehicleType.PersonCar;
-                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.PersonCar);
+                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.PersonCar, false);
                         }
 					}
                     if(tempVehicleObject == null)
@@ -175,14 +175,14 @@ public class TrafficController : Singleton<TrafficController>
                         if(Utils.ChanceOccured(chance))
 						{
                             spawnedVehicleType = Enums.VehicleType.Bus;
-                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus);
+                            tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus, false);
                         }
                     }
 				}
                 if(tempVehicleObject == null && AirportController.Instance.NeedToBringPersonsFromAirportExist())
 				{
                     spawnedVehicleType = Enums.VehicleType.Bus;
-                    tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus);
+                    tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus, false);
                 }
                 if(tempVehicleObject != null)
 				{
@@ -216,10 +216,10 @@ public class TrafficController : Singleton<TrafficController>
 		{
             case Enums.VehicleType.Bus:
             case Enums.VehicleType.ContractorShuttle:
-                tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus);
+                tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus, false);
                 break;
             case Enums.VehicleType.DeliveryTruck:
-                tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.DeliveryTruck);
+                tempVehicleObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.DeliveryTruck, false);
                 break;
             case Enums.VehicleType.AviationFuelSupplyTruck:
                 if(AirportController.Instance.HasRoadCheckpoint() && AirportController.Instance.hasFuelDepot)

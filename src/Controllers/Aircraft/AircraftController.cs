@@ -637,7 +637,7 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
    private IEnumerator ShutDown() {
       shutDown = true;
 
-      aircraftAudioManager.PlayStopParkedAmbiance(am.weightClass);
+      aircraftAudioManager.PlayStopParkedAmbiance(am.weightClass, true);
       aircraftAudioManager.audioShut.Play();
 
       yield return null;

@@ -32,19 +32,19 @@ public class JobTaskRequestManager
         }
         
         // Create core job task
-        JobTaskController.Instance.CreateGenericFlightJobTask(TimeController.Instance.GetCurrentContinuousTimeAsTimeSpan(), new TimeSpan(0, 60, 0), cfm.referenceID, Enums.TravelDirection.Unspecified, vehicleType, Enums.VehicleJobTaskType.AircraftRefueling, new string[]{ stand.GetReferenceID() }, stand.serviceVehicleEntryPoint.position, stand.serviceVehicleEntryPoint.eulerAngles, flightSpecific: true);
+        JobTaskController.Instance.CreateGenericFlightJobTask(TimeController.Instance.GetCurrentContinuousTimeAsTimeSpan(), new TimeSpan(0, 60, 0), cfm.referenceID, Enums.TravelDirection.Unspecified, vehicleType, Enums.VehicleJobTaskType.AircraftRefueling, new string[]{ stand.GetReferenceID() }, stand.serviceVehicleEntryPoint.position, stand.serviceVehicleEntryPoint.eulerAngles, true, false, Enums.TrailerType.Unspecified, 0);
     }
 
     // Cargo unloading
     public static void RequestCargoUnloading(CommercialFlightModel cfm, StandModel stand, CargoBayController cargoBay)
     {
-        JobTaskController.Instance.CreateGenericFlightJobTask(TimeController.Instance.GetCurrentContinuousTimeAsTimeSpan(), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Arrival, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoUnloading, new string[]{stand.GetReferenceID(), cargoBay.GetReferenceID()}, stand.serviceVehicleEntryPoint.position, stand.serviceVehicleEntryPoint.eulerAngles, flightSpecific: true, trailerRequired: true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfArrivingPassengers, 40));
+        JobTaskController.Instance.CreateGenericFlightJobTask(TimeController.Instance.GetCurrentContinuousTimeAsTimeSpan(), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Arrival, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoUnloading, new string[]{stand.GetReferenceID(), cargoBay.GetReferenceID()}, stand.serviceVehicleEntryPoint.position, stand.serviceVehicleEntryPoint.eulerAngles, true, true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfArrivingPassengers, 40));
     }
 
     // Cargo loading
     public static void RequestCargoLoading(CommercialFlightModel cfm, StandModel stand, CargoBayController cargoBay)
     {
-        JobTaskController.Instance.CreateGenericFlightJobTask(new System.TimeSpan(cfm.arrivalTimeDT.Hour + (cfm.turnaroundTime.Hours/2), cfm.arrivalTimeDT.Minute, cfm.arrivalTimeDT.Second), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Departure, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoLoading, new string[]{cfm.Stand.GetReferenceID(), cfm.DepartureCargoBay.GetReferenceID()}, cargoBay.vehicleEntryPointLoading.position, cargoBay.vehicleEntryPointLoading.eulerAngles, flightSpecific: true, trailerRequired: true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfDepartingPassengers, 40));
+        JobTaskController.Instance.CreateGenericFlightJobTask(new System.TimeSpan(cfm.arrivalTimeDT.Hour + (cfm.turnaroundTime.Hours/2), cfm.arrivalTimeDT.Minute, cfm.arrivalTimeDT.Second), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Departure, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoLoading, new string[]{cfm.Stand.GetReferenceID(), cfm.DepartureCargoBay.GetReferenceID()}, cargoBay.vehicleEntryPointLoading.position, cargoBay.vehicleEntryPointLoading.eulerAngles, true, true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfDepartingPassengers, 40));
     }
 
     // Belt loader

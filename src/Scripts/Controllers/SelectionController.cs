@@ -318,7 +318,7 @@ public class SelectionController : MonoBehaviour
                 if (draggerManager != null)
                 {
                     draggerManager.SetDraggerSpriteColor(yellow);
-                    draggerManager.UpdateDragger(mousePosition, new Vector2(steps.x, steps.y), snapOffset, nodeSize);
+                    draggerManager.UpdateDragger(mousePosition, new Vector2(steps.x, steps.y), snapOffset, nodeSize, true);
                 }
 
 
@@ -408,9 +408,9 @@ public class SelectionController : MonoBehaviour
                         steps = new Vector2(alteredStartPos.x - alteredEndPos.x, alteredStartPos.y - alteredEndPos.y);
 
 
-                        DemolitionController.Instance.DemolishListOfObjects(listTmp);
+                        DemolitionController.Instance.DemolishListOfObjects(listTmp, false);
                         PlacementController.Instance.DisableDragger();
-                        AudioController.Instance.PlayAudioClip(Singleton<DataPlaceholderAudio>.Instance.placeObjectAudioClip, Enums.AudioOrigin.BuildingSimulation);
+                        AudioController.Instance.PlayAudioClip(Singleton<DataPlaceholderAudio>.Instance.placeObjectAudioClip, Enums.AudioOrigin.BuildingSimulation, 1f);
                         isAnchoredLeftClick = false;
                     }
                     else

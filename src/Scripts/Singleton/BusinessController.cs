@@ -558,7 +558,7 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
 
             for (int j = 0; j < (tempItemList[i] as DeskController).GetNbrOfInteractionPointsByPersonType(Enums.PersonType.Employee); j++)
             {
-                GameObject clonedPerson = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Employee);
+                GameObject clonedPerson = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Employee, false);
                 EmployeeController clonedPersonController = clonedPerson.GetComponent<EmployeeController>();
                 clonedPersonController.Initialize();
 
@@ -633,7 +633,7 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
 
         for (int i = 0; i < tempNbrOfFuelDeliveries; i++)
         {
-            Singleton<AirportDeliveryController>.Instance.PlaceOrder(fuelDepot, fuelDepot, TimeController.Instance.GetCurrentContinuousTime(), GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.airportName, Enums.DeliveryContainerType.FuelTank, (Enums.DeliveryContentType)Enum.Parse(typeof(Enums.DeliveryContentType), fuelType.ToString()), CurrentAviationFuelSupplier.fuelQuantityPerDelivery);
+            Singleton<AirportDeliveryController>.Instance.PlaceOrder(fuelDepot, fuelDepot, TimeController.Instance.GetCurrentContinuousTime(), GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.airportName, Enums.DeliveryContainerType.FuelTank, (Enums.DeliveryContentType)Enum.Parse(typeof(Enums.DeliveryContentType), fuelType.ToString()), CurrentAviationFuelSupplier.fuelQuantityPerDelivery, CurrentAviationFuelSupplier.fuelWeightKG);
         }
     }
 

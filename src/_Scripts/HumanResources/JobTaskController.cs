@@ -566,7 +566,7 @@ public class JobTaskController : Singleton<JobTaskController>
         return false;
     }
 
-    public void CompleteJobTaskByObject(string objectReferenceID, bool markForDeletion)
+    public void CompleteJobTaskByObject(string objectReferenceID, bool markForDeletion = false)
     {
         foreach (KeyValuePair<string, JobTaskModel> jobTaskKeyValue in allJobTasksDictionary)
         {
@@ -614,7 +614,7 @@ public class JobTaskController : Singleton<JobTaskController>
         }
     }
 
-    public void CompleteJobTask(JobTaskModel jobTask, bool markForDeletion)
+    public void CompleteJobTask(JobTaskModel jobTask, bool markForDeletion = false)
     {
         jobTask.isAssigned = false;
         jobTask.jobTaskOperatorReferenceID = string.Empty;

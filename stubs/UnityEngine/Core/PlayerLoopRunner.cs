@@ -24,7 +24,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly HashSet<GameObject> constructing = new HashSet<GameObject>();
         private static string pendingScene;
-        private static bool inFrame;
+        private static bool inFrame, loadingScene;
 
         // Runs frames until Application.Quit is called or maxFrames have run (a negative count runs until Quit).
         public static int Run(int maxFrames)
@@ -100,7 +100,17 @@ namespace UnityEngine
             foreach (GameObject g in GameObjects.ToArray())
                 if (g.transform.parent == null && !g.keptOnLoad) DestroyNow(g);
             Time.levelLoadTime = Time.time;
-            SceneManagement.SceneManager.Build(sceneName);
+            loadingScene = true;
+            try
+            {
+                SceneManagement.SceneManager.Build(sceneName);
+            }
+            finally
+            {
+                loadingScene = false;
+            }
+            foreach (MonoBehaviour behaviour in behaviours.ToArray())
+                if (!behaviour.destroyed && behaviour.gameObject.activeInHierarchy) Activate(behaviour);
         }
 
         internal static void Register(GameObject gameObject)
@@ -113,7 +123,7 @@ namespace UnityEngine
             if (component is MonoBehaviour behaviour && !constructing.Contains(component.gameObject))
             {
                 behaviours.Add(behaviour);
-                if (behaviour.gameObject.activeInHierarchy) Activate(behaviour);
+                if (!loadingScene && behaviour.gameObject.activeInHierarchy) Activate(behaviour);
             }
         }
 
@@ -143,7 +153,7 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject gameObject, bool becameActive)
         {
-            if (constructing.Contains(gameObject)) return;
+            if (constructing.Contains(gameObject) || loadingScene) return;
             foreach (GameObject g in gameObject.SelfAndDescendants(true).Where(g => g.activeSelf).ToArray())
                 foreach (MonoBehaviour behaviour in g.components.OfType<MonoBehaviour>().ToArray())
                 {

@@ -418,7 +418,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
     /// <summary>
     /// Moves Person GameObject to target position using selected MovementMethod and MovementType.
     /// </summary>
-    public IEnumerator GoToPosition(Enums.MovementMethod movementMethod, Enums.MovementType movementType, Vector3 targetVector, Vector3 targetRotation, bool shouldRotate)
+    public IEnumerator GoToPosition(Enums.MovementMethod movementMethod, Enums.MovementType movementType, Vector3 targetVector, Vector3 targetRotation, bool shouldRotate = true)
     {
         //Save variables for person searialization.
         this.PersonModel.finalPosition = targetVector;

@@ -54,7 +54,7 @@ public static class Utils
     /// <summary>
     /// Attempts to enable/disableGameObject.
     /// </summary>
-    public static void AttemptEnableDisableGameObject(GameObject gameObject, bool value)
+    public static void AttemptEnableDisableGameObject(this GameObject gameObject, bool value)
     {
         if (gameObject != null)
         {
@@ -499,7 +499,7 @@ public static class Utils
     /// <summary>
     /// Gets a walk-A-Sim inteded position for drag selection. 
     /// </summary>
-    public static Vector2 GetAlteredPositionForDrag(Vector2 startPos, Vector2 endPos, bool isStartPos)
+    public static Vector2 GetAlteredPositionForDrag(this Vector2 startPos, Vector2 endPos, bool isStartPos)
     {
         if (isStartPos)
         {

@@ -668,7 +668,7 @@ public class RunwayModel : PlaceableStructure, IFoundation
         float damage = GetWeightDamageMultiplier(weightClass) / 100;
 
         if (Condition > 0)
-            UseObject(2f * damage, true);
+            UseObject(2f * damage, true, false);
 
         SetDamageLevel();
 
@@ -692,7 +692,7 @@ public class RunwayModel : PlaceableStructure, IFoundation
         float damage = GetWeightDamageMultiplier(weightClass) / 100;
 
         if (Condition > 0)
-            UseObject(1f * damage, true);
+            UseObject(1f * damage, true, false);
 
         SetDamageLevel();
 

@@ -44,19 +44,19 @@ public class AircraftModel
     public int OnboardPax
     {
         get { return onboardPax; }
-        set { onboardPax = Utils.ClampInfMax(value); }
+        set { onboardPax = Utils.ClampInfMax(value, 0); }
     }
     public int loadedCargo;
     public int LoadedCargo
     {
         get { return loadedCargo; }
-        set { loadedCargo = Utils.ClampInfMax(value); }
+        set { loadedCargo = Utils.ClampInfMax(value, 0); }
     }
     public int unloadedCargo;
     public int UnloadedCargo
     {
         get { return unloadedCargo; }
-        set { unloadedCargo = Utils.ClampInfMax(value); }
+        set { unloadedCargo = Utils.ClampInfMax(value, 0); }
     }
     public string flightRefID = string.Empty;
     public string referenceID = string.Empty;

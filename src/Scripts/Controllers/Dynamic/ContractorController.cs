@@ -63,7 +63,7 @@ public class ContractorController : PersonController
         restartStaticQueueingAction = RestartStaticQueueing;
 
         if(personModel == null) personModel = transform.GetComponent<EmployeeModel>();
-        EmployeeModel.Initialize();
+        EmployeeModel.Initialize(false);
     }
 
     public override void Launch()
@@ -910,7 +910,7 @@ public class ContractorController : PersonController
         Think("I'm going to a staff area.");
 
         yield return randomLongWait;
-        yield return GoToPosition(Enums.MovementMethod.Path, Enums.MovementType.ExactTarget, currentRoom.GetRandomWalkableRoomPosition());
+        yield return GoToPosition(Enums.MovementMethod.Path, Enums.MovementType.ExactTarget, currentRoom.GetRandomWalkableRoomPosition(), Vector3.zero, false);
     }
     //---
 
@@ -968,7 +968,7 @@ public class ContractorController : PersonController
             PerformWork(true, Singleton<DataPlaceholderAudio>.Instance.GetRandomConstructionAudioClip(), currentConstrucionOrderObject.GetConstructionCompletionPercentage(), currentConstrucionOrderObject.GetRandomPositionWithinBorder(), Singleton<DataPlaceholderColors>.Instance.dustFilthTileColors[Utils.RandomRangeI(0, Singleton<DataPlaceholderColors>.Instance.dustFilthTileColors.Length - 1)]);
             yield return twoSecondWait;
 
-            if(currentConstrucionOrderObject != null && currentConstrucionOrderObject is PlaceableStructure && Utils.RandomRangeF(0, 1) < 0.33f) yield return StartCoroutine(GoToPosition(Enums.MovementMethod.Path, Enums.MovementType.ExactTarget, currentConstrucionOrderObject.GetNearRandomPositionWithinBorder(transform.position))); //Circle around the object somewhat randomly
+            if(currentConstrucionOrderObject != null && currentConstrucionOrderObject is PlaceableStructure && Utils.RandomRangeF(0, 1) < 0.33f) yield return StartCoroutine(GoToPosition(Enums.MovementMethod.Path, Enums.MovementType.ExactTarget, currentConstrucionOrderObject.GetNearRandomPositionWithinBorder(transform.position), Vector3.zero, false)); //Circle around the object somewhat randomly
 
             if(currentConstructionOrder.operationType == Enums.ConstructionOperation.Construct && currentConstrucionOrderObject.GetConstructionCompletionPercentage() >= 1) break;
             if(currentConstructionOrder.operationType == Enums.ConstructionOperation.Deconstruct && currentConstrucionOrderObject.GetConstructionCompletionPercentage() <= 0) break;

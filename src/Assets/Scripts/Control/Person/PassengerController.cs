@@ -2106,7 +2106,7 @@ public class PassengerController : PersonController
  
 		for (int i = 0; i < bagsToGenerate.Count; i++) 
 		{ 
-			GameObject nextGO = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bag); 
+			GameObject nextGO = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bag, true); 
 			if(nextGO == null) 
 				return; 
 			BagController bag = nextGO.GetComponent<BagController>(); 

@@ -1312,7 +1312,7 @@ public class GridController : Singleton<GridController>
 
         if (enableNodeReader)
         {
-            PersonNode _tempNode = GetPersonNodeFromPosition(Singleton<CameraController>.Instance.GetMousePostionSnapped());
+            PersonNode _tempNode = GetPersonNodeFromPosition(Singleton<CameraController>.Instance.GetMousePostionSnapped(nodeDiameter, Vector2.zero));
             if (!_tempNode.isWalkable)
             {
                 Gizmos.color = Color.black;
@@ -1341,7 +1341,7 @@ public class GridController : Singleton<GridController>
                 }
             }
 
-            Gizmos.DrawCube(Singleton<CameraController>.Instance.GetMousePostionSnapped(), new Vector3(1, 1, 0));
+            Gizmos.DrawCube(Singleton<CameraController>.Instance.GetMousePostionSnapped(nodeDiameter, Vector2.zero), new Vector3(1, 1, 0));
         }
 
 
@@ -1361,7 +1361,7 @@ public class GridController : Singleton<GridController>
         {
             if (enableNodeReader == true)
             {
-                PersonNode _tempNode = GetPersonNodeFromPosition(Singleton<CameraController>.Instance.GetMousePostionSnapped());
+                PersonNode _tempNode = GetPersonNodeFromPosition(Singleton<CameraController>.Instance.GetMousePostionSnapped(nodeDiameter, Vector2.zero));
 
                 string occupants = string.Empty;
                 for (int i = 0; i < _tempNode.GetOccupantReferenceIDs().Count; i++)

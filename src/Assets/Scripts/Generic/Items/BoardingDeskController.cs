@@ -220,7 +220,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
         passenger.PassengerModel.isOnAircraft = true;
         currentlyBoardingPassengersRefIDs.Remove(passenger.GetPersonReferenceID());
-        AirportController.Instance.BoardPerson(passenger);
+        AirportController.Instance.BoardPerson(passenger, false);
 
         boardingBeepAudio.Play();
         StartCoroutine(FlashBoardingLight());
@@ -305,13 +305,13 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
     public bool IsConnectedToAircraftStand()
     {
-        return BuildingController.Instance.DoesObjectExistByReferenceID(assignedStandReferenceID);
+        return BuildingController.Instance.DoesObjectExistByReferenceID(assignedStandReferenceID, false, false);
     }
 
     private void PlaceaGateDoor()
     {
-        Vector2 position1 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallA").position);
-        Vector2 position2 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallB").position);
+        Vector2 position1 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallA").position, 0.5f);
+        Vector2 position2 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallB").position, 0.5f);
 
         PlaceableWall tempWall1 = GridController.Instance.GetStructureByTypeFromPosition<PlaceableWall>(position1, Enums.StructureType.TerminalWall);
         PlaceableWall tempWall2 = GridController.Instance.GetStructureByTypeFromPosition<PlaceableWall>(position2, Enums.StructureType.TerminalWall);

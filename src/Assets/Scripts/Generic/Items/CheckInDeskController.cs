@@ -288,7 +288,7 @@ public class CheckInDeskController : DeskController, IObserverOnPlaced, IObjectC
 
     public bool IsConnectedToCargoBay(bool mustHaveFlightAndStandAssigned)
     {
-        if (BuildingController.Instance.DoesObjectExistByReferenceID(connectedCargoBayReferenceID))
+        if (BuildingController.Instance.DoesObjectExistByReferenceID(connectedCargoBayReferenceID, true, false))
         {
             if (currentFlight != null && mustHaveFlightAndStandAssigned)
             {

@@ -113,14 +113,14 @@ public class BusinessModel
             if (IsBusinessExpired())
             {
                 NotificationsController.Instance.AttemptSendNotification("A contract was not completed in time. No bonus received.", Enums.NotificationType.Contract,
-                Enums.MessageSeverity.Medium, referenceID + "contractExpiredFailure");
+                Enums.MessageSeverity.Medium, referenceID + "contractExpiredFailure", false);
             }
             else
             {
                 EconomyController.Instance.AddDirectlyToFunds(this.completionBonus);
 
                 NotificationsController.Instance.AttemptSendNotification("A contract was successfully competed! Your bonus: $" + this.completionBonus.ToString("N0"), Enums.NotificationType.Contract,
-                    Enums.MessageSeverity.Medium, referenceID + "contractExpiredSuccess");
+                    Enums.MessageSeverity.Medium, referenceID + "contractExpiredSuccess", false);
             }
     }
 

@@ -125,7 +125,7 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 		}
 	}
 
-	public void PlaceOrder(PlaceableObject finalDestinationObject, PlaceableStructure deliverySite, DateTime orderDate, string orderingCompanyName, Enums.DeliveryContainerType containerType, Enums.DeliveryContentType contentType, int quantityToDeliver, int articleWeightKG)
+	public void PlaceOrder(PlaceableObject finalDestinationObject, PlaceableStructure deliverySite, DateTime orderDate, string orderingCompanyName, Enums.DeliveryContainerType containerType, Enums.DeliveryContentType contentType, int quantityToDeliver, float articleWeightKG)
 	{
 		tempOrder = new Order(finalDestinationObject, deliverySite, Utils.GetStringFromDateTime(orderDate), orderingCompanyName, containerType, contentType, quantityToDeliver, articleWeightKG);
 		AddToOrdersList(tempOrder);

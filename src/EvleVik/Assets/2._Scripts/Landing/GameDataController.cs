@@ -116,7 +116,7 @@ public class GameDataController : MonoBehaviour
         EmployeeController ply = AirportController.Instance.GetExecutiveByType(Enums.EmployeeType.CEO);
         if (ply == null)
         {
-             playerObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Employee);
+             playerObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Employee, false);
              ply = playerObject.GetComponent<EmployeeController>();
              ply.Initialize();
         }
@@ -127,7 +127,7 @@ public class GameDataController : MonoBehaviour
 
         if (!personAlreadyExists)
         {
-            ply.EmployeeModel.Initialize();
+            ply.EmployeeModel.Initialize(false);
             ply.EmployeeModel.employeeType = Enums.EmployeeType.CEO;
             ply.EmployeeModel.hiringDate = TimeController.Instance.GetCurrentWorldTime();
             ply.EmployeeModel.GenerateResume();

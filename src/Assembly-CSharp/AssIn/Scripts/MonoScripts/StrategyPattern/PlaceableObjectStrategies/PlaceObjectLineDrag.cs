@@ -91,7 +91,7 @@ namespace PlacementStrategies
                 vectorArray = Utils.GetAllPositionsBetween(new Vector2(alteredStartPos.x + plo.objectGridSize.x / 2f, alteredStartPos.y + plo.objectGridSize.y / 2f), new Vector2(alteredEndPos.x - plo.objectGridSize.x / 2f, alteredEndPos.y - plo.objectGridSize.y / 2f));
 
                 // Overall placement color handler
-                PlacementController.Instance.SetPlacementColors(plo, cost, ref isLegalPosition, mousePosition, vectorArray, draggerManager, steps);
+                PlacementController.Instance.SetPlacementColors(plo, cost, ref isLegalPosition, mousePosition, vectorArray, draggerManager, steps, false);
 
                 // Anchor first mouse click and bind it to start pos
                 if (Input.GetMouseButtonDown(0) || startPosLocked && lockedStartPos != new Vector2())
@@ -172,7 +172,7 @@ namespace PlacementStrategies
                     vectorArray = Utils.GetAllPositionsBetween(new Vector2(alteredStartPos.x + plo.objectGridSize.x / 2f, alteredStartPos.y + plo.objectGridSize.y / 2f), new Vector2(alteredEndPos.x - plo.objectGridSize.x / 2f, alteredEndPos.y - plo.objectGridSize.y / 2f));
 
                     // Overall placement color handler
-                    PlacementController.Instance.SetPlacementColors(plo, cost, ref isLegalPosition, mousePosition, vectorArray, draggerManager, steps);
+                    PlacementController.Instance.SetPlacementColors(plo, cost, ref isLegalPosition, mousePosition, vectorArray, draggerManager, steps, false);
 
 
                     // Update Dragger - Handles Line Width and Cost
@@ -347,7 +347,7 @@ namespace PlacementStrategies
 
                             yield return null;
 
-                            AudioController.Instance.PlayAudioClip(Singleton<DataPlaceholderAudio>.Instance.placeObjectAudioClip, Enums.AudioOrigin.BuildingSimulation);
+                            AudioController.Instance.PlayAudioClip(Singleton<DataPlaceholderAudio>.Instance.placeObjectAudioClip, Enums.AudioOrigin.BuildingSimulation, 1f);
 
 
                             // plo.snapSize / 2 counters the pivot offset of the line drag

@@ -128,31 +128,31 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.environmentTerrainObjects[i].structureType), structureWrapper.environmentTerrainObjects[i].position, structureWrapper.environmentTerrainObjects[i].rotation);
                 environmentTerrainObject = structureObject.GetComponent<EnvironmentTerrainObject>();
                 environmentTerrainObject.SetObjectFromSerializer(structureWrapper.environmentTerrainObjects[i]);
-                environmentTerrainObject.ChangeToPlaced();
+                environmentTerrainObject.ChangeToPlaced(true);
             }
 
             for(int i = 0; i < structureWrapper.terminalFoundations.Count; i++)
             {
-                structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.TerminalFoundation);
+                structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.TerminalFoundation, true);
                 placeableTerminal = structureObject.GetComponent<PlaceableTerminal>();
                 placeableTerminal.SetObjectFromSerializer(structureWrapper.terminalFoundations[i]);
-                placeableTerminal.ChangeToPlaced();
+                placeableTerminal.ChangeToPlaced(true);
             }
 
             for(int i = 0; i < structureWrapper.roads.Count; i++)
             {
-                if(structureWrapper.roads[i].roadType == PlaceableRoadType.Generic)
+                if(structureWrapper.roads[i].roadType == RoadType.NormalRoad)
                 {
-                    structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.GenericRoad);
+                    structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.GenericRoad, true);
                 } else
                 {
-                    structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.ServiceRoad);
+                    structureObject = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.ServiceRoad, true);
                 }
                 
 
                 placeableRoad = structureObject.GetComponent<PlaceableRoad>();
                 placeableRoad.SetObjectFromSerializer(structureWrapper.roads[i]);
-                placeableRoad.ChangeToPlaced();
+                placeableRoad.ChangeToPlaced(true);
                 structureObject.transform.rotation = Quaternion.Euler(Vector3.zero);
             }
 
@@ -161,14 +161,14 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.runways[i].structureType, structureWrapper.runways[i].size), structureWrapper.runways[i].position, structureWrapper.runways[i].rotation);
                 runwayModel = structureObject.GetComponent<RunwayModel>();
                 runwayModel.SetObjectFromSerializer(structureWrapper.runways[i]);
-                runwayModel.ChangeToPlaced();
+                runwayModel.ChangeToPlaced(true);
             }
 
             for (int i = 0; i < structureWrapper.taxiwayNodes.Count; i++)
             {
                 TaxiwayController.Instance.AddToTaxiwayList(structureWrapper.taxiwayNodes[i]);
                 structureWrapper.taxiwayNodes[i].ClearAllOccupied();
-                structureWrapper.taxiwayNodes[i].worldPosition = Utils.RoundVectorByValue(structureWrapper.taxiwayNodes[i].worldPosition);
+                structureWrapper.taxiwayNodes[i].worldPosition = Utils.RoundVectorByValue(structureWrapper.taxiwayNodes[i].worldPosition, 0.5f);
             }
 
             for(int i = 0;i < structureWrapper.taxiways.Count; i++)
@@ -176,7 +176,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(DataPlaceholderStructures.Instance.taxiwayFoundation, structureWrapper.taxiways[i].position, structureWrapper.taxiways[i].rotation);
                 taxiwayModel = structureObject.GetComponent<TaxiwayModel>();
                 taxiwayModel.SetObjectFromSerializer(structureWrapper.taxiways[i]);
-                taxiwayModel.ChangeToPlaced();
+                taxiwayModel.ChangeToPlaced(true);
             }
 
             TaxiwayController.Instance.CleanTaxiwayList();
@@ -186,7 +186,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.stands[i].structureType, structureWrapper.stands[i].size), structureWrapper.stands[i].position, structureWrapper.stands[i].rotation);
                 standModel = structureObject.GetComponent<StandModel>();
                 standModel.SetObjectFromSerializer(structureWrapper.stands[i]);
-                standModel.ChangeToPlaced();
+                standModel.ChangeToPlaced(true);
             }
 
             for (int i = 0;i < structureWrapper.personTransitStructures.Count; i++)
@@ -194,7 +194,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.personTransitStructures[i].structureType), structureWrapper.personTransitStructures[i].position, structureWrapper.personTransitStructures[i].rotation);
                 transitStructureController = structureObject.GetComponent<TransitStructureController>();
                 transitStructureController.SetObjectFromSerializer(structureWrapper.personTransitStructures[i]);
-                transitStructureController.ChangeToPlaced();
+                transitStructureController.ChangeToPlaced(true);
             }
 
             for (int i = 0;i < structureWrapper.vehicleDepotStructures.Count; i++)
@@ -202,7 +202,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.vehicleDepotStructures[i].structureType), structureWrapper.vehicleDepotStructures[i].position, structureWrapper.vehicleDepotStructures[i].rotation);
                 vehicleDepotController = structureObject.GetComponent<VehicleDepotController>();
                 vehicleDepotController.SetObjectFromSerializer(structureWrapper.vehicleDepotStructures[i]);
-                vehicleDepotController.ChangeToPlaced();
+                vehicleDepotController.ChangeToPlaced(true);
             }
 
             for(int i = 0; i < structureWrapper.fuelDepotStructures.Count; i++)
@@ -210,7 +210,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.fuelDepotStructures[i].structureType), structureWrapper.fuelDepotStructures[i].position, structureWrapper.fuelDepotStructures[i].rotation);
                 fuelDepotController = structureObject.GetComponent<FuelDepotController>();
                 fuelDepotController.SetObjectFromSerializer(structureWrapper.fuelDepotStructures[i]);
-                fuelDepotController.ChangeToPlaced();
+                fuelDepotController.ChangeToPlaced(true);
             }
 
             for(int i = 0; i < structureWrapper.attachableFuelTankStructures.Count; i++)
@@ -219,7 +219,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.attachableFuelTankStructures[i].structureType), structureWrapper.attachableFuelTankStructures[i].position, structureWrapper.attachableFuelTankStructures[i].rotation);
                 attachableFuelTankController = structureObject.GetComponent<AttachableFuelTankController>();
                 attachableFuelTankController.SetObjectFromSerializer(structureWrapper.attachableFuelTankStructures[i]);
-                attachableFuelTankController.ChangeToPlaced();
+                attachableFuelTankController.ChangeToPlaced(true);
             }
 
             for(int i = 0; i < structureWrapper.structures.Count; i++)
@@ -228,7 +228,7 @@ namespace Serializers
                 structureObject = GameObject.Instantiate(Singleton<BuildingController>.Instance.GetStructureGameObject(structureWrapper.structures[i].structureType), structureWrapper.structures[i].position, structureWrapper.structures[i].rotation);
                 placeableStructure = structureObject.GetComponent<PlaceableStructure>();
                 placeableStructure.SetObjectFromSerializer(structureWrapper.structures[i]);
-                placeableStructure.ChangeToPlaced();
+                placeableStructure.ChangeToPlaced(true);
             }
             if (debugPrints) Debug.Log(structureWrapper.TotalObjectsCount + " Structures were deseraliazed");
                 

@@ -85,7 +85,7 @@ namespace Serializers
 
             for(int i = 0;i < vehicleWrapper.busses.Count; i++)
             {
-                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus);
+                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.Bus, false);
                 busController = vehicle.GetComponent<BusController>();
                 busController.Initialize();
                 busController.RestoreVehicleFromSerialization(vehicleWrapper.busses[i]);
@@ -95,7 +95,7 @@ namespace Serializers
 
             for(int i = 0; i < vehicleWrapper.deliveryTrucks.Count; i++)
             {
-                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.DeliveryTruck);
+                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.DeliveryTruck, false);
                 deliveryTruckController = vehicle.GetComponent<DeliveryTruckController>();
                 deliveryTruckController.Initialize();
                 deliveryTruckController.RestoreVehicleFromSerialization(vehicleWrapper.deliveryTrucks[i]);
@@ -105,7 +105,7 @@ namespace Serializers
 
             for(int i = 0; i < vehicleWrapper.personCars.Count; i++)
             {
-                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.PersonCar);
+                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.PersonCar, false);
                 personCarController = vehicle.GetComponent<PersonCarController>();
                 personCarController.Initialize();
                 personCarController.RestoreVehicleFromSerialization(vehicleWrapper.personCars[i]);
@@ -135,7 +135,7 @@ namespace Serializers
             System.Collections.Generic.List<TrailerController> newTrailers = new System.Collections.Generic.List<TrailerController>();
             for(int i = 0; i < vehicleWrapper.trailers.Count; i++)
             {
-                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.BaggageCart);
+                vehicle = ObjectPoolController.Instance.GetObject(Enums.ObjectPoolType.BaggageCart, false);
                 trailerController = vehicle.GetComponent<TrailerController>();
                 trailerController.Initialize();
                 trailerController.RestoreTrailerFromSerialization(vehicleWrapper.trailers[i]);

@@ -63,7 +63,7 @@ namespace Serializers
                 zoneObject.transform.rotation = zoneArrayWrapper.genericZones[i].rotation;
                 genericZone = zoneObject.GetComponent<GenericZone>();
                 genericZone.SetObjectFromSerializer(zoneArrayWrapper.genericZones[i]);
-                genericZone.ChangeToPlaced();
+                genericZone.ChangeToPlaced(false);
                 zoneObject.SetActive(true);
             }
 
@@ -74,7 +74,7 @@ namespace Serializers
                 zoneObject.transform.rotation = zoneArrayWrapper.specificZones[i].rotation;
                 specificZone = zoneObject.GetComponent<SpecificZone>();
                 specificZone.SetObjectFromSerializer(zoneArrayWrapper.specificZones[i]);
-                specificZone.ChangeToPlaced();
+                specificZone.ChangeToPlaced(false);
                 zoneObject.SetActive(true);
             }
 

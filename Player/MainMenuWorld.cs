@@ -1,0 +1,14 @@
+// The MainMenuWorld scene, built in code.
+using UnityEngine;
+
+namespace AirportCEO.Player
+{
+    public static partial class Scenes
+    {
+        public static void BuildMainMenuWorld()
+        {
+            var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+            camera.AddComponent<Camera>().orthographic = true;
+        }
+    }
+}
