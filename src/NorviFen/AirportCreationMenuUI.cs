@@ -76,9 +76,9 @@ public class AirportCreationMenuUI : MonoBehaviour {
 
         setAirportLocationPanel = transform.Find("SetAirportLocationPanel").transform;
         setAirportLocationPanel.gameObject.SetActive(true); // activate the object we are searching for
+        mapController = setAirportLocationPanel.GetComponentInChildren<MapController>();
         setAirportLocationPanel.gameObject.SetActive(false); // hide it from initial view
 
-        mapController = setAirportLocationPanel.GetComponentInChildren<MapController>();
 
         setAirportLocationContinueButton = setAirportLocationPanel.Find("ContinueButton").GetComponent<Button>();
         originalButtonImageColor = setAirportLocationContinueButton.image.color;

@@ -1,6 +1,8 @@
 // Stand-in for Unity's events (UnityEngine.Events.UnityEvent, UnityEvent<T0>, UnityAction): listeners run in the order added.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 
 namespace UnityEngine.Events
 {
@@ -11,12 +13,32 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] private List<Delegate> calls;
+        // Listeners set as in the inspector: a method of an object, called by name; Instantiate points them at the copy.
+        [SerializeField] private List<Object> persistentTargets = new List<Object>();
+        [SerializeField] private List<string> persistentMethods = new List<string>();
 
         private List<Delegate> Calls => calls ??= new List<Delegate>();
 
         protected void Add(Delegate call) { if (call != null) Calls.Add(call); }
         protected void Remove(Delegate call) => Calls.Remove(call);
         protected Delegate[] Snapshot() => Calls.ToArray();
+
+        protected void AddPersistent(Delegate call)
+        {
+            if (!(call?.Target is Object target)) throw new ArgumentException("A persistent listener is a method of a UnityEngine.Object.");
+            persistentTargets.Add(target);
+            persistentMethods.Add(call.Method.Name);
+        }
+
+        protected void InvokePersistent()
+        {
+            for (int i = 0; i < persistentTargets.Count; i++)
+            {
+                if (Object.IsNull(persistentTargets[i])) continue;
+                try { PlayerLoopRunner.FindMethod(persistentTargets[i].GetType(), persistentMethods[i])?.Invoke(persistentTargets[i], null); }
+                catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            }
+        }
 
         public void RemoveAllListeners() => Calls.Clear();
     }
@@ -26,9 +48,11 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot())
                 ((UnityAction)call)();
         }

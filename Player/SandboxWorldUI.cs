@@ -1,0 +1,338 @@
+// The SandboxWorld user interface: the UIController with the panels that InitializeUI and the panels' own
+// Awake/Initialize methods look up, described as child paths ("A/B:Text,Button"; "A/{B,C}:Button" for several).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace AirportCEO.Player
+{
+    public static partial class Scenes
+    {
+        private static Dictionary<string, Type> componentTypes;
+
+        private static void BuildSandboxUI()
+        {
+            var ui = Create("UserInterface", null, typeof(UIController)).transform;
+            var canvas = Create("Canvas", ui, typeof(RectTransform), typeof(Canvas)).transform;
+            var menus = Node(canvas, "MenuPanels");
+            BuildTopPanel(canvas);
+            Node(canvas, "FundsUpdateTransform");
+            Tree(Node(canvas, "BottomPanel"), "BuildButtons/{StructuresButton,InfrastructureButton,ItemsButton,AreasButton}:Button", ":BottomPanelUI");
+            Tree(Node(canvas, "PlaceablePanel"), "StructuresViewport", "InfrastructureViewport", "ItemsViewport", "AreasViewport", "SearchField:InputField",
+                "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI");
+            Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
+                ":Animator,GameMenuPanelUI");
+            BuildDevelopmentPanel(canvas);
+            BuildManagementPanel(menus);
+            BuildFlightPlannerPanel(menus);
+            BuildObjectPanels(canvas);
+            BuildDialogs(canvas);
+            Tree(Node(ui, "SpeechBubble"), "SpeechBubbleSprite:SpriteRenderer,Animator", "SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", ":SpeechBubbleUI");
+        }
+
+        private static void BuildTopPanel(Transform canvas)
+        {
+            var top = Node(canvas, "TopPanel");
+            Tree(top, "CriticalNotificationDisplay:Text");
+            Tree(Node(top, "StatusBar"), "TimeDisplay:BubbleEffectHandler", "TimeDisplay/{TimeText,WeekdayText,DateText}:Text", "TimeDisplay/SeasonIcon:Image",
+                "TimeControl/{GameMenuButton,PauseTimeButton,NormalTimeButton,DoubleTimeButton,TripleTimeButton}:Button",
+                "MoneyDisplay/{TotalFundsText,HourlyBalanceText}:Text", "PanelButtons/EmailButton:Button,Text,Image",
+                "PanelButtons/{WeatherButton,FlightScheduleButton,GAButton}:Button", "PanelButtons/GAButton/OverlayImage:Image",
+                "NotificationsBar/{GenericNotifiactionsButton,ContractsAndReportsButton,OperationsAndIncidentsButton}:Button", "NotificationsBar:NotificationsBarUI", ":StatusBarUI");
+            Tree(Node(top, "WeatherPanel"), "ConnectionStatus", "CurrentWeatherDisplay/WeatherIcon:Image",
+                "CurrentWeatherDisplay/{ConditionText,TemperatureText,WindText,HumidityText,PrecipitationText}:Text", "ForecastList", ":Animator,WeatherPanelUI");
+            var schedule = Tree(Node(top, "FlightSchedulePanel"), "TransformHolder", "ArrivalsDisplay/ArrivalsList", "DeparturesDisplay/DeparturesList", ":Animator,FlightScheduleUI");
+            schedule.GetComponent<FlightScheduleUI>().flightScheduleContainerPrefab = Tree(Prefab("FlightScheduleContainer"),
+                "{FlightNbrText,DestinationText,GateText,TimeText,StatusText}:Text", ":FlightScheduleContainerUI").gameObject;
+            Tree(Node(top, "NotificationsPanel"), "ContainerList/List", ":Animator,NotificationsPanelUI");
+            Tree(Node(top, "GAPanel"), "MainPanel/ButtonPanel/{AcceptButton,RejectButton}:Button", "MainPanel/MainText:Text", ":Animator,GAPanelUI");
+            Tree(top, ":Animator,TopPanelUI");
+            top.GetComponent<TopPanelUI>().fundsText = Prefab("FundsText", typeof(RectTransform), typeof(Text));
+        }
+
+        private static void BuildDevelopmentPanel(Transform canvas)
+        {
+            var development = Node(canvas, "DevelopmentPanel");
+            Tree(Node(development, "ActionDisplay"),
+                "Columns/Column1/PlayerInputGroup/{AllowKeyboardInputToggle,AllowMouseInputToggle,ShowUIToggle}:Toggle",
+                "Columns/Column1/AirTrafficControlGroup/{IgnoreAllocationTimerToggle,AircraftTimeoutToggle}:Toggle", "Columns/Column1/AirTrafficControlGroup/ClearAircraftPathsButton:Button",
+                "Columns/Column1/NodeGroup/{UnoccupyAllPersonNodesButton,UnoccupyAllRoadNodesButton,UnoccupyAllConveyorBeltNodesButton}:Button",
+                "Columns/Column1/SpawnBaggageGroup/{SpawnAllPassengerBaggageButton,SpawnRandomBaggageButton}:Button",
+                "Columns/Column2/DayStateGroup/{MorningButton,MiddayButton,AfternoonButton,EveningButton,NightButton}:Button",
+                "Columns/Column2/WeatherGroup/{SimulateWeatherToggle,RainToggle,HailToggle,SleetToggle,SnowToggle,FogToggle,WindToggle}:Toggle",
+                "Columns/Column2/WeatherGroup/{RegenerateWeatherButton,TriggerLightningStikeButton}:Button", "Columns/Column2/WeatherGroup/WeatherStateDropdown:Dropdown",
+                "Columns/Column2/WeatherGroup/{PrecipitationIntensitySlider,PrecipitationTransitionDurationSlider}:Slider",
+                "Columns/Column2/AirportGroup/DebugToggle:Toggle", "Columns/Column2/BusinessGroup/{DebugToggle,SandboxToggle}:Toggle",
+                "Columns/Column2/RoadTrafficGroup/SpawnVehiclesToggle:Toggle",
+                "Columns/Column3/SpawnAircraftGroup/{AircraftTypeDropdown,AirlineLiveryDropdown}:Dropdown",
+                "Columns/Column3/SpawnAircraftGroup/{HasEmergencyToggle,NeedsMaintenanceToggle,LowFuelToggle}:Toggle", "Columns/Column3/SpawnAircraftGroup/SpawnAircraftButton:Button",
+                "Columns/Column3/SpawnVehicleGroup/VehicleTypeDropdown:Dropdown", "Columns/Column3/SpawnVehicleGroup/{SpawnAtDepotToggle,NeedsMaintenanceToggle}:Toggle",
+                "Columns/Column3/SpawnVehicleGroup/SpawnVehicleButton:Button",
+                "Columns/Column3/SpawnStaffGroup/StaffTypeDropdown:Dropdown", "Columns/Column3/SpawnStaffGroup/SpawnInStaffRoomToggle:Toggle",
+                "Columns/Column3/SpawnStaffGroup/{SpawnStaffButton,RegenerateAllStaffToolingButton,ClearStaffRoomOfAllowedEmployeeTypesButton,FireAllStaffButton}:Button",
+                "Columns/Column3/SpawnPassengersGroup/{PassengerDirectionDropdown,PassengerLocationDropdown}:Dropdown",
+                "Columns/Column3/SpawnPassengersGroup/{NeedsBathroomToggle,IsHungryToggle,IsTiredToggle,IsBoredToggle}:Toggle",
+                "Columns/Column3/SpawnPassengersGroup/{SpawnPassengersButton,SendAllPassengersHomeButton}:Button",
+                "Columns/Column4/ContractGroup/BusinessTypeDropdown:Dropdown", "Columns/Column4/ContractGroup/{AcceptRandomContractButton,RegenerateContractsButton}:Button",
+                "Columns/Column4/JobTaskGroup/{ClearAllJobTasksButton,RegenerateContinuousJobTasksButton,CleanAllFloorsButton}:Button",
+                "Columns/Column4/ConstructionGroup/{SimulateConstructionToggle,SimulateMaterialToggle}:Toggle",
+                "Columns/Column4/ConstructionGroup/{SummonContractorsButton,DismissContractorsButton,RebuildAllObjectsButton}:Button",
+                "Columns/Column4/FuelDepotGroup/{RestockFuelDepotsButton,DepleteFuelDepotsButton}:Button",
+                "Columns/Column5/NotificationGroup/{NotificationTypeDropdown,SeverityTypeDropdown}:Dropdown",
+                "Columns/Column5/NotificationGroup/{SendNotificationButton,DeleteNotificationButton}:Button", ":DevelopmentActionDisplayUI");
+            Tree(Node(development, "ConsoleDisplay"), "LogMessageList", "ConsoleInputField:InputField", "HeaderBar/{ShowLogsButton,ShowErrorsButton,ShowWarningsButton}:Button",
+                ":DevelopmentConsoleController,DevelopmentConsoleUI").GetComponent<DevelopmentConsoleUI>().logMessageContainerPrefab = Prefab("LogMessage", typeof(RectTransform), typeof(Text));
+            Tree(development, ":DevelopmentPanelUI");
+        }
+
+        private static void BuildManagementPanel(Transform menus)
+        {
+            var management = Node(menus, "ManagementPanel");
+            Tree(management, "MainTopPanel/{CEOButton,DashboardButton,EmailButton,EconomyButton,StaffButton,OperationsButton,ManualsButton}:Button");
+            Tree(Node(management, "CEOPanel"),
+                "CEOInformationDisplay/{FullNameValueText,AgeValueText,NationalityValueText,HomeCityValueText,BoardApprovalValueText,CurrentSalaryValueText,TotalSalaryEarnedValueText,PeopleCurrentlyManagingValueText}:Text",
+                "AirportInformationDisplay/{AirportNameValueText,ClosestCityValueText,CountryValueText,ContinentValueText,OverallAirportApprovalValueText,TotalRunwaysValueText,TotalAirportWorthValueText,TotalCompanyNetWorthValueText}:Text",
+                "AirportLogo:Image", ":CEOPanelUI");
+            Tree(Node(management, "DashboardPanel"), "WelcomeText:Text", "EmailAppPanel:Button", "EmailAppPanel/EmailStatusText:Text",
+                "WeatherAppPanel/{TimeText,DateText,CurrentTemperatureText,CurrentStateText,AirportNameText}:Text", "WeatherAppPanel/CurrentStateIcon:Image", "WeatherAppPanel/ConnectionStatus",
+                "BudgetAppPanel/IncomeDisplay/IncomeValueText:Text", "BudgetAppPanel/OutcomeDisplay/OutcomeValueText:Text", "BudgetAppPanel/BalanceDisplay/BalanceValueText:Text",
+                "DataAppPanel/{EmployeesDisplay,PassengersDisplay,BaggageDisplay,LandingAircraftsDisplay,ParkedAircraftsDisplay,DepartingAircraftsDisplay}:Text",
+                "DataAppPanel/ApprovalRatings/Airport/AirportRatingValueText:Text", "DataAppPanel/ApprovalRatings/Passengers/PassengersRatingValueText:Text",
+                "DataAppPanel/ApprovalRatings/Airlines/AirlinesRatingValueText:Text", "DataAppPanel/ApprovalRatings/GA/GARatingValueText:Text",
+                "DataAppPanel/ApprovalRatings/ApprovalRatingIconImage:Image", "OperationsAppPanel/OperationsDisplay/ContainerList", ":DashboardPanelUI");
+            Tree(Node(management, "EmailPanel"), "EmailDisplay/EmailViewport/EmailList", "TopPanel/{InboxButton,SavedMessagesButton,TrashButton}:Button",
+                "HeaderButtons/SearchField:InputField", "HeaderButtons/EmptyTrashButton:Button",
+                "SelectedEmailPanel/SelectedEmail/TextArea/{ToText,FromText,SubjectText,MessageText1,MessageText2,SignatureText}:Text",
+                "SelectedEmailPanel/SelectedEmail/TextArea/Image:Image,LayoutElement", "SelectedEmailPanel/ActionBar/{SentTimeText,SentDateText}:Text", ":EmailPanelUI");
+            BuildEconomyPanel(Node(management, "EconomyPanel"));
+            Tree(Node(management, "StaffPanel"), "EmployeeDisplay/EmployeeViewport/EmployeeList", "HeaderButtons/{StaffButton,ApplicantsButton,BoardButton}:Button",
+                "BoardPanel/ExecutiveSlotPanel:Text", "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}/{NameText,TitleText}:Text",
+                "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}:ExecutiveUI", "BoardPanel:BoardPanelUI", ":StaffPanelUI");
+            BuildOperationsPanel(Node(management, "OperationsPanel"));
+            Tree(Node(management, "ManualsPanel"), "HeaderText:Text", "ReturnButton:Button", "TutorialBranchesDisplay",
+                "TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList", ":ManualsPanelUI");
+            Tree(management, ":ManagementPanelController");
+        }
+
+        private static void BuildEconomyPanel(Transform economy)
+        {
+            var budget = Node(economy, "BudgetPanel");
+            Tree(Node(budget, "BudgetOverviewPanel"), "Header/BudgetScaleDropdown:Dropdown", ":BudgetOverviewPanelUI");
+            SliderContainers(Tree(Node(budget, "FeesPanel"), "InfoPanel", ":FeesPanelUI").GetComponent<FeesPanelUI>());
+            SliderContainers(Tree(Node(budget, "SalariesPanel"), "InfoPanel", ":SalariesPanelUI").GetComponent<SalariesPanelUI>());
+            Tree(budget, ":Image", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}:Button", ":BudgetPanelUI");
+            var loans = Tree(Node(economy, "LoansPanel"), "LoansDisplay", "ConnectionDisplay:Text");
+            for (int i = 0; i < 3; i++)
+                Tree(Node(loans, "LoansDisplay/Loan" + (i + 1)), "LoanDisplay/LoanInformationContainer/LoanInformation/AmountText:Text",
+                    "LoanDisplay/LoanInformationContainer/LoanInformation/PaymentDaysLeftText", "BankLogo:Image", "LoanDisplay/BankNameText:Text",
+                    "LoanDisplay/LoanInformationContainer/LoanValues/{AmountText,InterestPercentageText,PaymentPlanText,PaymentDaysLeftText,DailyCostText,TotalCostText}:Text",
+                    "LoanInteractionButton:Button", "LoanInteractionButton/Text:Text", ":LoanContainerUI");
+            Tree(loans, ":LoansPanelUI");
+            var contracts = Tree(Node(economy, "ContractPanel"), "HeaderButtons/{DisplayAcceptedContractsButton,DisplayOfferedContractsButton}:Button",
+                "ContractDisplay:Image", "ContractDisplay/ContractViewport/ContractList", "HeaderButtons/SortByContractTypeDropdown:Dropdown", ":ContractPanelUI");
+            contracts.GetComponent<ContractPanelUI>().contractContainerPrefab = Tree(Prefab("ContractContainer"), ":RectTransform,Image,Button",
+                "InformationList/Header/BusinessNameText:Text", "InformationList/Header/BusinessLogo:Image", "InformationList/Stars:Image", "InformationList/TextArea/{BusinessTypeText,BusinessClassText,RequirementsText,ExpiryDateText}:Text",
+                "TypeIcon:Image", "CheckMark:Image", ":ContractGridContainerUI").gameObject;
+            var procurement = Tree(Node(economy, "ProcurementPanel"), "InfoPanel", "NavigationMenu/{BackwardsButton,ForwardsButton}:Button",
+                "NavigationMenu/InputField:InputField", "NavigationMenu/InputField/Placeholder:Text", "NavigationMenu/InputField/LoadingSlider:Slider", "HeaderMenu/Logo:Button",
+                "HeaderMenu/{StructuresDropdown,ItemsDropdown,VehiclesDropdown,SystemsDropdown,OtherDropdown}:Dropdown", "ProcureableProductPanel/ProductList", ":ProcurementPanelUI");
+            procurement.Find("NavigationMenu/InputField").GetComponent<InputField>().placeholder = procurement.Find("NavigationMenu/InputField/Placeholder").GetComponent<Text>();
+            Tree(economy, ":EconomyPanelUI");
+        }
+
+        private static void BuildOperationsPanel(Transform operations)
+        {
+            var overview = Tree(Node(operations, "OperationsOverviewPanel"), ":OperationsOverviewPanelUI").GetComponent<OperationsOverviewPanelUI>();
+            var list = Node(overview.transform, "List");
+            Slider slider(string name) => Tree(list, name + ":Slider").Find(name).GetComponent<Slider>();
+            overview.airportStatusSlider = slider("AirportStatusSlider");
+            overview.tarmacLightsOnSlider = slider("TarmacLightsOnSlider");
+            overview.tarmacLightsOffSlider = slider("TarmacLightsOffSlider");
+            overview.avgas100LLRefuelingSlider = slider("Avgas100LLRefuelingSlider");
+            overview.jetA1RefuelingSlider = slider("JetA1RefuelingSlider");
+            overview.rampAgentServiceRoundSlider = slider("RampAgentServiceRoundSlider");
+            overview.cateringServiceSlider = slider("CateringServiceSlider");
+            overview.cleaningServiceSlider = slider("CleaningServiceSlider");
+            overview.deIcingServiceSlider = slider("DeIcingServiceSlider");
+            overview.baggageMainTransform = Node(list, "Baggage");
+            overview.baggageHandlingSystemSlider = Tree(overview.baggageMainTransform, "BaggageHandlingSystemSlider:Slider").Find("BaggageHandlingSystemSlider").GetComponent<Slider>();
+            overview.closeAllSecuritySlider = Tree(list, "CloseAllSecurity:Text", "CloseAllSecurity/CloseAllSecuritySlider:Slider").Find("CloseAllSecurity/CloseAllSecuritySlider").GetComponent<Slider>();
+            overview.alwaysAcceptGAToggle = Tree(list, "AlwaysAcceptGAToggle:Toggle").Find("AlwaysAcceptGAToggle").GetComponent<Toggle>();
+            overview.skipNightButton = Tree(list, "SkipNightButton:Button").Find("SkipNightButton").GetComponent<Button>();
+            Tree(Node(operations, "JobTasksPanel"), "JobTasksDisplay:Image", "JobTasksDisplay/JobTaskList", "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}:Button",
+                "HeaderButtons/{SortByJobTaskTypeDropdown,SortByJobTaskStatusDropdown}:Dropdown", ":JobTasksPanelUI");
+            var construction = Tree(Node(operations, "ConstructionPanel"), ":ConstructionPanelUI").GetComponent<ConstructionPanelUI>();
+            Button button(string name) => Tree(construction.transform, name + ":Button").Find(name).GetComponent<Button>();
+            construction.deployContractorsButton = button("DeployContractorsButton");
+            construction.deployMoreContractorsButton = button("DeployMoreContractorsButton");
+            construction.deployLessContractorsButton = button("DeployLessContractorsButton");
+            construction.deployAllContractorsButton = button("DeployAllContractorsButton");
+            construction.dismissContractorsButton = button("DismissContractorsButton");
+            construction.dismissMoreContractorsButton = button("DismissMoreContractorsButton");
+            construction.dismissLessContractorsButton = button("DismissLessContractorsButton");
+            construction.dismissAllContractorsButton = button("DismissAllContractorsButton");
+            construction.reviewContractButton = button("ReviewContractButton");
+            Tree(operations, ":OperationsPanelUI");
+        }
+
+        private static void BuildFlightPlannerPanel(Transform menus)
+        {
+            Tree(Node(menus, "FlightPlannerPanel"), ":Animator", "AllocationPanel/HeaderBar/AirlineLogo:Image", "PanelIcon", "Backgrounds",
+                "AllocationPanel/HeaderBar/HeaderText:Text", "AllocationPanel/AllocationDisplay/AllocationList", "FlightSchedulePanel/TimeMarker/TimeDisplay/{TimeText,DateText}:Text",
+                "FlightSchedulePanel/ScheduleControl/{MondayButton,TuesdayButton,WednesdayButton,ThursdayButton,FridayButton,SaturdayButton,SundayButton}:Button,Text",
+                "HeaderBar/{ReturnButton,CloseButton}:Button", "FlightPlanningSettings:Dropdown", "FlightSchedulePanel/ScheduleDisplay/FlightScheduleRowList",
+                "FlightSchedulePanel/ScheduleDisplay:FlightScheduleDisplayController", ":FlightPlannerPanelUI");
+        }
+
+        private static void BuildObjectPanels(Transform canvas)
+        {
+            Tree(Node(canvas, "ColorPickerPanel"), "ColorablePartDropdown:Dropdown", "{HueSlider,SaturationSlider,ValueSlider}:Slider", "ColorPreview:Image",
+                "ColorPresets:ColorPresets", ":ColorPickerPanelUI");
+            Tree(Node(canvas, "RightClickOptionsPanel"), "CurrentSelectedOption:RightClickOptionContainerUI", "OptionsList", ":RightClickOptionsPanelUI");
+            BuildObjectPanel(Node(canvas, "ObjectPanel"));
+            Tree(Node(canvas, "PassengerPanel"), "ThoughtBubble:Image,Text", "LockButton:Button", "PersonPhotoPos",
+                "PassportText/{LastNameText,FirstMiddleNameText,PassportNbrText,NationalityText,AgeText,GenderText,WeightText,HeightText,LowerStripText}:Text",
+                "DepartureBoardingPass/BoardingPassText/{NameText,FlightNbrText,DateText,TimeText,SeatClassText,SeatNbrText,FromDestinationText,FromDestinationIATACodeText,ToDestinationText,ToDestinationIATACodeText,SequenceText,BoardingTimeText}:Text",
+                "DepartureBoardingPass/BoardingPassText/{TicketSeatClassText,TicketSeatNbrText,TicketNameText,TicketFlightNbrText,TicketFromDestinationText,TicketToDestinationText,TicketDateText,TicketTimeText,TicketSequenceText}:Text",
+                "DepartureBoardingPass/{BoardingPassLogoBig,BoardingPassLogoSmall}:Image",
+                "ArrivalBoardingTicket/BoardingPassText/{TicketSeatClassText,TicketSeatNbrText,TicketNameText,TicketFlightNbrText,TicketFromDestinationText,TicketToDestinationText,TicketDateText,TicketTimeText,TicketSequenceText}:Text",
+                "ArrivalBoardingTicket/BoardingPassLogoSmall:Image", "BaggageTickets",
+                "PassengerNeeds/{Satisfaction,Hunger,Energy,Fun,Bladder}/Slider:Slider", "PassengerNeeds/{Satisfaction,Hunger,Energy,Fun,Bladder}/Slider/Fill Area:Image",
+                "PassengerNeeds:PassengerNeedsUI", ":PassengerUI");
+            Tree(Node(canvas, "EmployeePanel"), "ThoughtBubble:Image,Text", "LockButton:Button", "PersonPhotoPos",
+                "CardPanel/{TopBackground,CardBackground,BottomBackground}:Image",
+                "EmployeeCardText/{HeaderValueText,EmployeeNameValueText,EmployeeIDNbrValueText,EmployeeBirthDateValueText,EmployeeTitleValueText,EmployeeHiringDateValueText,IDNbrValueText}:Text",
+                ":EmployeeUI");
+            Tree(Node(canvas, "AssetPanel"), "{Destination1Display,Destination2Display,Destination3Display}/{CodeText,DestinationCityText,DestinationIATACodeText,FlightNbrText,DateText}:Text",
+                "{Destination1Display,Destination2Display,Destination3Display}/NotFoundText", "{Destination1Display,Destination2Display,Destination3Display}:DestinationDisplayUI",
+                "AssetDataDisplay/{OwnerValueText,ScannedValueText,TypeValueText,ContentValueText,StatusValueText}:Text",
+                "FlightDataDisplay/{NumberCodeText,FlightNbrText,DateText,DepartureIATACodeText}:Text", "FlightDataDisplay/AirlineLogo:Image",
+                "InteractionDisplay/{MarkAssetForRescueButton,MarkAssetForRemovalButton}:Button", ":AssetUI");
+            Tree(Node(canvas, "FlightInformationPanel"), "FlightAllocationButtons/{GoToAircraftButton,RescheduleFlightButton,CancelFlightButton,ClosePanelButton}:Button",
+                "DisplayGrahpics/LinkLeft", "DisplayGrahpics/LinkRight", "DisplayGrahpics/FlightDialogMessage:Text",
+                "FlightInfo/{FlightNbrText,FromValueText,ToValueText,FullAirlineName,AircraftTypeValueText,ExpectedArrivingPassengersValueText,ArrivalTimeValueText,TurnaroundTimeValueText,DepartureTimeValueText,ExpectedDepartingPassengersValueText,StatusValueText,NextArrivalValueText,FlightFrequencyValueText}:Text",
+                "FlightInfo/{AirlineLogo,RefuelIcon,CleaningIcon,MaintenanceIcon}:Image",
+                "AircraftInfo/{ModelValueText,ManufacturerValueText,WeightClassValueText,StatusValueText}:Text", "AircraftInfo/{FuelSlider,TurnaroundProgressSlider,HealthSlider}:Slider,Text",
+                "MapPlaceholder", ":FlightInformationDisplayUI");
+            Tree(Node(canvas, "GameTestVersionLabels"), ":GameTestVersionsLabelsHandler");
+        }
+
+        private static void BuildObjectPanel(Transform panel)
+        {
+            const string flight = "CurrentFlightDisplay/AirlineBanner/AirlineLogo:Image|CurrentFlightDisplay/AirlineBanner/AirlineNameText:Text|CurrentFlightDisplay/{FlightNbrText,DestinationText,DepartureTimeText,ClassText,StatusText,ErrorText}:Text|CurrentFlightDisplay/MessageBanner/MessageText:Text";
+            var data = Node(panel, "DataDisplay");
+            Tree(Node(data, "CheckInDeskDisplay"), (flight + "|ScheduleDisplay/ContainerList/List|:CheckInDeskUI").Split('|'));
+            Tree(Node(data, "SecurityStationDisplay"), "InteractionDisplay/PAXArea/PAXSlider:Slider", "InteractionDisplay/EMPArea/EMPSlider:Slider", ":SecurityStationUI");
+            Tree(Node(data, "BoardingDeskDisplay"), (flight + "|:BoardingDeskUI").Split('|'));
+            Tree(Node(data, "CargoBayDisplay"), "ContainerList/List", ":CargoBayUI");
+            Tree(Node(data, "VehicleDepotDisplay"), "Footer/CapacityText:Text", "ContainerList/List", ":VehicleDepotUI");
+            Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI");
+            Tree(Node(data, "StandDisplay"), "InteractionDisplay", "UpgradePanelPlaceholder", "DataDisplay/{StatusText,SizeText}:Text", "DataDisplay/DamagePercentage:Slider",
+                "DataDisplay/DamagePercentage/SliderText:Text",
+                "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CleaningProgress,CateringProgress,DeIcingProgress,CargoLoadingProgress,BoardingProgress}/IndicationLight:Image",
+                "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CleaningProgress,CateringProgress,DeIcingProgress,CargoLoadingProgress,BoardingProgress}/Text:Text",
+                "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CargoLoadingProgress,BoardingProgress}/ProgressText:Text",
+                ":StandUI");
+            Tree(Node(data, "RunwayDisplay"), "DataDisplay/InteractionDisplay", "InformationPanel/List/StatusRow/StatusValueText:Text",
+                "InformationPanel/List/{LengthText,OperationsCostText,FlightsInPatternText}:Text", "DataDisplay/TearPercentage:Slider", "DataDisplay/TearPercentage/SliderText:Text",
+                "UpgradePanelPlaceholder", "DataDisplay/RunwayOperationDropdown:Dropdown", ":RunwayUI");
+            Tree(Node(data, "BathroomDisplay"), ":BathroomUI");
+            Tree(Node(data, "StaffRoomDisplay"), ":StaffRoomUI");
+            Tree(Node(data, "BusinessRoomDisplay"), "BusinessLogo/Image:Image", "DataDisplay/{MainText,BusinessHappinessText}:Text", "FranchiseContractPanel/ContainerList/List",
+                ":BusinessRoomUI");
+            Tree(Node(data, "BaggageClaimAreaDisplay"), "ContainerList/List", ":BaggageClaimAreaUI");
+            Tree(Node(data, "BusDisplay"), "{LicensePlateNbrText,StatusText,PassengersText}:Text", "HealthPercentage:Slider", "HealthPercentage/SliderText:Text", ":BusUI");
+            Tree(Node(data, "FuelTruckDisplay"), "{LicensePlateNbrText,StatusText,FuelTypeText,FuelKGText}:Text", "{HealthPercentage,FuelPercentage}:Slider",
+                "{HealthPercentage,FuelPercentage}/SliderText:Text", ":FuelTruckUI");
+            Tree(Node(data, "TransitStructureDisplay"), "CurrentQueuersValueText:Text", ":TransitStructureUI");
+            Tree(panel, "ObjectUIArea/ObjectUIList", "ObjectNameInputField:InputField", ":ObjectPanelUI");
+        }
+
+        private static void BuildDialogs(Transform canvas)
+        {
+            Tree(Node(canvas, "SaveLoadPanel"), "{LoadGamePanel,SaveGamePanel}/Scroll View/Viewport/Content", "LoadGamePanel/LoadButton:Button", "SaveGamePanel/SaveButton:Button",
+                "SaveGamePanel/SaveNameInputField:InputField", ":SaveLoadPanelUI");
+            Tree(Node(canvas, "GameplaySettingsPanel"), "Panel/{EdgeScrollToggle,AutoSaveToggle}:Toggle", "Panel/{UnitSystemDropdown,ClockSettingDropdown}:Dropdown", "SaveButton:Button",
+                ":GameplaySettingsPanel");
+            Tree(Node(canvas, "AudioSettingsPanel"), "Panel/MuteToggle:Toggle", "Panel/VolumeSlider:Slider", "SaveButton:Button", ":AudioSettingsPanel");
+            Tree(Node(canvas, "HelpPanel"), "ArrowOverlayPanel", "HelpDisplay/Texts/{MainText1,MainText2,MainText3}:Text", "CloseButton:Button", ":HelpPanelUI");
+            var description = Tree(Node(canvas, "ObjectDescriptionPanel"), "{ObjectNameText,ObjectDescriptionText,ContractorCostText,OperatingCostText,HelperText}:Text",
+                ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();
+            description.rectTrans = description.GetComponent<RectTransform>();
+            description.objectNameText = description.transform.Find("ObjectNameText").GetComponent<Text>();
+            description.objectDescriptionText = description.transform.Find("ObjectDescriptionText").GetComponent<Text>();
+            description.contractorCostText = description.transform.Find("ContractorCostText").GetComponent<Text>();
+            description.operatingCostText = description.transform.Find("OperatingCostText").GetComponent<Text>();
+            description.helperText = description.transform.Find("HelperText").GetComponent<Text>();
+            Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI");
+            Tree(Node(canvas, "SelectedContract"), "HeaderText:Text", "BusinessLogo:Image", "TextArea/{TextAreaText,CancelationText,DateSignedText}:Text", "SignArea/{CEOSignature,BusinessSignature}",
+                "SignArea/{CEOSignatureName,BusinessSignatureName}:Text", "SignArea/{RejectButton,CancelButton}:Button", ":SelectedContractUI");
+            Tree(Node(canvas, "SceneMessagePanel"), ":Image", "MessageDisplay/TextArea/{HeaderText,MessageText}:Text", "MessageDisplay/TextArea/Buttons/AcceptButton:Button",
+                ":SceneMessagePanelUI");
+            Tree(Node(canvas, "DialogPanel"), "MessageText:Text", "{OKButton,YesButton,NoButton,CloseButton}:Button", ":DialogPanel");
+        }
+
+        // A ValueSliderContainerUI child (Slider, SliderValueDisplay/SliderValueText) for each such field of the panel.
+        private static void SliderContainers(Component panel)
+        {
+            foreach (var field in panel.GetType().GetFields().Where(f => f.FieldType == typeof(ValueSliderContainerUI)))
+                field.SetValue(panel, Tree(Node(panel.transform, field.Name), "Slider:Slider", "SliderValueDisplay/SliderValueText:Text", ":ValueSliderContainerUI")
+                    .GetComponent<ValueSliderContainerUI>());
+        }
+
+        // The child at path under root, created (with a RectTransform) where missing.
+        private static Transform Node(Transform root, string path)
+        {
+            Transform current = root;
+            foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
+                current = current.Find(name) ?? Create(name, current, typeof(RectTransform)).transform;
+            return current;
+        }
+
+        // Creates the nodes of each spec "path:Component,Component" under root ("{a,b}" expands to several paths); returns root.
+        private static Transform Tree(Transform root, params string[] specs)
+        {
+            foreach (string spec in specs)
+            {
+                root = root.gameObject.transform;
+                int brace = spec.IndexOf('{');
+                if (brace >= 0)
+                {
+                    int end = spec.IndexOf('}', brace);
+                    foreach (string part in spec.Substring(brace + 1, end - brace - 1).Split(','))
+                        Tree(root, spec.Substring(0, brace) + part + spec.Substring(end + 1));
+                    continue;
+                }
+                string[] pathAndTypes = spec.Split(':');
+                Transform node = Node(root, pathAndTypes[0]);
+                if (pathAndTypes.Length < 2) continue;
+                foreach (string typeName in pathAndTypes[1].Split(','))
+                {
+                    Type type = ComponentType(typeName);
+                    if (node.GetComponent(type) != null) continue;
+                    if (type == typeof(Button) && node.GetComponent<Image>() == null) node.gameObject.AddComponent<Image>();
+                    Component added = node.gameObject.AddComponent(type);
+                    if (added is Slider slider) slider.fillRect = (RectTransform)Tree(node, "Fill Area/Fill:Image").Find("Fill Area/Fill");
+                    if (added is Dropdown dropdown) dropdown.captionText = Tree(node, "Label:Text").Find("Label").GetComponent<Text>();
+                }
+            }
+            return root.gameObject.transform;
+        }
+
+        private static Transform Tree(GameObject root, params string[] specs) => Tree(root.transform, specs);
+
+        private static Type ComponentType(string name)
+        {
+            if (componentTypes == null)
+            {
+                componentTypes = new Dictionary<string, Type>();
+                foreach (var assembly in new[] { typeof(GameController).Assembly, typeof(Camera).Assembly, typeof(DigitalRuby.WeatherMaker.WeatherMakerScript).Assembly })
+                    foreach (Type type in assembly.GetTypes().Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericType))
+                        componentTypes[componentTypes.ContainsKey(type.Name) ? type.FullName : type.Name] = type;
+            }
+            return componentTypes.TryGetValue(name, out Type found) ? found : throw new ArgumentException("No component type " + name);
+        }
+    }
+}
