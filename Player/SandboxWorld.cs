@@ -1,8 +1,8 @@
 // The SandboxWorld scene, built in code: the controllers that GameController.LaunchGame starts, the world
 // folders and pools they look up, the data placeholders and the UI (SandboxWorldUI.cs).
 using System;
+using System.Collections.Generic;
 using System.Linq;
-using DigitalRuby.WeatherMaker;
 using UnityEngine;
 
 namespace AirportCEO.Player
@@ -11,19 +11,27 @@ namespace AirportCEO.Player
     {
         public static void BuildSandboxWorld()
         {
+            GameObject[] kept = Roots();
             // The UI first: its console display carries the log recorder that GameController.Awake subscribes.
             BuildSandboxUI();
             BuildDataPlaceholders();
             var camera = Create("Main Camera", Create("CameraRig", null).transform, typeof(Camera), typeof(AspectUtility), typeof(CameraController));
             camera.tag = "MainCamera";
             camera.GetComponent<Camera>().orthographic = true;
+            camera.GetComponent<CameraController>().cameraSpeed = Curve(0f, 20f, 1f, 400f);
+            camera.GetComponent<CameraController>().zoomSpeedCurve = Curve(0f, 5f, 1f, 60f);
             Create("Sun", null, typeof(Light));
             Create("Lightning", null, typeof(Light));
+            Create("MouseLight", null, typeof(Light), typeof(MouseLightHandler));
             BuildFolders();
             BuildControllers();
             BuildObjectPool();
             BuildWeather();
+            foreach (GameObject root in Roots().Except(kept).Append(prefabs.gameObject).ToArray())
+                Deserialize(root);
         }
+
+        private static GameObject[] Roots() => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToArray();
 
         // Sets each named field of target to blank art: count sprites or colours for an array, one for a single field.
         private static void Fill(object target, int count, params string[] fields)
@@ -34,7 +42,10 @@ namespace AirportCEO.Player
                 Type type = field.FieldType;
                 if (type == typeof(Sprite[])) field.SetValue(target, BlankSprites(count));
                 else if (type == typeof(Sprite)) field.SetValue(target, BlankSprite());
+                else if (type == typeof(Material)) field.SetValue(target, new Material { name = name });
                 else if (type == typeof(Texture2D)) field.SetValue(target, new Texture2D(4, 4));
+                else if (type == typeof(AudioClip)) field.SetValue(target, AudioClip.Create(name, 44100, 1, 44100, false));
+                else if (type == typeof(AudioClip[])) field.SetValue(target, Enumerable.Range(0, count).Select(i => AudioClip.Create(name + i, 44100, 1, 44100, false)).ToArray());
                 else if (type == typeof(Color[])) field.SetValue(target, Enumerable.Range(0, count).Select(i => Color.HSVToRGB(i / (float)count, 0.5f, 0.8f)).ToArray());
                 else throw new ArgumentException("Cannot fill " + name);
             }
@@ -42,37 +53,33 @@ namespace AirportCEO.Player
 
         private static T Add<T>(string name, Transform parent) where T : Component => Create(name, parent, typeof(T)).GetComponent<T>();
 
-        private static void Children(Transform parent, params string[] names)
-        {
-            foreach (string name in names) Create(name, parent);
-        }
 
         private static void BuildDataPlaceholders()
         {
             var data = Create("DataPlaceholders", null).transform;
-            Add<DataPlaceholder>("DataPlaceholder", data);
+            Fill(Add<DataPlaceholder>("DataPlaceholder", data), 4, "normalCursor", "genericSquare", "genericCircle", "nonLitMateral", "generalDiffuseMaterial",
+                "smallAsphaltSprites", "environmentTerrainObjectSprites", "environmentTerrainObjectColors");
             var person = Add<DataPlaceholderPerson>("DataPlaceholderPerson", data);
             person.personPhotoContainer = Tree(Prefab("PersonPhoto", typeof(RectTransform)), "Head/{Face,Eyes,Mouth,Nose,Hair}:Image", "Clothes:Image", ":PersonPhotoUI").gameObject;
             Fill(person, 16, "personSkinColor", "personShirtColors", "hairColors", "personColorsForNonColorable", "personPantsColors", "rampEmployeeColors", "hairStyles", "headTypes",
                 "personTopDownClothesColorable", "personTopDownClothesNonColorable", "rampEmployeeClothes", "rampEmployeeHeadWear", "airportStaffEmployeeClothes",
                 "securityEmployeeClothes", "personShoes", "personPhotoFacesFemale", "personPhotoFacesMale", "personPhotoHairsFemale", "personPhotoHairsMale", "personPhotoNoses",
                 "personPhotoMouthsFemale", "personPhotoMouthsMale", "personPhotoEyes", "personPhotoClothesNonColorableFemale", "personPhotoClothesNonColorableMale", "personPhotoClothesColorable");
-            Add<DataPlaceholderAudio>("DataPlaceholderAudio", data);
+            Fill(Add<DataPlaceholderAudio>("DataPlaceholderAudio", data), 4, "terminalAmbiance", "touchDown", "genericStandAmbiance", "propLoops", "propShutDown1",
+                "propStartUp1", "propTakeoffSounds", "jetLoops", "jetShutDown1", "jetStartUp1", "jetTakeoffSounds");
             Add<DataPlaceholderColors>("DataPlaceholderColors", data);
-            Add<DataPlaceholderUI>("DataPlaceholderUI", data);
+            var ui = Add<DataPlaceholderUI>("DataPlaceholderUI", data);
+            ui.announcer = Prefab("Announcer", typeof(Announcer));
+            Fill(ui, 4, "UICross", "UICheckMark", "UIExclamation", "UIQuestionMark", "UIStaff", "UITools");
             Add<DataPlaceholderStructures>("DataPlaceholderStructures", data);
         }
 
         private static void BuildFolders()
         {
-            var folder = Create("GameObjectsFolder", null).transform;
-            Children(folder, "LocationPoints", "Structures", "PrebuiltStructures", "Zones", "Items", "Rooms", "Containers", "Agents");
-            Create("GenericSpawnPoint", folder.Find("LocationPoints"));
-            Children(folder.Find("Structures"), "TerminalFoundation", "TerminalWall", "SideWalk", "Road", "Floor", "BusStop", "Taxiway", "Stand", "Tarmac", "Runway", "TerrainObject", "OtherStructures");
-            Children(folder.Find("PrebuiltStructures"), "PrebuiltRoad");
-            Children(folder.Find("Items"), "ConveyorBelt", "OtherItems");
-            Children(folder.Find("Containers"), "GenericAsset", "EmailContainer", "EmployeeContainer");
-            Children(folder.Find("Agents"), "Aircraft", "Vehicle");
+            Tree(Create("GameObjectsFolder", null).transform, "LocationPoints/GenericSpawnPoint",
+                "Structures/{TerminalFoundation,TerminalWall,SideWalk,Road,Floor,BusStop,Taxiway,Stand,Tarmac,Runway,TerrainObject,OtherStructures}",
+                "PrebuiltStructures/PrebuiltRoad", "Zones", "Items/{ConveyorBelt,OtherItems}", "Rooms", "Containers/{GenericAsset,EmailContainer,EmployeeContainer}",
+                "Agents/{Aircraft,Vehicle}");
         }
 
         private static void BuildControllers()
@@ -97,6 +104,9 @@ namespace AirportCEO.Player
             Add<EconomyController>("EconomyController", controllers);
             var traffic = Add<TrafficController>("TrafficController", controllers);
             Create("RoadLocationPoints", traffic.transform);
+            traffic.personCarPrefab = Vehicle("PersonCar", typeof(PersonCarController));
+            traffic.busPrefab = Vehicle("Bus", typeof(BusController));
+            traffic.deliveryTruckPrefab = Vehicle("DeliveryTruck", typeof(DeliveryTruckController));
             var airTraffic = Add<AirTrafficController>("AirTrafficController", controllers);
             airTraffic.DHC6 = Aircraft(Enums.AircraftType.DHC6, "de Havilland Canada", "DHC-6 Twin Otter", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 19, 10, 1480, 337, 1466f);
             airTraffic.Cessna208 = Aircraft(Enums.AircraftType.CESSNA208, "Cessna", "208 Caravan", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 9, 5, 1982, 344, 1257f);
@@ -106,83 +116,164 @@ namespace AirportCEO.Player
             airTraffic.BAE146 = Aircraft(Enums.AircraftType.BAE146, "British Aerospace", "BAe 146", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 82, 17, 3650, 789, 11728f);
             airTraffic.B737600 = Aircraft(Enums.AircraftType.B737600, "Boeing", "737-600", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 110, 22, 5648, 828, 26020f);
             airTraffic.B737800 = Aircraft(Enums.AircraftType.B737800, "Boeing", "737-800", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 162, 27, 5765, 842, 26020f);
+            // A clean livery for each aircraft type (the fallback LiveryController.GetLivery gives every airline).
+            Add<LiveryController>("LiveryController", controllers).allLiveriesList = Enum.GetValues(typeof(Enums.AircraftType)).Cast<Enums.AircraftType>()
+                .Where(type => type != Enums.AircraftType.Unspecified).Select(type =>
+                {
+                    var livery = Tree(Prefab(type + "CleanLivery"), "Sprite:SpriteRenderer", ":Livery").GetComponent<Livery>();
+                    livery.aircraftType = type;
+                    livery.isClean = true;
+                    return new AirlineLivery { aircraftType = type, liveries = new List<GameObject> { livery.gameObject } };
+                }).ToList();
             Add<ConstructionController>("ConstructionController", controllers);
             Add<ProcurementController>("ProcurementController", controllers);
-            Add<UpgradeButtonController>("UpgradeButtonController", controllers);
+            // The test path that LaunchGame requests runs between two points of the starting (walkable) grid area.
             var pathPerson = Create("PathRequestManagerPerson", controllers, typeof(PathFindingPerson), typeof(PathRequestManagerPerson)).transform;
-            Children(pathPerson, "Start", "End");
+            Create("Start", pathPerson).transform.position = new Vector3(740f, 250f);
+            Create("End", pathPerson).transform.position = new Vector3(760f, 250f);
+            pathPerson.GetComponent<PathRequestManagerPerson>().permissions = new PersonPermissions { globalAccess = true };
             Add<GridController>("GridController", controllers);
             Add<TravelController>("TravelController", controllers);
-            Create("BuildingController", controllers, typeof(ObjectPlacementController), typeof(BuildingController));
+            Add<TaxiwayController>("TaxiwayController", controllers);
+            var building = Create("BuildingController", controllers, typeof(ObjectPlacementController), typeof(BuildingController)).GetComponent<BuildingController>();
+            building.vegetation = Structure<EnvironmentTerrainObject>("Vegetation", Enums.StructureType.Vegetation, new Vector2(1f, 1f), "Shadow:SpriteRenderer").gameObject;
+            building.contractorLoadingSite = DeliverySite("ContractorDeliverySite", Enums.StructureType.ContractorDeliverySite);
+            building.deliverySite = DeliverySite("DeliverySite", Enums.StructureType.DeliverySite);
             Add<DemolitionController>("DemolitionController", controllers);
             Add<DevelopmentActionController>("DevelopmentActionController", controllers);
             Add<PlacementController>("PlacementController", controllers).dragPlaceholder =
-                Tree(Prefab("Dragger", typeof(SpriteRenderer), typeof(DraggerManager)), "Text:Text").gameObject;
+                Tree(Prefab("Dragger", typeof(SpriteRenderer), typeof(DraggerManager)), "Text:RectTransform,Text").gameObject;
             Add<SelectionController>("SelectionController", controllers);
             BuildEnvironment(controllers);
             BuildAudio(controllers);
         }
 
-        // An aircraft prefab: the AircraftController with its model data (public figures of the type).
+        // A curve through the given (time, value) pairs.
+        private static AnimationCurve Curve(params float[] points) => new AnimationCurve(Enumerable.Range(0, points.Length / 2).Select(i => new Keyframe(points[2 * i], points[2 * i + 1])).ToArray());
+
+        // An aircraft prefab: the AircraftController with its model data (public figures of the type; speeds and thrust are stand-in values)
+        // and the children, managers and inspector references that AircraftController.Awake and the managers read.
         private static GameObject Aircraft(Enums.AircraftType type, string manufacturer, string model, Enums.ThreeStepScale weightClass, Enums.AircraftEngineType engine,
             Enums.FuelType fuel, int maxPax, int seatRows, int rangeKM, int speedKMh, float fuelLiters)
         {
-            var aircraft = Prefab(type.ToString(), typeof(AircraftController)).GetComponent<AircraftController>();
+            var aircraft = Tree(Prefab(type.ToString()), "Sprite:SpriteRenderer", "Sprite/Shadow:SpriteRenderer,ShadowRotator", "Sprite/Livery", "Sprite/NightWindows:SpriteRenderer",
+                "Effects/{LeftEngineExhaust,RightEngineExhaust,LeftTouchDownFX,RightTouchDownFX}:ParticleSystem", "Effects:AircraftEffectsManager",
+                "Lights:AircraftLightManager", "Audio:AircraftAudioManager", "Doors:AircraftDoorManager", "ServicePoints/Employee/{FrontStairs,RearStairs}",
+                "ServicePoints/Vehicle/{ServiceTruck,FuelTruck,CateringTruck,BeltLoader}", "ServicePoints/Cargo/CargoPoint",
+                ":Rigidbody2D,AircraftAnimationManager,AircraftController").GetComponent<AircraftController>();
             aircraft.am = new AircraftModel
             {
                 aircraftType = type, manufacturer = manufacturer, modelNbr = model, weightClass = weightClass, aircraftEngineType = engine, fuelType = fuel,
-                maxPax = maxPax, seatRows = seatRows, rangeKM = rangeKM, speedKMh = speedKMh, fuelTankCapacityLiters = fuelLiters, currentFuelTankLevelLiters = fuelLiters
+                maxPax = maxPax, seatRows = seatRows, rangeKM = rangeKM, speedKMh = speedKMh, fuelTankCapacityLiters = fuelLiters, currentFuelTankLevelLiters = fuelLiters,
+                requiresBeltLoader = weightClass != Enums.ThreeStepScale.Small, hasCateringDoor = weightClass == Enums.ThreeStepScale.Large,
+                taxiSpeed = 8f, liftOffSpeed = 20f + 10f * (int)weightClass, thrust = 10f + 5f * (int)weightClass
             };
+            aircraft.GetComponentInChildren<ShadowRotator>(true).referenceTransform = aircraft.transform;
+            var lights = aircraft.GetComponentInChildren<AircraftLightManager>(true);
+            Bind(lights, "beaconLight", "landingLight", "taxiLight");
+            lights.strobes = new List<SpriteRenderer> { Tree(lights.transform, "StrobeLeft:SpriteRenderer").Find("StrobeLeft").GetComponent<SpriteRenderer>(),
+                Tree(lights.transform, "StrobeRight:SpriteRenderer").Find("StrobeRight").GetComponent<SpriteRenderer>() };
+            var audio = aircraft.GetComponentInChildren<AircraftAudioManager>(true);
+            Bind(audio, "audioShut", "audioStart", "touchDown", "reverserEngines", "takeOffSound");
+            audio.engines = new[] { Tree(audio.transform, "EngineLeft:AudioSource").Find("EngineLeft").GetComponent<AudioSource>(),
+                Tree(audio.transform, "EngineRight:AudioSource").Find("EngineRight").GetComponent<AudioSource>() };
+            Bind(aircraft.GetComponentInChildren<AircraftDoorManager>(true), "rightFrontDoor", "leftFrontDoor", "rightRearDoor", "leftRearDoor", "frontCargoDoor",
+                "rearCargoDoor", "passengerEntryDoorFront", "passengerEntryDoorRear", "cateringTruckDoor");
+            Bind(aircraft.GetComponent<AircraftAnimationManager>(), "flapsAnimator", "doorAnimator", "propAnimator");
             return aircraft.gameObject;
+        }
+
+        // A placeable structure prefab: its sprite, the overlay OverlayHandler reads and a boundary around gridSize tiles centred on it.
+        private static T Structure<T>(string name, Enums.StructureType type, Vector2 gridSize, params string[] specs) where T : PlaceableStructure
+        {
+            var structure = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
+                "Overlay/OverlayEffect:ParticleSystem", "Overlay:OverlayHandler", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler" }.Concat(specs)
+                .Append(":" + typeof(T).Name).ToArray()).GetComponent<T>();
+            structure.structureType = type;
+            structure.objectName = name;
+            structure.objectGridSize = gridSize;
+            structure.hasOverlaySprite = true;
+            structure.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f + 0.5f, -gridSize.y / 2f + 0.5f);
+            structure.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f - 0.5f, gridSize.y / 2f - 0.5f);
+            return structure;
+        }
+
+        // A delivery site prefab: a transit structure with the location points and vehicle paths TransitStructureController.Awake reads.
+        private static GameObject DeliverySite(string name, Enums.StructureType type)
+        {
+            var site = Structure<DeliverySiteController>(name, type, new Vector2(16f, 7f), "LocationPoints/{PersonDeboardingPoint,PersonAssemblyPoint,PersonBoardingPoint,VehicleEntryPoint}",
+                "LocationPoints/VehicleEntryPath/{0,1}", "LocationPoints/VehicleExitPath/{0,1}");
+            var points = site.transform.Find("LocationPoints");
+            points.Find("VehicleEntryPoint").localPosition = new Vector3(-8f, 0f);
+            points.Find("VehicleEntryPath/0").localPosition = new Vector3(-4f, 0f);
+            points.Find("VehicleEntryPath/1").localPosition = new Vector3(0f, 0f);
+            points.Find("VehicleExitPath/0").localPosition = new Vector3(4f, 0f);
+            points.Find("VehicleExitPath/1").localPosition = new Vector3(8f, 0f);
+            points.Find("PersonDeboardingPoint").localPosition = new Vector3(0f, 2f);
+            points.Find("PersonAssemblyPoint").localPosition = new Vector3(0f, 2.5f);
+            points.Find("PersonBoardingPoint").localPosition = new Vector3(0f, 2f);
+            return site.gameObject;
         }
 
         private static void BuildEnvironment(Transform parent)
         {
-            var environment = Create("EnvironmentController", parent).transform;
-            Children(environment, "Grid", "Ground", "UnlockableAreas");
-            var ground = environment.Find("Ground");
-            Create("Patches", ground);
-            foreach (string overlay in new[] { "SummerOverlay", "WinterOverlay", "SpringOverlay", "AutumOverlay", "BackgroundSummerOverlay", "BackgroundWinterOverlay", "BackgroundSpringOverlay", "BackgroundAutumOverlay" })
-                Create(overlay, ground, typeof(MeshRenderer));
-            Create("GroundOverlay", environment, typeof(SpriteRenderer));
-            Create("GroundOverlayLarge", environment, typeof(SpriteRenderer));
-            Children(environment.Find("UnlockableAreas"), "Left", "TopLeft", "Top", "TopRight", "Right");
-            environment.gameObject.AddComponent<EnvironmentController>();
+            var controller = Tree(Create("EnvironmentController", parent).transform, "Grid", "Ground/Patches",
+                "Ground/{SummerOverlay,WinterOverlay,SpringOverlay,AutumOverlay,BackgroundSummerOverlay,BackgroundWinterOverlay,BackgroundSpringOverlay,BackgroundAutumOverlay}:MeshRenderer",
+                "{GroundOverlay,GroundOverlayLarge}:SpriteRenderer", "UnlockableAreas/{Left,TopLeft,Top,TopRight,Right}", ":EnvironmentController").GetComponent<EnvironmentController>();
+            controller.generateObjects = true;
+            controller.offsetSize = 50f;
+            controller.grid = Prefab("Grid", typeof(SpriteRenderer));
+            // Season overlay weights over the season value (day of the 12-day year + 2), following WorldTimeData's seasons.
+            controller.summerLayover = Curve(4f, 0f, 5f, 1f, 8f, 1f, 9f, 0f);
+            controller.autumLayover = Curve(7f, 0f, 8f, 1f, 11f, 1f, 12f, 0f);
+            controller.winterLayover = Curve(10f, 0f, 11f, 1f, 14f, 1f, 15f, 0f);
+            controller.springLayover = Curve(3f, 1f, 5f, 1f, 6f, 0f, 13f, 0f, 14f, 1f, 15f, 1f);
+            var road = Structure<PlaceableRoad>("Road", Enums.StructureType.Road, new Vector2(4f, 4f), "Sprite/Foundation:SpriteRenderer", ":RoadNodeAttacher,RoadBuilder");
+            road.roadType = Enums.RoadType.NormalRoad;
+            road.affectsRoadNodes = true;
+            controller.road = road.gameObject;
         }
 
         private static void BuildAudio(Transform parent)
         {
-            var audio = Create("AudioController", parent).transform;
-            foreach (string source in new[] { "CoreSimulationAudioSource", "BuildingSimulationAudioSource", "AgentSimulationAudioSource", "UIAudioSource", "UIButtonAudioSource", "NightAmbience" })
-                Create(source, audio, typeof(AudioSource));
-            Create("GameAudioPool", audio);
-            var controller = audio.gameObject.AddComponent<AudioController>();
-            controller.genericAudioSourcePrefab = Prefab("GenericAudioSource", typeof(AudioSource));
+            Tree(Create("AudioController", parent).transform, "{CoreSimulationAudioSource,BuildingSimulationAudioSource,AgentSimulationAudioSource,UIAudioSource,UIButtonAudioSource,NightAmbience}:AudioSource",
+                "GameAudioPool", ":AudioController").GetComponent<AudioController>().genericAudioSourcePrefab = Prefab("GenericAudioSource", typeof(AudioSource));
         }
 
         private static void BuildObjectPool()
         {
             var pool = Create("ObjectPoolController", null).transform;
-            Children(pool, "PlaceablePool", "PersonPool", "VehiclePool", "OtherPool");
-            Children(pool.Find("PersonPool"), "Passengers", "Employees", "Contractors", "Bags", "Tools", "Commodities");
-            Children(pool.Find("VehiclePool"), "Cars", "Busses", "DeliveryTrucks", "Trailers");
-            Children(pool.Find("VehiclePool/Trailers"), "BaggageCarts");
-            Children(pool.Find("PlaceablePool"), "StructuresPool", "ItemsPool");
-            Children(pool.Find("PlaceablePool/StructuresPool"), "TerminalFoundations", "TerminalWalls", "ZoneTiles", "Sidewalks", "Tarmacs", "GenericRoads", "ServiceRoads", "SmallTaxiways", "LargeTaxiways");
-            Children(pool.Find("PlaceablePool/ItemsPool"), "ConveyorBelts", "QueuePoints");
-            Children(pool.Find("OtherPool"), "GenericSpriteObjects");
-            pool.gameObject.AddComponent<ObjectPoolController>();
+            Tree(pool, "PersonPool/{Passengers,Employees,Contractors,Bags,Tools,Commodities}", "VehiclePool/{Cars,Busses,DeliveryTrucks}", "VehiclePool/Trailers/BaggageCarts",
+                "PlaceablePool/StructuresPool/{TerminalFoundations,TerminalWalls,ZoneTiles,Sidewalks,Tarmacs,GenericRoads,ServiceRoads,SmallTaxiways,LargeTaxiways}",
+                "PlaceablePool/ItemsPool/{ConveyorBelts,QueuePoints}", "OtherPool/GenericSpriteObjects");
+            var controller = pool.gameObject.AddComponent<ObjectPoolController>();
+            controller.person = Tree(Prefab("Person", typeof(Animator), typeof(PersonAnimationManager)),
+                "Sprite/ProgressBar:SpriteRenderer,ProgressBarUI", "Sprite/ProgressBar/Filler:SpriteRenderer", "Sprite/InteractionEffect:ParticleSystem,InteractionEffectHandler",
+                "Sprite/SpeechBubble/SpeechBubbleSprite:SpriteRenderer,Animator", "Sprite/SpeechBubble/SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", "Sprite/SpeechBubble:SpeechBubbleUI",
+                "Sprite/Head:SpriteRenderer", "Sprite/Head/{HeadWear,LeftEye,RightEye,Hair}:SpriteRenderer", "Sprite/Shoulders:SpriteRenderer",
+                "Sprite/Shoulders/{UpperArm,UpperArmLeft}:SpriteRenderer", "Sprite/Shoulders/UpperArm/RightUnderArm:SpriteRenderer",
+                "Sprite/Shoulders/UpperArm/RightUnderArm/RightHand:SpriteRenderer", "Sprite/Shoulders/UpperArm/RightUnderArm/RightHand/Inventory",
+                "Sprite/Shoulders/UpperArmLeft/LeftUnderArm:SpriteRenderer", "Sprite/Shoulders/UpperArmLeft/LeftUnderArm/LeftHand:SpriteRenderer",
+                "Sprite/Shoulders/UpperArmLeft/LeftUnderArm/LeftHand/Inventory", "Sprite/Shoulders/{BackInventory,FrontInventory}",
+                "Sprite/Legs/Right/{RightUpperLeg,RightLowerLeg,RightFoot}:SpriteRenderer", "Sprite/Legs/Left/{LeftUpperLeg,LeftLowerLeg,LeftFoot}:SpriteRenderer").gameObject;
+            controller.terminalAmbiance = Prefab("TerminalAmbiance", typeof(AudioSource));
+            controller.bag = Tree(Prefab("Bag"), "Sprite:SpriteRenderer", "DirectionTransform", ":BagController").gameObject;
+            controller.tool = Tree(Prefab("Tool"), "Sprite:SpriteRenderer", "DirectionTransform", ":ToolController").gameObject;
+            controller.goods = Tree(Prefab("Goods"), "Sprite:SpriteRenderer", "DirectionTransform", ":GoodsController").gameObject;
+            controller.genericSpriteObject = Prefab("GenericSpriteObject", typeof(SpriteRenderer));
         }
+
+        // A road vehicle prefab: the controller with the lights, audio, exhaust, boundary and trailer hitch that VehicleController.Initialize finds.
+        private static GameObject Vehicle(string name, Type controller) => Tree(Prefab(name), "Sprite:SpriteRenderer",
+            "Lights/{HeadLightRight,HeadLightLeft,RearLightRight,RearLightLeft}:Light", "Lights/{WarningLights,DecorationLights}", "Lights:VehicleLightManager",
+            "Audio:VehicleAudioManager", "Exhaust:ParticleSystem", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler", "TurnPosition",
+            "TrailerHitch/{TrailerAttachmentPoint,TrailerRotationPoint}", ":" + controller.Name).gameObject;
 
         private static void BuildWeather()
         {
-            var weather = Create("WeatherController", null).transform;
-            var system = Create("WeatherSystem", weather, typeof(WeatherMakerScript), typeof(WeatherMakerConfigurationScript)).transform;
-            foreach (string fall in new[] { "Rain", "Snow", "Hail", "Sleet" })
-                Create(fall, system, typeof(WeatherMakerFallingParticleScript2D));
-            Create("Wind", system, typeof(WeatherMakerWindScript));
-            Create("Fog", system, typeof(WeatherMakerFullScreenFogScript));
-            weather.gameObject.AddComponent<WeatherController>();
+            Tree(Create("WeatherController", null).transform, "WeatherSystem:WeatherMakerScript,WeatherMakerConfigurationScript",
+                "WeatherSystem/{Rain,Snow,Hail,Sleet}:WeatherMakerFallingParticleScript2D", "WeatherSystem/Wind:WeatherMakerWindScript",
+                "WeatherSystem/Fog:WeatherMakerFullScreenFogScript", ":WeatherController");
         }
     }
 }

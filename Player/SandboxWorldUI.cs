@@ -20,8 +20,13 @@ namespace AirportCEO.Player
             BuildTopPanel(canvas);
             Node(canvas, "FundsUpdateTransform");
             Tree(Node(canvas, "BottomPanel"), "BuildButtons/{StructuresButton,InfrastructureButton,ItemsButton,AreasButton}:Button", ":BottomPanelUI");
-            Tree(Node(canvas, "PlaceablePanel"), "StructuresViewport", "InfrastructureViewport", "ItemsViewport", "AreasViewport", "SearchField:InputField",
-                "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI");
+            var placeable = Tree(Node(canvas, "PlaceablePanel"), "StructuresViewport", "InfrastructureViewport", "ItemsViewport", "AreasViewport", "SearchField:InputField",
+                "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI,UpgradeButtonController");
+            var upgrades = placeable.GetComponent<UpgradeButtonController>();
+            Bind(upgrades, "conveyorBeltSystemButtonTransform", "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
+                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform", "fuelButtonTransform");
+            upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
+            upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
                 ":Animator,GameMenuPanelUI");
             BuildDevelopmentPanel(canvas);
@@ -29,6 +34,8 @@ namespace AirportCEO.Player
             BuildFlightPlannerPanel(menus);
             BuildObjectPanels(canvas);
             BuildDialogs(canvas);
+            Tree(Create("SelectionCanvas", null, typeof(RectTransform), typeof(Canvas)).transform, "SelectionImage:Image,BubbleEffectHandler", ":SelectionCanvas");
+            Tree(Node(ui, "ConnectionLines"), "Lines", ":LineRenderer,ConnectionLineHandler");
             Tree(Node(ui, "SpeechBubble"), "SpeechBubbleSprite:SpriteRenderer,Animator", "SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", ":SpeechBubbleUI");
         }
 
@@ -40,11 +47,11 @@ namespace AirportCEO.Player
                 "TimeControl/{GameMenuButton,PauseTimeButton,NormalTimeButton,DoubleTimeButton,TripleTimeButton}:Button",
                 "MoneyDisplay/{TotalFundsText,HourlyBalanceText}:Text", "PanelButtons/EmailButton:Button,Text,Image",
                 "PanelButtons/{WeatherButton,FlightScheduleButton,GAButton}:Button", "PanelButtons/GAButton/OverlayImage:Image",
-                "NotificationsBar/{GenericNotifiactionsButton,ContractsAndReportsButton,OperationsAndIncidentsButton}:Button", "NotificationsBar:NotificationsBarUI", ":StatusBarUI");
+                "NotificationsBar/{GenericNotifiactionsButton,ContractsAndReportsButton,OperationsAndIncidentsButton}:Button,BubbleEffectHandler", "NotificationsBar:NotificationsBarUI", ":StatusBarUI");
             Tree(Node(top, "WeatherPanel"), "ConnectionStatus", "CurrentWeatherDisplay/WeatherIcon:Image",
                 "CurrentWeatherDisplay/{ConditionText,TemperatureText,WindText,HumidityText,PrecipitationText}:Text", "ForecastList", ":Animator,WeatherPanelUI");
             var schedule = Tree(Node(top, "FlightSchedulePanel"), "TransformHolder", "ArrivalsDisplay/ArrivalsList", "DeparturesDisplay/DeparturesList", ":Animator,FlightScheduleUI");
-            schedule.GetComponent<FlightScheduleUI>().flightScheduleContainerPrefab = Tree(Prefab("FlightScheduleContainer"),
+            schedule.GetComponent<FlightScheduleUI>().flightScheduleContainerPrefab = Tree(Prefab("FlightScheduleContainer", typeof(RectTransform)),
                 "{FlightNbrText,DestinationText,GateText,TimeText,StatusText}:Text", ":FlightScheduleContainerUI").gameObject;
             Tree(Node(top, "NotificationsPanel"), "ContainerList/List", ":Animator,NotificationsPanelUI");
             Tree(Node(top, "GAPanel"), "MainPanel/ButtonPanel/{AcceptButton,RejectButton}:Button", "MainPanel/MainText:Text", ":Animator,GAPanelUI");
@@ -145,35 +152,20 @@ namespace AirportCEO.Player
         private static void BuildOperationsPanel(Transform operations)
         {
             var overview = Tree(Node(operations, "OperationsOverviewPanel"), ":OperationsOverviewPanelUI").GetComponent<OperationsOverviewPanelUI>();
-            var list = Node(overview.transform, "List");
-            Slider slider(string name) => Tree(list, name + ":Slider").Find(name).GetComponent<Slider>();
-            overview.airportStatusSlider = slider("AirportStatusSlider");
-            overview.tarmacLightsOnSlider = slider("TarmacLightsOnSlider");
-            overview.tarmacLightsOffSlider = slider("TarmacLightsOffSlider");
-            overview.avgas100LLRefuelingSlider = slider("Avgas100LLRefuelingSlider");
-            overview.jetA1RefuelingSlider = slider("JetA1RefuelingSlider");
-            overview.rampAgentServiceRoundSlider = slider("RampAgentServiceRoundSlider");
-            overview.cateringServiceSlider = slider("CateringServiceSlider");
-            overview.cleaningServiceSlider = slider("CleaningServiceSlider");
-            overview.deIcingServiceSlider = slider("DeIcingServiceSlider");
-            overview.baggageMainTransform = Node(list, "Baggage");
-            overview.baggageHandlingSystemSlider = Tree(overview.baggageMainTransform, "BaggageHandlingSystemSlider:Slider").Find("BaggageHandlingSystemSlider").GetComponent<Slider>();
-            overview.closeAllSecuritySlider = Tree(list, "CloseAllSecurity:Text", "CloseAllSecurity/CloseAllSecuritySlider:Slider").Find("CloseAllSecurity/CloseAllSecuritySlider").GetComponent<Slider>();
-            overview.alwaysAcceptGAToggle = Tree(list, "AlwaysAcceptGAToggle:Toggle").Find("AlwaysAcceptGAToggle").GetComponent<Toggle>();
-            overview.skipNightButton = Tree(list, "SkipNightButton:Button").Find("SkipNightButton").GetComponent<Button>();
+            Bind(overview, "airportStatusSlider", "airportStatusText", "tarmacLightsOnSlider", "tarmacLightsOnSliderHandleText", "tarmacLightsOffSlider",
+                "tarmacLightsOffSliderHandleText", "alwaysAcceptGAToggle", "baggageHandlingSystemSlider", "baggageHandlingStatusText", "avgas100LLRefuelingSlider",
+                "avgas100LLRefuelingStatusText", "jetA1RefuelingSlider", "jetA1RefuelingStatusText", "rampAgentServiceRoundSlider", "rampAgentServiceRoundStatusText",
+                "cateringServiceSlider", "cateringServiceStatusText", "cleaningServiceSlider", "cleaningServiceStatusText", "deIcingServiceSlider", "deIcingServiceStatusText",
+                "skipNightButton", "baggageMainTransform");
+            overview.closeAllSecuritySlider = Tree(overview.transform, "CloseAllSecurity:Text", "CloseAllSecurity/Slider:Slider").Find("CloseAllSecurity/Slider").GetComponent<Slider>();
             Tree(Node(operations, "JobTasksPanel"), "JobTasksDisplay:Image", "JobTasksDisplay/JobTaskList", "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}:Button",
                 "HeaderButtons/{SortByJobTaskTypeDropdown,SortByJobTaskStatusDropdown}:Dropdown", ":JobTasksPanelUI");
-            var construction = Tree(Node(operations, "ConstructionPanel"), ":ConstructionPanelUI").GetComponent<ConstructionPanelUI>();
-            Button button(string name) => Tree(construction.transform, name + ":Button").Find(name).GetComponent<Button>();
-            construction.deployContractorsButton = button("DeployContractorsButton");
-            construction.deployMoreContractorsButton = button("DeployMoreContractorsButton");
-            construction.deployLessContractorsButton = button("DeployLessContractorsButton");
-            construction.deployAllContractorsButton = button("DeployAllContractorsButton");
-            construction.dismissContractorsButton = button("DismissContractorsButton");
-            construction.dismissMoreContractorsButton = button("DismissMoreContractorsButton");
-            construction.dismissLessContractorsButton = button("DismissLessContractorsButton");
-            construction.dismissAllContractorsButton = button("DismissAllContractorsButton");
-            construction.reviewContractButton = button("ReviewContractButton");
+            Bind(Tree(Node(operations, "ConstructionPanel"), ":ConstructionPanelUI").GetComponent<ConstructionPanelUI>(), "deployContractorsButton",
+                "deployMoreContractorsButton", "deployLessContractorsButton", "deployContractorsButtonText", "deployAllContractorsButton", "dismissContractorsButton",
+                "dismissMoreContractorsButton", "dismissLessContractorsButton", "dismissContractorsButtonText", "dismissAllContractorsButton", "currentConstructionDemandText",
+                "contractorDeploymentStatusText", "totalObjectsToConstructText", "totalStructuresToConstructText", "totalItemToConstructText", "deployedContractorsText",
+                "deployableContractorsText", "totalAirportHandymenText", "contractorBusinessName", "contractorBusinessSize", "maxDeployableContractosText",
+                "hourlyCostPerContractorText", "businessContactText", "contractorBusinessLogo", "reviewContractButton", "contractorContractStatusText");
             Tree(operations, ":OperationsPanelUI");
         }
 
@@ -222,27 +214,31 @@ namespace AirportCEO.Player
         private static void BuildObjectPanel(Transform panel)
         {
             const string flight = "CurrentFlightDisplay/AirlineBanner/AirlineLogo:Image|CurrentFlightDisplay/AirlineBanner/AirlineNameText:Text|CurrentFlightDisplay/{FlightNbrText,DestinationText,DepartureTimeText,ClassText,StatusText,ErrorText}:Text|CurrentFlightDisplay/MessageBanner/MessageText:Text";
+            const string room = "DataDisplay/{StatusText,SizeText,ValueText,CleanlinessText,RequirementsText}:Text";
             var data = Node(panel, "DataDisplay");
             Tree(Node(data, "CheckInDeskDisplay"), (flight + "|ScheduleDisplay/ContainerList/List|:CheckInDeskUI").Split('|'));
             Tree(Node(data, "SecurityStationDisplay"), "InteractionDisplay/PAXArea/PAXSlider:Slider", "InteractionDisplay/EMPArea/EMPSlider:Slider", ":SecurityStationUI");
             Tree(Node(data, "BoardingDeskDisplay"), (flight + "|:BoardingDeskUI").Split('|'));
             Tree(Node(data, "CargoBayDisplay"), "ContainerList/List", ":CargoBayUI");
             Tree(Node(data, "VehicleDepotDisplay"), "Footer/CapacityText:Text", "ContainerList/List", ":VehicleDepotUI");
-            Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI");
-            Tree(Node(data, "StandDisplay"), "InteractionDisplay", "UpgradePanelPlaceholder", "DataDisplay/{StatusText,SizeText}:Text", "DataDisplay/DamagePercentage:Slider",
+            Bind(Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI").GetComponent<FuelDepotUI>(), "statusText", "fuelTypeText", "totalCapacityLitersText",
+                "currentFuelLevelPercentageText", "fuelDeliveryStatusText", "aviationFuelSupplierBusinessName", "mainDepotTanksTransform", "attachableTanksTansform");
+            const string aircraftTypeSliders = "InteractionDisplay/{GAArea/GASlider,COMArea/COMSlider,CARArea/CARSlider}:Slider";
+            Tree(Node(data, "StandDisplay"), aircraftTypeSliders, "UpgradePanelPlaceholder", "DataDisplay/{StatusText,SizeText}:Text", "DataDisplay/DamagePercentage:Slider",
                 "DataDisplay/DamagePercentage/SliderText:Text",
                 "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CleaningProgress,CateringProgress,DeIcingProgress,CargoLoadingProgress,BoardingProgress}/IndicationLight:Image",
                 "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CleaningProgress,CateringProgress,DeIcingProgress,CargoLoadingProgress,BoardingProgress}/Text:Text",
                 "TurnaroundDisplay/TurnaroundProgressList/{DeboardingProgress,ServiceRoundProgress,CargoUnloadingProgress,RefuelingProgress,MaintenanceProgress,CargoLoadingProgress,BoardingProgress}/ProgressText:Text",
                 ":StandUI");
-            Tree(Node(data, "RunwayDisplay"), "DataDisplay/InteractionDisplay", "InformationPanel/List/StatusRow/StatusValueText:Text",
+            Tree(Node(data, "RunwayDisplay"), "DataDisplay/" + aircraftTypeSliders, "InformationPanel/List/StatusRow/StatusValueText:Text",
                 "InformationPanel/List/{LengthText,OperationsCostText,FlightsInPatternText}:Text", "DataDisplay/TearPercentage:Slider", "DataDisplay/TearPercentage/SliderText:Text",
                 "UpgradePanelPlaceholder", "DataDisplay/RunwayOperationDropdown:Dropdown", ":RunwayUI");
-            Tree(Node(data, "BathroomDisplay"), ":BathroomUI");
-            Tree(Node(data, "StaffRoomDisplay"), ":StaffRoomUI");
-            Tree(Node(data, "BusinessRoomDisplay"), "BusinessLogo/Image:Image", "DataDisplay/{MainText,BusinessHappinessText}:Text", "FranchiseContractPanel/ContainerList/List",
+            Tree(Node(data, "BathroomDisplay"), room, "DataDisplay/EntryFeeText:Text", "DataDisplay/CleanlinessSlider:Slider,Text",
+                "DataDisplay/BathroomGenderDropdown:Dropdown", ":BathroomUI");
+            Tree(Node(data, "StaffRoomDisplay"), room, "DataDisplay/AllowedStaffTypesDropdown:Dropdown", "DataDisplay/Buttons/{ClearAllButton,SelectAllButton}:Button", ":StaffRoomUI");
+            Tree(Node(data, "BusinessRoomDisplay"), room, "BusinessLogo/Image:Image", "DataDisplay/{MainText,BusinessHappinessText}:Text", "FranchiseContractPanel/ContainerList/List",
                 ":BusinessRoomUI");
-            Tree(Node(data, "BaggageClaimAreaDisplay"), "ContainerList/List", ":BaggageClaimAreaUI");
+            Tree(Node(data, "BaggageClaimAreaDisplay"), room, "ContainerList/List", ":BaggageClaimAreaUI");
             Tree(Node(data, "BusDisplay"), "{LicensePlateNbrText,StatusText,PassengersText}:Text", "HealthPercentage:Slider", "HealthPercentage/SliderText:Text", ":BusUI");
             Tree(Node(data, "FuelTruckDisplay"), "{LicensePlateNbrText,StatusText,FuelTypeText,FuelKGText}:Text", "{HealthPercentage,FuelPercentage}:Slider",
                 "{HealthPercentage,FuelPercentage}/SliderText:Text", ":FuelTruckUI");
@@ -258,14 +254,9 @@ namespace AirportCEO.Player
                 ":GameplaySettingsPanel");
             Tree(Node(canvas, "AudioSettingsPanel"), "Panel/MuteToggle:Toggle", "Panel/VolumeSlider:Slider", "SaveButton:Button", ":AudioSettingsPanel");
             Tree(Node(canvas, "HelpPanel"), "ArrowOverlayPanel", "HelpDisplay/Texts/{MainText1,MainText2,MainText3}:Text", "CloseButton:Button", ":HelpPanelUI");
-            var description = Tree(Node(canvas, "ObjectDescriptionPanel"), "{ObjectNameText,ObjectDescriptionText,ContractorCostText,OperatingCostText,HelperText}:Text",
-                ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();
+            var description = Tree(Node(canvas, "ObjectDescriptionPanel"), ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();
             description.rectTrans = description.GetComponent<RectTransform>();
-            description.objectNameText = description.transform.Find("ObjectNameText").GetComponent<Text>();
-            description.objectDescriptionText = description.transform.Find("ObjectDescriptionText").GetComponent<Text>();
-            description.contractorCostText = description.transform.Find("ContractorCostText").GetComponent<Text>();
-            description.operatingCostText = description.transform.Find("OperatingCostText").GetComponent<Text>();
-            description.helperText = description.transform.Find("HelperText").GetComponent<Text>();
+            Bind(description, "objectNameText", "objectDescriptionText", "contractorCostText", "operatingCostText", "helperText");
             Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI");
             Tree(Node(canvas, "SelectedContract"), "HeaderText:Text", "BusinessLogo:Image", "TextArea/{TextAreaText,CancelationText,DateSignedText}:Text", "SignArea/{CEOSignature,BusinessSignature}",
                 "SignArea/{CEOSignatureName,BusinessSignatureName}:Text", "SignArea/{RejectButton,CancelButton}:Button", ":SelectedContractUI");
@@ -282,12 +273,26 @@ namespace AirportCEO.Player
                     .GetComponent<ValueSliderContainerUI>());
         }
 
-        // The child at path under root, created (with a RectTransform) where missing.
+        // For each named inspector field of owner: a child of that name carrying the field's component type, assigned to the field.
+        private static void Bind(Component owner, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                var field = owner.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                    ?? throw new ArgumentException("No field " + name);
+                Transform node = Node(owner.transform, name);
+                if (field.FieldType == typeof(GameObject)) field.SetValue(owner, node.gameObject);
+                else if (typeof(Transform).IsAssignableFrom(field.FieldType)) field.SetValue(owner, node);
+                else field.SetValue(owner, Tree(node, ":" + field.FieldType.Name).GetComponent(field.FieldType));
+            }
+        }
+
+        // The child at path under root, created where missing (with a RectTransform under a RectTransform).
         private static Transform Node(Transform root, string path)
         {
             Transform current = root;
             foreach (string name in path.Split('/', StringSplitOptions.RemoveEmptyEntries))
-                current = current.Find(name) ?? Create(name, current, typeof(RectTransform)).transform;
+                current = current.Find(name) ?? (current is RectTransform ? Create(name, current, typeof(RectTransform)) : Create(name, current)).transform;
             return current;
         }
 
@@ -314,6 +319,7 @@ namespace AirportCEO.Player
                     if (node.GetComponent(type) != null) continue;
                     if (type == typeof(Button) && node.GetComponent<Image>() == null) node.gameObject.AddComponent<Image>();
                     Component added = node.gameObject.AddComponent(type);
+                    if (added is ParticleSystem) node.gameObject.AddComponent<ParticleSystemRenderer>();
                     if (added is Slider slider) slider.fillRect = (RectTransform)Tree(node, "Fill Area/Fill:Image").Find("Fill Area/Fill");
                     if (added is Dropdown dropdown) dropdown.captionText = Tree(node, "Label:Text").Find("Label").GetComponent<Text>();
                 }

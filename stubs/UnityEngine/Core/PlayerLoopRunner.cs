@@ -186,7 +186,7 @@ namespace UnityEngine
         private static void SendToAll(string message)
         {
             foreach (MonoBehaviour b in behaviours.ToArray())
-                if (b.started && IsLive(b)) Send(b, message);
+                if (b.started && FindMethod(b.GetType(), message) != null && IsLive(b)) Send(b, message);
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
@@ -437,7 +437,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
+                    if (field.IsNotSerialized || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
                     bool engine = IsEngineType(t);
                     if (!engine && !field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
                     if (!engine && !IsSerializable(field.FieldType)) continue;
