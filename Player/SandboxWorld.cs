@@ -58,7 +58,8 @@ namespace AirportCEO.Player
         {
             var data = Create("DataPlaceholders", null).transform;
             Fill(Add<DataPlaceholder>("DataPlaceholder", data), 4, "normalCursor", "genericSquare", "genericCircle", "nonLitMateral", "generalDiffuseMaterial",
-                "smallAsphaltSprites", "environmentTerrainObjectSprites", "environmentTerrainObjectColors");
+                "smallAsphaltSprites", "environmentTerrainObjectSprites", "environmentTerrainObjectColors", "vehicleChassieColors", "airportLogos");
+            Fill(data.Find("DataPlaceholder").GetComponent<DataPlaceholder>(), 5, "smileyIconSprites");
             var person = Add<DataPlaceholderPerson>("DataPlaceholderPerson", data);
             person.personPhotoContainer = Tree(Prefab("PersonPhoto", typeof(RectTransform)), "Head/{Face,Eyes,Mouth,Nose,Hair}:Image", "Clothes:Image", ":PersonPhotoUI").gameObject;
             Fill(person, 16, "personSkinColor", "personShirtColors", "hairColors", "personColorsForNonColorable", "personPantsColors", "rampEmployeeColors", "hairStyles", "headTypes",
@@ -70,7 +71,7 @@ namespace AirportCEO.Player
             Add<DataPlaceholderColors>("DataPlaceholderColors", data);
             var ui = Add<DataPlaceholderUI>("DataPlaceholderUI", data);
             ui.announcer = Prefab("Announcer", typeof(Announcer));
-            Fill(ui, 4, "UICross", "UICheckMark", "UIExclamation", "UIQuestionMark", "UIStaff", "UITools");
+            Fill(ui, 4, "UICross", "UICheckMark", "UIExclamation", "UIQuestionMark", "UIStaff", "UITools", "notificationTypeIcons");
             Add<DataPlaceholderStructures>("DataPlaceholderStructures", data);
         }
 
@@ -96,14 +97,25 @@ namespace AirportCEO.Player
             Add<AirportController>("AirportController", controllers);
             Add<PlayerInputController>("PlayerInputController", controllers);
             Add<EmailController>("EmailController", controllers);
-            Add<BusinessController>("BusinessController", controllers);
+            // Airline contracts over business class (1 cheap .. 5 exclusive): flights per contract and payment per flight.
+            var business = Add<BusinessController>("BusinessController", controllers);
+            business.flightsPerContract = Curve(1f, 3f, 2f, 5f, 3f, 8f, 4f, 12f, 5f, 16f);
+            business.paymentPerFlight = Curve(1f, 2000f, 2f, 5000f, 3f, 12000f, 4f, 25000f, 5f, 50000f);
+            business.maxPercentRandomizer = 10f;
             Add<AirportDeliveryController>("AirportDeliveryController", controllers);
             Add<CandidateController>("CandidateController", controllers);
-            Add<SaveLoadGameDataController>("SaveLoadGameDataController", controllers);
+            Add<GameVersionHandler>("GameVersionHandler", controllers); // the version a save records
+            // Every part of the game is saved and loaded (the inspector's serialize/deserialize toggles all on).
+            var saveLoad = Add<SaveLoadGameDataController>("SaveLoadGameDataController", controllers);
+            saveLoad.serializeGameData = saveLoad.serializeStructures = saveLoad.serializeZones = saveLoad.serializeItems = saveLoad.serializeAircraft =
+                saveLoad.serializeVehicles = saveLoad.serializePersons = saveLoad.serializeAssets = true;
+            saveLoad.deserializeGameData = saveLoad.deserializeStructures = saveLoad.deserializeZones = saveLoad.deserializeItems = saveLoad.deserializeAircraft =
+                saveLoad.deserializeVehicles = saveLoad.deserializePersons = saveLoad.deserializeAssets = true;
             Add<TutorialController>("TutorialController", controllers);
             Add<EconomyController>("EconomyController", controllers);
             var traffic = Add<TrafficController>("TrafficController", controllers);
             Create("RoadLocationPoints", traffic.transform);
+            traffic.spawnVehicles = traffic.spawnGenericTraffic = true;
             traffic.personCarPrefab = Vehicle("PersonCar", typeof(PersonCarController));
             traffic.busPrefab = Vehicle("Bus", typeof(BusController));
             traffic.deliveryTruckPrefab = Vehicle("DeliveryTruck", typeof(DeliveryTruckController));
@@ -132,6 +144,7 @@ namespace AirportCEO.Player
             Create("Start", pathPerson).transform.position = new Vector3(740f, 250f);
             Create("End", pathPerson).transform.position = new Vector3(760f, 250f);
             pathPerson.GetComponent<PathRequestManagerPerson>().permissions = new PersonPermissions { globalAccess = true };
+            Create("PathRequestManagerVehicle", controllers, typeof(PathFindingVehicle), typeof(PathRequestManagerVehicle));
             Add<GridController>("GridController", controllers);
             Add<TravelController>("TravelController", controllers);
             Add<TaxiwayController>("TaxiwayController", controllers);
@@ -139,12 +152,17 @@ namespace AirportCEO.Player
             building.vegetation = Structure<EnvironmentTerrainObject>("Vegetation", Enums.StructureType.Vegetation, new Vector2(1f, 1f), "Shadow:SpriteRenderer").gameObject;
             building.contractorLoadingSite = DeliverySite("ContractorDeliverySite", Enums.StructureType.ContractorDeliverySite);
             building.deliverySite = DeliverySite("DeliverySite", Enums.StructureType.DeliverySite);
+            BuildBuildMenuPrefabs(building);
+            BuildAirsidePrefabs(building, controllers);
+            Add<ConveyorBeltSystemController>("ConveyorBeltSystemController", controllers);
             Add<DemolitionController>("DemolitionController", controllers);
             Add<DevelopmentActionController>("DevelopmentActionController", controllers);
             Add<PlacementController>("PlacementController", controllers).dragPlaceholder =
                 Tree(Prefab("Dragger", typeof(SpriteRenderer), typeof(DraggerManager)), "Text:RectTransform,Text").gameObject;
             Add<SelectionController>("SelectionController", controllers);
             BuildEnvironment(controllers);
+            // The road the player builds (and a save restores through the object pool) is the one the environment lays.
+            building.road = controllers.Find("EnvironmentController").GetComponent<EnvironmentController>().road;
             BuildAudio(controllers);
         }
 
@@ -159,7 +177,7 @@ namespace AirportCEO.Player
             var aircraft = Tree(Prefab(type.ToString()), "Sprite:SpriteRenderer", "Sprite/Shadow:SpriteRenderer,ShadowRotator", "Sprite/Livery", "Sprite/NightWindows:SpriteRenderer",
                 "Effects/{LeftEngineExhaust,RightEngineExhaust,LeftTouchDownFX,RightTouchDownFX}:ParticleSystem", "Effects:AircraftEffectsManager",
                 "Lights:AircraftLightManager", "Audio:AircraftAudioManager", "Doors:AircraftDoorManager", "ServicePoints/Employee/{FrontStairs,RearStairs}",
-                "ServicePoints/Vehicle/{ServiceTruck,FuelTruck,CateringTruck,BeltLoader}", "ServicePoints/Cargo/CargoPoint",
+                "ServicePoints/Vehicle/{ServiceTruck,FuelTruck,CateringTruck,BeltLoader}", "ServicePoints/Cargo/CargoPoint", "TurnPosition",
                 ":Rigidbody2D,AircraftAnimationManager,AircraftController").GetComponent<AircraftController>();
             aircraft.am = new AircraftModel
             {
@@ -169,6 +187,9 @@ namespace AirportCEO.Player
                 taxiSpeed = 8f, liftOffSpeed = 20f + 10f * (int)weightClass, thrust = 10f + 5f * (int)weightClass
             };
             aircraft.GetComponentInChildren<ShadowRotator>(true).referenceTransform = aircraft.transform;
+            // The point ahead of the nose that path following checks against the turn boundaries.
+            aircraft.turnPosition = aircraft.transform.Find("TurnPosition");
+            aircraft.turnPosition.localPosition = new Vector3(2f, 0f);
             var lights = aircraft.GetComponentInChildren<AircraftLightManager>(true);
             Bind(lights, "beaconLight", "landingLight", "taxiLight");
             lights.strobes = new List<SpriteRenderer> { Tree(lights.transform, "StrobeLeft:SpriteRenderer").Find("StrobeLeft").GetComponent<SpriteRenderer>(),
@@ -193,8 +214,8 @@ namespace AirportCEO.Player
             structure.objectName = name;
             structure.objectGridSize = gridSize;
             structure.hasOverlaySprite = true;
-            structure.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f + 0.5f, -gridSize.y / 2f + 0.5f);
-            structure.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f - 0.5f, gridSize.y / 2f - 0.5f);
+            structure.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
+            structure.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
             return structure;
         }
 
@@ -228,7 +249,9 @@ namespace AirportCEO.Player
             controller.autumLayover = Curve(7f, 0f, 8f, 1f, 11f, 1f, 12f, 0f);
             controller.winterLayover = Curve(10f, 0f, 11f, 1f, 14f, 1f, 15f, 0f);
             controller.springLayover = Curve(3f, 1f, 5f, 1f, 6f, 0f, 13f, 0f, 14f, 1f, 15f, 1f);
-            var road = Structure<PlaceableRoad>("Road", Enums.StructureType.Road, new Vector2(4f, 4f), "Sprite/Foundation:SpriteRenderer", ":RoadNodeAttacher,RoadBuilder");
+            // The node attacher after the road: it subscribes to the road's placement once the road's own Awake has made its observer lists.
+            var road = Structure<PlaceableRoad>("Road", Enums.StructureType.Road, new Vector2(4f, 4f), "Sprite/Foundation:SpriteRenderer");
+            Tree(road.transform, ":RoadNodeAttacher,RoadBuilder");
             road.roadType = Enums.RoadType.NormalRoad;
             road.affectsRoadNodes = true;
             controller.road = road.gameObject;
@@ -263,11 +286,22 @@ namespace AirportCEO.Player
             controller.genericSpriteObject = Prefab("GenericSpriteObject", typeof(SpriteRenderer));
         }
 
-        // A road vehicle prefab: the controller with the lights, audio, exhaust, boundary and trailer hitch that VehicleController.Initialize finds.
-        private static GameObject Vehicle(string name, Type controller) => Tree(Prefab(name), "Sprite:SpriteRenderer",
-            "Lights/{HeadLightRight,HeadLightLeft,RearLightRight,RearLightLeft}:Light", "Lights/{WarningLights,DecorationLights}", "Lights:VehicleLightManager",
-            "Audio:VehicleAudioManager", "Exhaust:ParticleSystem", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler", "TurnPosition",
-            "TrailerHitch/{TrailerAttachmentPoint,TrailerRotationPoint}", ":" + controller.Name).gameObject;
+        // A road vehicle prefab: the controller with the lights, audio, exhaust, doors, boundary and trailer hitch that VehicleController.Initialize finds;
+        // door points (two front, one rear, one cargo) on the vehicle's right side (it drives along its local x).
+        private static GameObject Vehicle(string name, Type controller)
+        {
+            var vehicle = Tree(Prefab(name), "Sprite:SpriteRenderer",
+                "Lights/{HeadLightRight,HeadLightLeft,RearLightRight,RearLightLeft}:Light", "Lights/{WarningLights,DecorationLights}", "Lights:VehicleLightManager",
+                "Audio/PersistentEngineAudioSource:AudioSource", "Audio:VehicleAudioManager", "Exhaust:ParticleSystem", "Doors/{FrontDoor1,FrontDoor2,RearDoor,CargoDoor}",
+                "Doors:VehicleDoorManager", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler", "TurnPosition",
+                "TrailerHitch/{TrailerAttachmentPoint,TrailerRotationPoint}", ":" + controller.Name);
+            var doors = vehicle.GetComponentInChildren<VehicleDoorManager>(true);
+            Transform Door(string door, float x) { Transform point = doors.transform.Find(door); point.localPosition = new Vector3(x, -1.5f); return point; }
+            doors.frontDoorPoints = new List<Transform> { Door("FrontDoor1", 1.5f), Door("FrontDoor2", 0.5f) };
+            doors.rearDoorPoints = new List<Transform> { Door("RearDoor", -1.5f) };
+            doors.cargoDoorPoints = new List<Transform> { Door("CargoDoor", -2.5f) };
+            return vehicle.gameObject;
+        }
 
         private static void BuildWeather()
         {

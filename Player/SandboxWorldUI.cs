@@ -34,6 +34,7 @@ namespace AirportCEO.Player
             BuildFlightPlannerPanel(menus);
             BuildObjectPanels(canvas);
             BuildDialogs(canvas);
+            BuildGameMessagePanel(canvas);
             Tree(Create("SelectionCanvas", null, typeof(RectTransform), typeof(Canvas)).transform, "SelectionImage:Image,BubbleEffectHandler", ":SelectionCanvas");
             Tree(Node(ui, "ConnectionLines"), "Lines", ":LineRenderer,ConnectionLineHandler");
             Tree(Node(ui, "SpeechBubble"), "SpeechBubbleSprite:SpriteRenderer,Animator", "SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", ":SpeechBubbleUI");
@@ -57,6 +58,7 @@ namespace AirportCEO.Player
             Tree(Node(top, "GAPanel"), "MainPanel/ButtonPanel/{AcceptButton,RejectButton}:Button", "MainPanel/MainText:Text", ":Animator,GAPanelUI");
             Tree(top, ":Animator,TopPanelUI");
             top.GetComponent<TopPanelUI>().fundsText = Prefab("FundsText", typeof(RectTransform), typeof(Text));
+            Bind(top.GetComponent<TopPanelUI>(), "defaultFundsTransform");
         }
 
         private static void BuildDevelopmentPanel(Transform canvas)
@@ -108,7 +110,10 @@ namespace AirportCEO.Player
                 "DataAppPanel/{EmployeesDisplay,PassengersDisplay,BaggageDisplay,LandingAircraftsDisplay,ParkedAircraftsDisplay,DepartingAircraftsDisplay}:Text",
                 "DataAppPanel/ApprovalRatings/Airport/AirportRatingValueText:Text", "DataAppPanel/ApprovalRatings/Passengers/PassengersRatingValueText:Text",
                 "DataAppPanel/ApprovalRatings/Airlines/AirlinesRatingValueText:Text", "DataAppPanel/ApprovalRatings/GA/GARatingValueText:Text",
-                "DataAppPanel/ApprovalRatings/ApprovalRatingIconImage:Image", "OperationsAppPanel/OperationsDisplay/ContainerList", ":DashboardPanelUI");
+                "DataAppPanel/ApprovalRatings/ApprovalRatingIconImage:Image", "OperationsAppPanel/OperationsDisplay/ContainerList", ":DashboardPanelUI")
+                .GetComponent<DashboardPanelUI>().notificationContainerPrefab = Tree(Prefab("NotificationContainer", typeof(RectTransform), typeof(Image)),
+                "IconRow/{SymbolIcon,SeverityIcon,TimeIcon}:Image", "IconRow/SymbolIcon/Icon:Image", "IconRow/SeverityIcon/Icon:Text", "IconRow/TimeIcon/Text:Text",
+                "ButtonRow/{LocateButton,ClearButton}:Button", "NotificationText:Text", ":NotificationContainerUI").gameObject;
             Tree(Node(management, "EmailPanel"), "EmailDisplay/EmailViewport/EmailList", "TopPanel/{InboxButton,SavedMessagesButton,TrashButton}:Button",
                 "HeaderButtons/SearchField:InputField", "HeaderButtons/EmptyTrashButton:Button",
                 "SelectedEmailPanel/SelectedEmail/TextArea/{ToText,FromText,SubjectText,MessageText1,MessageText2,SignatureText}:Text",
@@ -116,7 +121,11 @@ namespace AirportCEO.Player
             BuildEconomyPanel(Node(management, "EconomyPanel"));
             Tree(Node(management, "StaffPanel"), "EmployeeDisplay/EmployeeViewport/EmployeeList", "HeaderButtons/{StaffButton,ApplicantsButton,BoardButton}:Button",
                 "BoardPanel/ExecutiveSlotPanel:Text", "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}/{NameText,TitleText}:Text",
-                "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}:ExecutiveUI", "BoardPanel:BoardPanelUI", ":StaffPanelUI");
+                "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}:ExecutiveUI", "BoardPanel:BoardPanelUI", ":StaffPanelUI")
+                .GetComponent<StaffPanelUI>().employeeContainerPrefab = Tree(Prefab("EmployeeContainer", typeof(RectTransform), typeof(Image)),
+                "PersonPhoto/Head/{Face,Eyes,Mouth,Nose,Hair}:Image", "PersonPhoto/{Clothes,Frame}:Image", "PersonPhoto:PersonPhotoUI",
+                "{NameText,TypeText,SalaryClaimText,IDNbrText,HiringDateText,ActivityText}:Text", "Background:Image", "{LocateEmployeeButton,SetEmploymentButton}:Button",
+                "SetEmploymentButton/Text:Text", ":EmployeeContainerUI").gameObject;
             BuildOperationsPanel(Node(management, "OperationsPanel"));
             Tree(Node(management, "ManualsPanel"), "HeaderText:Text", "ReturnButton:Button", "TutorialBranchesDisplay",
                 "TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList", ":ManualsPanelUI");
@@ -126,10 +135,11 @@ namespace AirportCEO.Player
         private static void BuildEconomyPanel(Transform economy)
         {
             var budget = Node(economy, "BudgetPanel");
-            Tree(Node(budget, "BudgetOverviewPanel"), "Header/BudgetScaleDropdown:Dropdown", ":BudgetOverviewPanelUI");
+            var overview = Tree(Node(budget, "BudgetOverviewPanel"), "Header/BudgetScaleDropdown:Dropdown", ":BudgetOverviewPanelUI").GetComponent<BudgetOverviewPanelUI>();
+            Bind(overview, typeof(BudgetOverviewPanelUI).GetFields().Where(f => f.FieldType == typeof(Text)).Select(f => f.Name).ToArray());
             SliderContainers(Tree(Node(budget, "FeesPanel"), "InfoPanel", ":FeesPanelUI").GetComponent<FeesPanelUI>());
             SliderContainers(Tree(Node(budget, "SalariesPanel"), "InfoPanel", ":SalariesPanelUI").GetComponent<SalariesPanelUI>());
-            Tree(budget, ":Image", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}:Button", ":BudgetPanelUI");
+            Tree(budget, ":Image", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}:Button", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}/Text:Text", ":BudgetPanelUI");
             var loans = Tree(Node(economy, "LoansPanel"), "LoansDisplay", "ConnectionDisplay:Text");
             for (int i = 0; i < 3; i++)
                 Tree(Node(loans, "LoansDisplay/Loan" + (i + 1)), "LoanDisplay/LoanInformationContainer/LoanInformation/AmountText:Text",
@@ -250,6 +260,12 @@ namespace AirportCEO.Player
         {
             Tree(Node(canvas, "SaveLoadPanel"), "{LoadGamePanel,SaveGamePanel}/Scroll View/Viewport/Content", "LoadGamePanel/LoadButton:Button", "SaveGamePanel/SaveButton:Button",
                 "SaveGamePanel/SaveNameInputField:InputField", ":SaveLoadPanelUI");
+            // The tooltip panel that closing a drop-down panel hides.
+            Tree(Node(canvas, "HoverPanel"), ":Image", "{HeaderText,DescriptionText}:Text,LayoutElement", ":HoverPanel");
+            // The row each existing save gets in the save and load panels; a click selects it.
+            var loadContainer = Tree(Prefab("LoadContainer", typeof(Image), typeof(Button)), "{Text,LastSave}:Text", ":LoadContainerUI").GetComponent<LoadContainerUI>();
+            loadContainer.GetComponent<Button>().onClick.AddPersistentListener(loadContainer.SetAsSelected);
+            canvas.Find("SaveLoadPanel").GetComponent<SaveLoadPanelUI>().loadContainer = loadContainer.gameObject;
             Tree(Node(canvas, "GameplaySettingsPanel"), "Panel/{EdgeScrollToggle,AutoSaveToggle}:Toggle", "Panel/{UnitSystemDropdown,ClockSettingDropdown}:Dropdown", "SaveButton:Button",
                 ":GameplaySettingsPanel");
             Tree(Node(canvas, "AudioSettingsPanel"), "Panel/MuteToggle:Toggle", "Panel/VolumeSlider:Slider", "SaveButton:Button", ":AudioSettingsPanel");
@@ -257,7 +273,8 @@ namespace AirportCEO.Player
             var description = Tree(Node(canvas, "ObjectDescriptionPanel"), ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();
             description.rectTrans = description.GetComponent<RectTransform>();
             Bind(description, "objectNameText", "objectDescriptionText", "contractorCostText", "operatingCostText", "helperText");
-            Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI");
+            Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI").GetComponent<StructureUpgradeUI>().upgradeContainer =
+                Tree(Prefab("StructureUpgradeContainer", typeof(RectTransform)), "{UpgradeText,PriceText}:Text", ":StructureUpgradeContainerUI").gameObject;
             Tree(Node(canvas, "SelectedContract"), "HeaderText:Text", "BusinessLogo:Image", "TextArea/{TextAreaText,CancelationText,DateSignedText}:Text", "SignArea/{CEOSignature,BusinessSignature}",
                 "SignArea/{CEOSignatureName,BusinessSignatureName}:Text", "SignArea/{RejectButton,CancelButton}:Button", ":SelectedContractUI");
             Tree(Node(canvas, "SceneMessagePanel"), ":Image", "MessageDisplay/TextArea/{HeaderText,MessageText}:Text", "MessageDisplay/TextArea/Buttons/AcceptButton:Button",

@@ -61,12 +61,16 @@ namespace UnityEngine
             Time.deltaTime = Time.FrameStep * Time.timeScale;
             Time.time += Time.deltaTime;
             RunStarts();
+            // Inside a fixed step (FixedUpdate, physics, code after WaitForFixedUpdate) deltaTime is the fixed step.
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time && Time.fixedDeltaTime > 0f)
             {
                 Time.fixedTime += Time.fixedDeltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
                 SendToAll("FixedUpdate");
+                Rigidbody2D.Simulate(Time.fixedDeltaTime);
                 Resume(c => c.waitingOn is WaitForFixedUpdate);
             }
+            Time.deltaTime = Time.FrameStep * Time.timeScale;
             RunStarts();
             SendToAll("Update");
             Resume(c => c.waitingOn == NextFrame || c.waitingOn is WaitForSeconds && Time.time >= c.resumeTime

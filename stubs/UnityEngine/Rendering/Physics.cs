@@ -1,15 +1,43 @@
-// Stand-in for Unity's 2D physics and gizmos (UnityEngine.Rigidbody2D, LayerMask, Gizmos): no simulation, no drawing; values are kept.
+// Stand-in for Unity's 2D physics and gizmos (UnityEngine.Rigidbody2D, LayerMask, Gizmos): bodies move by their forces, no collisions, no drawing.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Each fixed step a simulated body in an active object turns the forces and torque added since the last step into velocity
+    // (over its mass, slowed by its drag) and its velocity into position and rotation. No gravity (the game is seen from above).
     public class Rigidbody2D : Component
     {
+        private static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
         public Vector2 velocity;
+        public float angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag;
         public bool simulated = true;
-        public void AddForce(Vector2 force) { }
-        public void AddRelativeForce(Vector2 relativeForce) { }
-        public void AddTorque(float torque) { }
+        private Vector2 force;
+        private float torque;
+
+        public Rigidbody2D() { bodies.Add(this); }
+
+        public void AddForce(Vector2 force) { this.force += force; }
+        public void AddRelativeForce(Vector2 relativeForce) { force += (Vector2)(transform.rotation * relativeForce); }
+        public void AddTorque(float torque) { this.torque += torque; }
+
+        internal static void Simulate(float step)
+        {
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (Rigidbody2D body in bodies.ToArray())
+            {
+                if (!body.simulated || body.gameObject == null || !body.gameObject.activeInHierarchy) { body.force = Vector2.zero; body.torque = 0f; continue; }
+                body.velocity = (body.velocity + body.force / body.mass * step) / (1f + body.drag * step);
+                body.angularVelocity = (body.angularVelocity + body.torque / body.mass * step) / (1f + body.angularDrag * step);
+                body.force = Vector2.zero;
+                body.torque = 0f;
+                Transform t = body.transform;
+                t.position += (Vector3)(body.velocity * step);
+                if (body.angularVelocity != 0f) t.rotation = Quaternion.Euler(0f, 0f, t.eulerAngles.z + body.angularVelocity * step);
+            }
+        }
     }
 
     public struct LayerMask

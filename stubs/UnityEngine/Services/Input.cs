@@ -1,4 +1,4 @@
-// Stand-in for Unity's input (UnityEngine.Input, UnityEngine.KeyCode): no device, keys and buttons are up, the mouse stays where it was put.
+// Stand-in for Unity's input (UnityEngine.Input, UnityEngine.KeyCode): no device, keys and buttons are up unless pressed through PressMouseButton, the mouse stays where it was put.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -16,6 +16,10 @@ namespace UnityEngine
         public static float GetAxisRaw(string axisName) => 0f;
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKeyDown(KeyCode key) => false;
-        public static bool GetMouseButtonDown(int button) => false;
+        private static readonly int[] mouseButtonDownFrame = { -1, -1, -1 };
+
+        // Presses a mouse button (0 left, 1 right, 2 middle): GetMouseButtonDown reports it during the next frame.
+        public static void PressMouseButton(int button) => mouseButtonDownFrame[button] = Time.frameCount + 1;
+        public static bool GetMouseButtonDown(int button) => button >= 0 && button < mouseButtonDownFrame.Length && mouseButtonDownFrame[button] == Time.frameCount;
     }
 }

@@ -1,0 +1,109 @@
+// The airside of the SandboxWorld scene: the aircraft path finder and the prefabs of the small runway (with the pieces it lays),
+// the taxiway line, the small stand and the baggage conveyor belt, with the children and inspector values that placement,
+// runway generation, an aircraft's approach, taxi, parking and pushback, and a bag's ride on the belts read.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AirportCEO.Player
+{
+    public static partial class Scenes
+    {
+        private static void BuildAirsidePrefabs(BuildingController building, Transform controllers)
+        {
+            Create("PathRequestManagerAircraft", controllers, typeof(PathFindingAircraft), typeof(PathRequestManagerAircraft));
+
+            // Runway pieces are 20 long, with a runway taxiway node every 4 along the centre line.
+            var data = Object.FindObjectOfType<DataPlaceholder>();
+            data.runwayEndGrass = RunwayPiece("RunwayEndGrass");
+            data.runwayMiddleGrass = RunwayPiece("RunwayMiddleGrass");
+            Fill(data, 4, "smallStandTear", "carriedBaggageSprites", "checkedInBaggageSprites");
+            Fill(data, 9, "speechBubbleIcons");
+
+            // An east-facing runway 8 wide; its points are laid out by the runway, index 0 for traffic heading east, 1 heading west.
+            var runway = Structure<RunwayModel>("SmallRunway", Enums.StructureType.Runway, new Vector2(20f, 8f), "Sprite/RunwayPieces", "MiddlePosition",
+                "Points/{Spawn0,Spawn1,Takeoff0,Takeoff1,TouchDown0,TouchDown1}", "Tear/{Front,Back}");
+            var points = runway.transform.Find("Points");
+            foreach (string point in new[] { "Spawn1", "Takeoff1", "TouchDown1" })
+                points.Find(point).localEulerAngles = new Vector3(0f, 0f, 180f);
+            runway.aircraftSpawnPoints = new[] { points.Find("Spawn0"), points.Find("Spawn1") };
+            runway.takeoffPoints = new[] { points.Find("Takeoff0"), points.Find("Takeoff1") };
+            runway.touchDownZones = new[] { points.Find("TouchDown0"), points.Find("TouchDown1") };
+            runway.tearFront = runway.transform.Find("Tear/Front");
+            runway.tearBack = runway.transform.Find("Tear/Back");
+            runway.size = Enums.ThreeStepScale.Small;
+            runway.runwayFoundation = Enums.FoundationType.Grass;
+            runway.startPos = -160;
+            runway.endPos = 160;
+            runway.pieceOffset = 20;
+            Placement(runway, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            building.smallRunway = runway.gameObject;
+
+            // The taxiway a player drags as a line of nodes 4 apart; a node can be made a holding point.
+            var taxiway = Structure<TaxiwayNodeModel>("TaxiwayNode", Enums.StructureType.TaxiwayNode, new Vector2(1f, 1f), "Sprite/HoldingPoint:SpriteRenderer");
+            Tree(taxiway.transform, ":TaxiwayNodeAttacher").GetComponent<TaxiwayNodeAttacher>().taxiwayNodeType = Enums.StructureType.Taxiway;
+            Placement(taxiway, Enums.PlacementType.LineDragable, 4f, Vector2.zero);
+            building.taxiwayNode = taxiway.gameObject;
+
+            // A 20x20 stand entered from its taxiway connector 12 above the centre: the aircraft parks facing down, pushes back up.
+            var stand = Structure<StandModel>("SmallStand", Enums.StructureType.AircraftStand, new Vector2(20f, 20f),
+                "Sprite/GateDoor/{GateDoorPoint,GateDoorWallA,GateDoorWallB}", "Sprite/GateDoor:Animator", "Sprite/{Tear,Foundation}:SpriteRenderer", "MiddlePosition",
+                "LocationPoints/AircraftParkingPath/{0,1}", "LocationPoints/{ServiceVehicleEntryPoint,ServiceTruckEntryPath/0,ServiceTruckEntryPath/1}",
+                "LocationPoints/{RampAgentIdlePoints/0,RampAgentIdlePoints/1,PassengerTransitPath/0,PassengerTransitPath/1}",
+                "LocationPoints/{BoardingPoint,PushbackPosition}:SpriteRenderer", "TaxiwayConnector/Indicator", "BoardingDeskConnector", "TaxiwayBuilderNodes");
+            foreach (var (path, x, y) in new[] { ("TaxiwayConnector", 0f, 12f), ("LocationPoints/AircraftParkingPath/0", 0f, 6f), ("LocationPoints/AircraftParkingPath/1", 0f, 0f),
+                ("LocationPoints/PushbackPosition", 0f, 8f), ("LocationPoints/BoardingPoint", -8f, 0f), ("Sprite/GateDoor", -10f, 0f), ("BoardingDeskConnector", -12f, 0f),
+                ("LocationPoints/ServiceVehicleEntryPoint", 10f, -10f), ("LocationPoints/ServiceTruckEntryPath/0", 8f, -6f), ("LocationPoints/ServiceTruckEntryPath/1", 5f, -2f),
+                ("LocationPoints/RampAgentIdlePoints/0", 6f, 6f), ("LocationPoints/RampAgentIdlePoints/1", -6f, 6f),
+                ("Sprite/GateDoor/GateDoorWallA", 0f, -1f), ("Sprite/GateDoor/GateDoorWallB", 0f, 1f),
+                ("LocationPoints/PassengerTransitPath/0", -8f, 0f), ("LocationPoints/PassengerTransitPath/1", -4f, 0f) })
+                stand.transform.Find(path).localPosition = new Vector3(x, y);
+            stand.taxiwayConnector = stand.transform.Find("TaxiwayConnector");
+            stand.taxiwayConnectorObject = stand.transform.Find("TaxiwayConnector/Indicator").gameObject;
+            stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
+            stand.size = Enums.ThreeStepScale.Small;
+            Placement(stand, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            building.smallStand = stand.gameObject;
+
+            // A conveyor belt tile; its node carries bags on in the direction the belt is turned (0: to the right).
+            var belt = Item<ConveyorBeltModel>("ConveyorBelt", Enums.ItemType.ConveyorBelt, new Vector2(1f, 1f), Vector2.zero, "ArrowSprite/Sprite:SpriteRenderer");
+            Tree(belt.transform, ":ConveyorBeltNodeAttacher,ConveyorBeltBuilder");
+            Placement(belt, Enums.PlacementType.LineDragable, 1f, Vector2.zero);
+            building.conveyorBelt = belt.gameObject;
+
+            // A 1x2 boarding desk facing a stand to its right: the employee point behind it, the passenger point and the queue in front.
+            var gate = Item<BoardingDeskController>("BoardingDesk", Enums.ItemType.BoardingDesk, new Vector2(1f, 2f), new Vector2(0.5f, 0f),
+                "{BoardingCall,BoardingBeep}:AudioSource", "Sprite/BoardingLight:SpriteRenderer", "InteractionPoints/{EmployeePoint,PassengerPoint}",
+                "Queue/QueueAreaTransform", "Queue/QueueAnchorPoint", "Queue:QueueController");
+            var gatePoints = gate.transform.Find("InteractionPoints");
+            gate.interactionPoints = new List<Transform> { gatePoints.Find("EmployeePoint"), gatePoints.Find("PassengerPoint") };
+            gate.interactionPointPersonTypes = new List<Enums.PersonType> { Enums.PersonType.Employee, Enums.PersonType.Passenger };
+            gatePoints.Find("EmployeePoint").localPosition = new Vector3(-1.5f, 0f);
+            gatePoints.Find("PassengerPoint").localPosition = new Vector3(1.5f, 0f);
+            var gateQueue = gate.GetComponentInChildren<QueueController>(true);
+            gateQueue.queueType = Enums.QueueType.Static;
+            gateQueue.queueAnchorPoint = gateQueue.transform.Find("QueueAnchorPoint");
+            gateQueue.queueAnchorPoint.localPosition = new Vector3(-2.5f, 0f);
+            gate.itemPlacementArea = Enums.ItemPlacementArea.Inside;
+            building.boardingDesk = gate.gameObject;
+
+            // A one-tile generic zone (open or secure), as laid under a gate door.
+            building.genericZone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").gameObject;
+            foreach (string corner in new[] { "Border", "PersonGrid" })
+            {
+                building.genericZone.transform.Find("Boundary/" + corner + "/Start").localPosition = new Vector3(-0.5f, -0.5f);
+                building.genericZone.transform.Find("Boundary/" + corner + "/End").localPosition = new Vector3(0.5f, 0.5f);
+            }
+        }
+
+        private static GameObject RunwayPiece(string name)
+        {
+            var piece = Tree(Prefab(name), "RunwayLetter:SpriteRenderer", "BuilderNodes", "Nodes/{0,1,2,3,4}:TaxiwayNodeAttacher");
+            for (int i = 0; i < 5; i++)
+            {
+                piece.Find("Nodes/" + i).localPosition = new Vector3(4f * i - 8f, 0f);
+                piece.Find("Nodes/" + i).GetComponent<TaxiwayNodeAttacher>().taxiwayNodeType = Enums.StructureType.Runway;
+            }
+            return piece.gameObject;
+        }
+    }
+}

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Nodes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace AirportCEO.Tests
+{
+    // Building in a new SandboxWorld game as the player does it: a build menu button, the mouse over the spot, clicks; then the
+    // path finder and the interaction points of what was built.
+    public class BuildingTests : IDisposable
+    {
+        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-building-" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> exceptions = new List<string>();
+
+        public BuildingTests()
+        {
+            PlayerLoopRunner.Reset();
+            Directory.CreateDirectory(persistentDataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
+            Application.logMessageReceived += RecordException;
+            AirportCEO.Player.Scenes.Register();
+            SceneManager.LoadScene("SandboxWorld");
+            for (int frame = 0; frame < 10 && !GameController.Instance.gameLaunched; frame++)
+                PlayerLoopRunner.RunFrame();
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= RecordException;
+            PlayerLoopRunner.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            Directory.Delete(persistentDataPath, true);
+        }
+
+        private void RecordException(string text, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) exceptions.Add(text + Environment.NewLine + stackTrace);
+        }
+
+        // Puts the mouse over a world position, with the view scrolled there as the player would.
+        private static void PointAt(float x, float y)
+        {
+            Transform camera = Camera.main.transform;
+            camera.position = new Vector3(x, y, camera.position.z);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
+            PlayerLoopRunner.RunFrame();
+        }
+
+        private static void Click(int button)
+        {
+            Input.PressMouseButton(button);
+            PlayerLoopRunner.Run(2);
+        }
+
+        // Drags a terminal foundation from the build menu over 3x3 tiles: cells 711..722 x 139..150, its outer cells walled.
+        private static void PlaceTerminal()
+        {
+            for (int frame = 0; frame < 300 && !AirportController.Instance.hasDeliverySite; frame++)
+                PlayerLoopRunner.RunFrame();
+            BuildingController.Instance.SpawnStructure(Enums.StructureType.TerminalFoundation);
+            PlayerLoopRunner.Run(2);
+            PointAt(712f, 148f);
+            Click(0);
+            PointAt(720f, 140f);
+            Click(0);
+            Click(1);
+        }
+
+        // Places a check-in desk from the build menu with its centre at (x + 0.5, y + 0.5); it covers 4x2 cells.
+        private static CheckInDeskController PlaceCheckInDesk(float x, float y)
+        {
+            BuildingController.Instance.SpawnItem(Enums.ItemType.CheckInDesk);
+            PlayerLoopRunner.Run(2);
+            PointAt(x, y);
+            Click(0);
+            Click(1);
+            return BuildingController.Instance.GetObjectAtPosition<CheckInDeskController>(new Vector3(x + 0.5f, y + 0.5f));
+        }
+
+        private static void RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int frame = 0; frame < maxFrames && !condition(); frame++)
+                PlayerLoopRunner.RunFrame();
+        }
+
+        [Fact]
+        public void ATerminalAndACheckInDeskPlacedFromTheBuildMenuAreBuiltAndCountedByTheAirport()
+        {
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+            RunUntil(() => AirportController.Instance.hasCheckIn, 300);
+
+            List<PlaceableStructure> foundations = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalFoundation).ToList();
+            Assert.Equal(9, foundations.Count);
+            Assert.All(foundations, foundation => Assert.True(foundation.isBuilt));
+            Assert.Equal(44, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalWall).Count);
+            Assert.NotNull(GridController.Instance.GetStructureByTypeFromPosition<PlaceableWall>(new Vector3(711f, 139f), Enums.StructureType.TerminalWall));
+            Assert.NotNull(desk);
+            Assert.True(desk.isBuilt && desk.isActivated && desk.isInside);
+            Assert.Same(desk, GridController.Instance.GetItemByTypeFromPosition<PlaceableItem>(new Vector3(715f, 146f), Enums.ItemType.CheckInDesk));
+            Assert.True(BuildingController.Instance.cachedInteractionItems.ContainsKey(desk.GetReferenceID()));
+            Assert.Single(desk.attachedQueue.queuePointList);
+            Assert.True(AirportController.Instance.hasTerminal && AirportController.Instance.hasCheckIn);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ACheckInDeskIsRefusedOutsideTheTerminalAndOverAnotherItem()
+        {
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+
+            Assert.Null(PlaceCheckInDesk(746f, 110f));
+            Assert.Null(PlaceCheckInDesk(717f, 146f));
+            Assert.Single(BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk), desk);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void WhileConstructionIsSimulatedPlacedObjectsWaitInTheQueueUntilTheSimulationIsSwitchedOff()
+        {
+            var simulateConstruction = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column4/ConstructionGroup/SimulateConstructionToggle")
+                .GetComponent<UnityEngine.UI.Toggle>();
+            simulateConstruction.isOn = true;
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+            PlayerLoopRunner.Run(100);
+
+            Assert.NotNull(desk);
+            Assert.False(desk.isBuilt);
+            Assert.True(desk.constructionInProgress);
+            Assert.Equal(9 + 44 + 1, ConstructionController.Instance.GetOrderQueueCount());
+
+            simulateConstruction.isOn = false;
+            RunUntil(() => desk.isBuilt, 200);
+
+            Assert.True(desk.isBuilt && desk.isActivated);
+            Assert.All(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalFoundation), foundation => Assert.True(foundation.isBuilt));
+            Assert.Equal(0, ConstructionController.Instance.GetOrderQueueCount());
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ADeskDemolishedWithTheBulldozerLeavesTheAirportWithItsQueue()
+        {
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+            QueuePointModel queuePoint = desk.attachedQueue.GetFirstQueuePoint();
+
+            DemolitionController.Instance.ToggleDemolition();
+            PlayerLoopRunner.Run(2);
+            PointAt(716f, 145f);
+            Click(0);
+            Click(0);
+            Click(1);
+            RunUntil(() => desk == null, 200);
+            RunUntil(() => !AirportController.Instance.hasCheckIn, 300);
+
+            Assert.True(desk == null && queuePoint == null);
+            Assert.False(BuildingController.Instance.CheckIfItemTypeExistInWorld(Enums.ItemType.CheckInDesk));
+            Assert.Empty(BuildingController.Instance.cachedQueuePoints);
+            Assert.Null(GridController.Instance.GetItemByTypeFromPosition<PlaceableItem>(new Vector3(715f, 146f), Enums.ItemType.CheckInDesk));
+            Assert.False(AirportController.Instance.hasCheckIn);
+            Assert.False(DemolitionController.Instance.demolitionActive);
+            Assert.Empty(exceptions);
+        }
+
+        // Issue 3: the A* base at work through the person path finder; the terminal's walls block the straight way.
+        [Fact]
+        public void APersonPathGoesAroundTheTerminalWalls()
+        {
+            PlaceTerminal();
+            PersonNode[] path = null;
+            bool found = false;
+
+            PathRequestManagerPerson.Instance.RequestPath(new Vector2(708f, 145f), new Vector2(725f, 145f), (nodes, success) => { path = nodes; found = success; },
+                new PersonPermissions { globalAccess = true });
+            RunUntil(() => path != null, 10);
+
+            Assert.True(found);
+            Assert.Equal(new Vector3(708f, 145f), path.First().worldPosition);
+            Assert.Equal(new Vector3(725f, 145f), path.Last().worldPosition);
+            Assert.All(path, node => Assert.True(node.isWalkable));
+            Assert.All(path.Skip(1).Zip(path), step => Assert.True(Mathf.Abs(step.First.worldPosition.x - step.Second.worldPosition.x) <= 1f
+                && Mathf.Abs(step.First.worldPosition.y - step.Second.worldPosition.y) <= 1f));
+            Assert.DoesNotContain(path, node => GridController.Instance.CheckIfStructureTypeExistOnPos(node.worldPosition, Enums.StructureType.TerminalWall));
+            Assert.Contains(path, node => node.worldPosition.y < 139f || node.worldPosition.y > 150f);
+            Assert.Empty(exceptions);
+        }
+
+        // Issue 4: interaction points of a placed desk and its queue point, taken and released as the person code does.
+        [Fact]
+        public void ADeskHandsOutItsPassengerPointsUntilTakenAndAgainOnceReleased()
+        {
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+
+            Transform first = desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, true, "passenger1");
+            Transform second = desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, true, "passenger2");
+            Assert.Equal(new[] { 2, 3 }, new[] { desk.GetInteractionPointIndexByTransform(first), desk.GetInteractionPointIndexByTransform(second) });
+            Assert.Null(desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, true, "passenger3"));
+            Assert.Same(first, desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, false, "passenger1"));
+            Assert.Same(desk.interactionPoints[0], desk.GetAvailableInteractionPoint(Enums.PersonType.Employee, false, "employee1"));
+
+            desk.ReleaseInteractionPoint(first, "passenger2");
+            Assert.Null(desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, false, "passenger3"));
+            desk.ReleaseInteractionPoint(first, "passenger1");
+            Assert.Same(first, desk.GetAvailableInteractionPoint(Enums.PersonType.Passenger, true, "passenger3"));
+
+            int employeeIndex = desk.GetInteractionPointIndexByVector(desk.interactionPoints[1].position);
+            Assert.False(desk.IsOccupiedByIndex(employeeIndex, "employee1"));
+            desk.OccupyByIndex(employeeIndex, "employee1");
+            desk.OccupyByIndex(0, "employee2");
+            Assert.True(desk.IsOccupiedByIndex(employeeIndex, "employee2"));
+            Assert.True(desk.IsOccupied(string.Empty));
+            Assert.False(desk.IsOccupied("employee1"));
+            desk.ReleaseInteractionPoint(desk.GetInteractionPointByIndex(employeeIndex), "employee1");
+            Assert.False(desk.IsOccupiedByIndex(employeeIndex, "employee2"));
+
+            QueuePointModel queuePoint = desk.attachedQueue.GetFirstQueuePoint();
+            queuePoint.OccupyByIndex(0, "passenger1");
+            Assert.True(queuePoint.IsOccupied("passenger2"));
+            Assert.False(queuePoint.IsOccupied("passenger1"));
+            queuePoint.ReleaseInteractionPoint(queuePoint.transform, "passenger1");
+            Assert.False(queuePoint.IsOccupied("passenger2"));
+            Assert.Empty(exceptions);
+        }
+    }
+}

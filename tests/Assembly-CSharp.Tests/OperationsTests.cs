@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace AirportCEO.Tests
+{
+    // The airport's operations in a new SandboxWorld game: staff, economy, loans, the management panel and road traffic,
+    // driven through the controllers and buttons the game's UI uses.
+    public class OperationsTests : IDisposable
+    {
+        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-ops-" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> exceptions = new List<string>();
+
+        public OperationsTests()
+        {
+            PlayerLoopRunner.Reset();
+            Directory.CreateDirectory(persistentDataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
+            Application.logMessageReceived += RecordException;
+            AirportCEO.Player.Scenes.Register();
+            SceneManager.LoadScene("SandboxWorld");
+            RunUntil(() => GameController.Instance.gameLaunched, 10);
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= RecordException;
+            PlayerLoopRunner.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            Directory.Delete(persistentDataPath, true);
+        }
+
+        private void RecordException(string text, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception) exceptions.Add(text + Environment.NewLine + stackTrace);
+        }
+
+        private static void RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int frame = 0; frame < maxFrames && !condition(); frame++)
+                PlayerLoopRunner.RunFrame();
+            Assert.True(condition(), "condition not met within " + maxFrames + " frames");
+        }
+
+        private static void Click(Transform root, string path)
+        {
+            root.Find(path).GetComponent<Button>().onClick.Invoke();
+            PlayerLoopRunner.RunFrame();
+        }
+
+        private static string Text(Transform root, string path) => root.Find(path).GetComponent<Text>().text;
+
+        private static Transform StatusBar => UIController.Instance.topPanel.statusBar.transform;
+
+        private static EconomyData Economy => EconomyController.Instance.GetEconomyData();
+
+        // Triple speed (the status bar's button), then frames until the next full hour has passed and one more game minute.
+        private static void PassHour()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            int hour = TimeController.Instance.GetCurrentWorldTime().Time.Hour;
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour != hour, 1500);
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Minute == 1, 50);
+        }
+
+        private static Transform OpenManagementPanel(string mainPanelButton)
+        {
+            UIController.Instance.ShowHideManagementPanel(true);
+            Click(ManagementPanelController.Instance.transform, "MainTopPanel/" + mainPanelButton);
+            return ManagementPanelController.Instance.transform;
+        }
+
+        [Fact]
+        public void AnApplicantHiredInTheStaffPanelIsListedAsStaffAndPaidFromTheNextHour()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(e => e.EmployeeModel.hasApplied), 500);
+            Transform staff = OpenManagementPanel("StaffButton").Find("StaffPanel");
+            Transform list = staff.Find("EmployeeDisplay/EmployeeViewport/EmployeeList");
+            Click(staff, "HeaderButtons/ApplicantsButton");
+            EmployeeController employee = list.GetChild(0).GetComponent<EmployeeContainerUI>().employee;
+            Assert.Equal("Salary Claim: $" + employee.EmployeeModel.salary.ToString("f1") + "/h", Text(list.GetChild(0), "SalaryClaimText"));
+
+            Click(list.GetChild(0), "SetEmploymentButton");
+            Click(staff, "HeaderButtons/StaffButton");
+
+            Assert.True(employee.EmployeeModel.isHired);
+            Assert.Equal(Enums.EmployeeActivity.EnrouteToAirport, employee.EmployeeModel.currentActivity);
+            Assert.Equal(new[] { employee }, list.Cast<Transform>().Select(c => c.GetComponent<EmployeeContainerUI>().employee));
+            Assert.Equal(employee.EmployeeModel.fullName, Text(list.GetChild(0), "NameText"));
+            Assert.EndsWith("Enroute To Airport", Text(list.GetChild(0), "ActivityText"));
+
+            PassHour();
+            Assert.Equal(employee.EmployeeModel.salary, Economy.hourlyExpenses, 3);
+            Assert.Equal("- $" + employee.EmployeeModel.salary.ToString("N0") + "/h", Text(StatusBar, "MoneyDisplay/HourlyBalanceText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void FeesCollectedDuringAnHourAreAddedToTheFundsWhenTheHourEnds()
+        {
+            float funds = Economy.funds;
+            Transform runway = new GameObject("Runway").transform;
+
+            EconomyController.Instance.CollectRunwayUseageFee(Enums.ThreeStepScale.Medium, runway);
+            EconomyController.Instance.CollectRunwayUseageFee(Enums.ThreeStepScale.Small, runway);
+            float fees = Economy.mediumAircraftRunwayFee + Economy.lightAircraftRunwayFee;
+            Assert.Equal("+ $" + fees.ToString("N0") + "/h", Text(StatusBar, "MoneyDisplay/HourlyBalanceText"));
+            Assert.Equal(funds, Economy.funds);
+
+            PassHour();
+            Assert.Equal(funds + fees, Economy.funds);
+            Assert.Equal("$" + (funds + fees).ToString("N0"), Text(StatusBar, "MoneyDisplay/TotalFundsText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheEconomyPanelOpenedThroughTheManagementPanelShowsAndFollowsTheHourlyIncome()
+        {
+            Transform management = OpenManagementPanel("EconomyButton");
+            Transform economy = management.Find("EconomyPanel");
+            Transform income = economy.Find("BudgetPanel/BudgetOverviewPanel/totalIncomeValueText");
+            Assert.Equal(new[] { "EconomyPanel" }, management.GetComponentsInChildren<ManagementPanelUI>().Select(p => p.name));
+            Assert.True(income.gameObject.activeInHierarchy);
+            Assert.Equal("$0", income.GetComponent<Text>().text);
+
+            EconomyController.Instance.CollectRunwayUseageFee(Enums.ThreeStepScale.Large, new GameObject("Runway").transform);
+            RunUntil(() => income.GetComponent<Text>().text != "$0", 150);
+
+            Assert.Equal("$" + Economy.heavyAircraftRunwayFee.ToString("N0"), income.GetComponent<Text>().text);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ALoanTakenFromABankInTheLoansPanelRaisesTheFundsAndIsPaidBackHourly()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<BankModel>().Count > 0, 1000);
+            OpenManagementPanel("EconomyButton");
+            EconomyPanelUI.Instance.DisplayLoansPanel();
+            Transform loans = LoansPanelUI.Instance.transform;
+            RunUntil(() => loans.Find("LoansDisplay").gameObject.activeInHierarchy, 150);
+            Transform offer = loans.Find("LoansDisplay/Loan1");
+            BankModel bank = offer.GetComponent<LoanContainerUI>().bank;
+            LoanModel loan = bank.availableLoan;
+            float amount = loan.amount, funds = Economy.funds;
+            Assert.Equal(bank.businessName, Text(offer, "LoanDisplay/BankNameText"));
+            Assert.Equal("$" + amount.ToString("N0"), Text(offer, "LoanDisplay/LoanInformationContainer/LoanValues/AmountText"));
+
+            Click(offer, "LoanInteractionButton");
+            Assert.True(loan.isActive);
+            Assert.Equal(funds + amount, Economy.funds);
+            Assert.Contains(bank, BusinessController.Instance.GetListOfActiveBusinessesByType<BankModel>());
+
+            PassHour();
+            Assert.Equal(amount - loan.hourlyPayment, loan.amount, 1);
+            Assert.Equal(loan.hourlyPayment + loan.HourlyCost, Economy.hourlyExpenses, 1);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ADeliveryTruckWithNothingToDeliverDrivesTheRoadFromTheWorldEntryToTheWorldExit()
+        {
+            Vector3 entry = TrafficController.Instance.eastVehicleSpawnPoint.transform.position;
+            Vector3 exit = TrafficController.Instance.eastVehicleExitPoint.transform.position;
+            TrafficController.Instance.SpawnVehicleInstantly(Enums.VehicleType.DeliveryTruck);
+            RunUntil(() => TrafficController.Instance.GetVehicleList().Values.Any(v => v.gameObject.activeSelf), 100);
+            VehicleController truck = TrafficController.Instance.GetVehicleList().Values.Single();
+            Assert.IsType<DeliveryTruckController>(truck);
+            Assert.Equal(entry, truck.transform.position);
+
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            var track = new List<Vector3>();
+            RunUntil(() =>
+            {
+                bool returned = !TrafficController.Instance.GetVehicleList().ContainsValue(truck);
+                if (!returned) track.Add(truck.transform.position);
+                return returned;
+            }, 1500);
+
+            float furthest = track.Max(p => p.y);
+            Assert.True(furthest > entry.y + 100f, "the truck turned back early, at y " + furthest);
+            Assert.True(Vector2.Distance(track.Last(), exit) < 20f, "the truck left the world at " + track.Last());
+            Assert.All(track, p => Assert.True(Vector2.Distance(p, TrafficController.Instance.GetNearestNode(p, Enums.RoadType.NormalRoad).worldPosition) < 4f, "off the road at " + p));
+            Assert.Empty(exceptions);
+        }
+    }
+}

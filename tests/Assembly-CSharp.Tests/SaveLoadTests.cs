@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace AirportCEO.Tests
+{
+    // Saving the running game through the in-game save panel, continuing it from the main menu, and the game clock.
+    public class SaveLoadTests : IDisposable
+    {
+        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-save-" + Guid.NewGuid().ToString("N"));
+        private readonly List<string> exceptions = new List<string>();
+
+        public SaveLoadTests()
+        {
+            PlayerLoopRunner.Reset();
+            Directory.CreateDirectory(persistentDataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
+            Application.logMessageReceived += Record;
+            AirportCEO.Player.Scenes.Register();
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Record;
+            PlayerLoopRunner.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            Directory.Delete(persistentDataPath, true);
+        }
+
+        private void Record(string text, string stackTrace, LogType type)
+        {
+            if (type == LogType.Exception || type == LogType.Error) exceptions.Add(type + ": " + text + Environment.NewLine + stackTrace);
+        }
+
+        // A new airport handed to SandboxWorld as the main menu hands it: the kept PlayerSessionProfileDataObject in its new-game state.
+        private static void LaunchNewAirport(string name)
+        {
+            var handler = new GameObject("PlayerSessionProfileDataObject").AddComponent<MainMenuWorldLoadHandler>();
+            UnityEngine.Object.DontDestroyOnLoad(handler.gameObject);
+            handler.SetLoadStateAsNewGame(new NewPlayerSessionProfileData { playerFirstName = "Ada", playerLastName = "Lovelace", playerAirportName = name,
+                playerAirportIATACode = "LVL", playerAirportLocation = new Vector2(51.5f, -0.1f), playerDifficultySetting = Enums.DifficultySetting.Difficult });
+            SceneManager.LoadScene("SandboxWorld");
+            RunUntil(() => GameController.Instance != null && GameController.Instance.gameLaunched, 20);
+        }
+
+        private static void RunUntil(Func<bool> done, int maxFrames)
+        {
+            for (int frame = 0; frame < maxFrames && !done(); frame++) PlayerLoopRunner.RunFrame();
+            Assert.True(done(), "condition not reached in " + maxFrames + " frames");
+        }
+
+        private static void Click(Transform button) =>
+            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+        private static Transform Canvas => UIController.Instance.transform.Find("Canvas");
+
+        // Saves the running game as the player does: the status bar's game menu, its save button, a name typed into the save panel, its save button.
+        private static void SaveThroughTheSavePanel(string name)
+        {
+            Click(Canvas.Find("TopPanel/StatusBar/TimeControl/GameMenuButton"));
+            Click(Canvas.Find("GameMenuPanel/SaveGameButton"));
+            Transform savePanel = Canvas.Find("SaveLoadPanel/SaveGamePanel");
+            savePanel.Find("SaveNameInputField").GetComponent<InputField>().text = name;
+            Click(savePanel.Find("SaveButton"));
+            PlayerLoopRunner.Run(20);
+        }
+
+        // Back to the main menu and its Continue panel, as the player goes: the game menu's quit to menu, then the Continue button.
+        private static Transform OpenContinuePanel()
+        {
+            GameController.Instance.QuitGameToMenu();
+            PlayerLoopRunner.Run(200);
+            Click(GameObject.Find("ContinueAirportButton").transform);
+            return ContinueGamePanel.Instance.transform;
+        }
+
+        private void RunUntilLoaded() => RunUntil(() => SceneManager.GetActiveScene().name == "SandboxWorld" && SaveLoadGameDataController.Instance != null
+            && SaveLoadGameDataController.Instance.loadComplete, 600);
+
+        private string SaveFile(string save, string file) => Path.Combine(persistentDataPath, "Saves", save, file);
+
+        [Fact]
+        public void ASavedAirportIsListedByContinueAndComesBack()
+        {
+            LaunchNewAirport("Lovelace International");
+            PlayerLoopRunner.Run(300);
+            EconomyController.Instance.AddDirectlyToFunds(12345f);
+            float funds = EconomyController.Instance.GetEconomyData().funds;
+            DateTime savedTime = TimeController.Instance.GetCurrentContinuousTime();
+            int structures = BuildingController.Instance.cachedStructures.Count;
+            int persons = AirportController.Instance.GetPersonList().Count;
+
+            SaveThroughTheSavePanel("Lovelace");
+            Assert.True(File.Exists(SaveFile("Lovelace", "GameData.json")));
+
+            Transform continuePanel = OpenContinuePanel();
+            LoadContainerUI save = Assert.Single(continuePanel.Find("Scroll View/Viewport/Content").GetComponentsInChildren<LoadContainerUI>());
+            Assert.Equal("Lovelace", save.transform.Find("Text").GetComponent<Text>().text);
+            Click(save.transform);
+            Click(continuePanel.Find("LoadButton"));
+            RunUntilLoaded();
+
+            Assert.Equal(Enums.GameLoadSetting.ContinueGame, SaveLoadGameDataController.Instance.inputGameLoadSetting);
+            Assert.Equal("Lovelace International", GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.airportName);
+            Assert.Equal(funds, EconomyController.Instance.GetEconomyData().funds);
+            Assert.InRange(TimeController.Instance.GetCurrentContinuousTime(), savedTime, savedTime.AddMinutes(1));
+            Assert.Equal(structures, BuildingController.Instance.cachedStructures.Count);
+            Assert.Equal(persons, AirportController.Instance.GetPersonList().Count);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void SavingUnderAnExistingNameAsksBeforeOverwriting()
+        {
+            LaunchNewAirport("Lovelace International");
+            SaveThroughTheSavePanel("Lovelace");
+            EconomyController.Instance.AddDirectlyToFunds(1000f);
+
+            SaveThroughTheSavePanel("Lovelace");
+            Assert.Single(Canvas.Find("SaveLoadPanel/SaveGamePanel/Scroll View/Viewport/Content").GetComponentsInChildren<LoadContainerUI>(true));
+            Transform dialog = Canvas.Find("DialogPanel");
+            Assert.Equal("Are you sure you want to overwrite this save?", dialog.Find("MessageText").GetComponent<Text>().text);
+            Assert.NotEqual(EconomyController.Instance.GetEconomyData().funds, SavedFunds("Lovelace"));
+            Click(dialog.Find("YesButton"));
+
+            Assert.Equal(EconomyController.Instance.GetEconomyData().funds, SavedFunds("Lovelace"));
+            Assert.Empty(exceptions);
+        }
+
+        private float SavedFunds(string save) => GameDataArrayWrapper.CreateFromJSON(File.ReadAllText(SaveFile(save, "GameData.json"))).economyData.funds;
+
+        [Fact]
+        public void ContinueNeedsASelectedSaveAndReportsACorruptOneWithoutFailing()
+        {
+            LaunchNewAirport("Lovelace International");
+            SaveThroughTheSavePanel("Lovelace");
+            File.WriteAllText(SaveFile("Lovelace", "ItemData.json"), "{\"items\":[{\"itemType\":");
+
+            Transform continuePanel = OpenContinuePanel();
+            Click(continuePanel.Find("LoadButton"));
+            PlayerLoopRunner.Run(100);
+            Assert.Equal("MainMenuWorld", SceneManager.GetActiveScene().name);
+            Assert.Equal("You need to select a save to load first!", GameObject.Find("Canvas/DialogPanel/MessageText").GetComponent<Text>().text);
+
+            Click(continuePanel.Find("Scroll View/Viewport/Content").GetComponentInChildren<LoadContainerUI>().transform);
+            Click(continuePanel.Find("LoadButton"));
+            RunUntilLoaded();
+
+            Assert.Contains(exceptions, e => e.StartsWith("Error: Something went wrong when deserializing!"));
+            Assert.Equal("Lovelace International", GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.airportName);
+        }
+
+        [Fact]
+        public void TheClockRunsAtTheChosenSpeedAndHoursAndDaysReachTheirObservers()
+        {
+            LaunchNewAirport("Lovelace International");
+            Transform timeControl = Canvas.Find("TopPanel/StatusBar/TimeControl");
+
+            Click(timeControl.Find("PauseTimeButton"));
+            DateTime paused = TimeController.Instance.GetCurrentContinuousTime();
+            PlayerLoopRunner.Run(200);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(Enums.TimeState.Pause, TimeController.Instance.GetCurrentTimeState());
+            Assert.Equal(paused, TimeController.Instance.GetCurrentContinuousTime());
+
+            Click(timeControl.Find("DoubleTimeButton"));
+            Assert.Equal(3f, Time.timeScale);
+            Click(timeControl.Find("NormalTimeButton"));
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(Enums.TimeState.Normal, TimeController.Instance.GetCurrentTimeState());
+
+            // The console's "set time" puts the clock a minute before midnight; at triple speed the hour and the day pass.
+            DevelopmentConsoleController.Instance.AnalyzeConsoleInput("set time 23:59");
+            Click(timeControl.Find("TripleTimeButton"));
+            Assert.Equal(7f, Time.timeScale);
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Day == 2, 100);
+
+            Assert.Equal(0, TimeController.Instance.GetCurrentContinuousTime().Hour);
+            Assert.True(File.Exists(SaveFile("AutoSave", "GameData.json")), "the hourly autosave (an hour observer) wrote its save");
+            Text date = Canvas.Find("TopPanel/StatusBar/TimeDisplay/DateText").GetComponent<Text>();
+            RunUntil(() => date.text == "DAY 2 (YEAR 1)", 100);
+            Assert.Empty(exceptions);
+        }
+    }
+}
