@@ -11,35 +11,9 @@ namespace AirportCEO.Tests
 {
     // Building in a new SandboxWorld game as the player does it: a build menu button, the mouse over the spot, clicks; then the
     // path finder and the interaction points of what was built.
-    public class BuildingTests : IDisposable
+    public class BuildingTests : GameSceneTest
     {
-        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-building-" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> exceptions = new List<string>();
-
-        public BuildingTests()
-        {
-            PlayerLoopRunner.Reset();
-            Directory.CreateDirectory(persistentDataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
-            Application.logMessageReceived += RecordException;
-            AirportCEO.Player.Scenes.Register();
-            SceneManager.LoadScene("SandboxWorld");
-            for (int frame = 0; frame < 10 && !GameController.Instance.gameLaunched; frame++)
-                PlayerLoopRunner.RunFrame();
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= RecordException;
-            PlayerLoopRunner.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            Directory.Delete(persistentDataPath, true);
-        }
-
-        private void RecordException(string text, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(text + Environment.NewLine + stackTrace);
-        }
+        public BuildingTests() => StartSandbox();
 
         // Puts the mouse over a world position, with the view scrolled there as the player would.
         private static void PointAt(float x, float y)
@@ -79,12 +53,6 @@ namespace AirportCEO.Tests
             Click(0);
             Click(1);
             return BuildingController.Instance.GetObjectAtPosition<CheckInDeskController>(new Vector3(x + 0.5f, y + 0.5f));
-        }
-
-        private static void RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int frame = 0; frame < maxFrames && !condition(); frame++)
-                PlayerLoopRunner.RunFrame();
         }
 
         [Fact]

@@ -9,45 +9,12 @@ using Xunit;
 namespace AirportCEO.Tests
 {
     // Flights, passengers and baggage in the SandboxWorld scene started through the Player's builders.
-    public class FlightTests : IDisposable
+    public class FlightTests : GameSceneTest
     {
-        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-flights-" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> exceptions = new List<string>();
-
-        public FlightTests()
-        {
-            PlayerLoopRunner.Reset();
-            Directory.CreateDirectory(persistentDataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
-            Application.logMessageReceived += RecordException;
-            AirportCEO.Player.Scenes.Register();
-            SceneManager.LoadScene("SandboxWorld");
-            for (int frame = 0; frame < 10 && !GameController.Instance.gameLaunched; frame++)
-                PlayerLoopRunner.RunFrame();
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= RecordException;
-            PlayerLoopRunner.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            Directory.Delete(persistentDataPath, true);
-        }
-
-        private void RecordException(string text, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(text + Environment.NewLine + stackTrace);
-        }
+        public FlightTests() => StartSandbox();
 
         private static T Place<T>(GameObject prefab, float x, float y) where T : PlaceableObject =>
             (T)PlacementController.Instance.InstantiateObject(prefab.GetComponent<PlaceableObject>(), new Vector2(x, y), 0f);
-
-        private static bool RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int frame = 0; frame < maxFrames && !condition(); frame++)
-                PlayerLoopRunner.RunFrame();
-            return condition();
-        }
 
         private StandModel stand;
         private BoardingDeskController gate;

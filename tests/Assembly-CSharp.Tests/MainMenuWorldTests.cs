@@ -11,25 +11,11 @@ using Xunit;
 namespace AirportCEO.Tests
 {
     // The main menu built by the Player's scene builder and run by the stand-in's frame loop.
-    public class MainMenuWorldTests : IDisposable
+    public class MainMenuWorldTests : GameSceneTest
     {
-        private readonly List<string> exceptions = new List<string>();
+        public MainMenuWorldTests() => SceneManager.LoadScene("MainMenuWorld");
 
-        public MainMenuWorldTests()
-        {
-            PlayerLoopRunner.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "menu-" + Guid.NewGuid().ToString("N")));
-            Application.logMessageReceived += OnLog;
-            AirportCEO.Player.Scenes.Register();
-            SceneManager.LoadScene("MainMenuWorld");
-        }
-
-        public void Dispose() => Application.logMessageReceived -= OnLog;
-
-        private void OnLog(string condition, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception && SceneManager.GetActiveScene().name == "MainMenuWorld") exceptions.Add(condition + "\n" + stackTrace);
-        }
+        protected override bool Counts(LogType type) => type == LogType.Exception && SceneManager.GetActiveScene().name == "MainMenuWorld";
 
         [Fact]
         public void MainMenuRuns300FramesAndShowsItsPanel()
@@ -81,7 +67,5 @@ namespace AirportCEO.Tests
 
         private static void Type(Transform panel, string field, string text) => panel.Find(field + "/InputField").GetComponent<InputField>().text = text;
 
-        private static void Click(Transform button) =>
-            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
     }
 }

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -11,47 +10,21 @@ namespace AirportCEO.Tests
 {
     // The airport's operations in a new SandboxWorld game: staff, economy, loans, the management panel and road traffic,
     // driven through the controllers and buttons the game's UI uses.
-    public class OperationsTests : IDisposable
+    public class OperationsTests : GameSceneTest
     {
-        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-ops-" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> exceptions = new List<string>();
-
         public OperationsTests()
         {
-            PlayerLoopRunner.Reset();
-            Directory.CreateDirectory(persistentDataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
-            Application.logMessageReceived += RecordException;
-            AirportCEO.Player.Scenes.Register();
-            SceneManager.LoadScene("SandboxWorld");
-            RunUntil(() => GameController.Instance.gameLaunched, 10);
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= RecordException;
-            PlayerLoopRunner.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            Directory.Delete(persistentDataPath, true);
-        }
-
-        private void RecordException(string text, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception) exceptions.Add(text + Environment.NewLine + stackTrace);
-        }
-
-        private static void RunUntil(Func<bool> condition, int maxFrames)
-        {
-            for (int frame = 0; frame < maxFrames && !condition(); frame++)
-                PlayerLoopRunner.RunFrame();
-            Assert.True(condition(), "condition not met within " + maxFrames + " frames");
+            StartSandbox();
         }
 
         private static void Click(Transform root, string path)
         {
-            root.Find(path).GetComponent<Button>().onClick.Invoke();
+            Click(root.Find(path));
             PlayerLoopRunner.RunFrame();
         }
+
+        // The pointer over an applicant's or employee's container shows its hire/fire button.
+        private static void Hover(Transform container) => container.GetComponent<EmployeeContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
 
         private static string Text(Transform root, string path) => root.Find(path).GetComponent<Text>().text;
 
@@ -86,6 +59,7 @@ namespace AirportCEO.Tests
             EmployeeController employee = list.GetChild(0).GetComponent<EmployeeContainerUI>().employee;
             Assert.Equal("Salary Claim: $" + employee.EmployeeModel.salary.ToString("f1") + "/h", Text(list.GetChild(0), "SalaryClaimText"));
 
+            Hover(list.GetChild(0));
             Click(list.GetChild(0), "SetEmploymentButton");
             Click(staff, "HeaderButtons/StaffButton");
 
@@ -98,6 +72,39 @@ namespace AirportCEO.Tests
             PassHour();
             Assert.Equal(employee.EmployeeModel.salary, Economy.hourlyExpenses, 3);
             Assert.Equal("- $" + employee.EmployeeModel.salary.ToString("N0") + "/h", Text(StatusBar, "MoneyDisplay/HourlyBalanceText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AVacantBoardSeatRecruitsThreeApplicantsOfWhomOnlyOneCanBeHired()
+        {
+            Transform staff = OpenManagementPanel("StaffButton").Find("StaffPanel");
+            Click(staff, "HeaderButtons/BoardButton");
+            Transform cfoSeat = staff.Find("BoardPanel/CFO");
+            Assert.Equal("Vacant", Text(cfoSeat, "NameText"));
+            cfoSeat.GetComponent<ExecutiveUI>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.Equal("Recruiting...", Text(cfoSeat, "NameText"));
+
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values
+                .Count(e => e.EmployeeModel.employeeType == Enums.EmployeeType.CFO && e.EmployeeModel.hasApplied) == 3, 1000);
+            Click(staff, "HeaderButtons/ApplicantsButton");
+            Transform[] applicants = staff.Find("EmployeeDisplay/EmployeeViewport/EmployeeList").Cast<Transform>()
+                .Where(c => c.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == Enums.EmployeeType.CFO).ToArray();
+            EmployeeController[] candidates = applicants.Select(c => c.GetComponent<EmployeeContainerUI>().employee).ToArray();
+            Assert.Equal(3, candidates.Length);
+
+            Hover(applicants[0]);
+            Click(applicants[0], "SetEmploymentButton");
+            Hover(applicants[1]);
+            Click(applicants[1], "SetEmploymentButton");
+
+            Assert.Equal(new[] { true, false, false }, candidates.Select(e => e.EmployeeModel.isHired));
+            Assert.Equal(candidates[0], AirportController.Instance.GetExecutiveByType(Enums.EmployeeType.CFO));
+            Assert.Equal("Cannot hire employee as you already have a CFO.", DialogPanel.Instance.transform.Find("MessageText").GetComponent<Text>().text);
+            Assert.True(applicants[0] == null && applicants[1] != null, "only the hired applicant leaves the applicants list");
+            Click(staff, "HeaderButtons/BoardButton");
+            Assert.Equal(candidates[0].EmployeeModel.fullName, Text(cfoSeat, "NameText"));
             Assert.Empty(exceptions);
         }
 
@@ -160,6 +167,13 @@ namespace AirportCEO.Tests
             PassHour();
             Assert.Equal(amount - loan.hourlyPayment, loan.amount, 1);
             Assert.Equal(loan.hourlyPayment + loan.HourlyCost, Economy.hourlyExpenses, 1);
+
+            // Clicked again, the button repays what is left of the loan and ends the bank's contract.
+            funds = Economy.funds;
+            Click(offer, "LoanInteractionButton");
+            Assert.False(loan.isActive);
+            Assert.Equal(funds - loan.amount, Economy.funds);
+            Assert.DoesNotContain(bank, BusinessController.Instance.GetListOfActiveBusinessesByType<BankModel>());
             Assert.Empty(exceptions);
         }
 

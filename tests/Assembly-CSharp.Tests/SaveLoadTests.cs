@@ -10,32 +10,9 @@ using Xunit;
 namespace AirportCEO.Tests
 {
     // Saving the running game through the in-game save panel, continuing it from the main menu, and the game clock.
-    public class SaveLoadTests : IDisposable
+    public class SaveLoadTests : GameSceneTest
     {
-        private readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-save-" + Guid.NewGuid().ToString("N"));
-        private readonly List<string> exceptions = new List<string>();
-
-        public SaveLoadTests()
-        {
-            PlayerLoopRunner.Reset();
-            Directory.CreateDirectory(persistentDataPath);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
-            Application.logMessageReceived += Record;
-            AirportCEO.Player.Scenes.Register();
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= Record;
-            PlayerLoopRunner.Reset();
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
-            Directory.Delete(persistentDataPath, true);
-        }
-
-        private void Record(string text, string stackTrace, LogType type)
-        {
-            if (type == LogType.Exception || type == LogType.Error) exceptions.Add(type + ": " + text + Environment.NewLine + stackTrace);
-        }
+        protected override bool Counts(LogType type) => type == LogType.Exception || type == LogType.Error;
 
         // A new airport handed to SandboxWorld as the main menu hands it: the kept PlayerSessionProfileDataObject in its new-game state.
         private static void LaunchNewAirport(string name)
@@ -47,15 +24,6 @@ namespace AirportCEO.Tests
             SceneManager.LoadScene("SandboxWorld");
             RunUntil(() => GameController.Instance != null && GameController.Instance.gameLaunched, 20);
         }
-
-        private static void RunUntil(Func<bool> done, int maxFrames)
-        {
-            for (int frame = 0; frame < maxFrames && !done(); frame++) PlayerLoopRunner.RunFrame();
-            Assert.True(done(), "condition not reached in " + maxFrames + " frames");
-        }
-
-        private static void Click(Transform button) =>
-            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
 
         private static Transform Canvas => UIController.Instance.transform.Find("Canvas");
 

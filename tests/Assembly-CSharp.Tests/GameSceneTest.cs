@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace AirportCEO.Tests
+{
+    // Each test starts afresh: the frame loop reset, saves in a temp folder, the Player's scene builders registered,
+    // and the exceptions the game logs recorded.
+    public abstract class GameSceneTest : IDisposable
+    {
+        protected readonly string persistentDataPath = Path.Combine(Path.GetTempPath(), "airportceo-" + Guid.NewGuid().ToString("N"));
+        protected readonly List<string> exceptions = new List<string>();
+
+        protected GameSceneTest()
+        {
+            PlayerLoopRunner.Reset();
+            Directory.CreateDirectory(persistentDataPath);
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", persistentDataPath);
+            Application.logMessageReceived += Record;
+            AirportCEO.Player.Scenes.Register();
+        }
+
+        public void Dispose()
+        {
+            Application.logMessageReceived -= Record;
+            PlayerLoopRunner.Reset();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
+            if (Directory.Exists(persistentDataPath)) Directory.Delete(persistentDataPath, true);
+        }
+
+        protected virtual bool Counts(LogType type) => type == LogType.Exception;
+
+        private void Record(string text, string stackTrace, LogType type)
+        {
+            if (Counts(type)) exceptions.Add(type + ": " + text + Environment.NewLine + stackTrace);
+        }
+
+        // A new game in SandboxWorld, started as `dotnet run --project Player -- SandboxWorld` does.
+        protected static void StartSandbox()
+        {
+            SceneManager.LoadScene("SandboxWorld");
+            RunUntil(() => GameController.Instance != null && GameController.Instance.gameLaunched, 20);
+        }
+
+        protected static bool RunUntil(Func<bool> condition, int maxFrames)
+        {
+            for (int frame = 0; frame < maxFrames && !condition(); frame++)
+                PlayerLoopRunner.RunFrame();
+            Assert.True(condition(), "condition not met within " + maxFrames + " frames");
+            return true;
+        }
+
+        protected static void Click(Transform button) =>
+            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+    }
+}
