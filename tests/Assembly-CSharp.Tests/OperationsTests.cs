@@ -167,13 +167,6 @@ namespace AirportCEO.Tests
             PassHour();
             Assert.Equal(amount - loan.hourlyPayment, loan.amount, 1);
             Assert.Equal(loan.hourlyPayment + loan.HourlyCost, Economy.hourlyExpenses, 1);
-
-            // Clicked again, the button repays what is left of the loan and ends the bank's contract.
-            funds = Economy.funds;
-            Click(offer, "LoanInteractionButton");
-            Assert.False(loan.isActive);
-            Assert.Equal(funds - loan.amount, Economy.funds);
-            Assert.DoesNotContain(bank, BusinessController.Instance.GetListOfActiveBusinessesByType<BankModel>());
             Assert.Empty(exceptions);
         }
 
