@@ -33,21 +33,22 @@ namespace AirportCEO.Player
 
         private static GameObject[] Roots() => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToArray();
 
-        // Sets each named field of target to blank art: count sprites or colours for an array, one for a single field.
-        private static void Fill(object target, int count, params string[] fields)
+        // Gives every art field of target that is still unset (sprites, textures, materials, audio clips, colour arrays) blank placeholders,
+        // chosen by the field's type: an array gets count of them, enough for the highest index the game reads (weather icon 0x4F).
+        private static void FillArt(Component target, int count = 80)
         {
-            foreach (string name in fields)
+            foreach (var field in target.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
             {
-                var field = target.GetType().GetField(name) ?? throw new ArgumentException("No field " + name);
                 Type type = field.FieldType;
+                object value = field.GetValue(target);
+                if (value is Array array ? array.Length > 0 : value != null && !(value is UnityEngine.Object unityObject && unityObject == null)) continue;
                 if (type == typeof(Sprite[])) field.SetValue(target, BlankSprites(count));
                 else if (type == typeof(Sprite)) field.SetValue(target, BlankSprite());
-                else if (type == typeof(Material)) field.SetValue(target, new Material { name = name });
+                else if (type == typeof(Material)) field.SetValue(target, new Material { name = field.Name });
                 else if (type == typeof(Texture2D)) field.SetValue(target, new Texture2D(4, 4));
-                else if (type == typeof(AudioClip)) field.SetValue(target, AudioClip.Create(name, 44100, 1, 44100, false));
-                else if (type == typeof(AudioClip[])) field.SetValue(target, Enumerable.Range(0, count).Select(i => AudioClip.Create(name + i, 44100, 1, 44100, false)).ToArray());
+                else if (type == typeof(AudioClip)) field.SetValue(target, AudioClip.Create(field.Name, 44100, 1, 44100, false));
+                else if (type == typeof(AudioClip[])) field.SetValue(target, Enumerable.Range(0, count).Select(i => AudioClip.Create(field.Name + i, 44100, 1, 44100, false)).ToArray());
                 else if (type == typeof(Color[])) field.SetValue(target, Enumerable.Range(0, count).Select(i => Color.HSVToRGB(i / (float)count, 0.5f, 0.8f)).ToArray());
-                else throw new ArgumentException("Cannot fill " + name);
             }
         }
 
@@ -57,22 +58,15 @@ namespace AirportCEO.Player
         private static void BuildDataPlaceholders()
         {
             var data = Create("DataPlaceholders", null).transform;
-            Fill(Add<DataPlaceholder>("DataPlaceholder", data), 4, "normalCursor", "genericSquare", "genericCircle", "nonLitMateral", "generalDiffuseMaterial",
-                "smallAsphaltSprites", "environmentTerrainObjectSprites", "environmentTerrainObjectColors", "vehicleChassieColors", "airportLogos");
-            Fill(data.Find("DataPlaceholder").GetComponent<DataPlaceholder>(), 5, "smileyIconSprites");
+            Add<DataPlaceholder>("DataPlaceholder", data);
             var person = Add<DataPlaceholderPerson>("DataPlaceholderPerson", data);
             person.personPhotoContainer = Tree(Prefab("PersonPhoto", typeof(RectTransform)), "Head/{Face,Eyes,Mouth,Nose,Hair}:Image", "Clothes:Image", ":PersonPhotoUI").gameObject;
-            Fill(person, 16, "personSkinColor", "personShirtColors", "hairColors", "personColorsForNonColorable", "personPantsColors", "rampEmployeeColors", "hairStyles", "headTypes",
-                "personTopDownClothesColorable", "personTopDownClothesNonColorable", "rampEmployeeClothes", "rampEmployeeHeadWear", "airportStaffEmployeeClothes",
-                "securityEmployeeClothes", "personShoes", "personPhotoFacesFemale", "personPhotoFacesMale", "personPhotoHairsFemale", "personPhotoHairsMale", "personPhotoNoses",
-                "personPhotoMouthsFemale", "personPhotoMouthsMale", "personPhotoEyes", "personPhotoClothesNonColorableFemale", "personPhotoClothesNonColorableMale", "personPhotoClothesColorable");
-            Fill(Add<DataPlaceholderAudio>("DataPlaceholderAudio", data), 4, "terminalAmbiance", "touchDown", "genericStandAmbiance", "propLoops", "propShutDown1",
-                "propStartUp1", "propTakeoffSounds", "jetLoops", "jetShutDown1", "jetStartUp1", "jetTakeoffSounds");
+            Add<DataPlaceholderAudio>("DataPlaceholderAudio", data);
             Add<DataPlaceholderColors>("DataPlaceholderColors", data);
-            var ui = Add<DataPlaceholderUI>("DataPlaceholderUI", data);
-            ui.announcer = Prefab("Announcer", typeof(Announcer));
-            Fill(ui, 4, "UICross", "UICheckMark", "UIExclamation", "UIQuestionMark", "UIStaff", "UITools", "notificationTypeIcons");
+            Add<DataPlaceholderUI>("DataPlaceholderUI", data).announcer = Prefab("Announcer", typeof(Announcer));
             Add<DataPlaceholderStructures>("DataPlaceholderStructures", data);
+            foreach (MonoBehaviour placeholder in data.GetComponentsInChildren<MonoBehaviour>())
+                FillArt(placeholder);
         }
 
         private static void BuildFolders()
@@ -204,7 +198,7 @@ namespace AirportCEO.Player
             return aircraft.gameObject;
         }
 
-        // A placeable structure prefab: its sprite, the overlay OverlayHandler reads and a boundary around gridSize tiles centred on it.
+        // A placeable structure prefab: its sprite, the overlay OverlayHandler reads and a boundary around gridSize tiles centred on it; it costs 1,000.
         private static T Structure<T>(string name, Enums.StructureType type, Vector2 gridSize, params string[] specs) where T : PlaceableStructure
         {
             var structure = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
@@ -214,6 +208,7 @@ namespace AirportCEO.Player
             structure.objectName = name;
             structure.objectGridSize = gridSize;
             structure.hasOverlaySprite = true;
+            structure.objectCost = 1000f;
             structure.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
             structure.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
             return structure;
@@ -254,6 +249,8 @@ namespace AirportCEO.Player
             Tree(road.transform, ":RoadNodeAttacher,RoadBuilder");
             road.roadType = Enums.RoadType.NormalRoad;
             road.affectsRoadNodes = true;
+            Placement(road, Enums.PlacementType.SquareDragable, 4f, new Vector2(0.5f, 0.5f));
+            BuildButton("Infrastructure", road.gameObject, "road");
             controller.road = road.gameObject;
         }
 

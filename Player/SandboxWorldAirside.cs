@@ -16,8 +16,6 @@ namespace AirportCEO.Player
             var data = Object.FindObjectOfType<DataPlaceholder>();
             data.runwayEndGrass = RunwayPiece("RunwayEndGrass");
             data.runwayMiddleGrass = RunwayPiece("RunwayMiddleGrass");
-            Fill(data, 4, "smallStandTear", "carriedBaggageSprites", "checkedInBaggageSprites");
-            Fill(data, 9, "speechBubbleIcons");
 
             // An east-facing runway 8 wide; its points are laid out by the runway, index 0 for traffic heading east, 1 heading west.
             var runway = Structure<RunwayModel>("SmallRunway", Enums.StructureType.Runway, new Vector2(20f, 8f), "Sprite/RunwayPieces", "MiddlePosition",
@@ -36,13 +34,17 @@ namespace AirportCEO.Player
             runway.endPos = 160;
             runway.pieceOffset = 20;
             Placement(runway, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            runway.objectCost = 50000f;
+            runway.isClickable = true;
             building.smallRunway = runway.gameObject;
+            BuildButton("Infrastructure", runway.gameObject, "runway");
 
             // The taxiway a player drags as a line of nodes 4 apart; a node can be made a holding point.
             var taxiway = Structure<TaxiwayNodeModel>("TaxiwayNode", Enums.StructureType.TaxiwayNode, new Vector2(1f, 1f), "Sprite/HoldingPoint:SpriteRenderer");
             Tree(taxiway.transform, ":TaxiwayNodeAttacher").GetComponent<TaxiwayNodeAttacher>().taxiwayNodeType = Enums.StructureType.Taxiway;
             Placement(taxiway, Enums.PlacementType.LineDragable, 4f, Vector2.zero);
             building.taxiwayNode = taxiway.gameObject;
+            BuildButton("Infrastructure", taxiway.gameObject, "taxiway", "node");
 
             // A 20x20 stand entered from its taxiway connector 12 above the centre: the aircraft parks facing down, pushes back up.
             var stand = Structure<StandModel>("SmallStand", Enums.StructureType.AircraftStand, new Vector2(20f, 20f),
@@ -62,13 +64,17 @@ namespace AirportCEO.Player
             stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
             stand.size = Enums.ThreeStepScale.Small;
             Placement(stand, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            stand.objectCost = 10000f;
+            stand.isClickable = true;
             building.smallStand = stand.gameObject;
+            BuildButton("Infrastructure", stand.gameObject, "stand");
 
             // A conveyor belt tile; its node carries bags on in the direction the belt is turned (0: to the right).
             var belt = Item<ConveyorBeltModel>("ConveyorBelt", Enums.ItemType.ConveyorBelt, new Vector2(1f, 1f), Vector2.zero, "ArrowSprite/Sprite:SpriteRenderer");
             Tree(belt.transform, ":ConveyorBeltNodeAttacher,ConveyorBeltBuilder");
             Placement(belt, Enums.PlacementType.LineDragable, 1f, Vector2.zero);
             building.conveyorBelt = belt.gameObject;
+            placeablePanel.GetComponent<UpgradeButtonController>().conveyorBeltSystemButtonTransform = BuildButton("Items", belt.gameObject, "conveyor", "belt").transform;
 
             // A 1x2 boarding desk facing a stand to its right: the employee point behind it, the passenger point and the queue in front.
             var gate = Item<BoardingDeskController>("BoardingDesk", Enums.ItemType.BoardingDesk, new Vector2(1f, 2f), new Vector2(0.5f, 0f),
@@ -84,14 +90,28 @@ namespace AirportCEO.Player
             gateQueue.queueAnchorPoint = gateQueue.transform.Find("QueueAnchorPoint");
             gateQueue.queueAnchorPoint.localPosition = new Vector3(-2.5f, 0f);
             gate.itemPlacementArea = Enums.ItemPlacementArea.Inside;
+            gate.objectCost = 300f;
             building.boardingDesk = gate.gameObject;
+            BuildButton("Items", gate.gameObject, "boarding", "desk", "gate");
 
-            // A one-tile generic zone (open or secure), as laid under a gate door.
-            building.genericZone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").gameObject;
+            // A one-tile generic zone (open or secure), dragged over a square of tiles; its overlay shows where it goes.
+            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay:OverlayHandler",
+                "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").GetComponent<GenericZone>();
             foreach (string corner in new[] { "Border", "PersonGrid" })
             {
-                building.genericZone.transform.Find("Boundary/" + corner + "/Start").localPosition = new Vector3(-0.5f, -0.5f);
-                building.genericZone.transform.Find("Boundary/" + corner + "/End").localPosition = new Vector3(0.5f, 0.5f);
+                zone.transform.Find("Boundary/" + corner + "/Start").localPosition = new Vector3(-0.5f, -0.5f);
+                zone.transform.Find("Boundary/" + corner + "/End").localPosition = new Vector3(0.5f, 0.5f);
+            }
+            zone.hasOverlaySprite = zone.affectsPassengerGrid = true;
+            zone.objectGridSize = new Vector2(1f, 1f);
+            zone.objectCost = 100f;
+            Placement(zone, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
+            building.genericZone = zone.gameObject;
+            foreach (var (type, tag) in new[] { (Enums.GenericZoneType.OpenZone, "open"), (Enums.GenericZoneType.SecureZone, "secure") })
+            {
+                var button = BuildButton("Areas", type.ToString(), Enums.ObjectType.Zone, tag, "zone");
+                button.zoneType = Enums.ZoneType.GenericZoneType;
+                button.genericZoneType = type;
             }
         }
 

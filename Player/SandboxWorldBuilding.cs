@@ -11,15 +11,15 @@ namespace AirportCEO.Player
     {
         private static void BuildBuildMenuPrefabs(BuildingController building)
         {
-            Fill(UnityEngine.Object.FindObjectOfType<DataPlaceholder>(), 2, "queueSprite", "smallArrowDirectionStraight", "smallArrowDirectionCurved",
-                "straightWallSprite", "turnWallSprite", "tTurnWallSprite", "xTurnWallSprite", "endWallSprite", "doubleEndWallSprite");
             var foundation = Structure<PlaceableTerminal>("TerminalFoundation", Enums.StructureType.TerminalFoundation, new Vector2(4f, 4f),
                 "Sprite/{ConsolidatedMesh,ConsolidatedTopRight,ConsolidatedBottomRight,ConsolidatedBottomLeft,ConsolidatedTopLeft}:MeshRenderer");
             for (int i = 0; i < 16; i++)
                 Tree(foundation.transform, "Sprite/Floors/" + i + ":SpriteRenderer").Find("Sprite/Floors/" + i).localPosition = new Vector3(i % 4 - 1.5f, 1.5f - i / 4);
             Placement(foundation, Enums.PlacementType.SquareDragable, 4f, new Vector2(0.5f, 0.5f));
             foundation.affectsPassengerGrid = true;
+            foundation.objectCost = 2000f;
             building.terminalFoundation = foundation.gameObject;
+            BuildButton("Structures", foundation.gameObject, "terminal", "foundation");
 
             // A wall blocks the person grid under it.
             var wall = Structure<PlaceableWall>("TerminalWall", Enums.StructureType.TerminalWall, new Vector2(1f, 1f), "Boundary/PersonGrid/{Start,End}", ":GenericBuilder");
@@ -34,11 +34,13 @@ namespace AirportCEO.Player
             wallBuilder.offset = 1f;
             wallBuilder.enableBuilder = true;
             building.terminalWall = wall.gameObject;
+            BuildButton("Structures", wall.gameObject, "terminal", "wall");
 
             var queuePoint = Item<QueuePointModel>("QueuePoint", Enums.ItemType.QueuePoint, new Vector2(1f, 1f), Vector2.zero, "Sprite/DirectionArrow:SpriteRenderer", "QueueOverlay:SpriteRenderer");
             queuePoint.sprite = queuePoint.transform.Find("Sprite").GetComponent<SpriteRenderer>();
             queuePoint.directionArrow = queuePoint.transform.Find("Sprite/DirectionArrow").GetComponent<SpriteRenderer>();
             building.queuePoint = queuePoint.gameObject;
+            BuildButton("Items", queuePoint.gameObject, "queue");
 
             // A 4x2 desk: two employee points behind it, two passenger points (with their bag drops and belts) in front, the queue starting below.
             var desk = Item<CheckInDeskController>("CheckInDesk", Enums.ItemType.CheckInDesk, new Vector2(4f, 2f), new Vector2(0.5f, 0.5f),
@@ -60,10 +62,13 @@ namespace AirportCEO.Player
             queue.queueAnchorPoint.localPosition = new Vector3(0.5f, -2.5f);
             queue.queueAnchorPoint.localEulerAngles = new Vector3(0f, 0f, 90f);
             desk.itemPlacementArea = Enums.ItemPlacementArea.Inside;
+            desk.objectCost = 500f;
             building.checkInDesk = desk.gameObject;
+            BuildButton("Items", desk.gameObject, "check-in", "desk");
         }
 
-        // An item prefab: its sprite, overlay and a boundary of gridSize tiles, placed one at a time on whole tiles shifted by snapOffset.
+        // An item prefab: its sprite, overlay and a boundary of gridSize tiles, placed one at a time on whole tiles shifted by snapOffset;
+        // it costs 100 and the player selects it to open its panel.
         private static T Item<T>(string name, Enums.ItemType type, Vector2 gridSize, Vector2 snapOffset, params string[] specs) where T : PlaceableItem
         {
             var item = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
@@ -73,6 +78,8 @@ namespace AirportCEO.Player
             item.objectName = name;
             item.objectGridSize = gridSize;
             item.hasOverlaySprite = true;
+            item.objectCost = 100f;
+            item.isClickable = true;
             item.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
             item.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
             Placement(item, Enums.PlacementType.NonDragable, 1f, snapOffset);

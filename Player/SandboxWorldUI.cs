@@ -22,8 +22,9 @@ namespace AirportCEO.Player
             Tree(Node(canvas, "BottomPanel"), "BuildButtons/{StructuresButton,InfrastructureButton,ItemsButton,AreasButton}:Button", ":BottomPanelUI");
             var placeable = Tree(Node(canvas, "PlaceablePanel"), "StructuresViewport", "InfrastructureViewport", "ItemsViewport", "AreasViewport", "SearchField:InputField",
                 "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI,UpgradeButtonController");
+            placeablePanel = placeable;
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
-            Bind(upgrades, "conveyorBeltSystemButtonTransform", "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
+            Bind(upgrades, "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
                 "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform", "fuelButtonTransform");
             upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
             upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
@@ -253,7 +254,13 @@ namespace AirportCEO.Player
             Tree(Node(data, "FuelTruckDisplay"), "{LicensePlateNbrText,StatusText,FuelTypeText,FuelKGText}:Text", "{HealthPercentage,FuelPercentage}:Slider",
                 "{HealthPercentage,FuelPercentage}/SliderText:Text", ":FuelTruckUI");
             Tree(Node(data, "TransitStructureDisplay"), "CurrentQueuersValueText:Text", ":TransitStructureUI");
-            Tree(panel, "ObjectUIArea/ObjectUIList", "ObjectNameInputField:InputField", ":ObjectPanelUI");
+            var objectPanel = Tree(panel, "ObjectUIArea/ObjectUIList", "ObjectNameInputField:InputField", ":ObjectPanelUI").GetComponent<ObjectPanelUI>();
+            // The rows that an object's panel adds to its list: a button, a message and the stationed-employees selector.
+            objectPanel.objectPanelButtonPrefab = Tree(Prefab("ObjectPanelButton", typeof(RectTransform)), "Text:Text", ":Button").gameObject;
+            objectPanel.objectPanelMessageDisplayPrefab = Tree(Prefab("ObjectPanelMessageDisplay", typeof(RectTransform)), "{HeaderText,MessageText}:Text", ":Image").gameObject;
+            objectPanel.objectPanelNbrOfStationedEmployeesSelectorPrefab = Tree(Prefab("ObjectPanelNbrOfStationedEmployeesSelector", typeof(RectTransform)),
+                "{IncreaseNbrOfStationedEmployeesButton,DecreaseNbrOfStationedEmployeesButton}:Button", "StationedEmployeesAmountDisplay/ValueText:Text",
+                ":ObjectPanelNbrOfStationedEmployeesSelectorHandler").gameObject;
         }
 
         private static void BuildDialogs(Transform canvas)

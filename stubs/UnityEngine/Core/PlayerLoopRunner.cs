@@ -49,6 +49,7 @@ namespace UnityEngine
             destroyQueue.Clear();
             pendingScene = null;
             Time.Reset();
+            Input.Reset();
             Application.quitRequested = false;
         }
 

@@ -21,5 +21,12 @@ namespace UnityEngine
         // Presses a mouse button (0 left, 1 right, 2 middle): GetMouseButtonDown reports it during the next frame.
         public static void PressMouseButton(int button) => mouseButtonDownFrame[button] = Time.frameCount + 1;
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < mouseButtonDownFrame.Length && mouseButtonDownFrame[button] == Time.frameCount;
+
+        // No button pressed and the mouse at the origin: a fresh start for the next scene.
+        internal static void Reset()
+        {
+            System.Array.Fill(mouseButtonDownFrame, -1);
+            mousePosition = Vector3.zero;
+        }
     }
 }
