@@ -15,21 +15,6 @@ namespace AirportCEO.Tests
     {
         public BuildingTests() => StartSandbox();
 
-        // Puts the mouse over a world position, with the view scrolled there as the player would.
-        private static void PointAt(float x, float y)
-        {
-            Transform camera = Camera.main.transform;
-            camera.position = new Vector3(x, y, camera.position.z);
-            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
-            PlayerLoopRunner.RunFrame();
-        }
-
-        private static void Click(int button)
-        {
-            Input.PressMouseButton(button);
-            PlayerLoopRunner.Run(2);
-        }
-
         // Drags a terminal foundation from the build menu over 3x3 tiles: cells 711..722 x 139..150, its outer cells walled.
         private static void PlaceTerminal()
         {
@@ -38,10 +23,10 @@ namespace AirportCEO.Tests
             BuildingController.Instance.SpawnStructure(Enums.StructureType.TerminalFoundation);
             PlayerLoopRunner.Run(2);
             PointAt(712f, 148f);
-            Click(0);
+            Press(0);
             PointAt(720f, 140f);
-            Click(0);
-            Click(1);
+            Press(0);
+            Press(1);
         }
 
         // Places a check-in desk from the build menu with its centre at (x + 0.5, y + 0.5); it covers 4x2 cells.
@@ -50,8 +35,8 @@ namespace AirportCEO.Tests
             BuildingController.Instance.SpawnItem(Enums.ItemType.CheckInDesk);
             PlayerLoopRunner.Run(2);
             PointAt(x, y);
-            Click(0);
-            Click(1);
+            Press(0);
+            Press(1);
             return BuildingController.Instance.GetObjectAtPosition<CheckInDeskController>(new Vector3(x + 0.5f, y + 0.5f));
         }
 
@@ -122,9 +107,9 @@ namespace AirportCEO.Tests
             DemolitionController.Instance.ToggleDemolition();
             PlayerLoopRunner.Run(2);
             PointAt(716f, 145f);
-            Click(0);
-            Click(0);
-            Click(1);
+            Press(0);
+            Press(0);
+            Press(1);
             RunUntil(() => desk == null, 200);
             RunUntil(() => !AirportController.Instance.hasCheckIn, 300);
 

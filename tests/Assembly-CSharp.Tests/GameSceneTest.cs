@@ -57,5 +57,30 @@ namespace AirportCEO.Tests
 
         protected static void Click(Transform button) =>
             button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+        // Opens the build tab (Structures, Infrastructure, Items, Areas) of the bottom panel and clicks the build button named there.
+        protected static void ClickBuildButton(string tab, string name)
+        {
+            Transform canvas = GameObject.Find("Canvas").transform;
+            Click(canvas.Find("BottomPanel/BuildButtons/" + tab + "Button"));
+            Click(canvas.Find("PlaceablePanel/" + tab + "Viewport/" + name + "Button"));
+            PlayerLoopRunner.Run(2);
+        }
+
+        // Puts the mouse over a world position, with the view scrolled there as the player would.
+        protected static void PointAt(float x, float y)
+        {
+            Transform camera = Camera.main.transform;
+            camera.position = new Vector3(x, y, camera.position.z);
+            Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f));
+            PlayerLoopRunner.RunFrame();
+        }
+
+        // Presses a mouse button (0 left, 1 right) where the mouse is.
+        protected static void Press(int button)
+        {
+            Input.PressMouseButton(button);
+            PlayerLoopRunner.Run(2);
+        }
     }
 }
