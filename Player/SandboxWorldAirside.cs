@@ -17,57 +17,19 @@ namespace AirportCEO.Player
             data.runwayEndGrass = RunwayPiece("RunwayEndGrass");
             data.runwayMiddleGrass = RunwayPiece("RunwayMiddleGrass");
 
-            // An east-facing runway 8 wide; its points are laid out by the runway, index 0 for traffic heading east, 1 heading west.
-            var runway = Structure<RunwayModel>("SmallRunway", Enums.StructureType.Runway, new Vector2(20f, 8f), "Sprite/RunwayPieces", "MiddlePosition",
-                "Points/{Spawn0,Spawn1,Takeoff0,Takeoff1,TouchDown0,TouchDown1}", "Tear/{Front,Back}");
-            var points = runway.transform.Find("Points");
-            foreach (string point in new[] { "Spawn1", "Takeoff1", "TouchDown1" })
-                points.Find(point).localEulerAngles = new Vector3(0f, 0f, 180f);
-            runway.aircraftSpawnPoints = new[] { points.Find("Spawn0"), points.Find("Spawn1") };
-            runway.takeoffPoints = new[] { points.Find("Takeoff0"), points.Find("Takeoff1") };
-            runway.touchDownZones = new[] { points.Find("TouchDown0"), points.Find("TouchDown1") };
-            runway.tearFront = runway.transform.Find("Tear/Front");
-            runway.tearBack = runway.transform.Find("Tear/Back");
-            runway.size = Enums.ThreeStepScale.Small;
-            runway.runwayFoundation = Enums.FoundationType.Grass;
-            runway.startPos = -160;
-            runway.endPos = 160;
-            runway.pieceOffset = 20;
-            Placement(runway, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
-            runway.objectCost = 50000f;
-            runway.isClickable = true;
-            building.smallRunway = runway.gameObject;
-            BuildButton("Infrastructure", runway.gameObject, "runway");
+            building.smallRunway = Runway("SmallRunway", Enums.ThreeStepScale.Small, Enums.FoundationType.Grass, 8f, 50000f);
+            BuildButton("Infrastructure", building.smallRunway, "runway");
 
             // The taxiway a player drags as a line of nodes 4 apart; a node can be made a holding point.
-            var taxiway = Structure<TaxiwayNodeModel>("TaxiwayNode", Enums.StructureType.TaxiwayNode, new Vector2(1f, 1f), "Sprite/HoldingPoint:SpriteRenderer");
+            var taxiway = Structure<TaxiwayNodeModel>("TaxiwayNode", Enums.StructureType.TaxiwayNode, new Vector2(4f, 4f), "Sprite/HoldingPoint:SpriteRenderer");
             Tree(taxiway.transform, ":TaxiwayNodeAttacher").GetComponent<TaxiwayNodeAttacher>().taxiwayNodeType = Enums.StructureType.Taxiway;
             Placement(taxiway, Enums.PlacementType.LineDragable, 4f, Vector2.zero);
             building.taxiwayNode = taxiway.gameObject;
             BuildButton("Infrastructure", taxiway.gameObject, "taxiway", "node");
 
-            // A 20x20 stand entered from its taxiway connector 12 above the centre: the aircraft parks facing down, pushes back up.
-            var stand = Structure<StandModel>("SmallStand", Enums.StructureType.AircraftStand, new Vector2(20f, 20f),
-                "Sprite/GateDoor/{GateDoorPoint,GateDoorWallA,GateDoorWallB}", "Sprite/GateDoor:Animator", "Sprite/{Tear,Foundation}:SpriteRenderer", "MiddlePosition",
-                "LocationPoints/AircraftParkingPath/{0,1}", "LocationPoints/{ServiceVehicleEntryPoint,ServiceTruckEntryPath/0,ServiceTruckEntryPath/1}",
-                "LocationPoints/{RampAgentIdlePoints/0,RampAgentIdlePoints/1,PassengerTransitPath/0,PassengerTransitPath/1}",
-                "LocationPoints/{BoardingPoint,PushbackPosition}:SpriteRenderer", "TaxiwayConnector/Indicator", "BoardingDeskConnector", "TaxiwayBuilderNodes");
-            foreach (var (path, x, y) in new[] { ("TaxiwayConnector", 0f, 12f), ("LocationPoints/AircraftParkingPath/0", 0f, 6f), ("LocationPoints/AircraftParkingPath/1", 0f, 0f),
-                ("LocationPoints/PushbackPosition", 0f, 8f), ("LocationPoints/BoardingPoint", -8f, 0f), ("Sprite/GateDoor", -10f, 0f), ("BoardingDeskConnector", -12f, 0f),
-                ("LocationPoints/ServiceVehicleEntryPoint", 10f, -10f), ("LocationPoints/ServiceTruckEntryPath/0", 8f, -6f), ("LocationPoints/ServiceTruckEntryPath/1", 5f, -2f),
-                ("LocationPoints/RampAgentIdlePoints/0", 6f, 6f), ("LocationPoints/RampAgentIdlePoints/1", -6f, 6f),
-                ("Sprite/GateDoor/GateDoorWallA", 0f, -1f), ("Sprite/GateDoor/GateDoorWallB", 0f, 1f),
-                ("LocationPoints/PassengerTransitPath/0", -8f, 0f), ("LocationPoints/PassengerTransitPath/1", -4f, 0f) })
-                stand.transform.Find(path).localPosition = new Vector3(x, y);
-            stand.taxiwayConnector = stand.transform.Find("TaxiwayConnector");
-            stand.taxiwayConnectorObject = stand.transform.Find("TaxiwayConnector/Indicator").gameObject;
-            stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
-            stand.size = Enums.ThreeStepScale.Small;
-            Placement(stand, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
-            stand.objectCost = 10000f;
-            stand.isClickable = true;
-            building.smallStand = stand.gameObject;
-            BuildButton("Infrastructure", stand.gameObject, "stand");
+            building.smallStand = Stand("SmallStand", Enums.ThreeStepScale.Small, 10f, 12f, 10000f);
+            BuildButton("Infrastructure", building.smallStand, "stand");
+            BuildAirfieldPrefabs(building, controllers);
 
             // A conveyor belt tile; its node carries bags on in the direction the belt is turned (0: to the right).
             var belt = Item<ConveyorBeltModel>("ConveyorBelt", Enums.ItemType.ConveyorBelt, new Vector2(1f, 1f), Vector2.zero, "ArrowSprite/Sprite:SpriteRenderer");
@@ -113,6 +75,59 @@ namespace AirportCEO.Player
                 button.zoneType = Enums.ZoneType.GenericZoneType;
                 button.genericZoneType = type;
             }
+        }
+
+        // An east-facing runway of the given width; its points are laid out by the runway, index 0 for traffic heading east, 1 heading west.
+        private static GameObject Runway(string name, Enums.ThreeStepScale size, Enums.FoundationType foundation, float width, float cost)
+        {
+            var runway = Structure<RunwayModel>(name, Enums.StructureType.Runway, new Vector2(20f, width), "Sprite/RunwayPieces", "MiddlePosition",
+                "Points/{Spawn0,Spawn1,Takeoff0,Takeoff1,TouchDown0,TouchDown1}", "Tear/{Front,Back}");
+            var points = runway.transform.Find("Points");
+            foreach (string point in new[] { "Spawn1", "Takeoff1", "TouchDown1" })
+                points.Find(point).localEulerAngles = new Vector3(0f, 0f, 180f);
+            runway.aircraftSpawnPoints = new[] { points.Find("Spawn0"), points.Find("Spawn1") };
+            runway.takeoffPoints = new[] { points.Find("Takeoff0"), points.Find("Takeoff1") };
+            runway.touchDownZones = new[] { points.Find("TouchDown0"), points.Find("TouchDown1") };
+            runway.tearFront = runway.transform.Find("Tear/Front");
+            runway.tearBack = runway.transform.Find("Tear/Back");
+            runway.size = size;
+            runway.runwayFoundation = foundation;
+            runway.startPos = -160;
+            runway.endPos = 160;
+            runway.pieceOffset = 20;
+            Placement(runway, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            runway.objectCost = cost;
+            runway.isClickable = true;
+            return runway.gameObject;
+        }
+
+        // A square stand (half its side given) entered from its taxiway connector above the centre: the aircraft parks facing down, pushes back up.
+        // The small stand's points (half 10) are scaled to the size.
+        private static GameObject Stand(string name, Enums.ThreeStepScale size, float half, float connector, float cost)
+        {
+            var stand = Structure<StandModel>(name, Enums.StructureType.AircraftStand, new Vector2(2f * half, 2f * half),
+                "Sprite/GateDoor/{GateDoorPoint,GateDoorWallA,GateDoorWallB}", "Sprite/GateDoor:Animator", "Sprite/{Tear,Foundation}:SpriteRenderer", "MiddlePosition",
+                "LocationPoints/AircraftParkingPath/{0,1}", "LocationPoints/{ServiceVehicleEntryPoint,ServiceTruckEntryPath/0,ServiceTruckEntryPath/1}",
+                "LocationPoints/{RampAgentIdlePoints/0,RampAgentIdlePoints/1,PassengerTransitPath/0,PassengerTransitPath/1}",
+                "LocationPoints/{BoardingPoint,PushbackPosition}:SpriteRenderer", "TaxiwayConnector/Indicator", "BoardingDeskConnector", "TaxiwayBuilderNodes");
+            float k = half / 10f;
+            stand.transform.Find("TaxiwayConnector").localPosition = new Vector3(0f, connector);
+            foreach (var (path, x, y) in new[] { ("LocationPoints/AircraftParkingPath/0", 0f, 6f), ("LocationPoints/AircraftParkingPath/1", 0f, 0f),
+                ("LocationPoints/PushbackPosition", 0f, 8f), ("LocationPoints/BoardingPoint", -8f, 0f), ("Sprite/GateDoor", -10f, 0f), ("BoardingDeskConnector", -12f, 0f),
+                ("LocationPoints/ServiceVehicleEntryPoint", 10f, -10f), ("LocationPoints/ServiceTruckEntryPath/0", 8f, -6f), ("LocationPoints/ServiceTruckEntryPath/1", 5f, -2f),
+                ("LocationPoints/RampAgentIdlePoints/0", 6f, 6f), ("LocationPoints/RampAgentIdlePoints/1", -6f, 6f),
+                ("LocationPoints/PassengerTransitPath/0", -8f, 0f), ("LocationPoints/PassengerTransitPath/1", -4f, 0f) })
+                stand.transform.Find(path).localPosition = new Vector3(k * x, k * y);
+            stand.transform.Find("Sprite/GateDoor/GateDoorWallA").localPosition = new Vector3(0f, -1f);
+            stand.transform.Find("Sprite/GateDoor/GateDoorWallB").localPosition = new Vector3(0f, 1f);
+            stand.taxiwayConnector = stand.transform.Find("TaxiwayConnector");
+            stand.taxiwayConnectorObject = stand.transform.Find("TaxiwayConnector/Indicator").gameObject;
+            stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
+            stand.size = size;
+            Placement(stand, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            stand.objectCost = cost;
+            stand.isClickable = true;
+            return stand.gameObject;
         }
 
         private static GameObject RunwayPiece(string name)

@@ -25,7 +25,7 @@ namespace AirportCEO.Player
             placeablePanel = placeable;
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
             Bind(upgrades, "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
-                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform", "fuelButtonTransform");
+                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform");
             upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
             upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
@@ -187,13 +187,36 @@ namespace AirportCEO.Player
                 "FlightSchedulePanel/ScheduleControl/{MondayButton,TuesdayButton,WednesdayButton,ThursdayButton,FridayButton,SaturdayButton,SundayButton}:Button,Text",
                 "HeaderBar/{ReturnButton,CloseButton}:Button", "FlightPlanningSettings:Dropdown", "FlightSchedulePanel/ScheduleDisplay/FlightScheduleRowList",
                 "FlightSchedulePanel/ScheduleDisplay:FlightScheduleDisplayController", ":FlightPlannerPanelUI");
+            var planner = menus.Find("FlightPlannerPanel").GetComponent<FlightPlannerPanelUI>();
+            // An airline of the allocation list: a click lists its unallocated flights.
+            planner.airlineContainerPrefab = Tree(Prefab("AirlineContainer", typeof(RectTransform)), "AirlineLogo:Image", "{AirlineNameText,AllocationRatioText}:Text",
+                ":Button,AirlineContainerUI").gameObject;
+            // A flight that the player drags from the allocation list onto a stand's row, as wide as its turnaround in minutes; confirmed with its button.
+            var slot = Tree(Prefab("FlightSlotContainer", typeof(RectTransform)), "AirlineLogo:Image", "FlightNbrText:Text",
+                "FlightTimeDisplay/{ArrivalTimeValueText,TurnaroundTimeValueText,DepartureTimeValueText}:Text", "FlightTimeDisplay/ConfirmFlightPlanButton:Button",
+                "FlightSeriesIDNbrDisplay/FlightSeriesIDNbrText:Text", "FlightActivationIndicator:Image", "TimeMarkers",
+                ":Image,LayoutElement,BubbleEffectHandler,HoverToolTip,FlightSlotContainerInteractionHandler,FlightSlotContainerUI").GetComponent<FlightSlotContainerUI>();
+            (slot.originalColor, slot.originalHighlightColor, slot.greenColor, slot.greenHighlightedColor) = (Color.grey, Color.white, new Color(0.2f, 0.7f, 0.2f), Color.green);
+            (slot.orangeColor, slot.orangeHighlightedColor, slot.redColor, slot.redHighlightedColor) = (new Color(1f, 0.5f, 0f), Color.yellow, new Color(0.7f, 0.2f, 0.2f), Color.red);
+            planner.flightSlotContainerPrefab = slot.gameObject;
+            // The schedule is a day wide, a unit a minute; each stand's row carries its name display.
+            var schedule = planner.GetComponentInChildren<FlightScheduleDisplayController>(true);
+            ((RectTransform)schedule.transform).sizeDelta = new Vector2(1440f, 400f);
+            (schedule.darkRowColor, schedule.lightRowColor) = (Color.grey, Color.white);
+            var row = Tree(Prefab("FlightScheduleRowContainer", typeof(RectTransform)), "StandNameDisplay:Image", "StandNameDisplay/StandNameText:Text",
+                ":Image,LayoutElement,FlightScheduleRowContainerUI");
+            ((RectTransform)row).sizeDelta = new Vector2(1440f, FlightPlannerPanelUI.flightSlotContainerHeight);
+            schedule.flightScheduleRowContainerPrefab = row.gameObject;
         }
 
         private static void BuildObjectPanels(Transform canvas)
         {
             Tree(Node(canvas, "ColorPickerPanel"), "ColorablePartDropdown:Dropdown", "{HueSlider,SaturationSlider,ValueSlider}:Slider", "ColorPreview:Image",
                 "ColorPresets:ColorPresets", ":ColorPickerPanelUI");
-            Tree(Node(canvas, "RightClickOptionsPanel"), "CurrentSelectedOption:RightClickOptionContainerUI", "OptionsList", ":RightClickOptionsPanelUI");
+            // The options a right click on an object lists (a taxiway node: regular or holding point); the current one first, a button for each other.
+            Tree(Node(canvas, "RightClickOptionsPanel"), "CurrentSelectedOption/Text:Text", "CurrentSelectedOption:RightClickOptionContainerUI", "OptionsList", ":RightClickOptionsPanelUI")
+                .GetComponent<RightClickOptionsPanelUI>().rightClickOptionContainerPrefab = Tree(Prefab("RightClickOptionContainer", typeof(RectTransform)), "Text:Text",
+                ":Button,RightClickOptionContainerUI").gameObject;
             BuildObjectPanel(Node(canvas, "ObjectPanel"));
             Tree(Node(canvas, "PassengerPanel"), "ThoughtBubble:Image,Text", "LockButton:Button", "PersonPhotoPos",
                 "PassportText/{LastNameText,FirstMiddleNameText,PassportNbrText,NationalityText,AgeText,GenderText,WeightText,HeightText,LowerStripText}:Text",

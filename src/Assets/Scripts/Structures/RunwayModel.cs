@@ -127,7 +127,7 @@ public class RunwayModel : PlaceableStructure, IFoundation
         // We set the name to runway and the amount of runways plus one. (0 + 1 becomes 1 - RUNWAY   1. 1 + 1 becomes 2 - RUNWAY   2).
         // if there are no runways, set the name to runway   1.
         if (Singleton<BuildingController>.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway) != null)
-            runwayName = "RUNWAY   " + (Singleton<BuildingController>.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Count + 1);
+            runwayName = "RUNWAY   " + (Singleton<BuildingController>.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Count);
         else
             runwayName = "RUNWAY   1";
     }

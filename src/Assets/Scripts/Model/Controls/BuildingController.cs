@@ -1350,7 +1350,7 @@ public class BuildingController : Singleton<BuildingController> {
 			case Enums.StructureType.BasicWeatherStation:
 				return basicWeatherStation;
 			case Enums.StructureType.AdvancedWeatherStation:
-				return advancedFuelDepot;
+				return advancedWeatherStation;
 			case Enums.StructureType.BasicFuelDepot:
 				return basicFuelDepot;
 			case Enums.StructureType.AdvancedFuelDepot:
