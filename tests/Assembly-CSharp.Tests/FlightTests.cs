@@ -22,8 +22,9 @@ namespace AirportCEO.Tests
         private static Transform Canvas => GameObject.Find("Canvas").transform;
         private static Transform ObjectPanelList => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList");
 
-        // Places the prefab of a build button with a click at (x, y), or dragged from there to (toX, toY).
-        private static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null)
+        // Places the prefab of a build button with a click at (x, y), or dragged from there to (toX, toY); a right click ends placing
+        // unless told not to.
+        private static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null, bool end = true)
         {
             ClickBuildButton(tab, name);
             PointAt(x, y);
@@ -33,7 +34,7 @@ namespace AirportCEO.Tests
                 PointAt(toX.Value, toY.Value);
                 Press(0);
             }
-            Press(1);
+            if (end) Press(1);
         }
 
         // Clicks the world at (x, y) with the left mouse button, as the player selects an object there.
@@ -45,7 +46,8 @@ namespace AirportCEO.Tests
 
         // The button of the opened object panel that reads text.
         private static Transform PanelButton(string text) => ObjectPanelList.Cast<Transform>()
-            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
+            .SingleOrDefault(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text))
+            ?? throw new Exception(string.Join(",", ObjectPanelList.GetComponentsInChildren<Text>().Select(t => t.text)) + " / " + SelectionController.Instance.selectedObject);
 
         private static void ClickUpgrade(string text)
         {
@@ -78,26 +80,69 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
-        [Fact]
-        public void ATaxiwayLaidFromTheRunwayToAStandConnectsTheStandAndANodeNearTheRunwayIsMadeAHoldingPoint()
+        private static Transform StatusBar => Canvas.Find("TopPanel/StatusBar");
+
+        // A small runway along y = 420 and a small stand at (752, 384) opened in their panels (the stand for GA too), a taxiway laid between
+        // them with a line of nodes on it, the node at y = 408 made a holding point with a right click, and an ATC tower; the airport opened
+        // in its operations panel.
+        private static (RunwayModel, StandModel) BuildAirfield()
         {
             Build("Infrastructure", "SmallRunway", 752f, 420f);
+            var runway = (RunwayModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Single();
+            Select(752f, 420f);
+            Click(PanelButton("OPEN RUNWAY"));
             Build("Infrastructure", "SmallStand", 752f, 384f);
             var stand = (StandModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand).Single();
-            Build("Infrastructure", "TaxiwayNode", 732f, 404f);
-            Assert.Empty(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode));
-
             Build("Infrastructure", "Taxiway", 752f, 412f, 752f, 396f);
-            Build("Infrastructure", "TaxiwayNode", 752f, 416f, 752f, 396f);
-            Assert.True(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Taxiway).Count > 0, Canvas.Find("GameMessagePanel/GameMessageText").GetComponent<Text>().text);
-            Assert.True(6 == BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count, Canvas.Find("GameMessagePanel/GameMessageText").GetComponent<Text>().text + BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
-            RunUntil(() => stand.HasTaxiwayConnection, 100);
-
+            // Still placing nodes, a right click on one offers to make it a holding point; one on the grass ends placing.
+            Build("Infrastructure", "TaxiwayNode", 752f, 416f, 752f, 396f, end: false);
             PointAt(752f, 408f);
             Press(1);
             Click(Canvas.Find("RightClickOptionsPanel/OptionsList").Cast<Transform>().Single(option => option.GetComponentInChildren<Text>().text.StartsWith("Holding Point")));
+            PointAt(740f, 400f);
+            Press(1);
+            RunUntil(() => stand.HasTaxiwayConnection, 100);
+            Select(752f, 384f);
+            Click(PanelButton("OPEN STAND"));
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/GAArea/GASlider").GetComponent<Slider>().value = 1f;
+            Build("Structures", "SmallATCTower", 780f, 380f);
+            Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).airportStatusSlider.value = 1f;
+            RunUntil(() => AirportController.Instance.CanAirportAcceptGAFlights(), 300);
+            return (runway, stand);
+        }
+
+        [Fact]
+        public void ATaxiwayLaidFromTheRunwayToAStandConnectsTheStandAndANodeNearTheRunwayIsMadeAHoldingPoint()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Build("Infrastructure", "TaxiwayNode", 732f, 404f);
+            Assert.Null(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(732f, 404f)));
+            Assert.Equal(5, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Taxiway).Count);
+            Assert.Equal(6, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
+            Assert.True(stand.HasTaxiwayConnection && stand.isActivated && stand.acceptGA);
             Assert.True(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(752f, 408f)).isHoldingPoint);
-            Assert.True(TaxiwayController.Instance.HoldingPointExists());
+            Assert.True(AirportController.Instance.hasATC);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AGAFlightAcceptedInTheGAPanelLandsParksAtTheStandAndDeparts()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => AirTrafficController.GAFlightAwaiting, 3000);
+            Click(StatusBar.Find("PanelButtons/GAButton"));
+            PlayerLoopRunner.Run(30);
+            Click(Canvas.Find("TopPanel/GAPanel/MainPanel/ButtonPanel/AcceptButton"));
+            var flight = (GeneralFlightModel)AirTrafficController.Instance.GetFlightList().Values.Single();
+            Assert.Equal(stand.GetReferenceID(), flight.assignedStandReferenceID);
+
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 5000);
+            AircraftController aircraft = flight.Aircraft;
+            Assert.True(aircraft.am.hasLanded && aircraft.am.isAtStand);
+            Assert.Equal(1, runway.nbrOfLandings);
+            RunUntil(() => aircraft.am.hasDeparted, 8000);
+            Assert.Equal(1, runway.nbrOfTakeoffs);
             Assert.Empty(exceptions);
         }
     }
