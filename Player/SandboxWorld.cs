@@ -239,6 +239,8 @@ namespace AirportCEO.Player
             controller.generateObjects = true;
             controller.offsetSize = 50f;
             controller.grid = Prefab("Grid", typeof(SpriteRenderer));
+            // The bare earth left where a structure is demolished.
+            controller.earthPatch = Tree(Prefab("EarthPatch"), "Sprite:SpriteRenderer").gameObject;
             // Season overlay weights over the season value (day of the 12-day year + 2), following WorldTimeData's seasons.
             controller.summerLayover = Curve(4f, 0f, 5f, 1f, 8f, 1f, 9f, 0f);
             controller.autumLayover = Curve(7f, 0f, 8f, 1f, 11f, 1f, 12f, 0f);

@@ -95,8 +95,8 @@ namespace AirportCEO.Player
             BuildButton("Items", gate.gameObject, "boarding", "desk", "gate");
 
             // A one-tile generic zone (open or secure), dragged over a square of tiles; its overlay shows where it goes.
-            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay:OverlayHandler",
-                "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").GetComponent<GenericZone>();
+            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
+                "Overlay/OverlayEffect:ParticleSystem", "Overlay:OverlayHandler", "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").GetComponent<GenericZone>();
             foreach (string corner in new[] { "Border", "PersonGrid" })
             {
                 zone.transform.Find("Boundary/" + corner + "/Start").localPosition = new Vector3(-0.5f, -0.5f);

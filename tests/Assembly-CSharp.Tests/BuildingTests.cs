@@ -18,10 +18,8 @@ namespace AirportCEO.Tests
         // Drags a terminal foundation from the build menu over 3x3 tiles: cells 711..722 x 139..150, its outer cells walled.
         private static void PlaceTerminal()
         {
-            for (int frame = 0; frame < 300 && !AirportController.Instance.hasDeliverySite; frame++)
-                PlayerLoopRunner.RunFrame();
-            BuildingController.Instance.SpawnStructure(Enums.StructureType.TerminalFoundation);
-            PlayerLoopRunner.Run(2);
+            WaitForDeliverySite();
+            ClickBuildButton("Structures", "TerminalFoundation");
             PointAt(712f, 148f);
             Press(0);
             PointAt(720f, 140f);
@@ -29,11 +27,17 @@ namespace AirportCEO.Tests
             Press(1);
         }
 
+        // The new airport takes placements once its delivery site is laid out.
+        private static void WaitForDeliverySite()
+        {
+            for (int frame = 0; frame < 300 && !AirportController.Instance.hasDeliverySite; frame++)
+                PlayerLoopRunner.RunFrame();
+        }
+
         // Places a check-in desk from the build menu with its centre at (x + 0.5, y + 0.5); it covers 4x2 cells.
         private static CheckInDeskController PlaceCheckInDesk(float x, float y)
         {
-            BuildingController.Instance.SpawnItem(Enums.ItemType.CheckInDesk);
-            PlayerLoopRunner.Run(2);
+            ClickBuildButton("Items", "CheckInDesk");
             PointAt(x, y);
             Press(0);
             Press(1);
@@ -41,11 +45,18 @@ namespace AirportCEO.Tests
         }
 
         [Fact]
-        public void ATerminalAndACheckInDeskPlacedFromTheBuildMenuAreBuiltAndCountedByTheAirport()
+        public void ATerminalAndACheckInDeskPlacedFromTheBuildMenuAreBuiltPaidForAndCountedByTheAirport()
         {
+            float funds = EconomyController.Instance.GetEconomyData().funds;
             PlaceTerminal();
             CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
             RunUntil(() => AirportController.Instance.hasCheckIn, 300);
+            Click(GameObject.Find("Canvas").transform.Find("TopPanel/StatusBar/TimeControl/TripleTimeButton"));
+            int hour = TimeController.Instance.GetCurrentWorldTime().Time.Hour;
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour != hour, 1500);
+            PlayerLoopRunner.Run(5);
+            // 9 foundations at 2,000 and the desk at 500; the walls laid around the foundations and the desk's own queue point come with them.
+            Assert.Equal(funds - 18500f, EconomyController.Instance.GetEconomyData().funds);
 
             List<PlaceableStructure> foundations = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalFoundation).ToList();
             Assert.Equal(9, foundations.Count);
@@ -119,6 +130,109 @@ namespace AirportCEO.Tests
             Assert.Null(GridController.Instance.GetItemByTypeFromPosition<PlaceableItem>(new Vector3(715f, 146f), Enums.ItemType.CheckInDesk));
             Assert.False(AirportController.Instance.hasCheckIn);
             Assert.False(DemolitionController.Instance.demolitionActive);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void EachBuildTabShowsItsButtons()
+        {
+            Transform placeable = GameObject.Find("Canvas").transform.Find("PlaceablePanel");
+            foreach (string tab in new[] { "Structures", "Infrastructure", "Items", "Areas" })
+            {
+                Click(GameObject.Find("Canvas").transform.Find("BottomPanel/BuildButtons/" + tab + "Button"));
+                Assert.True(placeable.gameObject.activeSelf && placeable.Find(tab + "Viewport").gameObject.activeSelf);
+                Assert.NotEmpty(placeable.Find(tab + "Viewport").GetComponentsInChildren<BuildButtonAssigner>());
+            }
+            Assert.Contains(PlaceablePanelUI.Instance.availableButtons, button => button.itemType == Enums.ItemType.CheckInDesk);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ASecureZoneDraggedInsideTheTerminalMarksItsNodesSecure()
+        {
+            PlaceTerminal();
+            Assert.NotEqual(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(714f, 145f)).genericZoneType);
+
+            ClickBuildButton("Areas", "SecureZone");
+            PointAt(713f, 144f);
+            Press(0);
+            PointAt(716f, 147f);
+            Press(0);
+            Press(1);
+            PlayerLoopRunner.Run(10);
+
+            Assert.Equal(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(714f, 145f)).genericZoneType);
+            Assert.Equal(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(716f, 147f)).genericZoneType);
+            Assert.NotEqual(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(719f, 142f)).genericZoneType);
+            Assert.Empty(exceptions);
+        }
+
+        // Road presses: a line east, a turn north at its end and a branch south from its middle.
+        [Fact]
+        public void RoadsLaidInALineWithABranchGetStraightTurnTAndEndPieces()
+        {
+            void Road(float x1, float y1, float x2, float y2)
+            {
+                ClickBuildButton("Infrastructure", "Road");
+                PointAt(x1, y1);
+                Press(0);
+                PointAt(x2, y2);
+                Press(0);
+                Press(1);
+            }
+            WaitForDeliverySite();
+            Road(704.5f, 104.5f, 720.5f, 104.5f);
+            Road(720.5f, 108.5f, 720.5f, 116.5f);
+            Road(712.5f, 100.5f, 712.5f, 92.5f);
+            PlayerLoopRunner.Run(10);
+
+            DataPlaceholder art = DataPlaceholder.Instance;
+            Sprite Piece(float x, float y) => GridController.Instance.GetStructureByTypeFromPosition<PlaceableRoad>(new Vector3(x, y), Enums.StructureType.Road)
+                .transform.Find("Sprite").GetComponent<SpriteRenderer>().sprite;
+            Assert.Same(art.singleEndSmallRoadSprite, Piece(704.5f, 104.5f));
+            Assert.Same(art.straightSingleRoadSprite, Piece(708.5f, 104.5f));
+            Assert.Same(art.tTurnSingleRoadSprite, Piece(712.5f, 104.5f));
+            Assert.Same(art.turnSingleRoadSprite, Piece(720.5f, 104.5f));
+            Assert.Same(art.straightSingleRoadSprite, Piece(720.5f, 112.5f));
+            Assert.Same(art.singleEndSmallRoadSprite, Piece(720.5f, 116.5f));
+            Assert.Same(art.singleEndSmallRoadSprite, Piece(712.5f, 92.5f));
+            Assert.Empty(exceptions);
+        }
+
+        // Selecting placed objects as the player does: a click on a check-in desk opens its panel, and a stand's panel demolishes it.
+        [Fact]
+        public void ClickingAPlacedDeskOrStandOpensItsObjectPanel()
+        {
+            PlaceTerminal();
+            CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
+            RunUntil(() => desk.isBuilt, 100);
+            PointAt(716f, 145f);
+            Press(0);
+
+            Transform panel = GameObject.Find("Canvas").transform.Find("ObjectPanel");
+            IEnumerable<UnityEngine.UI.Button> PanelButtons() => panel.Find("ObjectUIArea/ObjectUIList").GetComponentsInChildren<UnityEngine.UI.Button>()
+                .Where(b => b.GetComponentInChildren<UnityEngine.UI.Text>() != null);
+            List<string> Buttons() => PanelButtons().Select(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text).ToList();
+            Assert.True(panel.gameObject.activeSelf && panel.Find("DataDisplay/CheckInDeskDisplay").gameObject.activeSelf);
+            Assert.Equal(desk.ObjectName, panel.Find("ObjectNameInputField").GetComponent<UnityEngine.UI.InputField>().text);
+            Assert.Contains("DEACTIVATE", Buttons());
+
+            ClickBuildButton("Infrastructure", "SmallStand");
+            PointAt(752f, 384f);
+            Press(0);
+            Press(1);
+            var stand = GridController.Instance.GetStructureByTypeFromPosition<StandModel>(new Vector3(752f, 384f), Enums.StructureType.AircraftStand);
+            RunUntil(() => stand.isBuilt, 100);
+            PointAt(752f, 384f);
+            Press(0);
+            Assert.True(panel.Find("DataDisplay/StandDisplay").gameObject.activeSelf);
+            Assert.Contains("DEMOLISH", Buttons());
+
+            void PanelButton(string text) => Click(PanelButtons().First(b => b.GetComponentInChildren<UnityEngine.UI.Text>().text == text).transform);
+            Transform dialog = GameObject.Find("Canvas").transform.Find("DialogPanel");
+            PanelButton("DEMOLISH");
+            Click(dialog.Find("YesButton"));
+            RunUntil(() => stand == null, 300);
             Assert.Empty(exceptions);
         }
 
