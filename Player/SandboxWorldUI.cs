@@ -24,8 +24,7 @@ namespace AirportCEO.Player
                 "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI,UpgradeButtonController");
             placeablePanel = placeable;
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
-            Bind(upgrades, "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
-                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform", "fuelButtonTransform");
+            Bind(upgrades, "baggageClaimAreaTransform", "fuelButtonTransform"); // the scanner and destroyer buttons: SandboxWorldBaggage.cs
             upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
             upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
