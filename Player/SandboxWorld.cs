@@ -148,7 +148,7 @@ namespace AirportCEO.Player
             building.deliverySite = DeliverySite("DeliverySite", Enums.StructureType.DeliverySite);
             BuildBuildMenuPrefabs(building);
             BuildAirsidePrefabs(building, controllers);
-            BuildBaggagePrefabs(building);
+            BuildBaggagePrefabs(building, controllers);
             Add<ConveyorBeltSystemController>("ConveyorBeltSystemController", controllers);
             Add<DemolitionController>("DemolitionController", controllers);
             Add<DevelopmentActionController>("DevelopmentActionController", controllers);

@@ -8,8 +8,10 @@ namespace AirportCEO.Player
 {
     public static partial class Scenes
     {
-        private static void BuildBaggagePrefabs(BuildingController building)
+        private static void BuildBaggagePrefabs(BuildingController building, Transform controllers)
         {
+            // The path finder that plots a bag's way over the belts.
+            Create("PathRequestManagerConveyorBelt", controllers, typeof(PathFindingConveyorBelt), typeof(PathRequestManagerConveyorBelt));
             var upgrades = placeablePanel.GetComponent<UpgradeButtonController>();
             // Belts run from the check-in desks inside out to the cargo bays.
             building.conveyorBelt.GetComponent<PlaceableItem>().itemPlacementArea = Enums.ItemPlacementArea.Both;
