@@ -32,14 +32,7 @@ namespace AirportCEO.Tests
         private static CargoBayController BuildBaggageLine()
         {
             ConstructionController.Instance.simulateConstruction = false;
-            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
-            BuildingController.Instance.SpawnStructure(Enums.StructureType.TerminalFoundation);
-            PlayerLoopRunner.Run(2);
-            PointAt(712f, 148f);
-            Press(0);
-            PointAt(720f, 140f);
-            Press(0);
-            Press(1);
+            BuildingTests.PlaceTerminal();
             Place(Enums.ItemType.CheckInDesk, 713f, 147f);
             DemolitionController.Instance.ToggleDemolition();
             PlayerLoopRunner.Run(2);

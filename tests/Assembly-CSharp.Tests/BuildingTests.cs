@@ -16,7 +16,7 @@ namespace AirportCEO.Tests
         public BuildingTests() => StartSandbox();
 
         // Drags a terminal foundation from the build menu over 3x3 tiles: cells 711..722 x 139..150, its outer cells walled.
-        private static void PlaceTerminal()
+        internal static void PlaceTerminal()
         {
             for (int frame = 0; frame < 300 && !AirportController.Instance.hasDeliverySite; frame++)
                 PlayerLoopRunner.RunFrame();
