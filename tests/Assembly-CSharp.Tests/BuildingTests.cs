@@ -16,7 +16,7 @@ namespace AirportCEO.Tests
         public BuildingTests() => StartSandbox();
 
         // Drags a terminal foundation from the build menu over 3x3 tiles: cells 711..722 x 139..150, its outer cells walled.
-        private static void PlaceTerminal()
+        internal static void PlaceTerminal()
         {
             WaitForDeliverySite();
             ClickBuildButton("Structures", "TerminalFoundation");
