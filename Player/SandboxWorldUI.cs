@@ -24,8 +24,7 @@ namespace AirportCEO.Player
                 "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI,UpgradeButtonController");
             placeablePanel = placeable;
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
-            Bind(upgrades, "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
-                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform");
+            Bind(upgrades, "baggageClaimAreaTransform"); // the scanner and destroyer buttons: SandboxWorldBaggage.cs; the fuel button: SandboxWorldAirfield.cs
             upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
             upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
