@@ -36,7 +36,9 @@ namespace AirportCEO.Player
             BuildDialogs(canvas);
             BuildGameMessagePanel(canvas);
             Tree(Create("SelectionCanvas", null, typeof(RectTransform), typeof(Canvas)).transform, "SelectionImage:Image,BubbleEffectHandler", ":SelectionCanvas");
-            Tree(Node(ui, "ConnectionLines"), "Lines", ":LineRenderer,ConnectionLineHandler");
+            // The line a connect tool draws from an object to the mouse, and a line for each connection of the selected object.
+            Tree(Node(ui, "ConnectionLines"), "Lines", ":LineRenderer,ConnectionLineHandler").GetComponent<ConnectionLineHandler>().connectionLinePrefab =
+                Prefab("ConnectionLine", typeof(LineRenderer));
             Tree(Node(ui, "SpeechBubble"), "SpeechBubbleSprite:SpriteRenderer,Animator", "SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", ":SpeechBubbleUI");
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's input (UnityEngine.Input, UnityEngine.KeyCode): no device, keys and buttons are up unless pressed through PressMouseButton, the mouse stays where it was put.
+// Stand-in for Unity's input (UnityEngine.Input, UnityEngine.KeyCode): no device, keys and buttons are up unless pressed through PressKey or PressMouseButton, the mouse stays where it was put.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -15,8 +15,12 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string axisName) => 0f;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
         private static readonly int[] mouseButtonDownFrame = { -1, -1, -1 };
+        private static readonly System.Collections.Generic.Dictionary<KeyCode, int> keyDownFrame = new System.Collections.Generic.Dictionary<KeyCode, int>();
+
+        // Presses a key: GetKeyDown reports it during the next frame.
+        public static void PressKey(KeyCode key) => keyDownFrame[key] = Time.frameCount + 1;
+        public static bool GetKeyDown(KeyCode key) => keyDownFrame.TryGetValue(key, out int frame) && frame == Time.frameCount;
 
         // Presses a mouse button (0 left, 1 right, 2 middle): GetMouseButtonDown reports it during the next frame.
         public static void PressMouseButton(int button) => mouseButtonDownFrame[button] = Time.frameCount + 1;
@@ -26,6 +30,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             System.Array.Fill(mouseButtonDownFrame, -1);
+            keyDownFrame.Clear();
             mousePosition = Vector3.zero;
         }
     }
