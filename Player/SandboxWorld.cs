@@ -114,14 +114,14 @@ namespace AirportCEO.Player
             traffic.busPrefab = Vehicle("Bus", typeof(BusController));
             traffic.deliveryTruckPrefab = Vehicle("DeliveryTruck", typeof(DeliveryTruckController));
             var airTraffic = Add<AirTrafficController>("AirTrafficController", controllers);
-            airTraffic.DHC6 = Aircraft(Enums.AircraftType.DHC6, "de Havilland Canada", "DHC-6 Twin Otter", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 19, 10, 1480, 337, 1466f);
-            airTraffic.Cessna208 = Aircraft(Enums.AircraftType.CESSNA208, "Cessna", "208 Caravan", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 9, 5, 1982, 344, 1257f);
+            airTraffic.DHC6 = Aircraft(Enums.AircraftType.DHC6, "de Havilland Canada", "DHC-6 Twin Otter", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 19, 3, 1480, 337, 1466f);
+            airTraffic.Cessna208 = Aircraft(Enums.AircraftType.CESSNA208, "Cessna", "208 Caravan", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 9, 3, 1982, 344, 1257f);
             airTraffic.Cessna182 = Aircraft(Enums.AircraftType.CESSNA182, "Cessna", "182 Skylane", Enums.ThreeStepScale.Small, Enums.AircraftEngineType.Prop, Enums.FuelType.Avgas100LL, 3, 2, 1695, 267, 329f);
-            airTraffic.CRJ700 = Aircraft(Enums.AircraftType.CRJ700, "Bombardier", "CRJ700", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 70, 18, 2656, 829, 10977f);
-            airTraffic.ATR72 = Aircraft(Enums.AircraftType.ATR72, "ATR", "ATR 72", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 70, 18, 1528, 510, 6400f);
-            airTraffic.BAE146 = Aircraft(Enums.AircraftType.BAE146, "British Aerospace", "BAe 146", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 82, 17, 3650, 789, 11728f);
-            airTraffic.B737600 = Aircraft(Enums.AircraftType.B737600, "Boeing", "737-600", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 110, 22, 5648, 828, 26020f);
-            airTraffic.B737800 = Aircraft(Enums.AircraftType.B737800, "Boeing", "737-800", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 162, 27, 5765, 842, 26020f);
+            airTraffic.CRJ700 = Aircraft(Enums.AircraftType.CRJ700, "Bombardier", "CRJ700", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 70, 4, 2656, 829, 10977f);
+            airTraffic.ATR72 = Aircraft(Enums.AircraftType.ATR72, "ATR", "ATR 72", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Prop, Enums.FuelType.JetA1, 70, 4, 1528, 510, 6400f);
+            airTraffic.BAE146 = Aircraft(Enums.AircraftType.BAE146, "British Aerospace", "BAe 146", Enums.ThreeStepScale.Medium, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 82, 5, 3650, 789, 11728f);
+            airTraffic.B737600 = Aircraft(Enums.AircraftType.B737600, "Boeing", "737-600", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 110, 6, 5648, 828, 26020f);
+            airTraffic.B737800 = Aircraft(Enums.AircraftType.B737800, "Boeing", "737-800", Enums.ThreeStepScale.Large, Enums.AircraftEngineType.Jet, Enums.FuelType.JetA1, 162, 6, 5765, 842, 26020f);
             // A clean livery for each aircraft type (the fallback LiveryController.GetLivery gives every airline).
             Add<LiveryController>("LiveryController", controllers).allLiveriesList = Enum.GetValues(typeof(Enums.AircraftType)).Cast<Enums.AircraftType>()
                 .Where(type => type != Enums.AircraftType.Unspecified).Select(type =>
@@ -164,7 +164,8 @@ namespace AirportCEO.Player
         // A curve through the given (time, value) pairs.
         private static AnimationCurve Curve(params float[] points) => new AnimationCurve(Enumerable.Range(0, points.Length / 2).Select(i => new Keyframe(points[2 * i], points[2 * i + 1])).ToArray());
 
-        // An aircraft prefab: the AircraftController with its model data (public figures of the type; speeds and thrust are stand-in values)
+        // An aircraft prefab: the AircraftController with its model data (public figures of the type, seatRows the seats abreast that a flight's
+        // seat letters run over; speeds and thrust are stand-in values)
         // and the children, managers and inspector references that AircraftController.Awake and the managers read.
         private static GameObject Aircraft(Enums.AircraftType type, string manufacturer, string model, Enums.ThreeStepScale weightClass, Enums.AircraftEngineType engine,
             Enums.FuelType fuel, int maxPax, int seatRows, int rangeKM, int speedKMh, float fuelLiters)

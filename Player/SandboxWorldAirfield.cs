@@ -39,8 +39,8 @@ namespace AirportCEO.Player
             Placement(tarmac, Enums.PlacementType.SquareDragable, 4f, new Vector2(0.5f, 0.5f));
             building.tarmac = tarmac.gameObject;
             BuildButton("Infrastructure", tarmac.gameObject, "tarmac");
-            // The stand for medium aircraft (BuildingController serves it for medium and large): 32x32, its connector 20 above the centre.
-            building.largeStand = Stand("MediumStand", Enums.ThreeStepScale.Medium, 16f, 20f, 20000f);
+            // The stand for medium aircraft (BuildingController serves it for medium and large): 32x32, its taxiway connector 20 above the centre.
+            building.largeStand = Stand("MediumStand", Enums.ThreeStepScale.Medium, 16f, 20f, 19f, 20000f);
             BuildButton("Infrastructure", building.largeStand, "stand", "medium");
 
             // The tower the airport needs before it takes any flight, and the weather stations that give the weather panel its forecast.

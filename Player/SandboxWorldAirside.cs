@@ -27,7 +27,7 @@ namespace AirportCEO.Player
             building.taxiwayNode = taxiway.gameObject;
             BuildButton("Infrastructure", taxiway.gameObject, "taxiway", "node");
 
-            building.smallStand = Stand("SmallStand", Enums.ThreeStepScale.Small, 10f, 12f, 10000f);
+            building.smallStand = Stand("SmallStand", Enums.ThreeStepScale.Small, 10f, 12f, 12f, 10000f);
             BuildButton("Infrastructure", building.smallStand, "stand");
             BuildAirfieldPrefabs(building, controllers);
 
@@ -102,8 +102,9 @@ namespace AirportCEO.Player
         }
 
         // A square stand (half its side given) entered from its taxiway connector above the centre: the aircraft parks facing down, pushes back up.
-        // The small stand's points (half 10) are scaled to the size.
-        private static GameObject Stand(string name, Enums.ThreeStepScale size, float half, float connector, float cost)
+        // The small stand's points (half 10) are scaled to the size. Placed on whole tiles, its centre is half a tile off the taxiway node grid:
+        // the taxiway connector is on it, and the boarding desk connector (left of the centre) lies inside a terminal built up to the stand.
+        private static GameObject Stand(string name, Enums.ThreeStepScale size, float half, float connector, float deskConnector, float cost)
         {
             var stand = Structure<StandModel>(name, Enums.StructureType.AircraftStand, new Vector2(2f * half, 2f * half),
                 "Sprite/GateDoor/{GateDoorPoint,GateDoorWallA,GateDoorWallB}", "Sprite/GateDoor:Animator", "Sprite/{Tear,Foundation}:SpriteRenderer", "MiddlePosition",
@@ -111,9 +112,10 @@ namespace AirportCEO.Player
                 "LocationPoints/{RampAgentIdlePoints/0,RampAgentIdlePoints/1,PassengerTransitPath/0,PassengerTransitPath/1}",
                 "LocationPoints/{BoardingPoint,PushbackPosition}:SpriteRenderer", "TaxiwayConnector/Indicator", "BoardingDeskConnector", "TaxiwayBuilderNodes");
             float k = half / 10f;
-            stand.transform.Find("TaxiwayConnector").localPosition = new Vector3(0f, connector);
+            stand.transform.Find("TaxiwayConnector").localPosition = new Vector3(-0.5f, connector - 0.5f);
+            stand.transform.Find("BoardingDeskConnector").localPosition = new Vector3(-deskConnector - 0.5f, -0.5f);
             foreach (var (path, x, y) in new[] { ("LocationPoints/AircraftParkingPath/0", 0f, 6f), ("LocationPoints/AircraftParkingPath/1", 0f, 0f),
-                ("LocationPoints/PushbackPosition", 0f, 8f), ("LocationPoints/BoardingPoint", -8f, 0f), ("Sprite/GateDoor", -10f, 0f), ("BoardingDeskConnector", -12f, 0f),
+                ("LocationPoints/PushbackPosition", 0f, 8f), ("LocationPoints/BoardingPoint", -8f, 0f), ("Sprite/GateDoor", -10f, 0f),
                 ("LocationPoints/ServiceVehicleEntryPoint", 10f, -10f), ("LocationPoints/ServiceTruckEntryPath/0", 8f, -6f), ("LocationPoints/ServiceTruckEntryPath/1", 5f, -2f),
                 ("LocationPoints/RampAgentIdlePoints/0", 6f, 6f), ("LocationPoints/RampAgentIdlePoints/1", -6f, 6f),
                 ("LocationPoints/PassengerTransitPath/0", -8f, 0f), ("LocationPoints/PassengerTransitPath/1", -4f, 0f) })
@@ -124,7 +126,7 @@ namespace AirportCEO.Player
             stand.taxiwayConnectorObject = stand.transform.Find("TaxiwayConnector/Indicator").gameObject;
             stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
             stand.size = size;
-            Placement(stand, Enums.PlacementType.NonDragable, 4f, Vector2.zero);
+            Placement(stand, Enums.PlacementType.NonDragable, 4f, new Vector2(0.5f, 0.5f));
             stand.objectCost = cost;
             stand.isClickable = true;
             return stand.gameObject;

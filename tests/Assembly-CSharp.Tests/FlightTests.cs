@@ -9,7 +9,7 @@ using Xunit;
 namespace AirportCEO.Tests
 {
     // The airside of a new SandboxWorld game built and run as the player does it: build buttons and the mouse, the object panels,
-    // the GA panel and the flight planner.
+    // the contract panel, the GA panel and the flight planner.
     public class FlightTests : GameSceneTest
     {
         // A new game, once the airport has counted its delivery site (nothing is built without one).
@@ -20,9 +20,10 @@ namespace AirportCEO.Tests
         }
 
         private static Transform Canvas => GameObject.Find("Canvas").transform;
-        private static Transform ObjectPanelList => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList");
+        private static Transform StatusBar => Canvas.Find("TopPanel/StatusBar");
+        private static Transform Planner => Canvas.Find("MenuPanels/FlightPlannerPanel");
 
-        // Places the prefab of a build button with a click at (x, y), or dragged from there to (toX, toY); a right click on open ground
+        // Places the object of a build button with a click at (x, y), or dragged from there to (toX, toY); a right click on open ground
         // ends placing unless told not to (one on a taxiway node or a desk would open its options instead).
         private static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null, bool end = true)
         {
@@ -44,33 +45,142 @@ namespace AirportCEO.Tests
             PlayerLoopRunner.Run(5);
         }
 
-        // Clicks the world at (x, y) with the left mouse button, as the player selects an object there.
+        // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
         private static void Select(float x, float y)
         {
             PointAt(x, y);
             Press(0);
         }
 
-        // The button of the opened object panel that reads text.
-        private static Transform PanelButton(string text) => ObjectPanelList.Cast<Transform>()
-            .SingleOrDefault(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text))
-            ?? throw new Exception(string.Join(",", ObjectPanelList.GetComponentsInChildren<Text>().Select(t => t.text)) + " / " + SelectionController.Instance.selectedObject);
+        // The button of the open object panel whose text starts so.
+        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
+            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
 
-        private static void ClickUpgrade(string text)
+        private static T Single<T>(Enums.StructureType type) where T : PlaceableStructure =>
+            (T)BuildingController.Instance.GetListOfSpecificStructureType(type).Single();
+
+        // A small runway along y = 420 opened in its panel, an ATC tower, the airport opened in its operations panel.
+        private static RunwayModel BuildRunwayAndTower()
         {
-            var container = Canvas.GetComponentsInChildren<StructureUpgradeContainerUI>().Single(c => c.transform.Find("UpgradeText").GetComponent<Text>().text.StartsWith(text));
-            try { container.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left }); } catch (TypeInitializationException) { }
-            PlayerLoopRunner.Run(2);
+            Build("Infrastructure", "SmallRunway", 752f, 420f);
+            Select(752f, 420f);
+            Click(PanelButton("OPEN RUNWAY"));
+            Build("Structures", "SmallATCTower", 700f, 440f);
+            Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).airportStatusSlider.value = 1f;
+            return Single<RunwayModel>(Enums.StructureType.Runway);
         }
+
+        // A taxiway from the runway down to the stand's connector at (x, connectorY): foundation dragged over the tiles between, a line of
+        // nodes on it; the stand is then opened in its panel.
+        private static void LayTaxiway(StandModel stand, float x, float connectorY, bool holdingPoint)
+        {
+            Build("Infrastructure", "Taxiway", x, 412f, x, connectorY);
+            Build("Infrastructure", "TaxiwayNode", x, 416f, x, connectorY, end: false);
+            if (holdingPoint)
+            {
+                // Still placing nodes, a right click on one offers to make it a holding point.
+                PointAt(x, 408f);
+                Press(1);
+                Click(Canvas.Find("RightClickOptionsPanel/OptionsList").Cast<Transform>().Single(option => option.GetComponentInChildren<Text>().text.StartsWith("Holding Point")));
+            }
+            EndPlacing();
+            RunUntil(() => stand.HasTaxiwayConnection, 100);
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Click(PanelButton("OPEN STAND"));
+        }
+
+        // The runway and tower, a small stand at (752, 384) with a taxiway to it (a holding point at y = 408), opened, for GA too.
+        private static (RunwayModel, StandModel) BuildAirfield()
+        {
+            RunwayModel runway = BuildRunwayAndTower();
+            Build("Infrastructure", "SmallStand", 752f, 384f);
+            var stand = Single<StandModel>(Enums.StructureType.AircraftStand);
+            LayTaxiway(stand, 752f, 396f, holdingPoint: true);
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/GAArea/GASlider").GetComponent<Slider>().value = 1f;
+            RunUntil(() => AirportController.Instance.CanAirportAcceptGAFlights(), 300);
+            return (runway, stand);
+        }
+
+        // A terminal built up to the stand's left edge (foundations from x = 723 to wall, walled on its rim, y 375..394): an open zone in the
+        // south (y 376..383) with a check-in desk, a secure zone in the north (384..393) behind a security station, and in it a boarding desk
+        // joined to the stand with the desk panel's connect tool; the stand then takes commercial flights.
+        private static void BuildTerminal(StandModel stand, float wall)
+        {
+            Build("Structures", "TerminalFoundation", 724f, 392f, wall - 2f, 376f);
+            Build("Areas", "OpenZone", 724f, 383f, wall - 1f, 376f);
+            Build("Areas", "SecureZone", 724f, 393f, wall - 1f, 384f);
+            Build("Items", "SmallSecurityStation", 728f, 382.5f);
+            Build("Items", "CheckInDesk", 731f, 378f);
+            Build("Items", "BoardingDesk", wall - 3f, 387f);
+            Select(wall - 2.5f, 387f);
+            Click(PanelButton("CONNECT STAND"));
+            Select(stand.transform.position.x, stand.transform.position.y);
+            // The first click after joining only ends the connect tool; the next opens the stand's panel.
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
+            Assert.True(stand.acceptCommercial);
+        }
+
+        // Signs the first airline the contract panel offers that flies the aircraft asked for (reached through the status bar's e-mail button
+        // and the economy tab).
+        private static AirlineModel SignAirline(Enums.ThreeStepScale aircraft)
+        {
+            Click(StatusBar.Find("PanelButtons/EmailButton"));
+            Transform management = ManagementPanelController.Instance.transform;
+            Click(management.Find("MainTopPanel/EconomyButton"));
+            Click(management.Find("EconomyPanel/HeaderButtons/ContractsButton"));
+            Transform list = management.Find("EconomyPanel/ContractPanel/ContractDisplay/ContractViewport/ContractList");
+            Transform offer = null;
+            RunUntil(() =>
+            {
+                Click(management.Find("EconomyPanel/ContractPanel/HeaderButtons/DisplayOfferedContractsButton"));
+                offer = list.Cast<Transform>().FirstOrDefault(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is AirlineModel airline
+                    && airline.flightList.Any(f => f.weightClass == aircraft));
+                return offer != null;
+            }, 3000);
+            var airline = (AirlineModel)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
+            Click(offer);
+            Click(Singleton<SelectedContractUI>.Instance.transform.Find("SignArea/AcceptButton"));
+            RunUntil(() => airline.contract.isAccepted, 200);
+            return airline;
+        }
+
+        // Opens the flight planner (key F) and the signed airline's flights in its allocation list.
+        private static List<FlightSlotContainerUI> OpenPlanner()
+        {
+            Input.PressKey(KeyCode.F);
+            RunUntil(() => FlightPlannerPanelUI.Instance.isDisplayed, 100);
+            Transform allocation = Planner.Find("AllocationPanel/AllocationDisplay/AllocationList");
+            Click(allocation.GetChild(0));
+            PlayerLoopRunner.Run(2);
+            return allocation.GetComponentsInChildren<FlightSlotContainerUI>().ToList();
+        }
+
+        // Drags a flight from the allocation list onto the stand's row of the schedule (a unit a minute) so that it arrives at the given minute
+        // of the day; confirms it with its button when the planner takes it there. Returns the message the planner shows while it is dragged, if any.
+        private static string Allocate(FlightSlotContainerUI slot, int arrivalMinute)
+        {
+            var drag = slot.GetComponent<FlightSlotContainerInteractionHandler>();
+            var pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            drag.OnBeginDrag(pointer);
+            Transform row = Planner.GetComponentInChildren<FlightScheduleRowContainerUI>().transform;
+            Input.mousePosition = new Vector3(arrivalMinute + (float)slot.flight.turnaroundTime.TotalMinutes / 2f, row.position.y);
+            drag.OnDrag(pointer);
+            string message = HoverPanel.Instance.gameObject.activeSelf ? HoverPanel.Instance.transform.Find("DescriptionText").GetComponent<Text>().text : null;
+            drag.OnEndDrag(pointer);
+            if (message == null) Click(slot.confirmFlightPlanButton.transform);
+            return message;
+        }
+
+        private static FlightStatus Status(FlightModel flight) => AirTrafficController.Instance.GetFlightStatus(flight);
 
         [Fact]
         public void ARunwayBuiltFromTheBuildMenuIsOpenedExtendedAndUpgradedToAsphaltInItsPanel()
         {
             Build("Infrastructure", "SmallRunway", 752f, 420f);
-            Assert.True(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Count == 1, Canvas.Find("GameMessagePanel/GameMessageText").GetComponent<Text>().text);
-            var runway = (RunwayModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Single();
-            Assert.True(runway.isBuilt);
-            Assert.False(runway.isActivated);
+            var runway = Single<RunwayModel>(Enums.StructureType.Runway);
+            Assert.True(runway.isBuilt && !runway.isActivated);
             Assert.Equal("RUNWAY   1", runway.runwayName);
 
             Select(752f, 420f);
@@ -79,60 +189,46 @@ namespace AirportCEO.Tests
             Assert.True(runway.isActivated);
             float length = runway.length;
             Click(PanelButton("UPGRADES"));
-            ClickUpgrade("EXTEND RUNWAY TOWARDS E");
+            // The upgrade panel's rows take the click themselves; the panel lists them anew.
+            void Upgrade(string text)
+            {
+                Canvas.GetComponentsInChildren<StructureUpgradeContainerUI>().Single(c => c.transform.Find("UpgradeText").GetComponent<Text>().text.StartsWith(text))
+                    .OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+                PlayerLoopRunner.RunFrame();
+            }
+            Upgrade("EXTEND RUNWAY TOWARDS E");
             Assert.Equal(length + 20f, runway.length);
-            ClickUpgrade("UPGRADE TO ASPHALT");
+            Upgrade("UPGRADE TO ASPHALT");
             Assert.Equal(Enums.FoundationType.Asphalt, runway.runwayFoundation);
             Assert.True(runway.hasApproachLights);
-            Assert.Empty(exceptions);
-        }
-
-        private static Transform StatusBar => Canvas.Find("TopPanel/StatusBar");
-
-        // A small runway along y = 420 and a small stand at (752, 384) opened in their panels (the stand for GA too), a taxiway laid between
-        // them with a line of nodes on it, the node at y = 408 made a holding point with a right click, and an ATC tower; the airport opened
-        // in its operations panel.
-        private static (RunwayModel, StandModel) BuildAirfield()
-        {
-            Build("Infrastructure", "SmallRunway", 752f, 420f);
-            var runway = (RunwayModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Single();
-            Select(752f, 420f);
-            Click(PanelButton("OPEN RUNWAY"));
-            Build("Infrastructure", "SmallStand", 752f, 384f);
-            var stand = (StandModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand).Single();
-            Build("Infrastructure", "Taxiway", 752f, 412f, 752f, 396f);
-            // Still placing nodes, a right click on one offers to make it a holding point.
-            Build("Infrastructure", "TaxiwayNode", 752f, 416f, 752f, 396f, end: false);
-            PointAt(752f, 408f);
-            Press(1);
-            Click(Canvas.Find("RightClickOptionsPanel/OptionsList").Cast<Transform>().Single(option => option.GetComponentInChildren<Text>().text.StartsWith("Holding Point")));
+            Assert.Equal(2, runway.GetComponentsInChildren<SpriteRenderer>().Count(r => r.name.StartsWith("RunwayApproachLightSmall")));
+            // An asphalt runway offers PAPI lights instead.
+            Upgrade("BUILD PAPI LIGHTS");
+            PointAt(740f, 430f);
+            Press(0);
             EndPlacing();
-            RunUntil(() => stand.HasTaxiwayConnection, 100);
-            Select(752f, 384f);
-            Click(PanelButton("OPEN STAND"));
-            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/GAArea/GASlider").GetComponent<Slider>().value = 1f;
-            Build("Structures", "SmallATCTower", 780f, 380f);
-            Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).airportStatusSlider.value = 1f;
-            RunUntil(() => AirportController.Instance.CanAirportAcceptGAFlights(), 300);
-            return (runway, stand);
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.PAPI));
+            Assert.Empty(exceptions);
         }
 
         [Fact]
         public void ATaxiwayLaidFromTheRunwayToAStandConnectsTheStandAndANodeNearTheRunwayIsMadeAHoldingPoint()
         {
             (RunwayModel runway, StandModel stand) = BuildAirfield();
-            Build("Infrastructure", "TaxiwayNode", 732f, 404f);
-            Assert.Null(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(732f, 404f)));
             Assert.Equal(5, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Taxiway).Count);
             Assert.Equal(6, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
             Assert.True(stand.HasTaxiwayConnection && stand.isActivated && stand.acceptGA);
             Assert.True(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(752f, 408f)).isHoldingPoint);
             Assert.True(AirportController.Instance.hasATC);
+            // A taxiway node needs a taxiway or runway under it.
+            Build("Infrastructure", "TaxiwayNode", 732f, 404f);
+            Assert.Null(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(732f, 404f)));
+            Assert.Equal(6, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
             Assert.Empty(exceptions);
         }
 
         [Fact]
-        public void AGAFlightAcceptedInTheGAPanelLandsParksAtTheStandAndDeparts()
+        public void AGAFlightAcceptedInTheGAPanelLandsAndParksAtTheStand()
         {
             (RunwayModel runway, StandModel stand) = BuildAirfield();
             Click(StatusBar.Find("TimeControl/TripleTimeButton"));
@@ -143,90 +239,76 @@ namespace AirportCEO.Tests
             var flight = (GeneralFlightModel)AirTrafficController.Instance.GetFlightList().Values.Single();
             Assert.Equal(stand.GetReferenceID(), flight.assignedStandReferenceID);
 
-            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 5000);
-            AircraftController aircraft = flight.Aircraft;
-            Assert.True(aircraft.am.hasLanded && aircraft.am.isAtStand);
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 3000);
+            Assert.True(flight.Aircraft.am.hasLanded && flight.Aircraft.am.isAtStand);
+            Assert.Contains(flight.Aircraft.am.aircraftType, new[] { Enums.AircraftType.CESSNA182, Enums.AircraftType.CESSNA208 });
             Assert.Equal(1, runway.nbrOfLandings);
-            RunUntil(() => aircraft.am.hasDeparted, 8000);
-            Assert.Equal(1, runway.nbrOfTakeoffs);
+            Assert.Same(flight, stand.OccupyingFlight);
             Assert.Empty(exceptions);
         }
 
-        // A terminal of 3x3 foundations beside the stand (cells 727..738 x 379..390), a check-in desk and a boarding desk joined to the
-        // stand with the desk panel's connect tool; the stand then takes commercial flights.
-        private static void BuildTerminal(StandModel stand)
-        {
-            Build("Structures", "TerminalFoundation", 728f, 388f, 736f, 380f);
-            Build("Items", "CheckInDesk", 731f, 385f);
-            Build("Items", "BoardingDesk", 736.5f, 384f);
-            var gate = BuildingController.Instance.GetListOfSpecificItemType<BoardingDeskController>(Enums.ItemType.BoardingDesk).Single();
-            Assert.True(BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Count == 1);
-            Select(736.5f, 384f);
-            Click(PanelButton("CONNECT STAND"));
-            Select(752f, 384f);
-            Assert.Equal(stand.GetReferenceID(), gate.assignedStandReferenceID);
-            // The first click after joining only ends the connect tool; the next opens the stand's panel.
-            Select(752f, 384f);
-            Select(752f, 384f);
-            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
-            Assert.True(stand.acceptCommercial);
-        }
-
-        private static Transform Planner => Canvas.Find("MenuPanels/FlightPlannerPanel");
-
-        // Drags a flight of the planner's allocation list onto the stand's row so that it arrives at the given minute of the day, and confirms it.
-        private static void Allocate(FlightSlotContainerUI slot, int arrivalMinute, bool confirm = true)
-        {
-            var drag = slot.GetComponent<FlightSlotContainerInteractionHandler>();
-            var pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
-            drag.OnBeginDrag(pointer);
-            Transform row = Planner.GetComponentInChildren<FlightScheduleRowContainerUI>().transform;
-            Input.mousePosition = new Vector3(arrivalMinute + (float)slot.flight.turnaroundTime.TotalMinutes / 2f, row.position.y);
-            drag.OnDrag(pointer);
-            drag.OnEndDrag(pointer);
-            if (confirm) Click(slot.confirmFlightPlanButton.transform);
-        }
-
-        [Fact(Skip = "WIP")]
-        public void TwoFlightsAllocatedInTheFlightPlannerLandAtTheStandTurnAroundDepartAndAreListedOnTheInformationDisplay()
+        [Fact]
+        public void TwoFlightsAllocatedInTheFlightPlannerAreListedOnTheInformationDisplayAndTheFirstLandsTurnsAroundAndDeparts()
         {
             (RunwayModel runway, StandModel stand) = BuildAirfield();
-            BuildTerminal(stand);
-            Console.WriteLine("DBGT " + string.Join("\n", exceptions));
-            RunUntil(() => AirportController.Instance.CanAirportAcceptCommercialFlights(), 300);
-            var airline = (AirlineModel)BusinessController.Instance.GenerateBusiness(Enums.BusinessType.Airline, Enums.BusinessClass.Cheap); // LOCALHACK
-            BusinessController.Instance.AcceptBusiness(airline); // LOCALHACK
+            BuildTerminal(stand, 742f);
+            AirlineModel airline = SignAirline(Enums.ThreeStepScale.Small);
+            List<FlightSlotContainerUI> slots = OpenPlanner();
+            Assert.Equal(airline.flightList.Count, slots.Count);
 
-            Input.PressKey(KeyCode.F);
-            RunUntil(() => FlightPlannerPanelUI.Instance.isDisplayed, 100);
-            Transform allocation = Planner.Find("AllocationPanel/AllocationDisplay/AllocationList");
-            Click(allocation.GetChild(0));
-            PlayerLoopRunner.Run(2);
-            List<FlightSlotContainerUI> slots = allocation.GetComponentsInChildren<FlightSlotContainerUI>().ToList();
-            Assert.True(slots.Count >= 2);
-            int now = (int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes;
-            int first = (now / 60 + 4) * 60;
+            // The earliest arrival the planner takes is three hours ahead; the second flight an hour after the first has left.
+            int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
+            CommercialFlightModel flight = slots[0].flight, next = slots[1].flight;
             Allocate(slots[0], first);
-            Allocate(slots[1], first + (int)slots[0].flight.turnaroundTime.TotalMinutes + 60);
-            CommercialFlightModel flight = slots[0].flight;
-            Assert.True(flight.isAllocated && slots[1].flight.isAllocated);
+            Allocate(slots[1], first + (int)flight.turnaroundTime.TotalMinutes + 60);
+            Assert.True(flight.isAllocated && next.isAllocated);
             Assert.Equal(stand.GetReferenceID(), flight.assignedStandReferenceID);
             Assert.Equal(first, (int)flight.arrivalTimeDT.TimeOfDay.TotalMinutes);
-            Console.WriteLine("DBGX " + string.Join("\n", exceptions));
-            Assert.Equal(("ON TIME", Enums.MessageSeverity.Low), (AirTrafficController.Instance.GetFlightStatus(flight).statusMessage, AirTrafficController.Instance.GetFlightStatus(flight).statusSeverity));
+            Assert.Equal(flight.arrivalTimeDT.Add(flight.turnaroundTime), flight.departureTimeDT);
+            Assert.Equal(("ON TIME", Enums.MessageSeverity.Low), (Status(flight).statusMessage, Status(flight).statusSeverity));
+            // A late flight is sent away rather than asked about.
+            Planner.Find("FlightPlanningSettings").GetComponent<Dropdown>().value = (int)Enums.DelayActionType.AlwaysSendAway;
 
             // The flight schedule display of the status bar lists both arrivals and departures.
             Click(StatusBar.Find("PanelButtons/FlightScheduleButton"));
             PlayerLoopRunner.Run(30);
             Transform schedule = Canvas.Find("TopPanel/FlightSchedulePanel");
-            Assert.Equal(2, schedule.Find("ArrivalsDisplay/ArrivalsList").childCount);
-            Assert.Equal(2, schedule.Find("DeparturesDisplay/DeparturesList").childCount);
-            Assert.Contains(schedule.Find("ArrivalsDisplay/ArrivalsList").GetComponentsInChildren<Text>(), t => t.text == flight.arrivalFlightNbr);
+            List<string> Listed(string list) => schedule.Find(list).GetComponentsInChildren<FlightScheduleContainerUI>().Select(c => c.transform.Find("FlightNbrText").GetComponent<Text>().text).ToList();
+            Assert.Equal(new[] { flight.arrivalFlightNbr, next.arrivalFlightNbr }, Listed("ArrivalsDisplay/ArrivalsList"));
+            Assert.Equal(new[] { flight.departureFlightNbr, next.departureFlightNbr }, Listed("DeparturesDisplay/DeparturesList"));
 
             Click(StatusBar.Find("TimeControl/TripleTimeButton"));
             RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 6000);
             AircraftController aircraft = flight.Aircraft;
             Assert.True(aircraft.am.hasLanded && aircraft.am.isAtStand && flight.turnaroundInProgress);
+            Assert.Same(flight, stand.OccupyingFlight);
+            Assert.True(Vector2.Distance(aircraft.transform.position, stand.aircraftParkingPath.Last().position) < 3f);
+            Assert.Equal("LANDED " + flight.recordedArrivalTime.ToString("HH:mm"), Status(flight).statusMessage);
+
+            // No one staffs the gate, so boarding never ends; past its departure time the flight is sent away.
+            RunUntil(() => aircraft.am.hasDeparted, 6000);
+            Assert.Equal(1, runway.nbrOfTakeoffs);
+            Assert.Null(stand.OccupyingFlight);
+            Assert.Equal("DEPARTED " + flight.recordedDepartureTime.ToString("HH:mm"), Status(flight).statusMessage);
+            Assert.Empty(exceptions);
+        }
+
+        // With a medium stand placed (not yet connected) the airport is offered airlines that fly medium aircraft too; the planner refuses
+        // to put such a flight on the small stand.
+        [Fact]
+        public void ThePlannerRefusesAFlightOnAStandTooSmallForItsAircraft()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Build("Infrastructure", "MediumStand", 700f, 340f);
+            BuildTerminal(stand, 742f);
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            SignAirline(Enums.ThreeStepScale.Medium);
+            FlightSlotContainerUI slot = OpenPlanner().First(s => s.flight.weightClass == Enums.ThreeStepScale.Medium);
+
+            int arrival = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 240) / 5 * 5;
+            Assert.Equal("This stand is not suitable for the flight's weight class!", Allocate(slot, arrival));
+            Assert.False(slot.flight.isAllocated);
+            Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
             Assert.Empty(exceptions);
         }
     }
