@@ -53,11 +53,21 @@ namespace AirportCEO.Player
             environment.slightlyTransparentCloudColor = new Color(1f, 1f, 1f, 0.7f);
             environment.veryTransparentCloudColor = new Color(1f, 1f, 1f, 0.4f);
             environment.loadingScreenBackgroundColor = Color.black;
+            // An aircraft crossing the sky (in screen pixels, as the clouds), its trail shown while it flies
+            var aircraft = Create("Aircraft", environment.transform, typeof(SpriteRenderer), typeof(MainMenuWorldAircraftController));
+            aircraft.GetComponent<MainMenuWorldAircraftController>().movementSpeed = 400f;
+            Create("Effects", aircraft.transform, typeof(TrailRenderer)).SetActive(false);
 
             // Soundtrack, terminal ambiance and the random aircraft and announcement effects
             var audio = Create("Audio", null, typeof(MainMenuWorldAudioController)).GetComponent<MainMenuWorldAudioController>();
-            Create("SoundtrackAudioSource", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>().volume = 0f;
-            Create("TerminalAmbianceAudioSource", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>().volume = 0f;
+            // The soundtrack and the terminal ambiance loop from the start (play on awake); the controller fades them in.
+            foreach (string source in new[] { "Soundtrack", "TerminalAmbiance" })
+            {
+                var loop = Create(source + "AudioSource", audio.transform, typeof(AudioSource)).GetComponent<AudioSource>();
+                loop.volume = 0f;
+                loop.loop = true;
+                loop.clip = MenuClip(source, 180);
+            }
             Create("SplitFlapAudioSource", audio.transform, typeof(AudioSource));
             Transform ambiance = Create("AmbianceAudioSources", audio.transform).transform;
             Create("AircraftFlightAudioSource", ambiance, typeof(AudioSource));
@@ -117,10 +127,20 @@ namespace AirportCEO.Player
             MenuButton(ceo, "ContinueButton");
             Transform photo = Create("AvatarPhoto", Create("CEOAvatarBuilder", ceo, typeof(CEOAvatarBuilderUI)).transform).transform;
             foreach (string part in new[] { "Clothes", "Face", "Eyes", "Nose", "Mouth", "Hair" }) Create(part, photo, typeof(Image));
+            // A forward and a back button per part: each sets the direction, then cycles its part (persistent listeners, in this order)
+            var avatar = photo.parent.GetComponent<CEOAvatarBuilderUI>();
+            foreach (string part in new[] { "hair", "hairColor", "face", "skinColor", "eyes", "nose", "mouth", "clothes" })
+                foreach (var (direction, name) in new[] { ("forward", "ForwardButton"), ("backward", "BackButton") })
+                {
+                    var onClick = Create(char.ToUpper(part[0]) + part.Substring(1) + name, avatar.transform, typeof(Image), typeof(Button)).GetComponent<Button>().onClick;
+                    onClick.AddPersistentListener(avatar.SetButtonDirection, direction);
+                    onClick.AddPersistentListener(avatar.CycleAvatarObject, part);
+                }
 
             var location = Create("SetAirportLocationPanel", panel.transform);
             location.SetActive(false);
             var map = Create("Map", location.transform, typeof(RectTransform), typeof(OnlineMaps), typeof(OnlineMapsUIImageControl), typeof(OnlineMapsCache), typeof(MapController));
+            map.GetComponent<RectTransform>().sizeDelta = new Vector2(1600f, 900f);
             MenuText(map.transform, "LoadingText");
             MenuButton(location.transform, "ContinueButton");
 

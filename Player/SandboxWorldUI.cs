@@ -274,7 +274,7 @@ namespace AirportCEO.Player
             loadContainer.GetComponent<Button>().onClick.AddPersistentListener(loadContainer.SetAsSelected);
             canvas.Find("SaveLoadPanel").GetComponent<SaveLoadPanelUI>().loadContainer = loadContainer.gameObject;
             Tree(Node(canvas, "GameplaySettingsPanel"), "Panel/{EdgeScrollToggle,AutoSaveToggle}:Toggle", "Panel/{UnitSystemDropdown,ClockSettingDropdown}:Dropdown", "SaveButton:Button",
-                ":GameplaySettingsPanel");
+                ":GameplaySettingsPanel").Find("Panel/ClockSettingDropdown").GetComponent<Dropdown>().AddOptions(new List<string> { "24-hour clock", "12-hour clock (AM/PM)" });
             Tree(Node(canvas, "AudioSettingsPanel"), "Panel/MuteToggle:Toggle", "Panel/VolumeSlider:Slider", "SaveButton:Button", ":AudioSettingsPanel");
             Tree(Node(canvas, "HelpPanel"), "ArrowOverlayPanel", "HelpDisplay/Texts/{MainText1,MainText2,MainText3}:Text", "CloseButton:Button", ":HelpPanelUI");
             var description = Tree(Node(canvas, "ObjectDescriptionPanel"), ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();

@@ -1,4 +1,4 @@
-// Stand-in for the Online Maps plugin's controls (OnlineMapsControlBase, OnlineMapsUIImageControl).
+// Stand-in for the Online Maps plugin's controls (OnlineMapsControlBase, OnlineMapsUIImageControl): a left press over the map is a click on it.
 using System;
 using UnityEngine;
 
@@ -19,6 +19,15 @@ public class OnlineMapsControlBase : MonoBehaviour
     protected virtual void Awake()
     {
         instance = this;
+    }
+
+    // The map's rect is centred on the screen, as GetCoords takes it.
+    private void Update()
+    {
+        if (!Input.GetMouseButtonDown(0) || OnMapClick == null) return;
+        Vector2 size = GetComponent<RectTransform>().sizeDelta;
+        Vector3 mouse = Input.mousePosition;
+        if (Math.Abs(mouse.x - Screen.width / 2f) <= size.x / 2f && Math.Abs(mouse.y - Screen.height / 2f) <= size.y / 2f) OnMapClick();
     }
 
     // Coordinates under the mouse: Web-Mercator tiles (the world is 256*2^zoom pixels wide), the

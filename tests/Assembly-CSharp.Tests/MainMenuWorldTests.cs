@@ -18,48 +18,81 @@ namespace AirportCEO.Tests
         protected override bool Counts(LogType type) => type == LogType.Exception && SceneManager.GetActiveScene().name == "MainMenuWorld";
 
         [Fact]
-        public void MainMenuRuns300FramesAndShowsItsPanel()
+        public void TheMainMenuShowsItsPanelPlaysItsMusicAndAnAircraftCrossesIt()
         {
+            Transform audio = GameObject.Find("Audio").transform;
+            Transform aircraft = GameObject.Find("Environment/Aircraft").transform;
+            Vector3 start = aircraft.position;
+            RunUntil(() => aircraft.position.x > 0f && aircraft.position.x < Screen.width && aircraft.position.y > 0f && aircraft.position.y < Screen.height, 2000);
             PlayerLoopRunner.Run(300);
 
             Assert.Empty(exceptions);
             Assert.Equal("LAUNCH AIRPORT", FlipRowText("LaunchAirportButton"));
             Assert.Equal("QUIT", FlipRowText("QuitButton"));
             Assert.Null(GameObject.Find("Canvas/Background/LoadingText"));
+            AudioSource soundtrack = audio.Find("SoundtrackAudioSource").GetComponent<AudioSource>();
+            AudioSource ambiance = audio.Find("TerminalAmbianceAudioSource").GetComponent<AudioSource>();
+            Assert.True(soundtrack.isPlaying && ambiance.isPlaying);
+            Assert.Equal(0.35f, soundtrack.volume, 2);
+            Assert.Equal(1f, ambiance.volume, 2);
+            Assert.NotEqual(start, aircraft.position);
         }
 
         [Fact]
         public void NewAirportIsHandedOnToSandboxWorld()
         {
-            PlayerLoopRunner.Run(100);
-            var handler = GameObject.Find("PlayerSessionProfileDataObject").GetComponent<MainMenuWorldLoadHandler>();
-            AirportCreationMenuUI creation = AirportCreationMenuUI.Instance;
+            int hair = -1;
+            Vector2 location = Vector2.zero;
+            LaunchNewAirport(ceo =>
+            {
+                // The face buttons switch the gender (and draw the other parts anew); the hair buttons step through the hair styles.
+                CEOAvatarBuilderUI avatar = CEOAvatarBuilderUI.Instance;
+                Sprite[] femaleFaces = GameObject.Find("DataPlaceholder").GetComponent<DataPlaceholderPerson>().personPhotoFacesFemale;
+                bool female = Array.IndexOf(femaleFaces, avatar.face.sprite) >= 0;
+                Click(ceo.Find("CEOAvatarBuilder/FaceForwardButton"));
+                Assert.NotEqual(female, Array.IndexOf(femaleFaces, avatar.face.sprite) >= 0);
+                hair = Array.IndexOf(avatar.currentPersonPhotoHairs, avatar.hair.sprite);
+                Click(ceo.Find("CEOAvatarBuilder/HairBackButton"));
+                Click(ceo.Find("CEOAvatarBuilder/HairBackButton"));
+                Assert.Equal((hair + 1) % 3, Array.IndexOf(avatar.currentPersonPhotoHairs, avatar.hair.sprite));
+                hair = (hair + 1) % 3;
+            }, () => location = MapController.Instance.GetAirportLocationMapMarkerPosition());
 
+            Assert.Empty(exceptions);
+            Assert.Equal(Enums.GameLoadSetting.NewGame, SaveLoadGameDataController.Instance.inputGameLoadSetting);
+            PlayerSessionProfileData profile = GameDataController.Instance.GetUpdatedPlayerSessionProfileData();
+            Assert.Equal("Ada Lovelace", profile.PlayerFullName);
+            Assert.Equal(hair, profile.playerAppearance.photoHairIndex);
+            Assert.Same(profile.playerAppearance, AirportController.Instance.GetPersonList().Values.OfType<EmployeeController>()
+                .Single(e => e.EmployeeModel.employeeType == Enums.EmployeeType.CEO).EmployeeModel.personApperance);
+            Assert.NotEqual(Vector2.zero, location);
+            Assert.Equal(location, new Vector2((float)profile.playerAirport.longitude, (float)profile.playerAirport.latitude));
+            Assert.Equal("Lovelace International", profile.playerAirport.airportName);
+            Assert.Equal("LVL", profile.playerAirport.airportIATACode);
+            Assert.Equal(Enums.DifficultySetting.Difficult, profile.playerDifficultySetting);
+        }
+
+        // A new airport made in the wizard as the player makes it, from the shown main menu to the launched SandboxWorld game: the CEO's
+        // names (atTheCEOPanel may use the avatar's buttons), the airport's spot chosen by a press on the map, its name, code and difficulty.
+        internal static void LaunchNewAirport(Action<Transform> atTheCEOPanel = null, Action atTheMap = null)
+        {
+            PlayerLoopRunner.Run(100);
+            AirportCreationMenuUI creation = AirportCreationMenuUI.Instance;
             Click(GameObject.Find("LaunchAirportButton").transform);
             Type(creation.createCEOPanel, "CEOFirstName", "Ada");
             Type(creation.createCEOPanel, "CEOLastName", "Lovelace");
+            atTheCEOPanel?.Invoke(creation.createCEOPanel);
             Click(creation.createCEOPanel.Find("ContinueButton"));
             Input.mousePosition = new Vector3(Screen.width / 2f + 60f, Screen.height / 2f + 30f);
-            OnlineMapsControlBase.instance.OnMapClick();
+            Input.PressMouseButton(0);
+            PlayerLoopRunner.Run(2);
+            atTheMap?.Invoke();
             Click(creation.setAirportLocationPanel.Find("ContinueButton"));
             Type(creation.createAirportPanel, "AirportName", "Lovelace International");
             Type(creation.createAirportPanel, "AirportIATA", "lvl");
             creation.createAirportPanel.Find("DifficultySetting/Slider").GetComponent<Slider>().value = 2f;
             Click(creation.createAirportPanel.Find("StartGameButton"));
-            for (int i = 0; i < 600 && SceneManager.GetActiveScene().name != "SandboxWorld"; i++) PlayerLoopRunner.RunFrame();
-
-            Assert.Empty(exceptions);
-            Assert.Equal("SandboxWorld", SceneManager.GetActiveScene().name);
-            Assert.True(handler, "the profile object is kept on the scene load");
-            Assert.Equal(Enums.GameLoadSetting.NewGame, handler.gameLoadSetting);
-            NewPlayerSessionProfileData profile = handler.GetNewGamePlayerProfileData();
-            Assert.Equal("Ada", profile.playerFirstName);
-            Assert.Equal("Lovelace", profile.playerLastName);
-            Assert.NotNull(profile.playerAppearance);
-            Assert.NotEqual(Vector2.zero, profile.playerAirportLocation);
-            Assert.Equal("Lovelace International", profile.playerAirportName);
-            Assert.Equal("LVL", profile.playerAirportIATACode);
-            Assert.Equal(Enums.DifficultySetting.Difficult, profile.playerDifficultySetting);
+            RunUntil(() => SceneManager.GetActiveScene().name == "SandboxWorld" && GameController.Instance != null && GameController.Instance.gameLaunched, 700);
         }
 
         private static string FlipRowText(string button) =>

@@ -14,15 +14,34 @@ namespace AirportCEO.Tests
     {
         protected override bool Counts(LogType type) => type == LogType.Exception || type == LogType.Error;
 
-        // A new airport handed to SandboxWorld as the main menu hands it: the kept PlayerSessionProfileDataObject in its new-game state.
-        private static void LaunchNewAirport(string name)
+        // A new airport made in the main menu's wizard and launched in SandboxWorld.
+        private static void LaunchNewAirport()
         {
-            var handler = new GameObject("PlayerSessionProfileDataObject").AddComponent<MainMenuWorldLoadHandler>();
-            UnityEngine.Object.DontDestroyOnLoad(handler.gameObject);
-            handler.SetLoadStateAsNewGame(new NewPlayerSessionProfileData { playerFirstName = "Ada", playerLastName = "Lovelace", playerAirportName = name,
-                playerAirportIATACode = "LVL", playerAirportLocation = new Vector2(51.5f, -0.1f), playerDifficultySetting = Enums.DifficultySetting.Difficult });
-            SceneManager.LoadScene("SandboxWorld");
-            RunUntil(() => GameController.Instance != null && GameController.Instance.gameLaunched, 20);
+            SceneManager.LoadScene("MainMenuWorld");
+            MainMenuWorldTests.LaunchNewAirport();
+        }
+
+        // A terminal dragged over 3x3 foundation tiles from the build menu (walled round by the game), a wall drawn across its inside
+        // and a check-in desk put in it (cells 711..722 x 139..150).
+        private static void BuildTerminalWithADesk()
+        {
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+            ClickBuildButton("Structures", "TerminalFoundation");
+            PointAt(712f, 148f);
+            Press(0);
+            PointAt(720f, 140f);
+            Press(0);
+            Press(1);
+            ClickBuildButton("Structures", "TerminalWall");
+            PointAt(712f, 143f);
+            Press(0);
+            PointAt(714f, 143f);
+            Press(0);
+            Press(1);
+            ClickBuildButton("Items", "CheckInDesk");
+            PointAt(716f, 145f);
+            Press(0);
+            Press(1);
         }
 
         private static Transform Canvas => UIController.Instance.transform.Find("Canvas");
@@ -55,13 +74,18 @@ namespace AirportCEO.Tests
         [Fact]
         public void ASavedAirportIsListedByContinueAndComesBack()
         {
-            LaunchNewAirport("Lovelace International");
-            PlayerLoopRunner.Run(300);
+            LaunchNewAirport();
+            BuildTerminalWithADesk();
             EconomyController.Instance.AddDirectlyToFunds(12345f);
             float funds = EconomyController.Instance.GetEconomyData().funds;
             DateTime savedTime = TimeController.Instance.GetCurrentContinuousTime();
+            savedTime = savedTime.AddTicks(-(savedTime.Ticks % TimeSpan.TicksPerMinute)); // the save keeps the clock to the minute
             int structures = BuildingController.Instance.cachedStructures.Count;
             int persons = AirportController.Instance.GetPersonList().Count;
+            Assert.Equal(9, Count(Enums.StructureType.TerminalFoundation));
+            int walls = Count(Enums.StructureType.TerminalWall);
+            Assert.Equal(44 + 3, walls);
+            Assert.True(Assert.Single(BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk)).isBuilt);
 
             SaveThroughTheSavePanel("Lovelace");
             Assert.True(File.Exists(SaveFile("Lovelace", "GameData.json")));
@@ -78,14 +102,20 @@ namespace AirportCEO.Tests
             Assert.Equal(funds, EconomyController.Instance.GetEconomyData().funds);
             Assert.InRange(TimeController.Instance.GetCurrentContinuousTime(), savedTime, savedTime.AddMinutes(1));
             Assert.Equal(structures, BuildingController.Instance.cachedStructures.Count);
+            Assert.Equal(9, Count(Enums.StructureType.TerminalFoundation));
+            Assert.Equal(walls, Count(Enums.StructureType.TerminalWall));
+            CheckInDeskController desk = Assert.Single(BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk));
+            Assert.True(desk.isBuilt && desk.isInside);
             Assert.Equal(persons, AirportController.Instance.GetPersonList().Count);
             Assert.Empty(exceptions);
         }
 
+        private static int Count(Enums.StructureType type) => BuildingController.Instance.GetListOfSpecificStructureType(type).Count;
+
         [Fact]
         public void SavingUnderAnExistingNameAsksBeforeOverwriting()
         {
-            LaunchNewAirport("Lovelace International");
+            LaunchNewAirport();
             SaveThroughTheSavePanel("Lovelace");
             EconomyController.Instance.AddDirectlyToFunds(1000f);
 
@@ -105,7 +135,7 @@ namespace AirportCEO.Tests
         [Fact]
         public void ContinueNeedsASelectedSaveAndReportsACorruptOneWithoutFailing()
         {
-            LaunchNewAirport("Lovelace International");
+            LaunchNewAirport();
             SaveThroughTheSavePanel("Lovelace");
             File.WriteAllText(SaveFile("Lovelace", "ItemData.json"), "{\"items\":[{\"itemType\":");
 
@@ -126,7 +156,7 @@ namespace AirportCEO.Tests
         [Fact]
         public void TheClockRunsAtTheChosenSpeedAndHoursAndDaysReachTheirObservers()
         {
-            LaunchNewAirport("Lovelace International");
+            LaunchNewAirport();
             Transform timeControl = Canvas.Find("TopPanel/StatusBar/TimeControl");
 
             Click(timeControl.Find("PauseTimeButton"));
@@ -153,6 +183,40 @@ namespace AirportCEO.Tests
             Text date = Canvas.Find("TopPanel/StatusBar/TimeDisplay/DateText").GetComponent<Text>();
             RunUntil(() => date.text == "DAY 2 (YEAR 1)", 100);
             Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheTwelveHourClockChosenInTheSettingsIsShownAndKeptForTheNextGame()
+        {
+            // The settings are written into the data folder: the test runs on a copy of it.
+            string dataPath = Path.Combine(persistentDataPath, "Assets");
+            foreach (string file in Directory.GetFiles(Application.dataPath, "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(dataPath, Path.GetRelativePath(Application.dataPath, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dataPath);
+            try
+            {
+                LaunchNewAirport();
+                Text time = Canvas.Find("TopPanel/StatusBar/TimeDisplay/TimeText").GetComponent<Text>();
+                Assert.Equal("08:00", time.text);
+                Click(Canvas.Find("TopPanel/StatusBar/TimeControl/GameMenuButton"));
+                Click(Canvas.Find("GameMenuPanel/GameplaySettingsButton"));
+                Canvas.Find("GameplaySettingsPanel/Panel/ClockSettingDropdown").GetComponent<Dropdown>().value = 1;
+                Click(Canvas.Find("GameplaySettingsPanel/SaveButton"));
+                RunUntil(() => time.text == "08:00 AM", 300); // the display changes with the next game minute
+
+                GameController.Instance.QuitGameToMenu();
+                LaunchNewAirport();
+                Assert.Equal("08:00 AM", Canvas.Find("TopPanel/StatusBar/TimeDisplay/TimeText").GetComponent<Text>().text);
+                Assert.Empty(exceptions);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("UNITY_DATA_PATH", null);
+            }
         }
     }
 }

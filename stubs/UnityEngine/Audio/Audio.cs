@@ -11,8 +11,9 @@ namespace UnityEngine
             => new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
     }
 
-    // Playback ends after the clip's length in real time (or never when looping); nothing is heard.
-    public class AudioSource : Behaviour
+    // Playback ends after the clip's length in real time (or never when looping); nothing is heard. A source set to play on awake
+    // starts its clip when it is enabled (the frame loop sends it OnEnable as to a script) and stops when disabled.
+    public class AudioSource : MonoBehaviour
     {
         private bool playing;
         private float startTime, offset;
@@ -21,6 +22,7 @@ namespace UnityEngine
         public float pitch = 1f;
         public bool mute;
         public bool loop;
+        public bool playOnAwake = true;
         public float reverbZoneMix = 1f;
 
         private float elapsed => offset + (Time.unscaledTime - startTime) * System.Math.Abs(pitch);
@@ -34,6 +36,9 @@ namespace UnityEngine
         public void Play() { playing = true; startTime = Time.unscaledTime; }
         public void PlayDelayed(float delay) { Play(); startTime += delay; }
         public void Stop() { playing = false; offset = 0f; }
+
+        private void OnEnable() { if (playOnAwake && clip != null) Play(); }
+        private void OnDisable() => Stop();
     }
 
     public static class AudioListener

@@ -13,9 +13,11 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         [NonSerialized] private List<Delegate> calls;
-        // Listeners set as in the inspector: a method of an object, called by name; Instantiate points them at the copy.
+        // Listeners set as in the inspector: a method of an object, called by name (with the string argument set there, if any);
+        // Instantiate points them at the copy.
         [SerializeField] private List<Object> persistentTargets = new List<Object>();
         [SerializeField] private List<string> persistentMethods = new List<string>();
+        [SerializeField] private List<string> persistentArguments = new List<string>();
 
         private List<Delegate> Calls => calls ??= new List<Delegate>();
 
@@ -23,11 +25,12 @@ namespace UnityEngine.Events
         protected void Remove(Delegate call) => Calls.Remove(call);
         protected Delegate[] Snapshot() => Calls.ToArray();
 
-        protected void AddPersistent(Delegate call)
+        protected void AddPersistent(Delegate call, string argument = null)
         {
             if (!(call?.Target is Object target)) throw new ArgumentException("A persistent listener is a method of a UnityEngine.Object.");
             persistentTargets.Add(target);
             persistentMethods.Add(call.Method.Name);
+            persistentArguments.Add(argument);
         }
 
         protected void InvokePersistent()
@@ -35,7 +38,10 @@ namespace UnityEngine.Events
             for (int i = 0; i < persistentTargets.Count; i++)
             {
                 if (Object.IsNull(persistentTargets[i])) continue;
-                try { PlayerLoopRunner.FindMethod(persistentTargets[i].GetType(), persistentMethods[i])?.Invoke(persistentTargets[i], null); }
+                string argument = persistentArguments[i];
+                MethodInfo method = argument == null ? PlayerLoopRunner.FindMethod(persistentTargets[i].GetType(), persistentMethods[i])
+                    : persistentTargets[i].GetType().GetMethod(persistentMethods[i], new[] { typeof(string) });
+                try { method?.Invoke(persistentTargets[i], argument == null ? null : new object[] { argument }); }
                 catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             }
         }
@@ -49,6 +55,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => Add(call);
         public void RemoveListener(UnityAction call) => Remove(call);
         public void AddPersistentListener(UnityAction call) => AddPersistent(call);
+        public void AddPersistentListener(UnityAction<string> call, string argument) => AddPersistent(call, argument);
 
         public void Invoke()
         {
