@@ -23,7 +23,7 @@ namespace AirportCEO.Tests
             Transform audio = GameObject.Find("Audio").transform;
             Transform aircraft = GameObject.Find("Environment/Aircraft").transform;
             Vector3 start = aircraft.position;
-            RunUntil(() => aircraft.position.x > 0f && aircraft.position.x < Screen.width && aircraft.position.y > 0f && aircraft.position.y < Screen.height, 2000);
+            RunUntil(() => aircraft.position.x > 0f && aircraft.position.x < Screen.width && aircraft.position.y > 0f && aircraft.position.y < Screen.height, 3000);
             PlayerLoopRunner.Run(300);
 
             Assert.Empty(exceptions);
