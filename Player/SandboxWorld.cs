@@ -148,6 +148,7 @@ namespace AirportCEO.Player
             building.deliverySite = DeliverySite("DeliverySite", Enums.StructureType.DeliverySite);
             BuildBuildMenuPrefabs(building);
             BuildAirsidePrefabs(building, controllers);
+            BuildTerminalPrefabs(building);
             Add<ConveyorBeltSystemController>("ConveyorBeltSystemController", controllers);
             Add<DemolitionController>("DemolitionController", controllers);
             Add<DevelopmentActionController>("DevelopmentActionController", controllers);
@@ -214,22 +215,8 @@ namespace AirportCEO.Player
             return structure;
         }
 
-        // A delivery site prefab: a transit structure with the location points and vehicle paths TransitStructureController.Awake reads.
-        private static GameObject DeliverySite(string name, Enums.StructureType type)
-        {
-            var site = Structure<DeliverySiteController>(name, type, new Vector2(16f, 7f), "LocationPoints/{PersonDeboardingPoint,PersonAssemblyPoint,PersonBoardingPoint,VehicleEntryPoint}",
-                "LocationPoints/VehicleEntryPath/{0,1}", "LocationPoints/VehicleExitPath/{0,1}");
-            var points = site.transform.Find("LocationPoints");
-            points.Find("VehicleEntryPoint").localPosition = new Vector3(-8f, 0f);
-            points.Find("VehicleEntryPath/0").localPosition = new Vector3(-4f, 0f);
-            points.Find("VehicleEntryPath/1").localPosition = new Vector3(0f, 0f);
-            points.Find("VehicleExitPath/0").localPosition = new Vector3(4f, 0f);
-            points.Find("VehicleExitPath/1").localPosition = new Vector3(8f, 0f);
-            points.Find("PersonDeboardingPoint").localPosition = new Vector3(0f, 2f);
-            points.Find("PersonAssemblyPoint").localPosition = new Vector3(0f, 2.5f);
-            points.Find("PersonBoardingPoint").localPosition = new Vector3(0f, 2f);
-            return site.gameObject;
-        }
+        // A delivery site prefab: a transit structure (SandboxWorldTerminal.cs) whose lane runs along its length; the environment turns it beside the road.
+        private static GameObject DeliverySite(string name, Enums.StructureType type) => TransitStructure<DeliverySiteController>(name, type, Vector2.right);
 
         private static void BuildEnvironment(Transform parent)
         {

@@ -95,7 +95,7 @@ namespace AirportCEO.Player
             BuildButton("Items", gate.gameObject, "boarding", "desk", "gate");
 
             // A one-tile generic zone (open or secure), dragged over a square of tiles; its overlay shows where it goes.
-            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay:OverlayHandler",
+            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay", "Overlay:OverlayHandler",
                 "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").GetComponent<GenericZone>();
             foreach (string corner in new[] { "Border", "PersonGrid" })
             {

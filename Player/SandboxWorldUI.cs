@@ -25,9 +25,7 @@ namespace AirportCEO.Player
             placeablePanel = placeable;
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
             Bind(upgrades, "tierOneSecureConveyorBeltSystemButtonTransform", "tierTwoSecureConveyorBeltSystemButtonTransform",
-                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "baggageClaimAreaTransform", "fuelButtonTransform");
-            upgrades.shopButtonTransforms = new[] { Node(placeable, "ShopButton") };
-            upgrades.foodButtonTransforms = new[] { Node(placeable, "FoodButton") };
+                "tierThreeSecureConveyorBeltSystemButtonTransform", "conveyorBeltCargoDestoyerTransform", "fuelButtonTransform");
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
                 ":Animator,GameMenuPanelUI");
             BuildDevelopmentPanel(canvas);

@@ -101,11 +101,11 @@ public class StaffPanelUI : ManagementPanelUI
         }
     }
 
-    // Staff lists the hired employees, applicants the candidates who have applied
+    // Staff lists the hired employees, applicants the candidates who have applied and were never hired (a fired employee is not rehired)
     private void GenerateContainers()
     {
         displayedEmployees = Singleton<AirportController>.Instance.GetDictionaryOfPersonType<EmployeeController>().Values
-            .Where(employee => currentSpecificPanelType == Enums.ManagementSpecificPanelType.Staff ? employee.EmployeeModel.isHired : !employee.EmployeeModel.isHired && employee.EmployeeModel.hasApplied)
+            .Where(employee => currentSpecificPanelType == Enums.ManagementSpecificPanelType.Staff ? employee.EmployeeModel.isHired : !employee.EmployeeModel.isHired && employee.EmployeeModel.hasApplied && employee.EmployeeModel.hiringDate == null)
             .OrderBy(employee => employee.EmployeeModel.employeeType).ToList();
 
         for (int i = 0; i < employeeList.childCount; i++)
