@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace AirportCEO.Tests
 {
@@ -13,11 +12,8 @@ namespace AirportCEO.Tests
     // then staff hired in the staff panel, passengers of scheduled flights and contractors at work in it.
     public class TerminalTests : GameSceneTest
     {
-        private readonly ITestOutputHelper output;
-
-        public TerminalTests(ITestOutputHelper output)
+        public TerminalTests()
         {
-            this.output = output;
             StartSandbox();
             RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
         }
@@ -41,6 +37,8 @@ namespace AirportCEO.Tests
             Press(0);
             PointAt(x2, y2);
             Press(0);
+            // Large areas are laid a few hundred tiles a frame.
+            PlayerLoopRunner.Run(10);
             Press(1);
         }
 
@@ -69,16 +67,92 @@ namespace AirportCEO.Tests
         [Fact]
         public void ATerminalBuiltFromTheBuildMenuHasItsZonesRoomsAndTransitStructures()
         {
-            output.WriteLine("funds " + EconomyController.Instance.GetEconomyData().funds);
             BuildTerminal();
-            output.WriteLine("funds " + EconomyController.Instance.GetEconomyData().funds);
-            foreach (var name in new[] { "SmallDoor", "SmallSecurityStation", "BasicSecurityAreaExit", "CheckInDesk", "Toilet", "Sink", "GateSeating" })
-                output.WriteLine(name + " " + BuildingController.Instance.cachedItems.Values.Count(i => i.objectName.StartsWith(name)));
-            output.WriteLine("rooms " + BuildingController.Instance.cachedRooms.Count + " bus " + BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop).Count
-                + " car " + BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff).Count);
-            output.WriteLine("zones secure " + GridController.Instance.listOfZoneAreas.Count + " checkpoints " + string.Join(",", GridController.Instance.listOfZoneAreas.Select(z => z.securityCheckpoints.Count + "/" + z.securityExits.Count)));
-            output.WriteLine(GameMessagePanelUI.Instance.GetComponentInChildren<Text>(true).text);
-            foreach (var e in exceptions.Take(5)) output.WriteLine(e);
+
+            var station = At<SecurityStationController>(724f, 184.5f);
+            var exit = At<SecurityAreaExitController>(718f, 186f);
+            Assert.NotNull(station);
+            Assert.NotNull(exit);
+            Assert.All(new[] { Enums.ItemType.SmallDoor, Enums.ItemType.CheckInDesk, Enums.ItemType.Toilet, Enums.ItemType.Sink, Enums.ItemType.GateSeating },
+                type => Assert.Single(BuildingController.Instance.GetListOfSpecificItemType<PlaceableItem>(type)));
+            PlaceableRoom bathroom = BuildingController.Instance.cachedRooms.Values.Single();
+            Assert.Equal(Enums.RoomType.Bathroom, bathroom.roomType);
+            Assert.Equal(2, bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Toilet).Count + bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Sink).Count);
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop));
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff));
+
+            // The zones split at the station: the secure area behind it knows its checkpoint and exit; the door opened the wall.
+            Assert.Equal(Enums.GenericZoneType.OpenZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(724f, 183f)).genericZoneType);
+            Assert.Equal(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(724f, 186f)).genericZoneType);
+            Assert.Equal(new[] { station.GetReferenceID() }, GridController.Instance.GetListOfSecurityCheckpointsFromPosition(new Vector3(730f, 195f)));
+            Assert.Equal(new[] { exit.GetReferenceID() }, GridController.Instance.GetListOfSecurityExitsFromPosition(new Vector3(730f, 195f)));
+            Assert.True(GridController.Instance.GetPersonNodeFromPosition(new Vector2(738f, 171f)).isWalkable);
+            Assert.False(GridController.Instance.GetPersonNodeFromPosition(new Vector2(737f, 171f)).isWalkable);
+
+            // A person off the bus finds a way in through the door to the check-in hall.
+            Nodes.PersonNode[] path = null;
+            PathRequestManagerPerson.Instance.RequestPath(new Vector2(745f, 61f), new Vector2(730f, 180f), (nodes, success) => path = success ? nodes : new Nodes.PersonNode[0],
+                new PersonPermissions { globalAccess = true });
+            RunUntil(() => path != null, 10);
+            Assert.Contains(path, node => node.worldPosition == new Vector3(738f, 171f));
+            Assert.Empty(exceptions);
+        }
+
+        private static void Click(Transform root, string path)
+        {
+            Click(root.Find(path));
+            PlayerLoopRunner.RunFrame();
+        }
+
+        private static Transform StatusBar => UIController.Instance.topPanel.statusBar.transform;
+
+        // The staff panel's list after its header button (StaffButton or ApplicantsButton) is clicked.
+        private static Transform StaffList(string header)
+        {
+            UIController.Instance.ShowHideManagementPanel(true);
+            Click(ManagementPanelController.Instance.transform, "MainTopPanel/StaffButton");
+            Transform staff = ManagementPanelController.Instance.transform.Find("StaffPanel");
+            Click(staff, "HeaderButtons/" + header);
+            return staff.Find("EmployeeDisplay/EmployeeViewport/EmployeeList");
+        }
+
+        // Hovers an applicant's or employee's row and clicks its hire/fire button.
+        private static EmployeeController SetEmployment(Transform row)
+        {
+            EmployeeController employee = row.GetComponent<EmployeeContainerUI>().employee;
+            row.GetComponent<EmployeeContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(row, "SetEmploymentButton");
+            return employee;
+        }
+
+        private static IEnumerable<EmployeeController> Listed(Transform list) => list.Cast<Transform>().Select(row => row.GetComponent<EmployeeContainerUI>().employee);
+
+        [Fact]
+        public void StaffHiredInTheStaffPanelArriveByBusOrCarAndTakeTheirTasks()
+        {
+            BuildTerminal();
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor };
+            RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied)), 3000);
+            var hired = types.Select(type => SetEmployment(StaffList("ApplicantsButton").Cast<Transform>()
+                .First(row => row.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == type))).ToList();
+            Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
+
+            // They come by car or bus to the drop-off or stop and get off there; the officer claims the station's job task.
+            RunUntil(() => hired.All(e => e.EmployeeModel.isAtAirport), 3000);
+            var transit = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop)
+                .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff)).ToList();
+            Assert.All(hired, e => Assert.Contains(transit, t => Vector2.Distance(t.transform.position, e.transform.position) < 10f));
+            RunUntil(() => !string.IsNullOrEmpty(hired[1].EmployeeModel.currentJobTaskReferenceID), 600);
+            Assert.Equal(Enums.EmployeeJobTaskType.SecurityStationOperation,
+                JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(hired[1].EmployeeModel.currentJobTaskReferenceID).employeeJobTaskType);
+
+            // The janitor fired in the staff list is listed neither as staff nor as an applicant.
+            EmployeeController janitor = SetEmployment(StaffList("StaffButton").Cast<Transform>().Single(row => row.GetComponent<EmployeeContainerUI>().employee == hired[2]));
+            Assert.False(janitor.EmployeeModel.isHired);
+            Assert.DoesNotContain(janitor, Listed(StaffList("StaffButton")));
+            Assert.DoesNotContain(janitor, Listed(StaffList("ApplicantsButton")));
+            Assert.Contains(hired[0], Listed(StaffList("StaffButton")));
             Assert.Empty(exceptions);
         }
     }
