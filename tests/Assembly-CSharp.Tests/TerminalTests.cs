@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace AirportCEO.Tests
+{
+    // A terminal and its landside built as a player builds them, from the build menu with the mouse, in a new SandboxWorld game;
+    // then staff hired in the staff panel, passengers of scheduled flights and contractors at work in it.
+    public class TerminalTests : GameSceneTest
+    {
+        public TerminalTests()
+        {
+            StartSandbox();
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+        }
+
+        private static Transform Canvas => GameObject.Find("Canvas").transform;
+
+        // Places the object of a build button with one click at (x, y).
+        private static void PlaceAt(string tab, string button, float x, float y)
+        {
+            ClickBuildButton(tab, button);
+            PointAt(x, y);
+            Press(0);
+            Press(1);
+        }
+
+        // Drags the object of a build button from one corner to the other.
+        private static void Drag(string tab, string button, float x1, float y1, float x2, float y2)
+        {
+            ClickBuildButton(tab, button);
+            PointAt(x1, y1);
+            Press(0);
+            PointAt(x2, y2);
+            Press(0);
+            // Large areas are laid a few hundred tiles a frame.
+            PlayerLoopRunner.Run(10);
+            Press(1);
+        }
+
+        private static T At<T>(float x, float y) where T : PlaceableObject => BuildingController.Instance.GetObjectAtPosition<T>(new Vector3(x, y));
+
+        // The terminal (cells 711..742 x 171..202, walls on its rim) south-west of the stand's place, its door in the south wall at x 738;
+        // open zone in the south half (y 172..185), secure zone in the north half (186..201) split by a security station at x 724 and
+        // an exit at x 718; a check-in desk, a gate with seating, a bathroom with toilet and sink; the bus stop and car drop-off by the road.
+        private void BuildTerminal()
+        {
+            Drag("Structures", "TerminalFoundation", 712f, 200f, 740f, 172f);
+            PlaceAt("Structures", "SmallDoor", 738f, 171f);
+            Drag("Areas", "OpenZone", 712f, 185f, 741f, 172f);
+            Drag("Areas", "SecureZone", 712f, 201f, 741f, 186f);
+            PlaceAt("Items", "SmallSecurityStation", 724f, 184.5f);
+            PlaceAt("Items", "BasicSecurityAreaExit", 718f, 186f);
+            PlaceAt("Items", "CheckInDesk", 730.5f, 177.5f);
+            Drag("Areas", "Bathroom", 712f, 176f, 718f, 172f);
+            PlaceAt("Items", "Toilet", 713f, 176f);
+            PlaceAt("Items", "Sink", 716f, 176f);
+            PlaceAt("Items", "GateSeating", 734f, 196f);
+            PlaceAt("Infrastructure", "BusStop", 747f, 60.5f);
+            PlaceAt("Infrastructure", "CarDropOff", 747f, 40.5f);
+        }
+
+        [Fact]
+        public void ATerminalBuiltFromTheBuildMenuHasItsZonesRoomsAndTransitStructures()
+        {
+            BuildTerminal();
+
+            var station = At<SecurityStationController>(724f, 184.5f);
+            var exit = At<SecurityAreaExitController>(718f, 186f);
+            Assert.NotNull(station);
+            Assert.NotNull(exit);
+            Assert.All(new[] { Enums.ItemType.SmallDoor, Enums.ItemType.CheckInDesk, Enums.ItemType.Toilet, Enums.ItemType.Sink, Enums.ItemType.GateSeating },
+                type => Assert.Single(BuildingController.Instance.GetListOfSpecificItemType<PlaceableItem>(type)));
+            PlaceableRoom bathroom = BuildingController.Instance.cachedRooms.Values.Single();
+            Assert.Equal(Enums.RoomType.Bathroom, bathroom.roomType);
+            Assert.Equal(2, bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Toilet).Count + bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Sink).Count);
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop));
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff));
+
+            // The zones split at the station: the secure area behind it knows its checkpoint and exit; the door opened the wall.
+            Assert.Equal(Enums.GenericZoneType.OpenZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(724f, 183f)).genericZoneType);
+            Assert.Equal(Enums.GenericZoneType.SecureZone, GridController.Instance.GetPersonNodeFromPosition(new Vector2(724f, 186f)).genericZoneType);
+            Assert.Equal(new[] { station.GetReferenceID() }, GridController.Instance.GetListOfSecurityCheckpointsFromPosition(new Vector3(730f, 195f)));
+            Assert.Equal(new[] { exit.GetReferenceID() }, GridController.Instance.GetListOfSecurityExitsFromPosition(new Vector3(730f, 195f)));
+            Assert.True(GridController.Instance.GetPersonNodeFromPosition(new Vector2(738f, 171f)).isWalkable);
+            Assert.False(GridController.Instance.GetPersonNodeFromPosition(new Vector2(737f, 171f)).isWalkable);
+
+            // A person off the bus finds a way in through the door to the check-in hall.
+            Nodes.PersonNode[] path = null;
+            PathRequestManagerPerson.Instance.RequestPath(new Vector2(745f, 61f), new Vector2(730f, 180f), (nodes, success) => path = success ? nodes : new Nodes.PersonNode[0],
+                new PersonPermissions { globalAccess = true });
+            RunUntil(() => path != null, 10);
+            Assert.Contains(path, node => node.worldPosition == new Vector3(738f, 171f));
+            Assert.Empty(exceptions);
+        }
+
+        private static void Click(Transform root, string path)
+        {
+            Click(root.Find(path));
+            PlayerLoopRunner.RunFrame();
+        }
+
+        private static Transform StatusBar => UIController.Instance.topPanel.statusBar.transform;
+
+        // The staff panel's list after its header button (StaffButton or ApplicantsButton) is clicked.
+        private static Transform StaffList(string header)
+        {
+            UIController.Instance.ShowHideManagementPanel(true);
+            Click(ManagementPanelController.Instance.transform, "MainTopPanel/StaffButton");
+            Transform staff = ManagementPanelController.Instance.transform.Find("StaffPanel");
+            Click(staff, "HeaderButtons/" + header);
+            return staff.Find("EmployeeDisplay/EmployeeViewport/EmployeeList");
+        }
+
+        // Hovers an applicant's or employee's row and clicks its hire/fire button.
+        private static EmployeeController SetEmployment(Transform row)
+        {
+            EmployeeController employee = row.GetComponent<EmployeeContainerUI>().employee;
+            row.GetComponent<EmployeeContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(row, "SetEmploymentButton");
+            return employee;
+        }
+
+        private static IEnumerable<EmployeeController> Listed(Transform list) => list.Cast<Transform>().Select(row => row.GetComponent<EmployeeContainerUI>().employee);
+
+        [Fact]
+        public void StaffHiredInTheStaffPanelArriveByBusOrCarAndTakeTheirTasks()
+        {
+            BuildTerminal();
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor };
+            RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied)), 3000);
+            var hired = types.Select(type => SetEmployment(StaffList("ApplicantsButton").Cast<Transform>()
+                .First(row => row.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == type))).ToList();
+            Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
+
+            // They come by car or bus to the drop-off or stop and get off there; the officer claims the station's job task.
+            RunUntil(() => hired.All(e => e.EmployeeModel.isAtAirport), 3000);
+            var transit = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop)
+                .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff)).ToList();
+            Assert.All(hired, e => Assert.Contains(transit, t => Vector2.Distance(t.transform.position, e.transform.position) < 10f));
+            RunUntil(() => !string.IsNullOrEmpty(hired[1].EmployeeModel.currentJobTaskReferenceID), 600);
+            Assert.Equal(Enums.EmployeeJobTaskType.SecurityStationOperation,
+                JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(hired[1].EmployeeModel.currentJobTaskReferenceID).employeeJobTaskType);
+
+            // The janitor fired in the staff list is listed neither as staff nor as an applicant.
+            EmployeeController janitor = SetEmployment(StaffList("StaffButton").Cast<Transform>().Single(row => row.GetComponent<EmployeeContainerUI>().employee == hired[2]));
+            Assert.False(janitor.EmployeeModel.isHired);
+            Assert.DoesNotContain(janitor, Listed(StaffList("StaffButton")));
+            Assert.DoesNotContain(janitor, Listed(StaffList("ApplicantsButton")));
+            Assert.Contains(hired[0], Listed(StaffList("StaffButton")));
+            Assert.Empty(exceptions);
+        }
+    }
+}
