@@ -120,8 +120,7 @@ namespace AirportCEO.Player
 
             var location = Create("SetAirportLocationPanel", panel.transform);
             location.SetActive(false);
-            var map = Create("Map", location.transform, typeof(RectTransform), typeof(OnlineMaps), typeof(OnlineMapsUIImageControl), typeof(OnlineMapsCache), typeof(MapController));
-            MenuText(map.transform, "LoadingText");
+            Map(location.transform);
             MenuButton(location.transform, "ContinueButton");
 
             var airport = Create("CreateAirportPanel", panel.transform);
@@ -143,6 +142,14 @@ namespace AirportCEO.Player
             MenuButton(airport.transform, "StartGameButton");
 
             MenuButton(panel.transform, "CancelButton");
+        }
+
+        // The world map (Online Maps) with the MapController that shows it: the airport location here, the CEO and flight panels in SandboxWorld.
+        private static GameObject Map(Transform parent)
+        {
+            var map = Create("Map", parent, typeof(RectTransform), typeof(OnlineMaps), typeof(OnlineMapsUIImageControl), typeof(OnlineMapsCache), typeof(MapController));
+            MenuText(map.transform, "LoadingText");
+            return map;
         }
 
         private static void FlipRowButton(Transform parent, string name, string text)

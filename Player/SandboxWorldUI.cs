@@ -105,6 +105,7 @@ namespace AirportCEO.Player
                 "CEOInformationDisplay/{FullNameValueText,AgeValueText,NationalityValueText,HomeCityValueText,BoardApprovalValueText,CurrentSalaryValueText,TotalSalaryEarnedValueText,PeopleCurrentlyManagingValueText}:Text",
                 "AirportInformationDisplay/{AirportNameValueText,ClosestCityValueText,CountryValueText,ContinentValueText,OverallAirportApprovalValueText,TotalRunwaysValueText,TotalAirportWorthValueText,TotalCompanyNetWorthValueText}:Text",
                 "AirportLogo:Image", ":CEOPanelUI");
+            Map(management.Find("CEOPanel"));
             Tree(Node(management, "DashboardPanel"), "WelcomeText:Text", "EmailAppPanel:Button", "EmailAppPanel/EmailStatusText:Text",
                 "WeatherAppPanel/{TimeText,DateText,CurrentTemperatureText,CurrentStateText,AirportNameText}:Text", "WeatherAppPanel/CurrentStateIcon:Image", "WeatherAppPanel/ConnectionStatus",
                 "BudgetAppPanel/IncomeDisplay/IncomeValueText:Text", "BudgetAppPanel/OutcomeDisplay/OutcomeValueText:Text", "BudgetAppPanel/BalanceDisplay/BalanceValueText:Text",
@@ -115,10 +116,27 @@ namespace AirportCEO.Player
                 .GetComponent<DashboardPanelUI>().notificationContainerPrefab = Tree(Prefab("NotificationContainer", typeof(RectTransform), typeof(Image)),
                 "IconRow/{SymbolIcon,SeverityIcon,TimeIcon}:Image", "IconRow/SymbolIcon/Icon:Image", "IconRow/SeverityIcon/Icon:Text", "IconRow/TimeIcon/Text:Text",
                 "ButtonRow/{LocateButton,ClearButton}:Button", "NotificationText:Text", ":NotificationContainerUI").gameObject;
-            Tree(Node(management, "EmailPanel"), "EmailDisplay/EmailViewport/EmailList", "TopPanel/{InboxButton,SavedMessagesButton,TrashButton}:Button",
+            var email = Tree(Node(management, "EmailPanel"), "EmailDisplay/EmailViewport/EmailList", "TopPanel/{InboxButton,SavedMessagesButton,TrashButton}:Button",
                 "HeaderButtons/SearchField:InputField", "HeaderButtons/EmptyTrashButton:Button",
                 "SelectedEmailPanel/SelectedEmail/TextArea/{ToText,FromText,SubjectText,MessageText1,MessageText2,SignatureText}:Text",
-                "SelectedEmailPanel/SelectedEmail/TextArea/Image:Image,LayoutElement", "SelectedEmailPanel/ActionBar/{SentTimeText,SentDateText}:Text", ":EmailPanelUI");
+                "SelectedEmailPanel/SelectedEmail/TextArea/Image:Image,LayoutElement", "SelectedEmailPanel/ActionBar/{SentTimeText,SentDateText}:Text",
+                "SelectedEmailPanel/ActionBar/{ReturnButton,FlagButton,SaveButton,TrashButton}:Button", ":EmailPanelUI").GetComponent<EmailPanelUI>();
+            // The folder tabs, the empty-trash button and the opened e-mail's action bar.
+            OnClick(email.transform, "TopPanel/InboxButton", email.DisplayInbox);
+            OnClick(email.transform, "TopPanel/SavedMessagesButton", email.DisplaySaved);
+            OnClick(email.transform, "TopPanel/TrashButton", email.DisplayTrash);
+            OnClick(email.transform, "HeaderButtons/EmptyTrashButton", email.EmptyTrash);
+            OnClick(email.transform, "SelectedEmailPanel/ActionBar/ReturnButton", email.GoBack);
+            OnClick(email.transform, "SelectedEmailPanel/ActionBar/FlagButton", email.FlagSelectedEmail);
+            OnClick(email.transform, "SelectedEmailPanel/ActionBar/SaveButton", email.SaveSelectedEmail);
+            OnClick(email.transform, "SelectedEmailPanel/ActionBar/TrashButton", email.TrashSelectedEmail);
+            // An e-mail's row in the list (a click opens it); its flag, read and trash buttons show while the pointer is over it.
+            var emailContainer = Tree(Prefab("EmailContainer", typeof(RectTransform), typeof(Image)), "{SubjectText,FromText,SentTimeText,SentDateText,MessageText}:Text",
+                "{FlagButton,MarkAsUnReadButton,TrashButton}:Button", ":EmailContainerUI").GetComponent<EmailContainerUI>();
+            OnClick(emailContainer.transform, "FlagButton", emailContainer.FlagUnflagEmail);
+            OnClick(emailContainer.transform, "MarkAsUnReadButton", emailContainer.MarkEmailAsReadUnread);
+            OnClick(emailContainer.transform, "TrashButton", emailContainer.TrashEmail);
+            email.emailContainerPrefab = emailContainer.gameObject;
             BuildEconomyPanel(Node(management, "EconomyPanel"));
             Tree(Node(management, "StaffPanel"), "EmployeeDisplay/EmployeeViewport/EmployeeList", "HeaderButtons/{StaffButton,ApplicantsButton,BoardButton}:Button",
                 "BoardPanel/ExecutiveSlotPanel:Text", "BoardPanel/{CEO,CFO,CIO,COO,HRDirector,ProcurementDirector,StrategyDirector}/{NameText,TitleText}:Text",
@@ -128,8 +146,16 @@ namespace AirportCEO.Player
                 "{NameText,TypeText,SalaryClaimText,IDNbrText,HiringDateText,ActivityText}:Text", "Background:Image", "{LocateEmployeeButton,SetEmploymentButton}:Button",
                 "SetEmploymentButton/Text:Text", ":EmployeeContainerUI").gameObject;
             BuildOperationsPanel(Node(management, "OperationsPanel"));
-            Tree(Node(management, "ManualsPanel"), "HeaderText:Text", "ReturnButton:Button", "TutorialBranchesDisplay",
-                "TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList", ":ManualsPanelUI");
+            var manuals = Tree(Node(management, "ManualsPanel"), "HeaderText:Text", "ReturnButton:Button", "TutorialBranchesDisplay:ListColorAlternater",
+                "TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList:ListColorAlternater", ":ManualsPanelUI").GetComponent<ManualsPanelUI>();
+            foreach (var alternater in manuals.GetComponentsInChildren<ListColorAlternater>(true))
+                (alternater.color1, alternater.color2) = (new Color(0.93f, 0.93f, 0.93f), new Color(0.85f, 0.85f, 0.85f));
+            // A course (tutorial branch) with its completion bar, and a step of the opened course.
+            manuals.tutorialBranchContainerPrefab = Tree(Prefab("TutorialBranchContainer", typeof(RectTransform), typeof(Image), typeof(Button)), "TutorialBranchIcon:Image",
+                "{TutorialHeaderText,TutorialDescriptionText}:Text", "CompletionBar:Image", "CompletionBar/StatusText:Text", ":TutorialBranchContainerUI").gameObject;
+            manuals.tutorialStepContainerPrefab = Tree(Prefab("TutorialStepContainer", typeof(RectTransform), typeof(Image)),
+                "{HeaderText,StartInstructionText,EndInstructionText}:Text", "{InstructionImage,AvailabilityOverlayImage,CompletionBar}:Image", "CompletionBar/StatusText:Text",
+                ":TutorialStepContainerUI").gameObject;
             Tree(management, ":ManagementPanelController");
         }
 
@@ -138,9 +164,26 @@ namespace AirportCEO.Player
             var budget = Node(economy, "BudgetPanel");
             var overview = Tree(Node(budget, "BudgetOverviewPanel"), "Header/BudgetScaleDropdown:Dropdown", ":BudgetOverviewPanelUI").GetComponent<BudgetOverviewPanelUI>();
             Bind(overview, typeof(BudgetOverviewPanelUI).GetFields().Where(f => f.FieldType == typeof(Text)).Select(f => f.Name).ToArray());
-            SliderContainers(Tree(Node(budget, "FeesPanel"), "InfoPanel", ":FeesPanelUI").GetComponent<FeesPanelUI>());
+            var fees = Tree(Node(budget, "FeesPanel"), "InfoPanel", ":FeesPanelUI").GetComponent<FeesPanelUI>();
+            SliderContainers(fees);
+            // Every fee is shown in dollars; a fee slider runs from 0 to the fee's maximum in the economy data (the fuel prices, in cents), bathroom entry up to $10.
+            foreach (var container in fees.GetComponentsInChildren<ValueSliderContainerUI>(true))
+                (container.sliderType, container.sliderValueType) = (Enums.SliderType.MoneySlider, Enums.SliderValueType.Integer);
+            var maxima = new EconomyData();
+            fees.bathroomEntranceSliderContainer.GetComponentInChildren<Slider>(true).maxValue = 10f;
+            foreach (var (container, max) in new[] { (fees.aviationLightLandingSliderContainer, maxima.lightAircraftRunwayFeeMax),
+                (fees.aviationMediumLandingSliderContainer, maxima.mediumAircraftRunwayFeeMax), (fees.aviationHeavyLandingSliderContainer, maxima.heavyAircraftRunwayFeeMax),
+                (fees.smallStandParkingSliderContainer, maxima.smallStandParkingFeeMax), (fees.mediumStandParkingSliderContainer, maxima.mediumStandParkingFeeMax),
+                (fees.aviationFuelJetA1SliderContainer, maxima.jetA1FuelCostMax), (fees.aviationFuelAvgas100LLSliderContainer, maxima.avgas100LLFuelCostMax),
+                (fees.passengerHandlingSliderContainer, maxima.passengerHandlingFeeMax) })
+                container.GetComponentInChildren<Slider>(true).maxValue = max;
+            fees.aviationFuelJetA1SliderContainer.decimals = fees.aviationFuelAvgas100LLSliderContainer.decimals = 2;
             SliderContainers(Tree(Node(budget, "SalariesPanel"), "InfoPanel", ":SalariesPanelUI").GetComponent<SalariesPanelUI>());
-            Tree(budget, ":Image", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}:Button", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}/Text:Text", ":BudgetPanelUI");
+            var budgetPanel = Tree(budget, ":Image", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}:Button", "HeaderButtons/{OverviewButton,FeesButton,SalariesButton}/Text:Text",
+                ":BudgetPanelUI").GetComponent<BudgetPanelUI>();
+            OnClick(budget, "HeaderButtons/OverviewButton", budgetPanel.DisplayBudgetOverviewPanel);
+            OnClick(budget, "HeaderButtons/FeesButton", budgetPanel.DisplayFeesPanel);
+            OnClick(budget, "HeaderButtons/SalariesButton", budgetPanel.DisplaySalariesPanel);
             var loans = Tree(Node(economy, "LoansPanel"), "LoansDisplay", "ConnectionDisplay:Text");
             for (int i = 0; i < 3; i++)
                 Tree(Node(loans, "LoansDisplay/Loan" + (i + 1)), "LoanDisplay/LoanInformationContainer/LoanInformation/AmountText:Text",
@@ -149,7 +192,10 @@ namespace AirportCEO.Player
                     "LoanInteractionButton:Button", "LoanInteractionButton/Text:Text", ":LoanContainerUI");
             Tree(loans, ":LoansPanelUI");
             var contracts = Tree(Node(economy, "ContractPanel"), "HeaderButtons/{DisplayAcceptedContractsButton,DisplayOfferedContractsButton}:Button",
+                "HeaderButtons/{DisplayAcceptedContractsButton,DisplayOfferedContractsButton}/Text:Text",
                 "ContractDisplay:Image", "ContractDisplay/ContractViewport/ContractList", "HeaderButtons/SortByContractTypeDropdown:Dropdown", ":ContractPanelUI");
+            // The filter names SortContractsByType knows.
+            contracts.Find("HeaderButtons/SortByContractTypeDropdown").GetComponent<Dropdown>().AddOptions(new List<string> { "All", "Contractors", "Fuel Suppliers", "Airlines" });
             contracts.GetComponent<ContractPanelUI>().contractContainerPrefab = Tree(Prefab("ContractContainer"), ":RectTransform,Image,Button",
                 "InformationList/Header/BusinessNameText:Text", "InformationList/Header/BusinessLogo:Image", "InformationList/Stars:Image", "InformationList/TextArea/{BusinessTypeText,BusinessClassText,RequirementsText,ExpiryDateText}:Text",
                 "TypeIcon:Image", "CheckMark:Image", ":ContractGridContainerUI").gameObject;
@@ -157,7 +203,22 @@ namespace AirportCEO.Player
                 "NavigationMenu/InputField:InputField", "NavigationMenu/InputField/Placeholder:Text", "NavigationMenu/InputField/LoadingSlider:Slider", "HeaderMenu/Logo:Button",
                 "HeaderMenu/{StructuresDropdown,ItemsDropdown,VehiclesDropdown,SystemsDropdown,OtherDropdown}:Dropdown", "ProcureableProductPanel/ProductList", ":ProcurementPanelUI");
             procurement.Find("NavigationMenu/InputField").GetComponent<InputField>().placeholder = procurement.Find("NavigationMenu/InputField/Placeholder").GetComponent<Text>();
-            Tree(economy, ":EconomyPanelUI");
+            // The simulated page load runs to 100 (percent); so does an order's completion.
+            procurement.Find("NavigationMenu/InputField/LoadingSlider").GetComponent<Slider>().maxValue = 100f;
+            // A product's row: title, picture, quantity to order, order button, description, cost, delivery time, requirements and the order's progress.
+            var product = Tree(Prefab("ProcurementContainer", typeof(RectTransform), typeof(Image)), "{TitleText,QuantityText,InfoText,CostValueText,DeliveryTimeLengthValueText,RequirementsValueText}:Text",
+                "ProductImage:Image", "QuantityInputField:InputField", "QuantityInputField/Placeholder:Text", "OrderButton:Button", "OrderButton/Text:Text", "CompletionSlider:Slider",
+                "CompletionSlider/StatusText:Text", ":ProcurementContainerUI");
+            product.Find("QuantityInputField").GetComponent<InputField>().placeholder = product.Find("QuantityInputField/Placeholder").GetComponent<Text>();
+            product.Find("CompletionSlider").GetComponent<Slider>().maxValue = 100f;
+            procurement.GetComponent<ProcurementPanelUI>().procurementContainerPrefab = product.gameObject;
+            var economyPanel = Tree(economy, ":EconomyPanelUI", "HeaderButtons/{BudgetButton,LoansButton,ContractsButton,ProcurementButton}:Button",
+                "HeaderButtons/{BudgetButton,LoansButton,ContractsButton,ProcurementButton}/Text:Text").GetComponent<EconomyPanelUI>();
+            // The economy panel's tabs.
+            OnClick(economy, "HeaderButtons/BudgetButton", economyPanel.DisplayBudgetPanel);
+            OnClick(economy, "HeaderButtons/LoansButton", economyPanel.DisplayLoansPanel);
+            OnClick(economy, "HeaderButtons/ContractsButton", economyPanel.DisplayContractsPanel);
+            OnClick(economy, "HeaderButtons/ProcurementButton", economyPanel.DisplayProcurementPanel);
         }
 
         private static void BuildOperationsPanel(Transform operations)
@@ -283,11 +344,15 @@ namespace AirportCEO.Player
             Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI").GetComponent<StructureUpgradeUI>().upgradeContainer =
                 Tree(Prefab("StructureUpgradeContainer", typeof(RectTransform)), "{UpgradeText,PriceText}:Text", ":StructureUpgradeContainerUI").gameObject;
             Tree(Node(canvas, "SelectedContract"), "HeaderText:Text", "BusinessLogo:Image", "TextArea/{TextAreaText,CancelationText,DateSignedText}:Text", "SignArea/{CEOSignature,BusinessSignature}",
-                "SignArea/{CEOSignatureName,BusinessSignatureName}:Text", "SignArea/{RejectButton,CancelButton}:Button", ":SelectedContractUI");
+                "SignArea/{CEOSignatureName,BusinessSignatureName}:Text", "SignArea/{AcceptButton,RejectButton,CancelButton}:Button", "CloseButton:Button", ":SelectedContractUI");
             Tree(Node(canvas, "SceneMessagePanel"), ":Image", "MessageDisplay/TextArea/{HeaderText,MessageText}:Text", "MessageDisplay/TextArea/Buttons/AcceptButton:Button",
                 ":SceneMessagePanelUI");
             Tree(Node(canvas, "DialogPanel"), "MessageText:Text", "{OKButton,YesButton,NoButton,CloseButton}:Button", ":DialogPanel");
         }
+
+        // Calls the named method of its panel when the button at path under root is clicked, as a listener set in the inspector does.
+        private static void OnClick(Transform root, string path, UnityEngine.Events.UnityAction method) =>
+            root.Find(path).GetComponent<Button>().onClick.AddPersistentListener(method);
 
         // A ValueSliderContainerUI child (Slider, SliderValueDisplay/SliderValueText) for each such field of the panel.
         private static void SliderContainers(Component panel)

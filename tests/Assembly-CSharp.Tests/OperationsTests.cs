@@ -170,6 +170,42 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
+        // The status bar's e-mail button opens the management panel (on the e-mail tab); then the named tab of its top panel.
+        private static Transform OpenTab(string mainPanelButton)
+        {
+            Click(StatusBar, "PanelButtons/EmailButton");
+            Click(ManagementPanelController.Instance.transform, "MainTopPanel/" + mainPanelButton);
+            return ManagementPanelController.Instance.transform;
+        }
+
+        [Fact]
+        public void EveryManagementTabAndEconomySubTabOpensAndShowsTheGamesValues()
+        {
+            Transform management = OpenTab("CEOButton");
+            PlayerSessionProfileData profile = GameDataController.Instance.GetUpdatedPlayerSessionProfileData();
+            Assert.Equal(profile.PlayerFullName, Text(management, "CEOPanel/CEOInformationDisplay/FullNameValueText"));
+            Assert.Equal(profile.playerAirport.airportName, Text(management, "CEOPanel/AirportInformationDisplay/AirportNameValueText"));
+            foreach (string tab in new[] { "DashboardButton", "EmailButton", "StaffButton", "OperationsButton", "ManualsButton", "EconomyButton" })
+                Click(management, "MainTopPanel/" + tab);
+            Transform economy = management.Find("EconomyPanel");
+            Assert.Equal("$0", Text(economy, "BudgetPanel/BudgetOverviewPanel/totalIncomeValueText"));
+            Click(economy, "BudgetPanel/HeaderButtons/FeesButton");
+            Transform fees = economy.Find("BudgetPanel/FeesPanel");
+            Assert.True(fees.gameObject.activeInHierarchy);
+            Assert.Equal("$" + Economy.mediumAircraftRunwayFee.ToString("N0"), Text(fees, "aviationMediumLandingSliderContainer/SliderValueDisplay/SliderValueText"));
+            Click(economy, "BudgetPanel/HeaderButtons/SalariesButton");
+            Assert.True(economy.Find("BudgetPanel/SalariesPanel").gameObject.activeInHierarchy);
+            Click(economy, "BudgetPanel/HeaderButtons/OverviewButton");
+            Click(economy, "HeaderButtons/LoansButton");
+            RunUntil(() => economy.Find("LoansPanel/LoansDisplay").gameObject.activeInHierarchy, 150);
+            Click(economy, "HeaderButtons/ContractsButton");
+            Assert.Equal("FILTER BY: ALL", Text(economy, "ContractPanel/HeaderButtons/SortByContractTypeDropdown/Label"));
+            Click(economy, "HeaderButtons/ProcurementButton");
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            RunUntil(() => products.Cast<Transform>().Any(p => p.Find("TitleText").GetComponent<Text>().text == "Shop Upgrade"), 300);
+            Assert.Empty(exceptions);
+        }
+
         [Fact]
         public void ADeliveryTruckWithNothingToDeliverDrivesTheRoadFromTheWorldEntryToTheWorldExit()
         {
