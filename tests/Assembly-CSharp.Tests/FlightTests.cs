@@ -21,8 +21,8 @@ namespace AirportCEO.Tests
 
         // A small stand at (752, 384), opened; with airside, a runway along y = 420, a taxiway line down
         // from it at x = 752 (a holding point at y = 408) to the stand's connector, and a gate joined to the stand as the desk panel's
-        // connect tool does. The airport is opened as its operations panel does.
-        private void BuildAirport(bool airside)
+        // connect tool does (unless withGate is false). The airport is opened as its operations panel does.
+        private void BuildAirport(bool airside, bool withGate = true)
         {
             ConstructionController.Instance.simulateConstruction = false;
             if (airside)
@@ -37,7 +37,7 @@ namespace AirportCEO.Tests
             }
             stand = Place<StandModel>(BuildingController.Instance.smallStand, 752f, 384f);
             stand.ToggleActivation(true);
-            if (airside)
+            if (airside && withGate)
             {
                 gate = Place<BoardingDeskController>(BuildingController.Instance.boardingDesk, 739.5f, 384f);
                 gate.ConnectObject(stand.GetReferenceID(), Enums.ConnectableObjectType.AircraftStand);
@@ -186,6 +186,29 @@ namespace AirportCEO.Tests
             Assert.All(passengers, p => Assert.True(Vector2.Distance(p.transform.position, gate.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Passenger).position) < 4f, p.transform.position.ToString()));
             // With its passengers off, the turnaround turns to the departure and asks for boarding.
             Assert.True(RunUntil(() => flight.currentTravelDirection == Enums.TravelDirection.Departure && flight.boardingInProgress, 200));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void WithACFOHiredALandingFeeSetInTheFeesPanelIsChargedWhenTheAircraftLands()
+        {
+            BuildAirport(airside: true, withGate: false);
+            CommercialFlightModel flight = ContractFlight();
+            HireExecutives(Enums.EmployeeType.CFO);
+            Transform economy = ManagementPanelController.Instance.transform.Find("EconomyPanel");
+            Click(ManagementPanelController.Instance.transform.Find("MainTopPanel/EconomyButton"));
+            Click(economy.Find("BudgetPanel/HeaderButtons/FeesButton"));
+            string container = flight.weightClass == Enums.ThreeStepScale.Small ? "aviationLightLandingSliderContainer"
+                : flight.weightClass == Enums.ThreeStepScale.Medium ? "aviationMediumLandingSliderContainer" : "aviationHeavyLandingSliderContainer";
+            var slider = economy.Find("BudgetPanel/FeesPanel/" + container + "/Slider").GetComponent<UnityEngine.UI.Slider>();
+            Assert.True(slider.interactable, "the fee can be set with a CFO");
+            slider.value = slider.maxValue * 0.75f;
+            Assert.Equal("$" + slider.value.ToString("N0"), economy.Find("BudgetPanel/FeesPanel/" + container + "/SliderValueDisplay/SliderValueText").GetComponent<UnityEngine.UI.Text>().text);
+
+            Schedule(flight, 15);
+            float income = EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees;
+            Assert.True(RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.hasLanded, 2000));
+            Assert.Equal(income + slider.value, EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees);
             Assert.Empty(exceptions);
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -65,6 +66,31 @@ namespace AirportCEO.Tests
             Click(canvas.Find("BottomPanel/BuildButtons/" + tab + "Button"));
             Click(canvas.Find("PlaceablePanel/" + tab + "Viewport/" + name + "Button"));
             PlayerLoopRunner.Run(2);
+        }
+
+        // Recruits the given board seats in the staff panel's board (opened through the status bar's e-mail button), runs the game at
+        // triple speed until each has applicants, and hires the first applicant of each; the management panel stays open.
+        protected static void HireExecutives(params Enums.EmployeeType[] seats)
+        {
+            Click(UIController.Instance.topPanel.statusBar.transform.Find("PanelButtons/EmailButton"));
+            Transform staff = ManagementPanelController.Instance.transform.Find("StaffPanel");
+            Click(ManagementPanelController.Instance.transform.Find("MainTopPanel/StaffButton"));
+            Click(staff.Find("HeaderButtons/BoardButton"));
+            foreach (Enums.EmployeeType seat in seats)
+                staff.Find("BoardPanel/" + seat).GetComponent<ExecutiveUI>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Click(UIController.Instance.topPanel.statusBar.transform.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => seats.All(seat => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values
+                .Any(e => e.EmployeeModel.employeeType == seat && e.EmployeeModel.hasApplied)), 1500);
+            Click(staff.Find("HeaderButtons/ApplicantsButton"));
+            foreach (Enums.EmployeeType seat in seats)
+            {
+                Transform applicant = staff.Find("EmployeeDisplay/EmployeeViewport/EmployeeList").Cast<Transform>()
+                    .First(c => c.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == seat);
+                applicant.GetComponent<EmployeeContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
+                Click(applicant.Find("SetEmploymentButton"));
+                PlayerLoopRunner.RunFrame();
+                Assert.NotNull(AirportController.Instance.GetExecutiveByType(seat));
+            }
         }
 
         // Puts the mouse over a world position, with the view scrolled there as the player would.
