@@ -238,7 +238,12 @@ namespace AirportCEO.Player
                 "contractorDeploymentStatusText", "totalObjectsToConstructText", "totalStructuresToConstructText", "totalItemToConstructText", "deployedContractorsText",
                 "deployableContractorsText", "totalAirportHandymenText", "contractorBusinessName", "contractorBusinessSize", "maxDeployableContractosText",
                 "hourlyCostPerContractorText", "businessContactText", "contractorBusinessLogo", "reviewContractButton", "contractorContractStatusText");
-            Tree(operations, ":OperationsPanelUI");
+            var operationsPanel = Tree(operations, ":OperationsPanelUI", "HeaderButtons/{OverviewButton,JobTasksButton,ConstructionButton}:Button",
+                "HeaderButtons/{OverviewButton,JobTasksButton,ConstructionButton}/Text:Text").GetComponent<OperationsPanelUI>();
+            // The operations panel's tabs.
+            OnClick(operations, "HeaderButtons/OverviewButton", operationsPanel.DisplayOverviewPanel);
+            OnClick(operations, "HeaderButtons/JobTasksButton", operationsPanel.DisplayJobTasksPanel);
+            OnClick(operations, "HeaderButtons/ConstructionButton", operationsPanel.DisplayConstructionPanel);
         }
 
         private static void BuildFlightPlannerPanel(Transform menus)

@@ -144,12 +144,11 @@ namespace AirportCEO.Tests
         }
 
         [Fact]
-        public void ALoanTakenFromABankInTheLoansPanelRaisesTheFundsAndIsPaidBackHourly()
+        public void ALoanTakenFromABankInTheLoansPanelRaisesTheFundsIsPaidBackHourlyAndRepaid()
         {
             Click(StatusBar, "TimeControl/TripleTimeButton");
             RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<BankModel>().Count > 0, 1000);
-            OpenManagementPanel("EconomyButton");
-            EconomyPanelUI.Instance.DisplayLoansPanel();
+            Click(OpenTab("EconomyButton"), "EconomyPanel/HeaderButtons/LoansButton");
             Transform loans = LoansPanelUI.Instance.transform;
             RunUntil(() => loans.Find("LoansDisplay").gameObject.activeInHierarchy, 150);
             Transform offer = loans.Find("LoansDisplay/Loan1");
@@ -167,6 +166,14 @@ namespace AirportCEO.Tests
             PassHour();
             Assert.Equal(amount - loan.hourlyPayment, loan.amount, 1);
             Assert.Equal(loan.hourlyPayment + loan.HourlyCost, Economy.hourlyExpenses, 1);
+
+            // The same button now repays what is left of the loan.
+            Assert.Equal("REPAY", Text(offer, "LoanInteractionButton/Text"));
+            funds = Economy.funds;
+            Click(offer, "LoanInteractionButton");
+            Assert.False(loan.isActive);
+            Assert.Equal(funds - loan.amount, Economy.funds, 1);
+            Assert.DoesNotContain(bank, BusinessController.Instance.GetListOfActiveBusinessesByType<BankModel>());
             Assert.Empty(exceptions);
         }
 
@@ -203,6 +210,109 @@ namespace AirportCEO.Tests
             Click(economy, "HeaderButtons/ProcurementButton");
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             RunUntil(() => products.Cast<Transform>().Any(p => p.Find("TitleText").GetComponent<Text>().text == "Shop Upgrade"), 300);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AContractorSignedInTheContractsTabIsListedAsAcceptedStartsTheConstructionCourseAndIsCancelled()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<ContractorModel>().Count > 0, 500);
+            Transform management = OpenTab("EconomyButton"), economy = management.Find("EconomyPanel");
+            Click(economy, "HeaderButtons/ContractsButton");
+            Transform list = economy.Find("ContractPanel/ContractDisplay/ContractViewport/ContractList");
+            Transform offer = list.Cast<Transform>().First(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is ContractorModel);
+            var contractor = (ContractorModel)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
+            Assert.Equal(contractor.businessName, Text(offer, "InformationList/Header/BusinessNameText"));
+
+            Click(offer);
+            Transform selected = Singleton<SelectedContractUI>.Instance.transform;
+            Assert.True(selected.Find("SignArea/AcceptButton").gameObject.activeInHierarchy);
+            Click(selected, "SignArea/AcceptButton");
+            RunUntil(() => !selected.gameObject.activeSelf, 200);
+            Assert.True(contractor.contract.isAccepted);
+            Click(economy, "ContractPanel/HeaderButtons/DisplayAcceptedContractsButton");
+            Assert.Contains(contractor, list.Cast<Transform>().Select(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness));
+
+            // The construction course's first step is done once the signed contractor's workers are called to the airport.
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/ConstructionButton");
+            Click(management, "OperationsPanel/ConstructionPanel/deployAllContractorsButton");
+            RunUntil(() => AirportController.Instance.AirportData.currentTerminalTutorialIndex == 1, 1500);
+            Assert.True(TutorialController.Instance.constructionTutorialSteps[0].isCompleted);
+
+            Click(management, "MainTopPanel/EconomyButton");
+            Click(economy, "ContractPanel/HeaderButtons/DisplayAcceptedContractsButton");
+            Click(list.Cast<Transform>().First(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness == contractor));
+            Click(selected, "SignArea/CancelButton");
+            Click(DialogPanel.Instance.transform, "YesButton");
+            Assert.False(contractor.contract.isAccepted);
+            Assert.DoesNotContain(contractor, list.Cast<Transform>().Select(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void OpeningTheBudgetPanelLeavesTheFeesAsTheyWere()
+        {
+            string fees = JsonUtility.ToJson(Economy);
+            Transform economy = OpenTab("EconomyButton").Find("EconomyPanel");
+            Click(economy, "BudgetPanel/HeaderButtons/FeesButton");
+            Assert.Equal(fees, JsonUtility.ToJson(Economy));
+            Assert.Equal("$" + Economy.heavyAircraftRunwayFee.ToString("N0"), Text(economy, "BudgetPanel/FeesPanel/aviationHeavyLandingSliderContainer/SliderValueDisplay/SliderValueText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AnEmailIsListedOpenedAndDeletedInTheEmailTab()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => EmailController.Instance.emailData.allEmails.Any(e => e.isSent), 300);
+            Transform panel = OpenTab("EmailButton").Find("EmailPanel"), list = panel.Find("EmailDisplay/EmailViewport/EmailList");
+            EmailModel email = EmailController.Instance.emailData.allEmails.First(e => e.isSent);
+            Transform row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
+            Assert.Equal(email.subject, Text(row, "SubjectText"));
+
+            row.GetComponent<EmailContainerUI>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(panel.Find("SelectedEmailPanel").gameObject.activeSelf);
+            Assert.Equal(email.message1, Text(panel, "SelectedEmailPanel/SelectedEmail/TextArea/MessageText1"));
+            Assert.True(email.isRead);
+
+            // Trashed from the opened e-mail, then deleted from the trash folder with the row's trash button.
+            Click(panel, "SelectedEmailPanel/ActionBar/TrashButton");
+            Click(panel, "TopPanel/TrashButton");
+            row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
+            row.GetComponent<EmailContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(row, "TrashButton");
+            Assert.DoesNotContain(email, EmailController.Instance.emailData.allEmails);
+            Assert.DoesNotContain(email, list.Cast<Transform>().Select(c => c.GetComponent<EmailContainerUI>().emailModel));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheCEOTabShowsTheAirportOnItsMap()
+        {
+            Transform ceo = OpenTab("CEOButton").Find("CEOPanel");
+            Airport airport = GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport;
+            OnlineMaps map = ceo.GetComponentInChildren<OnlineMaps>();
+            OnlineMapsMarker marker = Assert.Single(map.markers);
+            Assert.Equal(airport.airportName, marker.label);
+            Assert.Equal(new Vector2((float)airport.longitude, (float)airport.latitude), marker.position);
+            Assert.Equal(marker.position, map.position);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheManualsTabListsTheCoursesAndTheStepsOfAnOpenedCourse()
+        {
+            Transform manuals = OpenTab("ManualsButton").Find("ManualsPanel");
+            Transform[] courses = manuals.Find("TutorialBranchesDisplay").Cast<Transform>().ToArray();
+            Assert.Equal(new[] { "Construction", "Aircraft and Airlines", "Franchise", "Conveyor Belt System" }, courses.Select(c => Text(c, "TutorialHeaderText")));
+
+            Click(courses[0]);
+            Transform[] steps = manuals.Find("TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList").Cast<Transform>().ToArray();
+            Assert.Equal(TutorialController.Instance.constructionTutorialSteps.Select((t, i) => "Step " + (i + 1) + ": " + t.headerText), steps.Select(c => Text(c, "HeaderText")));
+            Assert.Equal("Step 1: Sign A Construction Company", Text(steps[0], "HeaderText"));
+            Assert.Equal("IN PROGRESS", Text(steps[0], "CompletionBar/StatusText"));
             Assert.Empty(exceptions);
         }
 
