@@ -317,6 +317,36 @@ namespace AirportCEO.Tests
         }
 
         [Fact]
+        public void TheConveyorBeltSystemAndTheShopUpgradeBoughtInProcurementBringTheirBuildButtons()
+        {
+            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO, Enums.EmployeeType.StrategyDirector);
+            Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
+            Click(management, "MainTopPanel/EconomyButton");
+            Click(economy, "HeaderButtons/ProcurementButton");
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => Text(p, "TitleText") == title);
+            RunUntil(() => Product("Baggage Handling Service") != null && Product("Shop Upgrade") != null, 300);
+            var buttons = Singleton<UpgradeButtonController>.Instance;
+            Assert.False(buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf || buttons.shopButtonTransforms[0].gameObject.activeSelf);
+
+            float funds = Economy.funds;
+            Click(Product("Baggage Handling Service"), "OrderButton");
+            Click(Product("Shop Upgrade"), "OrderButton");
+            Assert.Equal(funds - 250000f - 50000f, Economy.funds);
+            Assert.Equal("IN PROGRESS", Text(Product("Shop Upgrade"), "OrderButton/Text"));
+
+            // They are delivered after 6 and 20 hours. The development panel (F10) sets the clock forward to the night (22:00), the
+            // game runs at triple speed past midnight, and the development panel sets the next morning (06:00).
+            UIController.Instance.ShowHideActionDisplay();
+            Transform dayStates = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
+            Click(dayStates, "NightButton");
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates, "MorningButton");
+            RunUntil(() => buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.shopButtonTransforms[0].gameObject.activeSelf, 300);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void ADeliveryTruckWithNothingToDeliverDrivesTheRoadFromTheWorldEntryToTheWorldExit()
         {
             Vector3 entry = TrafficController.Instance.eastVehicleSpawnPoint.transform.position;
