@@ -166,7 +166,7 @@ namespace AirportCEO.Player
             Bind(overview, typeof(BudgetOverviewPanelUI).GetFields().Where(f => f.FieldType == typeof(Text)).Select(f => f.Name).ToArray());
             var fees = Tree(Node(budget, "FeesPanel"), "InfoPanel", ":FeesPanelUI").GetComponent<FeesPanelUI>();
             SliderContainers(fees);
-            // Every fee is shown in dollars; a fee slider runs from 0 to the fee's maximum in the economy data (the fuel prices, in cents), bathroom entry up to $10.
+            // Every fee is shown in dollars (fuel prices to the cent); a fee slider runs from 0 to the fee's maximum in the economy data, bathroom entry up to $10.
             foreach (var container in fees.GetComponentsInChildren<ValueSliderContainerUI>(true))
                 (container.sliderType, container.sliderValueType) = (Enums.SliderType.MoneySlider, Enums.SliderValueType.Integer);
             var maxima = new EconomyData();
