@@ -139,9 +139,7 @@ namespace AirportCEO.Player
 
             var location = Create("SetAirportLocationPanel", panel.transform);
             location.SetActive(false);
-            var map = Create("Map", location.transform, typeof(RectTransform), typeof(OnlineMaps), typeof(OnlineMapsUIImageControl), typeof(OnlineMapsCache), typeof(MapController));
-            map.GetComponent<RectTransform>().sizeDelta = new Vector2(1600f, 900f);
-            MenuText(map.transform, "LoadingText");
+            Map(location.transform);
             MenuButton(location.transform, "ContinueButton");
 
             var airport = Create("CreateAirportPanel", panel.transform);
@@ -163,6 +161,15 @@ namespace AirportCEO.Player
             MenuButton(airport.transform, "StartGameButton");
 
             MenuButton(panel.transform, "CancelButton");
+        }
+
+        // The world map (Online Maps) with the MapController that shows it: the airport location here, the CEO and flight panels in SandboxWorld.
+        private static GameObject Map(Transform parent)
+        {
+            var map = Create("Map", parent, typeof(RectTransform), typeof(OnlineMaps), typeof(OnlineMapsUIImageControl), typeof(OnlineMapsCache), typeof(MapController));
+            map.GetComponent<RectTransform>().sizeDelta = new Vector2(1600f, 900f);
+            MenuText(map.transform, "LoadingText");
+            return map;
         }
 
         private static void FlipRowButton(Transform parent, string name, string text)

@@ -144,12 +144,11 @@ namespace AirportCEO.Tests
         }
 
         [Fact]
-        public void ALoanTakenFromABankInTheLoansPanelRaisesTheFundsAndIsPaidBackHourly()
+        public void ALoanTakenFromABankInTheLoansPanelRaisesTheFundsIsPaidBackHourlyAndRepaid()
         {
             Click(StatusBar, "TimeControl/TripleTimeButton");
             RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<BankModel>().Count > 0, 1000);
-            OpenManagementPanel("EconomyButton");
-            EconomyPanelUI.Instance.DisplayLoansPanel();
+            Click(OpenTab("EconomyButton"), "EconomyPanel/HeaderButtons/LoansButton");
             Transform loans = LoansPanelUI.Instance.transform;
             RunUntil(() => loans.Find("LoansDisplay").gameObject.activeInHierarchy, 150);
             Transform offer = loans.Find("LoansDisplay/Loan1");
@@ -167,6 +166,183 @@ namespace AirportCEO.Tests
             PassHour();
             Assert.Equal(amount - loan.hourlyPayment, loan.amount, 1);
             Assert.Equal(loan.hourlyPayment + loan.HourlyCost, Economy.hourlyExpenses, 1);
+
+            // The same button now repays what is left of the loan.
+            Assert.Equal("REPAY", Text(offer, "LoanInteractionButton/Text"));
+            funds = Economy.funds;
+            Click(offer, "LoanInteractionButton");
+            Assert.False(loan.isActive);
+            Assert.Equal(funds - loan.amount, Economy.funds, 1);
+            Assert.DoesNotContain(bank, BusinessController.Instance.GetListOfActiveBusinessesByType<BankModel>());
+            Assert.Empty(exceptions);
+        }
+
+        // The status bar's e-mail button opens the management panel (on the e-mail tab); then the named tab of its top panel.
+        private static Transform OpenTab(string mainPanelButton)
+        {
+            Click(StatusBar, "PanelButtons/EmailButton");
+            Click(ManagementPanelController.Instance.transform, "MainTopPanel/" + mainPanelButton);
+            return ManagementPanelController.Instance.transform;
+        }
+
+        [Fact]
+        public void EveryManagementTabAndEconomySubTabOpensAndShowsTheGamesValues()
+        {
+            Transform management = OpenTab("CEOButton");
+            PlayerSessionProfileData profile = GameDataController.Instance.GetUpdatedPlayerSessionProfileData();
+            Assert.Equal(profile.PlayerFullName, Text(management, "CEOPanel/CEOInformationDisplay/FullNameValueText"));
+            Assert.Equal(profile.playerAirport.airportName, Text(management, "CEOPanel/AirportInformationDisplay/AirportNameValueText"));
+            foreach (string tab in new[] { "DashboardButton", "EmailButton", "StaffButton", "OperationsButton", "ManualsButton", "EconomyButton" })
+                Click(management, "MainTopPanel/" + tab);
+            Transform economy = management.Find("EconomyPanel");
+            Assert.Equal("$0", Text(economy, "BudgetPanel/BudgetOverviewPanel/totalIncomeValueText"));
+            Click(economy, "BudgetPanel/HeaderButtons/FeesButton");
+            Transform fees = economy.Find("BudgetPanel/FeesPanel");
+            Assert.True(fees.gameObject.activeInHierarchy);
+            Assert.Equal("$" + Economy.mediumAircraftRunwayFee.ToString("N0"), Text(fees, "aviationMediumLandingSliderContainer/SliderValueDisplay/SliderValueText"));
+            Click(economy, "BudgetPanel/HeaderButtons/SalariesButton");
+            Assert.True(economy.Find("BudgetPanel/SalariesPanel").gameObject.activeInHierarchy);
+            Click(economy, "BudgetPanel/HeaderButtons/OverviewButton");
+            Click(economy, "HeaderButtons/LoansButton");
+            RunUntil(() => economy.Find("LoansPanel/LoansDisplay").gameObject.activeInHierarchy, 150);
+            Click(economy, "HeaderButtons/ContractsButton");
+            Assert.Equal("FILTER BY: ALL", Text(economy, "ContractPanel/HeaderButtons/SortByContractTypeDropdown/Label"));
+            Click(economy, "HeaderButtons/ProcurementButton");
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            RunUntil(() => products.Cast<Transform>().Any(p => p.Find("TitleText").GetComponent<Text>().text == "Shop Upgrade"), 300);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AContractorSignedInTheContractsTabIsListedAsAcceptedStartsTheConstructionCourseAndIsCancelled()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<ContractorModel>().Count > 0, 500);
+            Transform management = OpenTab("EconomyButton"), economy = management.Find("EconomyPanel");
+            Click(economy, "HeaderButtons/ContractsButton");
+            Transform list = economy.Find("ContractPanel/ContractDisplay/ContractViewport/ContractList");
+            Transform offer = list.Cast<Transform>().First(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is ContractorModel);
+            var contractor = (ContractorModel)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
+            Assert.Equal(contractor.businessName, Text(offer, "InformationList/Header/BusinessNameText"));
+
+            Click(offer);
+            Transform selected = Singleton<SelectedContractUI>.Instance.transform;
+            Assert.True(selected.Find("SignArea/AcceptButton").gameObject.activeInHierarchy);
+            Click(selected, "SignArea/AcceptButton");
+            RunUntil(() => !selected.gameObject.activeSelf, 200);
+            Assert.True(contractor.contract.isAccepted);
+            Click(economy, "ContractPanel/HeaderButtons/DisplayAcceptedContractsButton");
+            Assert.Contains(contractor, list.Cast<Transform>().Select(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness));
+
+            // The construction course's first step is done once the signed contractor's workers are called to the airport.
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/ConstructionButton");
+            Click(management, "OperationsPanel/ConstructionPanel/deployAllContractorsButton");
+            RunUntil(() => AirportController.Instance.AirportData.currentTerminalTutorialIndex == 1, 1500);
+            Assert.True(TutorialController.Instance.constructionTutorialSteps[0].isCompleted);
+
+            Click(management, "MainTopPanel/EconomyButton");
+            Click(economy, "ContractPanel/HeaderButtons/DisplayAcceptedContractsButton");
+            Click(list.Cast<Transform>().First(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness == contractor));
+            Click(selected, "SignArea/CancelButton");
+            Click(DialogPanel.Instance.transform, "YesButton");
+            Assert.False(contractor.contract.isAccepted);
+            Assert.DoesNotContain(contractor, list.Cast<Transform>().Select(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void OpeningTheBudgetPanelLeavesTheFeesAsTheyWere()
+        {
+            string fees = JsonUtility.ToJson(Economy);
+            Transform economy = OpenTab("EconomyButton").Find("EconomyPanel");
+            Click(economy, "BudgetPanel/HeaderButtons/FeesButton");
+            Assert.Equal(fees, JsonUtility.ToJson(Economy));
+            Assert.Equal("$" + Economy.heavyAircraftRunwayFee.ToString("N0"), Text(economy, "BudgetPanel/FeesPanel/aviationHeavyLandingSliderContainer/SliderValueDisplay/SliderValueText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AnEmailIsListedOpenedAndDeletedInTheEmailTab()
+        {
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => EmailController.Instance.emailData.allEmails.Any(e => e.isSent), 300);
+            Transform panel = OpenTab("EmailButton").Find("EmailPanel"), list = panel.Find("EmailDisplay/EmailViewport/EmailList");
+            EmailModel email = EmailController.Instance.emailData.allEmails.First(e => e.isSent);
+            Transform row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
+            Assert.Equal(email.subject, Text(row, "SubjectText"));
+
+            row.GetComponent<EmailContainerUI>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(panel.Find("SelectedEmailPanel").gameObject.activeSelf);
+            Assert.Equal(email.message1, Text(panel, "SelectedEmailPanel/SelectedEmail/TextArea/MessageText1"));
+            Assert.True(email.isRead);
+
+            // Trashed from the opened e-mail, then deleted from the trash folder with the row's trash button.
+            Click(panel, "SelectedEmailPanel/ActionBar/TrashButton");
+            Click(panel, "TopPanel/TrashButton");
+            row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
+            row.GetComponent<EmailContainerUI>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(row, "TrashButton");
+            Assert.DoesNotContain(email, EmailController.Instance.emailData.allEmails);
+            Assert.DoesNotContain(email, list.Cast<Transform>().Select(c => c.GetComponent<EmailContainerUI>().emailModel));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheCEOTabShowsTheAirportOnItsMap()
+        {
+            Transform ceo = OpenTab("CEOButton").Find("CEOPanel");
+            Airport airport = GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport;
+            OnlineMaps map = ceo.GetComponentInChildren<OnlineMaps>();
+            OnlineMapsMarker marker = Assert.Single(map.markers);
+            Assert.Equal(airport.airportName, marker.label);
+            Assert.Equal(new Vector2((float)airport.longitude, (float)airport.latitude), marker.position);
+            Assert.Equal(marker.position, map.position);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheManualsTabListsTheCoursesAndTheStepsOfAnOpenedCourse()
+        {
+            Transform manuals = OpenTab("ManualsButton").Find("ManualsPanel");
+            Transform[] courses = manuals.Find("TutorialBranchesDisplay").Cast<Transform>().ToArray();
+            Assert.Equal(new[] { "Construction", "Aircraft and Airlines", "Franchise", "Conveyor Belt System" }, courses.Select(c => Text(c, "TutorialHeaderText")));
+
+            Click(courses[0]);
+            Transform[] steps = manuals.Find("TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList").Cast<Transform>().ToArray();
+            Assert.Equal(TutorialController.Instance.constructionTutorialSteps.Select((t, i) => "Step " + (i + 1) + ": " + t.headerText), steps.Select(c => Text(c, "HeaderText")));
+            Assert.Equal("Step 1: Sign A Construction Company", Text(steps[0], "HeaderText"));
+            Assert.Equal("IN PROGRESS", Text(steps[0], "CompletionBar/StatusText"));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TheConveyorBeltSystemAndTheShopUpgradeBoughtInProcurementBringTheirBuildButtons()
+        {
+            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO, Enums.EmployeeType.StrategyDirector);
+            Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
+            Click(management, "MainTopPanel/EconomyButton");
+            Click(economy, "HeaderButtons/ProcurementButton");
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => Text(p, "TitleText") == title);
+            RunUntil(() => Product("Baggage Handling Service") != null && Product("Shop Upgrade") != null, 300);
+            var buttons = Singleton<UpgradeButtonController>.Instance;
+            Assert.False(buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf || buttons.shopButtonTransforms[0].gameObject.activeSelf);
+
+            float funds = Economy.funds;
+            Click(Product("Baggage Handling Service"), "OrderButton");
+            Click(Product("Shop Upgrade"), "OrderButton");
+            Assert.Equal(funds - 250000f - 50000f, Economy.funds);
+            Assert.Equal("IN PROGRESS", Text(Product("Shop Upgrade"), "OrderButton/Text"));
+
+            // They are delivered after 6 and 20 hours. The development panel (F10) sets the clock forward to the night (22:00), the
+            // game runs at triple speed past midnight, and the development panel sets the next morning (06:00).
+            UIController.Instance.ShowHideActionDisplay();
+            Transform dayStates = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
+            Click(dayStates, "NightButton");
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates, "MorningButton");
+            RunUntil(() => buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.shopButtonTransforms[0].gameObject.activeSelf, 300);
             Assert.Empty(exceptions);
         }
 
