@@ -144,6 +144,9 @@ namespace AirportCEO.Tests
                 Assert.NotEmpty(placeable.Find(tab + "Viewport").GetComponentsInChildren<BuildButtonAssigner>());
             }
             Assert.Contains(PlaceablePanelUI.Instance.availableButtons, button => button.itemType == Enums.ItemType.CheckInDesk);
+            // Upgrades not bought yet: their build buttons stay hidden.
+            Assert.False(placeable.Find("ItemsViewport/ConveyorBeltButton").gameObject.activeSelf);
+            Assert.All(UpgradeButtonController.Instance.shopButtonTransforms, button => Assert.False(button.gameObject.activeSelf));
             Assert.Empty(exceptions);
         }
 
