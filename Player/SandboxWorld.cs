@@ -18,7 +18,7 @@ namespace AirportCEO.Player
             var camera = Create("Main Camera", Create("CameraRig", null).transform, typeof(Camera), typeof(AspectUtility), typeof(CameraController));
             camera.tag = "MainCamera";
             camera.GetComponent<Camera>().orthographic = true;
-            camera.GetComponent<CameraController>().cameraSpeed = Curve(0f, 20f, 1f, 400f);
+            camera.GetComponent<CameraController>().cameraSpeed = Curve(0f, 0.2f, 1f, 4f); // world units per fixed step, low to high
             camera.GetComponent<CameraController>().zoomSpeedCurve = Curve(0f, 5f, 1f, 60f);
             Create("Sun", null, typeof(Light));
             Create("Lightning", null, typeof(Light));
@@ -86,7 +86,10 @@ namespace AirportCEO.Player
             Add<GameDataController>("GameDataController", controllers);
             Add<JobTaskController>("JobTaskController", controllers);
             Add<NotificationsController>("NotificationsController", controllers);
-            Add<LightController>("LightController", controllers);
+            // The sun's colour goes from a low orange at dawn and dusk to a warm white by day.
+            var light = Add<LightController>("LightController", controllers);
+            light.daySunColor = new Color(1f, 0.96f, 0.88f, 1f);
+            light.duskDawnSunColor = new Color(1f, 0.6f, 0.35f, 1f);
             Add<StatisticsRepository>("StatisticsRepository", controllers);
             Add<AirportController>("AirportController", controllers);
             Add<PlayerInputController>("PlayerInputController", controllers);
@@ -304,7 +307,7 @@ namespace AirportCEO.Player
         {
             Tree(Create("WeatherController", null).transform, "WeatherSystem:WeatherMakerScript,WeatherMakerConfigurationScript",
                 "WeatherSystem/{Rain,Snow,Hail,Sleet}:WeatherMakerFallingParticleScript2D", "WeatherSystem/Wind:WeatherMakerWindScript",
-                "WeatherSystem/Fog:WeatherMakerFullScreenFogScript", ":WeatherController");
+                "WeatherSystem/Fog:WeatherMakerFullScreenFogScript", ":WeatherController").GetComponent<WeatherController>().simulateWeather = true; // rain, snow, hail and sleet fall
         }
     }
 }

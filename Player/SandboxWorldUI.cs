@@ -32,6 +32,8 @@ namespace AirportCEO.Player
                 ":Animator,GameMenuPanelUI");
             BuildDevelopmentPanel(canvas);
             BuildManagementPanel(menus);
+            // The notifications panel lists notifications in the same rows as the dashboard.
+            canvas.GetComponentInChildren<NotificationsPanelUI>(true).notificationContainerPrefab = canvas.GetComponentInChildren<DashboardPanelUI>(true).notificationContainerPrefab;
             BuildFlightPlannerPanel(menus);
             BuildObjectPanels(canvas);
             BuildDialogs(canvas);
@@ -39,6 +41,7 @@ namespace AirportCEO.Player
             Tree(Create("SelectionCanvas", null, typeof(RectTransform), typeof(Canvas)).transform, "SelectionImage:Image,BubbleEffectHandler", ":SelectionCanvas");
             Tree(Node(ui, "ConnectionLines"), "Lines", ":LineRenderer,ConnectionLineHandler");
             Tree(Node(ui, "SpeechBubble"), "SpeechBubbleSprite:SpriteRenderer,Animator", "SpeechBubbleSprite/SpeechBubbleIcon:SpriteRenderer", ":SpeechBubbleUI");
+            Create("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem)); // keeps the selected field that typed keys go to
         }
 
         private static void BuildTopPanel(Transform canvas)
@@ -52,6 +55,9 @@ namespace AirportCEO.Player
                 "NotificationsBar/{GenericNotifiactionsButton,ContractsAndReportsButton,OperationsAndIncidentsButton}:Button,BubbleEffectHandler", "NotificationsBar:NotificationsBarUI", ":StatusBarUI");
             Tree(Node(top, "WeatherPanel"), "ConnectionStatus", "CurrentWeatherDisplay/WeatherIcon:Image",
                 "CurrentWeatherDisplay/{ConditionText,TemperatureText,WindText,HumidityText,PrecipitationText}:Text", "ForecastList", ":Animator,WeatherPanelUI");
+            // A row for each coming day of the 14-day forecast.
+            string forecastDays = "ForecastList/{" + string.Join(",", Enumerable.Range(1, 13).Select(day => "Day" + day)) + "}/";
+            Tree(top.Find("WeatherPanel"), forecastDays + "{DayText,TemperatureText}:Text", forecastDays + "WeatherIcon:Image");
             var schedule = Tree(Node(top, "FlightSchedulePanel"), "TransformHolder", "ArrivalsDisplay/ArrivalsList", "DeparturesDisplay/DeparturesList", ":Animator,FlightScheduleUI");
             schedule.GetComponent<FlightScheduleUI>().flightScheduleContainerPrefab = Tree(Prefab("FlightScheduleContainer", typeof(RectTransform)),
                 "{FlightNbrText,DestinationText,GateText,TimeText,StatusText}:Text", ":FlightScheduleContainerUI").gameObject;
@@ -92,8 +98,11 @@ namespace AirportCEO.Player
                 "Columns/Column4/FuelDepotGroup/{RestockFuelDepotsButton,DepleteFuelDepotsButton}:Button",
                 "Columns/Column5/NotificationGroup/{NotificationTypeDropdown,SeverityTypeDropdown}:Dropdown",
                 "Columns/Column5/NotificationGroup/{SendNotificationButton,DeleteNotificationButton}:Button", ":DevelopmentActionDisplayUI");
-            Tree(Node(development, "ConsoleDisplay"), "LogMessageList", "ConsoleInputField:InputField", "HeaderBar/{ShowLogsButton,ShowErrorsButton,ShowWarningsButton}:Button",
-                ":DevelopmentConsoleController,DevelopmentConsoleUI").GetComponent<DevelopmentConsoleUI>().logMessageContainerPrefab = Prefab("LogMessage", typeof(RectTransform), typeof(Text));
+            var console = Tree(Node(development, "ConsoleDisplay"), "LogMessageList", "ConsoleInputField:InputField", "HeaderBar/{ShowLogsButton,ShowErrorsButton,ShowWarningsButton}:Button",
+                ":DevelopmentConsoleController,DevelopmentConsoleUI").GetComponent<DevelopmentConsoleUI>();
+            console.logMessageContainerPrefab = Prefab("LogMessage", typeof(RectTransform), typeof(Text));
+            // A command typed into the console's field is run when it is submitted.
+            console.transform.Find("ConsoleInputField").GetComponent<InputField>().onEndEdit.AddPersistentListener(console.AnalyzeConsoleInput);
             Tree(development, ":DevelopmentPanelUI");
         }
 

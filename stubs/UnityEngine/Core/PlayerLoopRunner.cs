@@ -24,7 +24,7 @@ namespace UnityEngine
         private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         private static readonly HashSet<GameObject> constructing = new HashSet<GameObject>();
         private static string pendingScene;
-        private static bool inFrame, loadingScene;
+        private static bool loadingScene;
 
         // Runs frames until Application.Quit is called or maxFrames have run (a negative count runs until Quit).
         public static int Run(int maxFrames)
@@ -55,7 +55,7 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            inFrame = true;
+            LoadPendingScene();
             Time.frameCount++;
             Time.unscaledDeltaTime = Time.FrameStep;
             Time.unscaledTime += Time.FrameStep;
@@ -85,19 +85,19 @@ namespace UnityEngine
                     destroyQueue.Remove(entry);
                     DestroyNow(entry.Key);
                 }
-            inFrame = false;
-            if (pendingScene != null)
-            {
-                string scene = pendingScene;
-                pendingScene = null;
-                LoadNow(scene);
-            }
+            LoadPendingScene();
         }
 
-        internal static void RequestScene(string sceneName)
+        // A scene is loaded once the work that asked for it is done: at the end of the frame, or, when asked for between frames
+        // (the Player's start, a test's click), before the next frame begins.
+        internal static void RequestScene(string sceneName) => pendingScene = sceneName;
+
+        private static void LoadPendingScene()
         {
-            if (inFrame) pendingScene = sceneName;
-            else LoadNow(sceneName);
+            if (pendingScene == null) return;
+            string scene = pendingScene;
+            pendingScene = null;
+            LoadNow(scene);
         }
 
         private static void LoadNow(string sceneName)

@@ -63,9 +63,12 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
+        // A persistent listener that takes no argument, as the inspector allows.
+        public void AddPersistentListener(UnityAction call) => AddPersistent(call);
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (Delegate call in Snapshot())
                 ((UnityAction<T0>)call)(arg0);
         }

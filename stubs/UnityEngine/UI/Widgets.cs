@@ -1,4 +1,5 @@
-// Stand-in for Unity's value widgets (UnityEngine.UI.Slider, InputField, Dropdown): state kept, events fired on change.
+// Stand-in for Unity's value widgets (UnityEngine.UI.Slider, InputField, Dropdown): state kept, events fired on change; a clicked
+// input field is selected and ends its edit (onEndEdit) when Return is pressed.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -35,19 +36,36 @@ namespace UnityEngine.UI
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : Selectable, IPointerClickHandler
     {
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
 
         [SerializeField] private string m_Text = "";
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
         public Text textComponent;
         public Graphic placeholder;
 
         public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public string text { get => m_Text; set => Set(value, true); }
 
         public bool isFocused => EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject && IsActive();
+
+        // A left click selects the field for typing.
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) Select();
+        }
+
+        // Return (or the keypad's Enter) on the focused field submits its text: the edit ends and the field is no longer selected.
+        private void Update()
+        {
+            if (!isFocused || !Input.GetKeyDown(KeyCode.Return) && !Input.GetKeyDown(KeyCode.KeypadEnter)) return;
+            EventSystem.current.SetSelectedGameObject(null);
+            m_OnEndEdit.Invoke(m_Text);
+        }
 
         public void SetTextWithoutNotify(string input) => Set(input, false);
 
