@@ -13,7 +13,12 @@ namespace AirportCEO.Tests
     // The main menu built by the Player's scene builder and run by the stand-in's frame loop.
     public class MainMenuWorldTests : GameSceneTest
     {
-        public MainMenuWorldTests() => SceneManager.LoadScene("MainMenuWorld");
+        // The scene is loaded once the frame begins, as the Player starts it.
+        public MainMenuWorldTests()
+        {
+            SceneManager.LoadScene("MainMenuWorld");
+            PlayerLoopRunner.RunFrame();
+        }
 
         protected override bool Counts(LogType type) => type == LogType.Exception && SceneManager.GetActiveScene().name == "MainMenuWorld";
 
