@@ -18,7 +18,7 @@ namespace AirportCEO.Player
             var camera = Create("Main Camera", Create("CameraRig", null).transform, typeof(Camera), typeof(AspectUtility), typeof(CameraController));
             camera.tag = "MainCamera";
             camera.GetComponent<Camera>().orthographic = true;
-            camera.GetComponent<CameraController>().cameraSpeed = Curve(0f, 20f, 1f, 400f);
+            camera.GetComponent<CameraController>().cameraSpeed = Curve(0f, 0.2f, 1f, 4f); // world units per fixed step, low to high
             camera.GetComponent<CameraController>().zoomSpeedCurve = Curve(0f, 5f, 1f, 60f);
             Create("Sun", null, typeof(Light));
             Create("Lightning", null, typeof(Light));
@@ -86,7 +86,10 @@ namespace AirportCEO.Player
             Add<GameDataController>("GameDataController", controllers);
             Add<JobTaskController>("JobTaskController", controllers);
             Add<NotificationsController>("NotificationsController", controllers);
-            Add<LightController>("LightController", controllers);
+            // The sun's colour goes from a low orange at dawn and dusk to a warm white by day.
+            var light = Add<LightController>("LightController", controllers);
+            light.daySunColor = new Color(1f, 0.96f, 0.88f, 1f);
+            light.duskDawnSunColor = new Color(1f, 0.6f, 0.35f, 1f);
             Add<StatisticsRepository>("StatisticsRepository", controllers);
             Add<AirportController>("AirportController", controllers);
             Add<PlayerInputController>("PlayerInputController", controllers);
@@ -149,6 +152,7 @@ namespace AirportCEO.Player
             BuildBuildMenuPrefabs(building);
             BuildAirsidePrefabs(building, controllers);
             BuildBaggagePrefabs(building, controllers);
+            BuildTerminalPrefabs(building);
             Add<ConveyorBeltSystemController>("ConveyorBeltSystemController", controllers);
             Add<DemolitionController>("DemolitionController", controllers);
             Add<DevelopmentActionController>("DevelopmentActionController", controllers);
@@ -216,22 +220,8 @@ namespace AirportCEO.Player
             return structure;
         }
 
-        // A delivery site prefab: a transit structure with the location points and vehicle paths TransitStructureController.Awake reads.
-        private static GameObject DeliverySite(string name, Enums.StructureType type)
-        {
-            var site = Structure<DeliverySiteController>(name, type, new Vector2(16f, 7f), "LocationPoints/{PersonDeboardingPoint,PersonAssemblyPoint,PersonBoardingPoint,VehicleEntryPoint}",
-                "LocationPoints/VehicleEntryPath/{0,1}", "LocationPoints/VehicleExitPath/{0,1}");
-            var points = site.transform.Find("LocationPoints");
-            points.Find("VehicleEntryPoint").localPosition = new Vector3(-8f, 0f);
-            points.Find("VehicleEntryPath/0").localPosition = new Vector3(-4f, 0f);
-            points.Find("VehicleEntryPath/1").localPosition = new Vector3(0f, 0f);
-            points.Find("VehicleExitPath/0").localPosition = new Vector3(4f, 0f);
-            points.Find("VehicleExitPath/1").localPosition = new Vector3(8f, 0f);
-            points.Find("PersonDeboardingPoint").localPosition = new Vector3(0f, 2f);
-            points.Find("PersonAssemblyPoint").localPosition = new Vector3(0f, 2.5f);
-            points.Find("PersonBoardingPoint").localPosition = new Vector3(0f, 2f);
-            return site.gameObject;
-        }
+        // A delivery site prefab: a transit structure (SandboxWorldTerminal.cs) whose lane runs along its length; the environment turns it beside the road.
+        private static GameObject DeliverySite(string name, Enums.StructureType type) => TransitStructure<DeliverySiteController>(name, type, Vector2.right);
 
         private static void BuildEnvironment(Transform parent)
         {
@@ -308,7 +298,7 @@ namespace AirportCEO.Player
         {
             Tree(Create("WeatherController", null).transform, "WeatherSystem:WeatherMakerScript,WeatherMakerConfigurationScript",
                 "WeatherSystem/{Rain,Snow,Hail,Sleet}:WeatherMakerFallingParticleScript2D", "WeatherSystem/Wind:WeatherMakerWindScript",
-                "WeatherSystem/Fog:WeatherMakerFullScreenFogScript", ":WeatherController");
+                "WeatherSystem/Fog:WeatherMakerFullScreenFogScript", ":WeatherController").GetComponent<WeatherController>().simulateWeather = true; // rain, snow, hail and sleet fall
         }
     }
 }

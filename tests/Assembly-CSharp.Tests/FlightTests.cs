@@ -175,7 +175,7 @@ namespace AirportCEO.Tests
 
         private static FlightStatus Status(FlightModel flight) => AirTrafficController.Instance.GetFlightStatus(flight);
 
-        [Fact(Skip = "Needs issue 11's specificZone and room prefabs (ObjectDescriptionController, read by the runway's upgrade panel); passes with issue 11 merged")]
+        [Fact]
         public void ARunwayBuiltFromTheBuildMenuIsOpenedExtendedAndUpgradedToAsphaltInItsPanel()
         {
             Build("Infrastructure", "SmallRunway", 752f, 420f);
@@ -247,7 +247,34 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
-        [Fact(Skip = "Needs issue 11's security station and zones and issue 13's contract AcceptButton and SandboxWorld map (flight information panel); passes with issues 11 and 13 merged")]
+        // Issue 13: a landing fee set in the fees panel, which a CFO unlocks, is charged when an aircraft lands.
+        [Fact]
+        public void WithACFOHiredALandingFeeSetInTheFeesPanelIsChargedWhenTheAircraftLands()
+        {
+            BuildAirfield();
+            HireExecutives(Enums.EmployeeType.CFO);
+            Transform economy = ManagementPanelController.Instance.transform.Find("EconomyPanel");
+            Click(ManagementPanelController.Instance.transform.Find("MainTopPanel/EconomyButton"));
+            Click(economy.Find("BudgetPanel/HeaderButtons/FeesButton"));
+            var slider = economy.Find("BudgetPanel/FeesPanel/aviationLightLandingSliderContainer/Slider").GetComponent<Slider>();
+            Assert.True(slider.interactable, "the fee can be set with a CFO");
+            slider.value = slider.maxValue * 0.75f;
+            Assert.Equal("$" + slider.value.ToString("N0"), economy.Find("BudgetPanel/FeesPanel/aviationLightLandingSliderContainer/SliderValueDisplay/SliderValueText").GetComponent<Text>().text);
+
+            // A GA flight (a light aircraft) accepted in the GA panel lands.
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => AirTrafficController.GAFlightAwaiting, 3000);
+            Click(StatusBar.Find("PanelButtons/GAButton"));
+            PlayerLoopRunner.Run(30);
+            Click(Canvas.Find("TopPanel/GAPanel/MainPanel/ButtonPanel/AcceptButton"));
+            FlightModel flight = AirTrafficController.Instance.GetFlightList().Values.Single();
+            float income = EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees;
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.hasLanded, 2000);
+            Assert.Equal(income + slider.value, EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
         public void TwoFlightsAllocatedInTheFlightPlannerAreListedOnTheInformationDisplayAndTheFirstLandsTurnsAroundAndDeparts()
         {
             (RunwayModel runway, StandModel stand) = BuildAirfield();
@@ -284,6 +311,12 @@ namespace AirportCEO.Tests
             Assert.Same(flight, stand.OccupyingFlight);
             Assert.True(Vector2.Distance(aircraft.transform.position, stand.aircraftParkingPath.Last().position) < 3f);
             Assert.Equal("LANDED " + flight.recordedArrivalTime.ToString("HH:mm"), Status(flight).statusMessage);
+            // Its passengers deboard and walk the stand's path through the gate.
+            RunUntil(() => flight.deboardingCompleted, 2000);
+            var passengers = AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values.Where(p => p.PassengerModel.flightReferenceID == flight.referenceID).ToList();
+            Assert.Equal(flight.totalNbrOfArrivingPassengers, passengers.Count);
+            Assert.Equal(0, aircraft.am.onboardPax);
+            RunUntil(() => passengers.All(p => p.PassengerModel.hasDeboarded), 2000);
 
             // No one staffs the gate, so boarding never ends; past its departure time the flight is sent away.
             RunUntil(() => aircraft.am.hasDeparted, 6000);
@@ -295,7 +328,7 @@ namespace AirportCEO.Tests
 
         // With a medium stand placed (not yet connected) the airport is offered airlines that fly medium aircraft too; the planner refuses
         // to put such a flight on the small stand.
-        [Fact(Skip = "Needs issue 11's security station and zones and issue 13's contract AcceptButton and SandboxWorld map (flight information panel); passes with issues 11 and 13 merged")]
+        [Fact]
         public void ThePlannerRefusesAFlightOnAStandTooSmallForItsAircraft()
         {
             (RunwayModel runway, StandModel stand) = BuildAirfield();
