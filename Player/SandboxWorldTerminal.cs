@@ -140,7 +140,7 @@ namespace AirportCEO.Player
 
         // A transit structure 16 long and 7 deep (or as given) that vehicles drive through along `along`: in at the entry point, parked at the middle,
         // out at the far end; persons get off and wait on the kerb to the left of the lane, which is walkable.
-        private static GameObject TransitStructure<T>(string name, Enums.StructureType type, Vector2 along) where T : TransitStructureController
+        private static GameObject TransitStructure<T>(string name, Enums.StructureType type, Vector2 along, string zoneTag = null) where T : TransitStructureController
         {
             Vector2 side = new Vector2(-along.y, along.x);
             var site = Structure<T>(name, type, along.x != 0f ? new Vector2(16f, 7f) : new Vector2(7f, 16f),
@@ -155,7 +155,7 @@ namespace AirportCEO.Player
                 points.Find(point).localPosition = offset;
                 points.Find(point).localEulerAngles = heading;
             }
-            PersonGrid(site, "PersonGrid", -8f * along + side, 8f * along + 3.5f * side, true);
+            PersonGrid(site, "PersonGrid", -8f * along + side, 8f * along + 3.5f * side, true, zoneTag);
             return site.gameObject;
         }
 
@@ -164,8 +164,8 @@ namespace AirportCEO.Player
             // The bus stop and car drop-off lie beside the north-south road, their lane running north.
             foreach (var (type, tag) in new[] { (Enums.StructureType.BusStop, "bus"), (Enums.StructureType.CarDropOff, "car") })
             {
-                var stop = type == Enums.StructureType.BusStop ? TransitStructure<BusStopController>("BusStop", type, Vector2.up)
-                    : TransitStructure<CarDropOffController>("CarDropOff", type, Vector2.up);
+                var stop = type == Enums.StructureType.BusStop ? TransitStructure<BusStopController>("BusStop", type, Vector2.up, "OpenZone")
+                    : TransitStructure<CarDropOffController>("CarDropOff", type, Vector2.up, "OpenZone");
                 var structure = stop.GetComponent<PlaceableStructure>();
                 Placement(structure, Enums.PlacementType.NonDragable, 1f, new Vector2(0f, 0.5f));
                 structure.isClickable = true;
@@ -175,14 +175,14 @@ namespace AirportCEO.Player
             }
 
             var sidewalk = Structure<PlaceableOutside>("SideWalk", Enums.StructureType.SideWalk, new Vector2(1f, 1f));
-            PersonGrid(sidewalk, "PersonGrid", new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f), true);
+            PersonGrid(sidewalk, "PersonGrid", new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f), true, "OpenZone");
             Placement(sidewalk, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
             sidewalk.objectCost = 100f;
             building.sidewalk = sidewalk.gameObject;
             BuildButton("Infrastructure", sidewalk.gameObject, "sidewalk");
 
             var crosswalk = Structure<PlaceableCrosswalk>("Crosswalk", Enums.StructureType.Crosswalk, new Vector2(4f, 4f));
-            PersonGrid(crosswalk, "PersonGrid", new Vector2(-2f, -2f), new Vector2(2f, 2f), true);
+            PersonGrid(crosswalk, "PersonGrid", new Vector2(-2f, -2f), new Vector2(2f, 2f), true, "OpenZone");
             Placement(crosswalk, Enums.PlacementType.NonDragable, 4f, new Vector2(0.5f, 0.5f));
             building.crosswalk = crosswalk.gameObject;
             BuildButton("Infrastructure", crosswalk.gameObject, "crosswalk");

@@ -45,14 +45,15 @@ namespace AirportCEO.Tests
         private static T At<T>(float x, float y) where T : PlaceableObject => BuildingController.Instance.GetObjectAtPosition<T>(new Vector3(x, y));
 
         // The terminal (cells 711..742 x 171..202, walls on its rim) south-west of the stand's place, its door in the south wall at x 738;
-        // open zone in the south half (y 172..185), secure zone in the north half (186..201) split by a security station at x 724 and
-        // an exit at x 718; a check-in desk, a gate with seating, a bathroom with toilet and sink; the bus stop and car drop-off by the road.
+        // open zone over the south half (y 171..185, the door's row too), secure zone over the north half (186..202) split by a security
+        // station at x 724 and an exit at x 718; a check-in desk, a gate with seating, a bathroom with toilet and sink; the bus stop and
+        // car drop-off by the road, joined to the door by a sidewalk (persons other than contractors keep to zoned ground).
         private void BuildTerminal()
         {
             Drag("Structures", "TerminalFoundation", 712f, 200f, 740f, 172f);
             PlaceAt("Structures", "SmallDoor", 738f, 171f);
-            Drag("Areas", "OpenZone", 712f, 185f, 741f, 172f);
-            Drag("Areas", "SecureZone", 712f, 201f, 741f, 186f);
+            Drag("Areas", "OpenZone", 711f, 185f, 742f, 171f);
+            Drag("Areas", "SecureZone", 711f, 202f, 742f, 186f);
             PlaceAt("Items", "SmallSecurityStation", 724f, 184.5f);
             PlaceAt("Items", "BasicSecurityAreaExit", 718f, 186f);
             PlaceAt("Items", "CheckInDesk", 730.5f, 177.5f);
@@ -62,6 +63,9 @@ namespace AirportCEO.Tests
             PlaceAt("Items", "GateSeating", 734f, 196f);
             PlaceAt("Infrastructure", "BusStop", 747f, 60.5f);
             PlaceAt("Infrastructure", "CarDropOff", 747f, 40.5f);
+            Drag("Infrastructure", "SideWalk", 744f, 49f, 745f, 52f);
+            Drag("Infrastructure", "SideWalk", 744f, 69f, 745f, 170f);
+            Drag("Infrastructure", "SideWalk", 738f, 170f, 743f, 170f);
         }
 
         [Fact]
@@ -89,10 +93,12 @@ namespace AirportCEO.Tests
             Assert.True(GridController.Instance.GetPersonNodeFromPosition(new Vector2(738f, 171f)).isWalkable);
             Assert.False(GridController.Instance.GetPersonNodeFromPosition(new Vector2(737f, 171f)).isWalkable);
 
-            // A person off the bus finds a way in through the door to the check-in hall.
+            // A person off the bus, who keeps to the open zone, finds a way along the sidewalk and in through the door to the check-in hall.
+            var openZone = new PersonPermissions();
+            openZone.AddToAllowedGenericZoneType(Enums.GenericZoneType.OpenZone);
             Nodes.PersonNode[] path = null;
             PathRequestManagerPerson.Instance.RequestPath(new Vector2(745f, 61f), new Vector2(730f, 180f), (nodes, success) => path = success ? nodes : new Nodes.PersonNode[0],
-                new PersonPermissions { globalAccess = true });
+                openZone);
             RunUntil(() => path != null, 10);
             Assert.Contains(path, node => node.worldPosition == new Vector3(738f, 171f));
             Assert.Empty(exceptions);
@@ -139,13 +145,23 @@ namespace AirportCEO.Tests
             Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
 
             // They come by car or bus to the drop-off or stop and get off there; the officer claims the station's job task.
-            RunUntil(() => hired.All(e => e.EmployeeModel.isAtAirport), 3000);
-            var transit = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop)
-                .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff)).ToList();
-            Assert.All(hired, e => Assert.Contains(transit, t => Vector2.Distance(t.transform.position, e.transform.position) < 10f));
+            var arrived = new Dictionary<EmployeeController, Vector3>();
+            RunUntil(() =>
+            {
+                foreach (EmployeeController e in hired.Where(e => e.EmployeeModel.isAtAirport && !arrived.ContainsKey(e))) arrived[e] = e.transform.position;
+                return arrived.Count == hired.Count;
+            }, 3000);
+            var transit = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop).ToList()
+                .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff).ToList()).ToList();
+            Assert.Equal(2, transit.Distinct().Count());
+            Assert.All(hired, e => Assert.Contains(transit, t => Vector2.Distance(t.transform.position, arrived[e]) < 10f));
             RunUntil(() => !string.IsNullOrEmpty(hired[1].EmployeeModel.currentJobTaskReferenceID), 600);
             Assert.Equal(Enums.EmployeeJobTaskType.SecurityStationOperation,
                 JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(hired[1].EmployeeModel.currentJobTaskReferenceID).employeeJobTaskType);
+            // From the stop along the sidewalk, through the door and the open zone to the station, where he works the x-ray.
+            var station = At<SecurityStationController>(724f, 184.5f);
+            RunUntil(() => station.XRaySystemEmployeeMonitorActivated, 1000);
+            Assert.True(Vector2.Distance(station.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Employee).position, hired[1].transform.position) < 0.2f);
 
             // The janitor fired in the staff list is listed neither as staff nor as an applicant.
             EmployeeController janitor = SetEmployment(StaffList("StaffButton").Cast<Transform>().Single(row => row.GetComponent<EmployeeContainerUI>().employee == hired[2]));
@@ -153,6 +169,44 @@ namespace AirportCEO.Tests
             Assert.DoesNotContain(janitor, Listed(StaffList("StaffButton")));
             Assert.DoesNotContain(janitor, Listed(StaffList("ApplicantsButton")));
             Assert.Contains(hired[0], Listed(StaffList("StaffButton")));
+            Assert.Empty(exceptions);
+        }
+        [Fact]
+        public void ContractorsCalledFromOperationsBuildAPlacedTerminalWithDeliveredMaterials()
+        {
+            // Construction and its materials simulated (the development panel's toggles), a terminal of four foundation blocks placed:
+            // each block and wall waits for contractors and a box of materials ordered to the delivery site.
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<ContractorModel>().Count > 0, 500);
+            Transform construction = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column4/ConstructionGroup");
+            construction.Find("SimulateConstructionToggle").GetComponent<Toggle>().isOn = true;
+            construction.Find("SimulateMaterialToggle").GetComponent<Toggle>().isOn = true;
+            Drag("Structures", "TerminalFoundation", 712f, 176f, 716f, 172f);
+            var terminal = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalFoundation).ToList()
+                .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalWall).ToList()).ToList();
+            var orders = AirportDeliveryController.Instance.allOrdersList.Values.ToList();
+            Assert.Equal(4 + 28, terminal.Count);
+            Assert.All(terminal, piece => Assert.False(piece.isBuilt));
+            Assert.NotEmpty(orders);
+            Assert.All(orders, order => Assert.Equal(Enums.DeliveryContentType.ConstructionMaterial, order.contentType));
+
+            // A contractor signed in the contracts tab and its workers called from Operations → Construction; a delivery truck brings
+            // the boxes to the delivery site and the workers carry them to the pieces and build them.
+            Click(StatusBar, "PanelButtons/EmailButton");
+            Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
+            Click(management, "MainTopPanel/EconomyButton");
+            Click(economy, "HeaderButtons/ContractsButton");
+            Click(economy.Find("ContractPanel/ContractDisplay/ContractViewport/ContractList").Cast<Transform>()
+                .First(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is ContractorModel));
+            Click(Singleton<SelectedContractUI>.Instance.transform, "SignArea/AcceptButton");
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/ConstructionButton");
+            Click(management, "OperationsPanel/ConstructionPanel/deployAllContractorsButton");
+            RunUntil(() => AirportController.Instance.GetDictionaryOfPersonType<ContractorController>().Count > 0, 100);
+            RunUntil(() => TrafficController.Instance.GetNbrOfVehiclesInWorldByType(Enums.VehicleType.DeliveryTruck) > 0, 300);
+            RunUntil(() => orders.All(order => order.hasBeenDelivered), 1000);
+            RunUntil(() => terminal.All(piece => piece.isBuilt), 1500);
+            RunUntil(() => ConstructionController.Instance.GetOrderQueueCount() == 0, 100);
             Assert.Empty(exceptions);
         }
     }

@@ -25,16 +25,18 @@ public class GoodsController : AssetController
         SetAssetGraphics();
     }
 
-    // Carried out of the delivery vehicle to a spot at the delivery site
+    // Carried out of the delivery vehicle to a spot at the delivery site, until a person picks it up on the way
+    // (or it is used up and back in the pool)
     public IEnumerator Deliver(Vector3 deliveryPosition)
     {
         transform.SetParent(FolderController.Instance.genericAssetFolder);
         GoodsModel.currentTargetPosition = deliveryPosition;
-        GoodsModel.isBeingHandled = true;
 
-        yield return StartCoroutine(GoToPositionDirect());
-
-        GoodsModel.isBeingHandled = false;
+        while (GoodsModel != null && !GoodsModel.isBeingHandled && !Utils.IsPositionWithinArea(transform.position, GoodsModel.acceptedTargetDistance, deliveryPosition))
+        {
+            MovementController.Move(transform, deliveryPosition, GoodsModel.movementSpeed);
+            yield return null;
+        }
     }
 
     // The object (e.g. a construction) these goods are meant for
