@@ -102,6 +102,13 @@ namespace AirportCEO.Tests
             PlayerLoopRunner.RunFrame();
         }
 
+        // Presses a key and lets it go, then runs the frames that read it.
+        protected static void PressKey(KeyCode key)
+        {
+            Input.PressKey(key);
+            PlayerLoopRunner.Run(2);
+        }
+
         // Presses a mouse button (0 left, 1 right) where the mouse is.
         protected static void Press(int button)
         {

@@ -337,7 +337,7 @@ namespace AirportCEO.Tests
 
             // They are delivered after 6 and 20 hours. The development panel (F10) sets the clock forward to the night (22:00), the
             // game runs at triple speed past midnight, and the development panel sets the next morning (06:00).
-            UIController.Instance.ShowHideActionDisplay();
+            PressKey(KeyCode.F10);
             Transform dayStates = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
             Click(dayStates, "NightButton");
             RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);

@@ -18,13 +18,6 @@ namespace AirportCEO.Tests
         private static Transform StatusBar => Canvas.Find("TopPanel/StatusBar");
         private static Transform Console => Canvas.Find("DevelopmentPanel/ConsoleDisplay");
 
-        // Presses a key and lets it go, then runs the frames that read it.
-        private static void PressKey(KeyCode key)
-        {
-            Input.PressKey(key);
-            PlayerLoopRunner.Run(2);
-        }
-
         // Types a command into the development console (F9 opens it): a click on its field, the text, Return.
         private static void Command(string command)
         {
