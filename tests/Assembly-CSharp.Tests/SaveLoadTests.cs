@@ -25,13 +25,7 @@ namespace AirportCEO.Tests
         // and a check-in desk put in it (cells 711..722 x 139..150).
         private static void BuildTerminalWithADesk()
         {
-            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
-            ClickBuildButton("Structures", "TerminalFoundation");
-            PointAt(712f, 148f);
-            Press(0);
-            PointAt(720f, 140f);
-            Press(0);
-            Press(1);
+            BuildingTests.PlaceTerminal();
             ClickBuildButton("Structures", "TerminalWall");
             PointAt(712f, 143f);
             Press(0);
