@@ -174,13 +174,15 @@ namespace AirportCEO.Tests
         [Fact]
         public void ContractorsCalledFromOperationsBuildAPlacedTerminalWithDeliveredMaterials()
         {
-            // Construction and its materials simulated (the development panel's toggles), a terminal of four foundation blocks placed:
+            // Construction and its materials simulated (the development panel's toggles, F10), a terminal of four foundation blocks placed:
             // each block and wall waits for contractors and a box of materials ordered to the delivery site.
             Click(StatusBar, "TimeControl/TripleTimeButton");
             RunUntil(() => BusinessController.Instance.GetListOfAllBusinessesByType<ContractorModel>().Count > 0, 500);
+            PressKey(KeyCode.F10);
             Transform construction = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column4/ConstructionGroup");
             construction.Find("SimulateConstructionToggle").GetComponent<Toggle>().isOn = true;
             construction.Find("SimulateMaterialToggle").GetComponent<Toggle>().isOn = true;
+            PressKey(KeyCode.F10);
             Drag("Structures", "TerminalFoundation", 712f, 176f, 716f, 172f);
             var terminal = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalFoundation).ToList()
                 .Concat(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TerminalWall).ToList()).ToList();
