@@ -146,10 +146,10 @@ namespace AirportCEO.Tests
             return airline;
         }
 
-        // Opens the flight planner (key F) and the signed airline's flights in its allocation list.
+        // Opens the flight planner with its key (F) and the signed airline's flights in its allocation list.
         private static List<FlightSlotContainerUI> OpenPlanner()
         {
-            Input.PressKey(KeyCode.F);
+            PressKey(KeyCode.F);
             RunUntil(() => FlightPlannerPanelUI.Instance.isDisplayed, 100);
             Transform allocation = Planner.Find("AllocationPanel/AllocationDisplay/AllocationList");
             Click(allocation.GetChild(0));
