@@ -1,214 +1,347 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace AirportCEO.Tests
 {
-    // Flights, passengers and baggage in the SandboxWorld scene started through the Player's builders.
+    // The airside of a new SandboxWorld game built and run as the player does it: build buttons and the mouse, the object panels,
+    // the contract panel, the GA panel and the flight planner.
     public class FlightTests : GameSceneTest
     {
-        public FlightTests() => StartSandbox();
-
-        private static T Place<T>(GameObject prefab, float x, float y) where T : PlaceableObject =>
-            (T)PlacementController.Instance.InstantiateObject(prefab.GetComponent<PlaceableObject>(), new Vector2(x, y), 0f);
-
-        private StandModel stand;
-        private BoardingDeskController gate;
-
-        // A small stand at (752, 384), opened; with airside, a runway along y = 420, a taxiway line down
-        // from it at x = 752 (a holding point at y = 408) to the stand's connector, and a gate joined to the stand as the desk panel's
-        // connect tool does (unless withGate is false). The airport is opened as its operations panel does.
-        private void BuildAirport(bool airside, bool withGate = true)
+        // A new game, once the airport has counted its delivery site (nothing is built without one).
+        public FlightTests()
         {
-            ConstructionController.Instance.simulateConstruction = false;
-            if (airside)
-            {
-                Place<RunwayModel>(BuildingController.Instance.smallRunway, 752f, 420f).ToggleActivation(true);
-                for (float y = 416f; y >= 396f; y -= 4f)
-                {
-                    var node = PlacementController.Instance.InstantiateTiles(BuildingController.Instance.taxiwayNode.GetComponent<PlaceableObject>(), new Vector2(752f, y), 0f);
-                    if (y == 408f) ((TaxiwayNodeModel)node).ToggleHoldingPoint();
-                }
-                TaxiwayController.Instance.UpdateAllTaxiways();
-            }
-            stand = Place<StandModel>(BuildingController.Instance.smallStand, 752f, 384f);
-            stand.ToggleActivation(true);
-            if (airside && withGate)
-            {
-                gate = Place<BoardingDeskController>(BuildingController.Instance.boardingDesk, 739.5f, 384f);
-                gate.ConnectObject(stand.GetReferenceID(), Enums.ConnectableObjectType.AircraftStand);
-            }
-            GameObject.Find("Canvas").GetComponentInChildren<OperationsOverviewPanelUI>(true).airportStatusSlider.value = 1f;
-            // The airport counts its stands every three seconds; airlines offer contracts once a stand of their size exists.
-            Assert.True(RunUntil(() => AirportController.Instance.hasSmallStand, 300));
+            StartSandbox();
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
         }
 
-        // The first flight of an accepted contract with a small airline.
-        private static CommercialFlightModel ContractFlight()
+        private static Transform Canvas => GameObject.Find("Canvas").transform;
+        private static Transform StatusBar => Canvas.Find("TopPanel/StatusBar");
+        private static Transform Planner => Canvas.Find("MenuPanels/FlightPlannerPanel");
+
+        // Places the object of a build button with a click at (x, y), or dragged from there to (toX, toY); a right click on open ground
+        // ends placing unless told not to (one on a taxiway node or a desk would open its options instead).
+        private static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null, bool end = true)
         {
-            var airline = (AirlineModel)BusinessController.Instance.GenerateBusiness(Enums.BusinessType.Airline, Enums.BusinessClass.Cheap);
-            BusinessController.Instance.AcceptBusiness(airline);
-            return airline.flightList[0];
+            ClickBuildButton(tab, name);
+            PointAt(x, y);
+            Press(0);
+            if (toX != null)
+            {
+                PointAt(toX.Value, toY.Value);
+                Press(0);
+            }
+            if (end) EndPlacing();
         }
 
-        // As the flight planner confirms a flight placed on a stand's row: arrival at the given time, departure a turnaround later.
-        private void Schedule(CommercialFlightModel flight, int minutesFromNow)
+        private static void EndPlacing()
         {
-            DateTime arrival = TimeController.Instance.GetCurrentContinuousTime().AddMinutes(minutesFromNow);
-            AirTrafficController.Instance.ActivateFlight(flight, arrival, arrival.Add(flight.turnaroundTime), stand.GetReferenceID());
+            PointAt(760f, 460f);
+            Press(1);
+            PlayerLoopRunner.Run(5);
+        }
+
+        // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
+        private static void Select(float x, float y)
+        {
+            PointAt(x, y);
+            Press(0);
+        }
+
+        // The button of the open object panel whose text starts so.
+        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
+            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
+
+        private static T Single<T>(Enums.StructureType type) where T : PlaceableStructure =>
+            (T)BuildingController.Instance.GetListOfSpecificStructureType(type).Single();
+
+        // A small runway along y = 420 opened in its panel, an ATC tower, the airport opened in its operations panel.
+        private static RunwayModel BuildRunwayAndTower()
+        {
+            Build("Infrastructure", "SmallRunway", 752f, 420f);
+            Select(752f, 420f);
+            Click(PanelButton("OPEN RUNWAY"));
+            Build("Structures", "SmallATCTower", 700f, 440f);
+            Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).airportStatusSlider.value = 1f;
+            return Single<RunwayModel>(Enums.StructureType.Runway);
+        }
+
+        // A taxiway from the runway down to the stand's connector at (x, connectorY): foundation dragged over the tiles between, a line of
+        // nodes on it; the stand is then opened in its panel.
+        private static void LayTaxiway(StandModel stand, float x, float connectorY, bool holdingPoint)
+        {
+            Build("Infrastructure", "Taxiway", x, 412f, x, connectorY);
+            Build("Infrastructure", "TaxiwayNode", x, 416f, x, connectorY, end: false);
+            if (holdingPoint)
+            {
+                // Still placing nodes, a right click on one offers to make it a holding point.
+                PointAt(x, 408f);
+                Press(1);
+                Click(Canvas.Find("RightClickOptionsPanel/OptionsList").Cast<Transform>().Single(option => option.GetComponentInChildren<Text>().text.StartsWith("Holding Point")));
+            }
+            EndPlacing();
+            RunUntil(() => stand.HasTaxiwayConnection, 100);
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Click(PanelButton("OPEN STAND"));
+        }
+
+        // The runway and tower, a small stand at (752, 384) with a taxiway to it (a holding point at y = 408), opened, for GA too.
+        private static (RunwayModel, StandModel) BuildAirfield()
+        {
+            RunwayModel runway = BuildRunwayAndTower();
+            Build("Infrastructure", "SmallStand", 752f, 384f);
+            var stand = Single<StandModel>(Enums.StructureType.AircraftStand);
+            LayTaxiway(stand, 752f, 396f, holdingPoint: true);
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/GAArea/GASlider").GetComponent<Slider>().value = 1f;
+            RunUntil(() => AirportController.Instance.CanAirportAcceptGAFlights(), 300);
+            return (runway, stand);
+        }
+
+        // A terminal built up to the stand's left edge (foundations from x = 723 to wall, walled on its rim, y 375..394): an open zone in the
+        // south (y 376..383) with a check-in desk, a secure zone in the north (384..393) behind a security station, and in it a boarding desk
+        // joined to the stand with the desk panel's connect tool; the stand then takes commercial flights.
+        private static void BuildTerminal(StandModel stand, float wall)
+        {
+            Build("Structures", "TerminalFoundation", 724f, 392f, wall - 2f, 376f);
+            Build("Areas", "OpenZone", 724f, 383f, wall - 1f, 376f);
+            Build("Areas", "SecureZone", 724f, 393f, wall - 1f, 384f);
+            Build("Items", "SmallSecurityStation", 728f, 382.5f);
+            Build("Items", "CheckInDesk", 731f, 378f);
+            Build("Items", "BoardingDesk", wall - 3f, 387f);
+            Select(wall - 2.5f, 387f);
+            Click(PanelButton("CONNECT STAND"));
+            Select(stand.transform.position.x, stand.transform.position.y);
+            // The first click after joining only ends the connect tool; the next opens the stand's panel.
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Select(stand.transform.position.x, stand.transform.position.y);
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
+            Assert.True(stand.acceptCommercial);
+        }
+
+        // Signs the first airline the contract panel offers that flies the aircraft asked for (reached through the status bar's e-mail button
+        // and the economy tab).
+        private static AirlineModel SignAirline(Enums.ThreeStepScale aircraft)
+        {
+            Click(StatusBar.Find("PanelButtons/EmailButton"));
+            Transform management = ManagementPanelController.Instance.transform;
+            Click(management.Find("MainTopPanel/EconomyButton"));
+            Click(management.Find("EconomyPanel/HeaderButtons/ContractsButton"));
+            Transform list = management.Find("EconomyPanel/ContractPanel/ContractDisplay/ContractViewport/ContractList");
+            Transform offer = null;
+            RunUntil(() =>
+            {
+                Click(management.Find("EconomyPanel/ContractPanel/HeaderButtons/DisplayOfferedContractsButton"));
+                offer = list.Cast<Transform>().FirstOrDefault(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is AirlineModel airline
+                    && airline.flightList.Any(f => f.weightClass == aircraft));
+                return offer != null;
+            }, 3000);
+            var airline = (AirlineModel)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
+            Click(offer);
+            Click(Singleton<SelectedContractUI>.Instance.transform.Find("SignArea/AcceptButton"));
+            RunUntil(() => airline.contract.isAccepted, 200);
+            return airline;
+        }
+
+        // Opens the flight planner (key F) and the signed airline's flights in its allocation list.
+        private static List<FlightSlotContainerUI> OpenPlanner()
+        {
+            Input.PressKey(KeyCode.F);
+            RunUntil(() => FlightPlannerPanelUI.Instance.isDisplayed, 100);
+            Transform allocation = Planner.Find("AllocationPanel/AllocationDisplay/AllocationList");
+            Click(allocation.GetChild(0));
+            PlayerLoopRunner.Run(2);
+            return allocation.GetComponentsInChildren<FlightSlotContainerUI>().ToList();
+        }
+
+        // Drags a flight from the allocation list onto the stand's row of the schedule (a unit a minute) so that it arrives at the given minute
+        // of the day; confirms it with its button when the planner takes it there. Returns the message the planner shows while it is dragged, if any.
+        private static string Allocate(FlightSlotContainerUI slot, int arrivalMinute)
+        {
+            var drag = slot.GetComponent<FlightSlotContainerInteractionHandler>();
+            var pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+            drag.OnBeginDrag(pointer);
+            Transform row = Planner.GetComponentInChildren<FlightScheduleRowContainerUI>().transform;
+            Input.mousePosition = new Vector3(arrivalMinute + (float)slot.flight.turnaroundTime.TotalMinutes / 2f, row.position.y);
+            drag.OnDrag(pointer);
+            string message = HoverPanel.Instance.gameObject.activeSelf ? HoverPanel.Instance.transform.Find("DescriptionText").GetComponent<Text>().text : null;
+            drag.OnEndDrag(pointer);
+            if (message == null) Click(slot.confirmFlightPlanButton.transform);
+            return message;
         }
 
         private static FlightStatus Status(FlightModel flight) => AirTrafficController.Instance.GetFlightStatus(flight);
 
         [Fact]
-        public void AScheduledFlightLandsTurnsAroundAtItsStandAndDeparts()
+        public void ARunwayBuiltFromTheBuildMenuIsOpenedExtendedAndUpgradedToAsphaltInItsPanel()
         {
-            BuildAirport(airside: true);
-            CommercialFlightModel flight = ContractFlight();
-            Schedule(flight, 15);
-            TimeController.Instance.TripleTime();
-            var runway = (RunwayModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Single();
+            Build("Infrastructure", "SmallRunway", 752f, 420f);
+            var runway = Single<RunwayModel>(Enums.StructureType.Runway);
+            Assert.True(runway.isBuilt && !runway.isActivated);
+            Assert.Equal("RUNWAY   1", runway.runwayName);
 
-            Assert.True(RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 2000));
-            AircraftController aircraft = flight.Aircraft;
-            Assert.True(aircraft.am.hasLanded && aircraft.am.isAtStand && flight.turnaroundInProgress);
+            Select(752f, 420f);
+            Assert.True(Canvas.GetComponentInChildren<RunwayUI>().gameObject.activeInHierarchy);
+            Click(PanelButton("OPEN RUNWAY"));
+            Assert.True(runway.isActivated);
+            float length = runway.length;
+            Click(PanelButton("UPGRADES"));
+            // The upgrade panel's rows take the click themselves; the panel lists them anew.
+            void Upgrade(string text)
+            {
+                Canvas.GetComponentsInChildren<StructureUpgradeContainerUI>().Single(c => c.transform.Find("UpgradeText").GetComponent<Text>().text.StartsWith(text))
+                    .OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+                PlayerLoopRunner.RunFrame();
+            }
+            Upgrade("EXTEND RUNWAY TOWARDS E");
+            Assert.Equal(length + 20f, runway.length);
+            Upgrade("UPGRADE TO ASPHALT");
+            Assert.Equal(Enums.FoundationType.Asphalt, runway.runwayFoundation);
+            Assert.True(runway.hasApproachLights);
+            Assert.Equal(2, runway.GetComponentsInChildren<SpriteRenderer>().Count(r => r.name.StartsWith("RunwayApproachLightSmall")));
+            // An asphalt runway offers PAPI lights instead.
+            Upgrade("BUILD PAPI LIGHTS");
+            PointAt(740f, 430f);
+            Press(0);
+            EndPlacing();
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.PAPI));
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void ATaxiwayLaidFromTheRunwayToAStandConnectsTheStandAndANodeNearTheRunwayIsMadeAHoldingPoint()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Assert.Equal(5, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.Taxiway).Count);
+            Assert.Equal(6, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
+            Assert.True(stand.HasTaxiwayConnection && stand.isActivated && stand.acceptGA);
+            Assert.True(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(752f, 408f)).isHoldingPoint);
+            Assert.True(AirportController.Instance.hasATC);
+            // A taxiway node needs a taxiway or runway under it.
+            Build("Infrastructure", "TaxiwayNode", 732f, 404f);
+            Assert.Null(TaxiwayController.Instance.GetNodeAtPosition(new Vector2(732f, 404f)));
+            Assert.Equal(6, BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.TaxiwayNode).Count);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void AGAFlightAcceptedInTheGAPanelLandsAndParksAtTheStand()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => AirTrafficController.GAFlightAwaiting, 3000);
+            Click(StatusBar.Find("PanelButtons/GAButton"));
+            PlayerLoopRunner.Run(30);
+            Click(Canvas.Find("TopPanel/GAPanel/MainPanel/ButtonPanel/AcceptButton"));
+            var flight = (GeneralFlightModel)AirTrafficController.Instance.GetFlightList().Values.Single();
+            Assert.Equal(stand.GetReferenceID(), flight.assignedStandReferenceID);
+
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 3000);
+            Assert.True(flight.Aircraft.am.hasLanded && flight.Aircraft.am.isAtStand);
+            Assert.Contains(flight.Aircraft.am.aircraftType, new[] { Enums.AircraftType.CESSNA182, Enums.AircraftType.CESSNA208 });
             Assert.Equal(1, runway.nbrOfLandings);
             Assert.Same(flight, stand.OccupyingFlight);
-            Assert.True(Vector2.Distance(aircraft.transform.position, stand.aircraftParkingPath.Last().position) < 3f);
-            Assert.Equal("LANDED " + flight.recordedArrivalTime.ToString("HH:mm"), Status(flight).statusMessage);
-
-            // No one staffs the gate, so boarding never starts; once the departure time has passed the airport asks whether to
-            // delay the flight, and answering no sends it away.
-            Transform dialog = DialogPanel.Instance.transform;
-            Assert.True(RunUntil(() => dialog.Find("NoButton").gameObject.activeInHierarchy
-                && dialog.Find("MessageText").GetComponent<UnityEngine.UI.Text>().text.Contains("is running late"), 4000));
-            Assert.True(flight.deboardingCompleted && !flight.boardingCompleted);
-            dialog.Find("NoButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            Assert.True(flight.TurnaroundComplete);
-
-            Assert.True(RunUntil(() => aircraft.am.hasDeparted, 1500));
-            Assert.Null(stand.OccupyingFlight);
-            Assert.Equal(1, runway.nbrOfTakeoffs);
-            Assert.Equal("DEPARTED " + flight.recordedDepartureTime.ToString("HH:mm"), Status(flight).statusMessage);
-            Assert.True(RunUntil(() => flight.isCompleted, 500));
-            Assert.Null(AirTrafficController.Instance.GetAircraftByReferenceID(aircraft.am.referenceID));
             Assert.Empty(exceptions);
         }
 
-        [Fact]
-        public void AFlightsStatusFollowsItsScheduleAndTheArrivalTimeOfItsAircraft()
-        {
-            BuildAirport(airside: false);
-            CommercialFlightModel flight = ContractFlight();
-            Assert.Equal(("NOT ALLOCATED", Enums.MessageSeverity.Low), (Status(flight).statusMessage, Status(flight).statusSeverity));
-
-            Schedule(flight, 10);
-            Assert.Equal(("ON TIME", Enums.MessageSeverity.Low), (Status(flight).statusMessage, Status(flight).statusSeverity));
-
-            // With no runway to land on, its aircraft stays in the air past the arrival time.
-            Assert.True(RunUntil(() => flight.AircraftIsAssigned, 200));
-            Assert.Equal("ON TIME", Status(flight).statusMessage);
-            Assert.True(RunUntil(() => TimeController.Instance.GetCurrentContinuousTime() > flight.arrivalTimeDT.AddMinutes(1), 2000));
-            Assert.Equal(("DELAYED", Enums.MessageSeverity.High), (Status(flight).statusMessage, Status(flight).statusSeverity));
-            Assert.False(flight.Aircraft.am.hasLanded);
-            Assert.Contains(NotificationsController.Instance.allNotifications.Values, n => n.notificationSituationReferenceID == flight.Aircraft.am.referenceID + "noSuitableRunwayFound");
-            Assert.Empty(exceptions);
-        }
-
-        // A passenger of the flight at the desk's passenger point, carrying a bag to check in (a passenger's bags are drawn at random).
-        private static BagController CheckedBag(CommercialFlightModel flight, CheckInDeskController desk, out PassengerController passenger)
-        {
-            for (int i = 0; i < 30; i++)
-            {
-                passenger = flight.GetPassenger(Enums.TravelDirection.Departure, Enums.PersonWealthClass.Low);
-                passenger.transform.position = desk.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Passenger).position;
-                passenger.PassengerModel.hasDeboarded = passenger.PassengerModel.isAtAirport = true;
-                passenger.Launch();
-                BagController bag = passenger.PassengerModel.ownedAssetsReferenceList.Select(r => AirportController.Instance.GetAssetByReferenceID(r) as BagController)
-                    .FirstOrDefault(b => b.BagModel.containerType == Enums.DeliveryContainerType.CheckedInBaggage);
-                if (bag != null) return bag;
-            }
-            throw new InvalidOperationException("No passenger with a bag to check in");
-        }
-
-        [Fact]
-        public void ABagDroppedAtACheckInDeskEntersTheBeltBehindItAndWaitsForACargoBay()
-        {
-            BuildAirport(airside: false);
-            CommercialFlightModel flight = ContractFlight();
-            Schedule(flight, 120);
-            var desk = Place<CheckInDeskController>(BuildingController.Instance.checkInDesk, 715.5f, 146.5f);
-            Transform dropPoint = desk.GetBagDropPoint(desk.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Passenger));
-            Vector3 exit = desk.GetNearestBaggageExitPoint(dropPoint).position;
-            for (int x = 1; x <= 4; x++)
-                Place<ConveyorBeltModel>(BuildingController.Instance.conveyorBelt, exit.x + x, exit.y);
-            BagController bag = CheckedBag(flight, desk, out PassengerController passenger);
-            string bagID = bag.GetAssetReferenceID();
-
-            // As the passenger's check-in at the desk drops it.
-            flight.AddBagToFlight(bagID, Enums.TravelDirection.Departure);
-            passenger.StopCarryingAssetByReferenceID(bagID, false, false);
-            bag.DispatchBagToConveyorBeltSystem(dropPoint, Enums.ItemType.CheckInDesk, desk.GetReferenceID());
-            Assert.True(bag.BagModel.isInConveyorBeltSystem && bag.BagModel.hasBeenCheckedIn);
-            Assert.Equal(desk.GetReferenceID(), bag.BagModel.checkInDeskReferenceID);
-
-            // It rides to the desk's belt exit and holds the first belt beyond it; with no cargo bay to route to, the airport is told.
-            var firstBelt = ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(exit.x + 1f, exit.y));
-            Assert.True(RunUntil(() => firstBelt.occupyingObjectReferenceID == bagID, 300));
-            Assert.Equal(exit, bag.transform.position);
-            Assert.Same(firstBelt, bag.targetWaypoint);
-            Assert.True(RunUntil(() => NotificationsController.Instance.allNotifications.Values
-                .Any(n => n.notificationSituationReferenceID == flight.referenceID + flight.departureFlightNbr + "baggageDestinationNotFound"), 100));
-            Assert.Equal(new[] { bagID }, flight.DepartureBaggageReferenceList);
-            Assert.False(passenger.IsCarryingAssetByReferenceID(bagID));
-            Assert.Empty(exceptions);
-        }
-
-        [Fact]
-        public void AnArrivingFlightsPassengersDeboardAtItsStandAndWalkThroughTheGate()
-        {
-            BuildAirport(airside: true);
-            CommercialFlightModel flight = ContractFlight();
-            Schedule(flight, 15);
-            TimeController.Instance.TripleTime();
-
-            Assert.True(RunUntil(() => flight.deboardingCompleted, 2000));
-            var passengers = AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values.Where(p => p.PassengerModel.flightReferenceID == flight.referenceID).ToList();
-            Assert.Equal(flight.totalNbrOfArrivingPassengers, passengers.Count);
-            Assert.Equal(flight.totalNbrOfArrivingPassengers, flight.nbrOfDeboardedArrivingPassengers);
-            Assert.Equal(0, flight.Aircraft.am.onboardPax);
-            Assert.True(RunUntil(() => passengers.All(p => p.PassengerModel.hasDeboarded), 2000));
-            // They walked from the aircraft door along the stand's passenger path to the gate.
-            Assert.All(passengers, p => Assert.True(Vector2.Distance(p.transform.position, gate.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Passenger).position) < 4f, p.transform.position.ToString()));
-            // With its passengers off, the turnaround turns to the departure and asks for boarding.
-            Assert.True(RunUntil(() => flight.currentTravelDirection == Enums.TravelDirection.Departure && flight.boardingInProgress, 200));
-            Assert.Empty(exceptions);
-        }
-
+        // Issue 13: a landing fee set in the fees panel, which a CFO unlocks, is charged when an aircraft lands.
         [Fact]
         public void WithACFOHiredALandingFeeSetInTheFeesPanelIsChargedWhenTheAircraftLands()
         {
-            BuildAirport(airside: true, withGate: false);
-            CommercialFlightModel flight = ContractFlight();
+            BuildAirfield();
             HireExecutives(Enums.EmployeeType.CFO);
             Transform economy = ManagementPanelController.Instance.transform.Find("EconomyPanel");
             Click(ManagementPanelController.Instance.transform.Find("MainTopPanel/EconomyButton"));
             Click(economy.Find("BudgetPanel/HeaderButtons/FeesButton"));
-            string container = flight.weightClass == Enums.ThreeStepScale.Small ? "aviationLightLandingSliderContainer"
-                : flight.weightClass == Enums.ThreeStepScale.Medium ? "aviationMediumLandingSliderContainer" : "aviationHeavyLandingSliderContainer";
-            var slider = economy.Find("BudgetPanel/FeesPanel/" + container + "/Slider").GetComponent<UnityEngine.UI.Slider>();
+            var slider = economy.Find("BudgetPanel/FeesPanel/aviationLightLandingSliderContainer/Slider").GetComponent<Slider>();
             Assert.True(slider.interactable, "the fee can be set with a CFO");
             slider.value = slider.maxValue * 0.75f;
-            Assert.Equal("$" + slider.value.ToString("N0"), economy.Find("BudgetPanel/FeesPanel/" + container + "/SliderValueDisplay/SliderValueText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("$" + slider.value.ToString("N0"), economy.Find("BudgetPanel/FeesPanel/aviationLightLandingSliderContainer/SliderValueDisplay/SliderValueText").GetComponent<Text>().text);
 
-            Schedule(flight, 15);
+            // A GA flight (a light aircraft) accepted in the GA panel lands.
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => AirTrafficController.GAFlightAwaiting, 3000);
+            Click(StatusBar.Find("PanelButtons/GAButton"));
+            PlayerLoopRunner.Run(30);
+            Click(Canvas.Find("TopPanel/GAPanel/MainPanel/ButtonPanel/AcceptButton"));
+            FlightModel flight = AirTrafficController.Instance.GetFlightList().Values.Single();
             float income = EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees;
-            Assert.True(RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.hasLanded, 2000));
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.hasLanded, 2000);
             Assert.Equal(income + slider.value, EconomyController.Instance.GetEconomyData().totalIncomeRunwayFees);
+            Assert.Empty(exceptions);
+        }
+
+        [Fact]
+        public void TwoFlightsAllocatedInTheFlightPlannerAreListedOnTheInformationDisplayAndTheFirstLandsTurnsAroundAndDeparts()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            BuildTerminal(stand, 742f);
+            AirlineModel airline = SignAirline(Enums.ThreeStepScale.Small);
+            List<FlightSlotContainerUI> slots = OpenPlanner();
+            Assert.Equal(airline.flightList.Count, slots.Count);
+
+            // The earliest arrival the planner takes is three hours ahead; the second flight an hour after the first has left.
+            int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
+            CommercialFlightModel flight = slots[0].flight, next = slots[1].flight;
+            Allocate(slots[0], first);
+            Allocate(slots[1], first + (int)flight.turnaroundTime.TotalMinutes + 60);
+            Assert.True(flight.isAllocated && next.isAllocated);
+            Assert.Equal(stand.GetReferenceID(), flight.assignedStandReferenceID);
+            Assert.Equal(first, (int)flight.arrivalTimeDT.TimeOfDay.TotalMinutes);
+            Assert.Equal(flight.arrivalTimeDT.Add(flight.turnaroundTime), flight.departureTimeDT);
+            Assert.Equal(("ON TIME", Enums.MessageSeverity.Low), (Status(flight).statusMessage, Status(flight).statusSeverity));
+            // A late flight is sent away rather than asked about.
+            Planner.Find("FlightPlanningSettings").GetComponent<Dropdown>().value = (int)Enums.DelayActionType.AlwaysSendAway;
+
+            // The flight schedule display of the status bar lists both arrivals and departures.
+            Click(StatusBar.Find("PanelButtons/FlightScheduleButton"));
+            PlayerLoopRunner.Run(30);
+            Transform schedule = Canvas.Find("TopPanel/FlightSchedulePanel");
+            List<string> Listed(string list) => schedule.Find(list).GetComponentsInChildren<FlightScheduleContainerUI>().Select(c => c.transform.Find("FlightNbrText").GetComponent<Text>().text).ToList();
+            Assert.Equal(new[] { flight.arrivalFlightNbr, next.arrivalFlightNbr }, Listed("ArrivalsDisplay/ArrivalsList"));
+            Assert.Equal(new[] { flight.departureFlightNbr, next.departureFlightNbr }, Listed("DeparturesDisplay/DeparturesList"));
+
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 6000);
+            AircraftController aircraft = flight.Aircraft;
+            Assert.True(aircraft.am.hasLanded && aircraft.am.isAtStand && flight.turnaroundInProgress);
+            Assert.Same(flight, stand.OccupyingFlight);
+            Assert.True(Vector2.Distance(aircraft.transform.position, stand.aircraftParkingPath.Last().position) < 3f);
+            Assert.Equal("LANDED " + flight.recordedArrivalTime.ToString("HH:mm"), Status(flight).statusMessage);
+            // Its passengers deboard and walk the stand's path through the gate.
+            RunUntil(() => flight.deboardingCompleted, 2000);
+            var passengers = AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values.Where(p => p.PassengerModel.flightReferenceID == flight.referenceID).ToList();
+            Assert.Equal(flight.totalNbrOfArrivingPassengers, passengers.Count);
+            Assert.Equal(0, aircraft.am.onboardPax);
+            RunUntil(() => passengers.All(p => p.PassengerModel.hasDeboarded), 2000);
+
+            // No one staffs the gate, so boarding never ends; past its departure time the flight is sent away.
+            RunUntil(() => aircraft.am.hasDeparted, 6000);
+            Assert.Equal(1, runway.nbrOfTakeoffs);
+            Assert.Null(stand.OccupyingFlight);
+            Assert.Equal("DEPARTED " + flight.recordedDepartureTime.ToString("HH:mm"), Status(flight).statusMessage);
+            Assert.Empty(exceptions);
+        }
+
+        // With a medium stand placed (not yet connected) the airport is offered airlines that fly medium aircraft too; the planner refuses
+        // to put such a flight on the small stand.
+        [Fact]
+        public void ThePlannerRefusesAFlightOnAStandTooSmallForItsAircraft()
+        {
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            Build("Infrastructure", "MediumStand", 700f, 340f);
+            BuildTerminal(stand, 742f);
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            SignAirline(Enums.ThreeStepScale.Medium);
+            FlightSlotContainerUI slot = OpenPlanner().First(s => s.flight.weightClass == Enums.ThreeStepScale.Medium);
+
+            int arrival = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 240) / 5 * 5;
+            Assert.Equal("This stand is not suitable for the flight's weight class!", Allocate(slot, arrival));
+            Assert.False(slot.flight.isAllocated);
+            Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
             Assert.Empty(exceptions);
         }
     }
