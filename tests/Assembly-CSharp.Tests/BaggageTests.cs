@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace AirportCEO.Tests
@@ -10,12 +11,46 @@ namespace AirportCEO.Tests
     {
         public BaggageTests() => StartSandbox();
 
-        // Starts placing an item of the given type where the mouse points, as its build button does (the scanners' buttons show once
-        // their upgrade is bought), and places it at (x, y), or along the line to (x1, y1).
-        private static void Place(Enums.ItemType type, float x, float y, float? x1 = null, float? y1 = null)
+        private static Transform Canvas => GameObject.Find("Canvas").transform;
+
+        // Buys the baggage handling service in procurement (a COO and a procurement director hired through the board), then the
+        // given scanner upgrades, which procurement offers once the belts are in; each is delivered within the night, which the
+        // development panel (F10) sets forward with its day-state buttons.
+        private static void BuyBaggageSystem(params string[] upgrades)
         {
-            BuildingController.Instance.SpawnItem(type);
-            PlayerLoopRunner.Run(2);
+            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
+            Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
+            Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
+            void Order(string[] titles, string night, string morning)
+            {
+                Click(management.Find("MainTopPanel/EconomyButton"));
+                Click(economy.Find("HeaderButtons/ProcurementButton"));
+                RunUntil(() => titles.All(t => Product(t) != null), 300);
+                foreach (string title in titles)
+                {
+                    Click(Product(title).Find("OrderButton"));
+                    PlayerLoopRunner.RunFrame();
+                }
+                PressKey(KeyCode.F10);
+                Click(dayStates.Find(night));
+                RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+                Click(dayStates.Find(morning));
+                PressKey(KeyCode.F10);
+            }
+            Order(new[] { "Baggage Handling Service" }, "NightButton", "MorningButton");
+            RunUntil(() => AirportController.Instance.HasConveyorBeltSystemUpgrade(), 300);
+            if (upgrades.Length == 0) return;
+            UIController.Instance.ShowHideManagementPanel(true);
+            Order(upgrades, "NightButton", "MorningButton");
+            RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
+        }
+
+        // Places the object of a build button at (x, y), or dragged on to (x1, y1), and ends placing.
+        private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null)
+        {
+            ClickBuildButton(tab, button);
             PointAt(x, y);
             Press(0);
             if (x1 != null)
@@ -28,49 +63,50 @@ namespace AirportCEO.Tests
 
         // A terminal over cells 711..722 x 139..150 with a check-in desk at 712..715 x 147..148 whose right belt leaves at (716, 148) into a
         // generic scanner (scan point (719, 148), diverted output (719, 147)), the cargo destroyer's scan point right below that, and belts
-        // on through a gap in the wall to a cargo bay on a small stand beside the terminal (its departure belt end at (733, 146)).
+        // on through a gap in the wall (knocked out with the bulldozer, key B) to a cargo bay on a small stand beside the terminal (its
+        // departure belt end at (733, 146)); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
-            ConstructionController.Instance.simulateConstruction = false;
             BuildingTests.PlaceTerminal();
-            Place(Enums.ItemType.CheckInDesk, 713f, 147f);
-            DemolitionController.Instance.ToggleDemolition();
-            PlayerLoopRunner.Run(2);
+            Place("Items", "CheckInDesk", 713f, 147f);
+            PressKey(KeyCode.B);
             PointAt(722f, 148f);
             Press(0);
             Press(0);
             Press(1);
-            BuildingController.Instance.SpawnStructure(Enums.StructureType.AircraftStand, Enums.ThreeStepScale.Small);
-            PlayerLoopRunner.Run(2);
-            PointAt(736f, 144f);
-            Press(0);
-            Press(1);
-            Place(Enums.ItemType.ConveyorBelt, 716f, 148f, 717f, 148f);
-            Place(Enums.ItemType.GenericConveyorBeltScanner, 719f, 147f);
-            Place(Enums.ItemType.ConveyorBeltCargoDestroyer, 718f, 146f);
-            Place(Enums.ItemType.ConveyorBelt, 721f, 148f, 732f, 148f);
-            Place(Enums.ItemType.ConveyorBelt, 733f, 148f, 733f, 147f);
-            Place(Enums.ItemType.CargoBay, 736f, 140f);
+            Place("Infrastructure", "SmallStand", 736f, 144f);
+            Place("Items", "ConveyorBelt", 716f, 148f, 717f, 148f);
+            Place("Items", "GenericBaggageScanner", 719f, 147f);
+            Place("Items", "ConveyorBeltCargoDestroyer", 718f, 146f);
+            Place("Items", "ConveyorBelt", 721f, 148f, 732f, 148f);
+            Place("Items", "ConveyorBelt", 733f, 148f, 733f, 147f);
+            Place("Items", "CargoBay", 736f, 140f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
         [Fact]
         public void AGenericScannerSendsHarmlessBagsOnToTheCargoBayAndDivertsThreatsToTheCargoDestroyer()
         {
+            BuyBaggageSystem("Generic Baggage Scanner");
+            var buttons = Singleton<UpgradeButtonController>.Instance;
+            Assert.True(buttons.tierOneSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.conveyorBeltCargoDestoyerTransform.gameObject.activeSelf);
+            Assert.False(buttons.tierTwoSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf);
             CargoBayController bay = BuildBaggageLine();
             var scanner = BuildingController.Instance.GetListOfSpecificItemType<ConveyorBeltScannerController>(Enums.ItemType.GenericConveyorBeltScanner).Single();
             Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
             Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(719f, 148f)).conveyorBeltNodeType);
             Assert.Equal(Enums.ConveyorBeltNodeType.CargoBayDeparture, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(733f, 146f)).conveyorBeltNodeType);
 
-            // Random bags dropped on the desk's belts, as the development panel's Spawn Random Baggage button does, until one harmless bag
-            // has reached the bay and one threat (threat level 3 and up) has been destroyed.
+            // Random bags dropped on the desk's belts with the development panel's Spawn Random Baggage button (F10), until one harmless
+            // bag has reached the bay and one threat (threat level 3 and up) has been destroyed.
+            PressKey(KeyCode.F10);
+            Transform spawn = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column1/SpawnBaggageGroup/SpawnRandomBaggageButton");
             var threats = new Dictionary<string, int>();
             bool Parked(string id) => (AirportController.Instance.GetAssetByReferenceID(id) as BagController)?.BagModel.isInCargoBay == true;
             bool Destroyed(string id) => AirportController.Instance.GetAssetByReferenceID(id) == null;
             for (int i = 0; i < 40 && !(threats.Any(b => b.Value < 3 && Parked(b.Key)) && threats.Any(b => b.Value >= 3 && Destroyed(b.Key))); i++)
             {
-                DevelopmentActionController.Instance.SpawnBaggage();
+                Click(spawn);
                 BagController bag = Object.FindObjectsOfType<BagController>().First(b => !threats.ContainsKey(b.BagModel.referenceID) && !b.BagModel.isInCargoBay);
                 threats[bag.BagModel.referenceID] = bag.BagModel.threatLevel;
                 PlayerLoopRunner.Run(100);
