@@ -400,7 +400,7 @@ public class ObjectPanelUI : GenericObjectPanelUI
                     switch (connectableObjectType)
                     {
                         //Cargo Bay
-                        case Enums.ConnectableObjectType.BaggageClaim:
+                        case Enums.ConnectableObjectType.CargoBay:
                             if ((collidingObjects[i] as PlaceableItem).itemType == Enums.ItemType.CargoBay)
                             {
                                 tempConnectionObject = collidingObjects[i];

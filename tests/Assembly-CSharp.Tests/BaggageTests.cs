@@ -61,6 +61,27 @@ namespace AirportCEO.Tests
             Press(1);
         }
 
+        // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
+        private static void Select(float x, float y)
+        {
+            PointAt(x, y);
+            Press(0);
+        }
+
+        // The button of the open object panel whose text starts so.
+        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
+            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
+
+        // Selects the object at (x, y), clicks CONNECT BAGGAGE BAY in its panel and then the cargo bay at (bx, by); the next click ends the tool.
+        private static void ConnectBaggageBay(float x, float y, float bx, float by)
+        {
+            Select(x, y);
+            Click(PanelButton("CONNECT BAGGAGE BAY"));
+            Select(bx, by);
+            Select(bx, by);
+            Press(1);
+        }
+
         // A terminal over cells 711..722 x 139..150 with a check-in desk at 712..715 x 147..148 whose right belt leaves at (716, 148) into a
         // generic scanner (scan point (719, 148), diverted output (719, 147)), the cargo destroyer's scan point right below that, and belts
         // on through a gap in the wall (knocked out with the bulldozer, key B) to a cargo bay on a small stand beside the terminal (its
@@ -81,11 +102,19 @@ namespace AirportCEO.Tests
             Place("Items", "ConveyorBelt", 721f, 148f, 732f, 148f);
             Place("Items", "ConveyorBelt", 733f, 148f, 733f, 147f);
             Place("Items", "CargoBay", 736f, 140f);
+            // A domestic baggage claim area in the terminal's south-west corner, a boarding desk beside it.
+            Place("Areas", "DomesticBaggageClaimArea", 712f, 144f, 716f, 141f);
+            Place("Items", "BoardingDesk", 718f, 141f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
+        // The job: with the belts and the generic scanner bought, a check-in desk feeds a belt through the scanner to a cargo bay by a stand;
+        // the desk, the stand and the baggage claim area are joined to the bay with their panels' CONNECT BAGGAGE BAY buttons and the
+        // baggage handling system is switched on in the operations panel. (The bay opens only with service roads at both its connectors,
+        // which flights' ramp agents and service trucks need; that part is not built yet.) Bags dropped on the desk's belt are scanned: harmless ones reach
+        // the bay, threats are diverted to the cargo destroyer.
         [Fact]
-        public void AGenericScannerSendsHarmlessBagsOnToTheCargoBayAndDivertsThreatsToTheCargoDestroyer()
+        public void ACheckInDeskFeedsAScannedBeltToACargoBayJoinedToAStandAndABaggageClaimArea()
         {
             BuyBaggageSystem("Generic Baggage Scanner");
             var buttons = Singleton<UpgradeButtonController>.Instance;
@@ -96,6 +125,27 @@ namespace AirportCEO.Tests
             Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
             Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(719f, 148f)).conveyorBeltNodeType);
             Assert.Equal(Enums.ConveyorBeltNodeType.CargoBayDeparture, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(733f, 146f)).conveyorBeltNodeType);
+            Assert.True(AirportController.Instance.HasConstructedConveyorBeltSystem());
+
+            Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
+            Assert.True(AirportController.Instance.AirportData.baggageHandlingSystemEnabled);
+            var stand = (StandModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand).Single();
+            var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
+            PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
+            ConnectBaggageBay(713.5f, 147.5f, bay.transform.position.x, bay.transform.position.y);
+            // The stand (selected on its top edge, clear of the bay) takes commercial flights once the boarding desk is joined to it.
+            Select(718.5f, 141f);
+            Click(PanelButton("CONNECT STAND"));
+            Select(740f, 151f);
+            Select(740f, 151f);
+            Select(740f, 151f);
+            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
+            Assert.True(stand.acceptCommercial);
+            ConnectBaggageBay(740f, 151f, bay.transform.position.x, bay.transform.position.y);
+            ConnectBaggageBay(714f, 142f, bay.transform.position.x, bay.transform.position.y);
+            Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
+            Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
+            Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
 
             // Random bags dropped on the desk's belts with the development panel's Spawn Random Baggage button (F10), until one harmless
             // bag has reached the bay and one threat (threat level 3 and up) has been destroyed.
