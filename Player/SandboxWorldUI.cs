@@ -329,8 +329,13 @@ namespace AirportCEO.Player
             Tree(Node(data, "BoardingDeskDisplay"), (flight + "|:BoardingDeskUI").Split('|'));
             Tree(Node(data, "CargoBayDisplay"), "ContainerList/List", ":CargoBayUI");
             Tree(Node(data, "VehicleDepotDisplay"), "Footer/CapacityText:Text", "ContainerList/List", ":VehicleDepotUI");
-            Bind(Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI").GetComponent<FuelDepotUI>(), "statusText", "fuelTypeText", "totalCapacityLitersText",
+            var fuelDepot = Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI").GetComponent<FuelDepotUI>();
+            Bind(fuelDepot, "statusText", "fuelTypeText", "totalCapacityLitersText",
                 "currentFuelLevelPercentageText", "fuelDeliveryStatusText", "aviationFuelSupplierBusinessName", "mainDepotTanksTransform", "attachableTanksTansform");
+            // A row per tank of the depot (its main tanks, then the attached ones) with the tank's level.
+            var tankRow = Tree(Prefab("FuelTankContainer", typeof(RectTransform)), ":FuelTankContainerUI").GetComponent<FuelTankContainerUI>();
+            Bind(tankRow, "tankNameText", "fuelLevelSlider", "totalCapacityLitersText", "currentFuelLevelPercentageText");
+            fuelDepot.mainFuelTankContainerPrefab = fuelDepot.attachableFuelTankContainerPrefab = tankRow.gameObject;
             const string aircraftTypeSliders = "InteractionDisplay/{GAArea/GASlider,COMArea/COMSlider,CARArea/CARSlider}:Slider";
             Tree(Node(data, "StandDisplay"), aircraftTypeSliders, "UpgradePanelPlaceholder", "DataDisplay/{StatusText,SizeText}:Text", "DataDisplay/DamagePercentage:Slider",
                 "DataDisplay/DamagePercentage/SliderText:Text",

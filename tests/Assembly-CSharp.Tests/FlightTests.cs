@@ -122,9 +122,9 @@ namespace AirportCEO.Tests
             Assert.True(stand.acceptCommercial);
         }
 
-        // Signs the first airline the contract panel offers that flies the aircraft asked for (reached through the status bar's e-mail button
+        // Signs the first business the contract panel offers that is of the kind asked for (reached through the status bar's e-mail button
         // and the economy tab).
-        private static AirlineModel SignAirline(Enums.ThreeStepScale aircraft)
+        private static T Sign<T>(Func<T, bool> wanted) where T : BusinessModel
         {
             Click(StatusBar.Find("PanelButtons/EmailButton"));
             Transform management = ManagementPanelController.Instance.transform;
@@ -135,16 +135,18 @@ namespace AirportCEO.Tests
             RunUntil(() =>
             {
                 Click(management.Find("EconomyPanel/ContractPanel/HeaderButtons/DisplayOfferedContractsButton"));
-                offer = list.Cast<Transform>().FirstOrDefault(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is AirlineModel airline
-                    && airline.flightList.Any(f => f.weightClass == aircraft));
+                offer = list.Cast<Transform>().FirstOrDefault(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness is T business && wanted(business));
                 return offer != null;
             }, 3000);
-            var airline = (AirlineModel)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
+            var signed = (T)offer.GetComponent<ContractGridContainerUI>().CurrentBusiness;
             Click(offer);
             Click(Singleton<SelectedContractUI>.Instance.transform.Find("SignArea/AcceptButton"));
-            RunUntil(() => airline.contract.isAccepted, 200);
-            return airline;
+            RunUntil(() => signed.contract.isAccepted, 200);
+            return signed;
         }
+
+        // Signs the first airline offered that flies the aircraft asked for.
+        private static AirlineModel SignAirline(Enums.ThreeStepScale aircraft) => Sign<AirlineModel>(airline => airline.flightList.Any(f => f.weightClass == aircraft));
 
         // Opens the flight planner with its key (F) and the signed airline's flights in its allocation list.
         private static List<FlightSlotContainerUI> OpenPlanner()
@@ -342,6 +344,56 @@ namespace AirportCEO.Tests
             Assert.Equal("This stand is not suitable for the flight's weight class!", Allocate(slot, arrival));
             Assert.False(slot.flight.isAllocated);
             Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
+            Assert.Empty(exceptions);
+        }
+        // Issue 12: the Avgas fuel service bought in procurement (a procurement director places the order) brings the fuel depot's build button;
+        // behind a road checkpoint a service road leads past a vehicle depot and the fuel depot to the stand; a fuel supplier signed in the
+        // contract panel fills the depot. (A fuel truck refuelling an aircraft at the stand is not reached yet.)
+        [Fact]
+        public void TheFuelServiceBoughtInProcurementBringsTheFuelDepotWhichASignedFuelSupplierFills()
+        {
+            BuildAirfield();
+            HireExecutives(Enums.EmployeeType.ProcurementDirector);
+            Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
+            Click(management.Find("MainTopPanel/EconomyButton"));
+            Click(economy.Find("HeaderButtons/ProcurementButton"));
+            Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
+            Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
+            RunUntil(() => Product("Avgas 100 LL Fuel Service") != null, 300);
+            Click(Product("Avgas 100 LL Fuel Service").Find("OrderButton"));
+            // The service is delivered after 6 hours: the development panel (F10) sets the night, the game runs past midnight, then the morning.
+            PressKey(KeyCode.F10);
+            Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
+            Click(dayStates.Find("NightButton"));
+            Click(StatusBar.Find("TimeControl/TripleTimeButton"));
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates.Find("MorningButton"));
+            var buttons = Singleton<UpgradeButtonController>.Instance;
+            RunUntil(() => buttons.fuelButtonTransform.gameObject.activeSelf, 300);
+
+            // A checkpoint at the end of the road, a service road from it north to below the stand, the depots beside it.
+            Build("Infrastructure", "RoadCheckPoint", 752.5f, 120.5f);
+            Build("Infrastructure", "ServiceRoad", 752.5f, 124.5f, 752.5f, 368.5f);
+            Build("Infrastructure", "ServiceRoad", 756.5f, 368.5f, 760.5f, 368.5f);
+            Build("Structures", "BasicVehicleDepot", 762f, 200f);
+            Build("Structures", "BasicFuelDepot", 762f, 240f);
+            var fuelDepot = Single<FuelDepotController>(Enums.StructureType.BasicFuelDepot);
+            Assert.True(AirportController.Instance.HasRoadCheckpoint() && AirportController.Instance.HasVehicleDepot() && fuelDepot.isBuilt);
+            Assert.Equal(Enums.FuelType.Avgas100LL, fuelDepot.housedFuelType);
+            Select(762f, 240f);
+            // A depot is open once built: its panel offers to close it.
+            Assert.NotNull(PanelButton("CLOSE"));
+            Assert.True(fuelDepot.isActivated);
+            Sign<AviationFuelSupplierModel>(supplier => true);
+            // The supplier's truck comes up the road, through the checkpoint and along the service road, parks at the depot and fills its tank.
+            FuelTruckController supplyTruck = null;
+            RunUntil(() => (supplyTruck = TrafficController.Instance.GetVehicleList().Values.OfType<FuelTruckController>()
+                .FirstOrDefault(v => v.ServiceVehicleModel.vehicleType == Enums.VehicleType.AviationFuelSupplyTruck)) != null, 300);
+            Assert.True(fuelDepot.fuelDeliveryInProgress);
+            RunUntil(() => fuelDepot.GetTotalFuelDepotLoad() > 0f, 1500);
+            Assert.True(supplyTruck.ServiceVehicleModel.isAtAirport);
+            RunUntil(() => !fuelDepot.isLoadingFuel, 1500);
+            Assert.True(fuelDepot.GetTotalFuelDepotLoad() > 0f);
             Assert.Empty(exceptions);
         }
     }
