@@ -27,6 +27,9 @@ namespace AirportCEO.Player
             BuildControllers();
             BuildObjectPool();
             BuildWeather();
+            // Every placeable that offers variations (floor colours, foundations, fuel types) shows them on its build button.
+            foreach (PlaceableObject placeable in prefabs.GetComponentsInChildren<PlaceableObject>(true))
+                placeable.hasVariations |= placeable is IVariation;
             foreach (GameObject root in Roots().Except(kept).Append(prefabs.gameObject).ToArray())
                 Deserialize(root);
         }
@@ -34,8 +37,8 @@ namespace AirportCEO.Player
         private static GameObject[] Roots() => UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.root.gameObject).Distinct().ToArray();
 
         // Gives every art field of target that is still unset (sprites, textures, materials, audio clips, colour arrays) blank placeholders,
-        // chosen by the field's type: an array gets count of them, enough for the highest index the game reads (weather icon 0x4F).
-        private static void FillArt(Component target, int count = 80)
+        // chosen by the field's type: an array gets count of them, as many as the variation buttons a build button offers (floor sprites).
+        private static void FillArt(Component target, int count = 20)
         {
             foreach (var field in target.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
             {
@@ -65,6 +68,8 @@ namespace AirportCEO.Player
             Add<DataPlaceholderColors>("DataPlaceholderColors", data);
             Add<DataPlaceholderUI>("DataPlaceholderUI", data).announcer = Prefab("Announcer", typeof(Announcer));
             Add<DataPlaceholderStructures>("DataPlaceholderStructures", data);
+            // The weather icons are read by weather state, up to 0x4F.
+            data.GetComponentInChildren<DataPlaceholder>().weatherIconSprites = BlankSprites(0x50);
             foreach (MonoBehaviour placeholder in data.GetComponentsInChildren<MonoBehaviour>())
                 FillArt(placeholder);
         }

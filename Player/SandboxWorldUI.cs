@@ -382,6 +382,11 @@ namespace AirportCEO.Player
             var description = Tree(Node(canvas, "ObjectDescriptionPanel"), ":ObjectDescriptionPanelUI").GetComponent<ObjectDescriptionPanelUI>();
             description.rectTrans = description.GetComponent<RectTransform>();
             Bind(description, "objectNameText", "objectDescriptionText", "contractorCostText", "operatingCostText", "helperText");
+            // The variation buttons (floor colours, fuel types) a hovered build button offers.
+            description.variationsHandler = Tree(Node(description.transform, "Variations"), "Grid", ":VariationsHandler").GetComponent<VariationsHandler>();
+            description.variationsHandler.gridTransform = description.transform.Find("Variations/Grid");
+            description.variationsHandler.objectVariationContainer = Tree(Prefab("VariationButton", typeof(RectTransform)), "Text:Text",
+                ":Button,BuildButtonTextManager,VariationsButtonAssigner").gameObject;
             Tree(Node(canvas, "StructureUpgradePanel"), "Upgrades/ContainerList/List", ":StructureUpgradeUI").GetComponent<StructureUpgradeUI>().upgradeContainer =
                 Tree(Prefab("StructureUpgradeContainer", typeof(RectTransform)), "{UpgradeText,PriceText}:Text", ":StructureUpgradeContainerUI").gameObject;
             Tree(Node(canvas, "SelectedContract"), "HeaderText:Text", "BusinessLogo:Image", "TextArea/{TextAreaText,CancelationText,DateSignedText}:Text", "SignArea/{CEOSignature,BusinessSignature}",

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Nodes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -147,6 +148,42 @@ namespace AirportCEO.Tests
             // Upgrades not bought yet: their build buttons stay hidden.
             Assert.False(placeable.Find("ItemsViewport/ConveyorBeltButton").gameObject.activeSelf);
             Assert.All(UpgradeButtonController.Instance.shopButtonTransforms, button => Assert.False(button.gameObject.activeSelf));
+            Assert.Empty(exceptions);
+        }
+
+        // Hovering a build button describes its object; a floor's variation buttons place the chosen floor.
+        [Fact]
+        public void AHoveredBuildButtonDescribesItsObjectAndOffersItsVariations()
+        {
+            Transform description = GameObject.Find("Canvas").transform.Find("ObjectDescriptionPanel");
+            foreach (BuildButtonAssigner button in PlaceablePanelUI.Instance.availableButtons)
+            {
+                button.OnPointerEnter(new PointerEventData(EventSystem.current));
+                Assert.NotEqual("N/A", description.Find("objectNameText").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            Transform desk = PlaceablePanelUI.Instance.availableButtons.First(button => button.itemType == Enums.ItemType.CheckInDesk).transform;
+            desk.GetComponent<BuildButtonAssigner>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Assert.True(description.gameObject.activeSelf);
+            Assert.Equal("CONSTRUCTION COST: $500", description.Find("contractorCostText").GetComponent<UnityEngine.UI.Text>().text);
+
+            PlaceTerminal();
+            Transform floor = GameObject.Find("Canvas").transform.Find("PlaceablePanel/StructuresViewport/FloorButton");
+            floor.GetComponent<BuildButtonAssigner>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Transform[] variations = description.Find("Variations/Grid").Cast<Transform>().Where(button => button.gameObject.activeSelf).ToArray();
+            Assert.Equal(DataPlaceholder.Instance.floorsSprite.Length, variations.Length);
+            Click(variations[3]);
+            PlayerLoopRunner.Run(2);
+            PointAt(714f, 144f);
+            Press(0);
+            PointAt(715f, 144f);
+            Press(0);
+            Press(1);
+            // A floor is the foundation's tile sprite.
+            Sprite Tile(float x) => GridController.Instance.GetStructureByTypeFromPosition<PlaceableTerminal>(new Vector3(x, 144f), Enums.StructureType.TerminalFoundation)
+                .transform.Find("Sprite/Floors").Cast<Transform>().Single(tile => tile.position == new Vector3(x, 144f)).GetComponent<SpriteRenderer>().sprite;
+            Assert.Same(DataPlaceholder.Instance.floorsSprite[3], Tile(714f));
+            Assert.Same(DataPlaceholder.Instance.floorsSprite[3], Tile(715f));
+            Assert.NotSame(DataPlaceholder.Instance.floorsSprite[3], Tile(716f));
             Assert.Empty(exceptions);
         }
 
