@@ -58,7 +58,7 @@ namespace AirportCEO.Tests
         }
 
         [Fact]
-        public void TheTwoWeeksAheadBringRainOrSnowWhichFalls()
+        public void TheTwoWeeksAheadBringRainOrSnowWhichFallsAndAWeatherStationForecastsThem()
         {
             // The fourteen days of weather the game plans at the start hold spells of rain, snow, hail or sleet.
             Assert.Equal(14, WeatherController.Instance.climateData.weatherDays.Count);
@@ -79,6 +79,23 @@ namespace AirportCEO.Tests
             Transform panel = Canvas.Find("TopPanel/WeatherPanel");
             Assert.True(panel.Find("ConnectionStatus").gameObject.activeSelf);
             Assert.False(panel.Find("ForecastList").gameObject.activeSelf);
+
+            // A weather station built from the build menu connects the panel: the days ahead are listed.
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+            ClickBuildButton("Structures", "BasicWeatherStation");
+            PointAt(700f, 160f);
+            Press(0);
+            Press(1);
+            RunUntil(() => AirportController.Instance.hasWeatherStation, 300);
+            Click(StatusBar.Find("PanelButtons/WeatherButton"));
+            PlayerLoopRunner.Run(30);
+            Click(StatusBar.Find("PanelButtons/WeatherButton"));
+            PlayerLoopRunner.Run(5);
+            Assert.False(panel.Find("ConnectionStatus").gameObject.activeSelf);
+            Transform[] days = panel.Find("ForecastList").Cast<Transform>().Where(day => day.gameObject.activeSelf).ToArray();
+            Assert.Equal(13, days.Length);
+            Assert.Equal(TimeController.Instance.GetCurrentContinuousTime().AddDays(1).DayOfWeek.ToString(), days[0].Find("DayText").GetComponent<Text>().text);
+            Assert.All(days, day => Assert.NotEmpty(day.Find("TemperatureText").GetComponent<Text>().text));
             Assert.Empty(exceptions);
         }
 
