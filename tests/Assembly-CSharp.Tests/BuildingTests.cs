@@ -88,9 +88,10 @@ namespace AirportCEO.Tests
         [Fact]
         public void WhileConstructionIsSimulatedPlacedObjectsWaitInTheQueueUntilTheSimulationIsSwitchedOff()
         {
-            var simulateConstruction = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column4/ConstructionGroup/SimulateConstructionToggle")
-                .GetComponent<UnityEngine.UI.Toggle>();
-            simulateConstruction.isOn = true;
+            // The development panel (F10) switches the simulation on and off.
+            Transform simulateConstruction = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column4/ConstructionGroup/SimulateConstructionToggle");
+            PressKey(KeyCode.F10);
+            Click(simulateConstruction);
             PlaceTerminal();
             CheckInDeskController desk = PlaceCheckInDesk(716f, 145f);
             PlayerLoopRunner.Run(100);
@@ -100,7 +101,8 @@ namespace AirportCEO.Tests
             Assert.True(desk.constructionInProgress);
             Assert.Equal(9 + 44 + 1, ConstructionController.Instance.GetOrderQueueCount());
 
-            simulateConstruction.isOn = false;
+            if (!simulateConstruction.gameObject.activeInHierarchy) PressKey(KeyCode.F10);
+            Click(simulateConstruction);
             RunUntil(() => desk.isBuilt, 200);
 
             Assert.True(desk.isBuilt && desk.isActivated);

@@ -57,7 +57,7 @@ namespace AirportCEO.Tests
         }
 
         protected static void Click(Transform button) =>
-            button.GetComponent<Button>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+            ((IPointerClickHandler)button.GetComponent<Button>() ?? button.GetComponent<Toggle>()).OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
 
         // Opens the build tab (Structures, Infrastructure, Items, Areas) of the bottom panel and clicks the build button named there.
         protected static void ClickBuildButton(string tab, string name)
