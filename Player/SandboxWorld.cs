@@ -274,7 +274,9 @@ namespace AirportCEO.Player
             controller.bag = Tree(Prefab("Bag"), "Sprite:SpriteRenderer", "DirectionTransform", ":BagController").gameObject;
             controller.tool = Tree(Prefab("Tool"), "Sprite:SpriteRenderer", "DirectionTransform", ":ToolController").gameObject;
             controller.goods = Tree(Prefab("Goods"), "Sprite:SpriteRenderer", "DirectionTransform", ":GoodsController").gameObject;
-            controller.genericSpriteObject = Prefab("GenericSpriteObject", typeof(SpriteRenderer));
+            // Filth tiles and other plain sprites, handed back to their pool once cleaned away.
+            controller.genericSpriteObject = Prefab("GenericSpriteObject", typeof(SpriteRenderer), typeof(PoolableObjectHandler));
+            controller.genericSpriteObject.GetComponent<PoolableObjectHandler>().objectPoolType = Enums.ObjectPoolType.GenericSpriteObject;
         }
 
         // A road vehicle prefab: the controller with the lights, audio, exhaust, doors, boundary and trailer hitch that VehicleController.Initialize finds;

@@ -383,6 +383,8 @@ namespace AirportCEO.Player
             item.itemPlacementArea = Enums.ItemPlacementArea.Inside;
             item.objectCost = cost;
             item.isClickable = false;
+            // Each use wears it a little dirtier; a janitor is called once it is half dirty.
+            item.cleanlinessReductionRate = 0.1f;
             BuildButton("Items", item.gameObject, searchTags);
             return item;
         }

@@ -25,7 +25,7 @@ namespace AirportCEO.Tests
 
         // Places the object of a build button with a click at (x, y), or dragged from there to (toX, toY); a right click on open ground
         // ends placing unless told not to (one on a taxiway node or a desk would open its options instead).
-        private static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null, bool end = true)
+        internal static void Build(string tab, string name, float x, float y, float? toX = null, float? toY = null, bool end = true)
         {
             ClickBuildButton(tab, name);
             PointAt(x, y);
@@ -38,7 +38,7 @@ namespace AirportCEO.Tests
             if (end) EndPlacing();
         }
 
-        private static void EndPlacing()
+        internal static void EndPlacing()
         {
             PointAt(760f, 460f);
             Press(1);
@@ -46,21 +46,21 @@ namespace AirportCEO.Tests
         }
 
         // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
-        private static void Select(float x, float y)
+        internal static void Select(float x, float y)
         {
             PointAt(x, y);
             Press(0);
         }
 
         // The button of the open object panel whose text starts so.
-        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
+        internal static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
             .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
 
-        private static T Single<T>(Enums.StructureType type) where T : PlaceableStructure =>
+        internal static T Single<T>(Enums.StructureType type) where T : PlaceableStructure =>
             (T)BuildingController.Instance.GetListOfSpecificStructureType(type).Single();
 
         // A small runway along y = 420 opened in its panel, an ATC tower, the airport opened in its operations panel.
-        private static RunwayModel BuildRunwayAndTower()
+        internal static RunwayModel BuildRunwayAndTower()
         {
             Build("Infrastructure", "SmallRunway", 752f, 420f);
             Select(752f, 420f);
@@ -72,7 +72,7 @@ namespace AirportCEO.Tests
 
         // A taxiway from the runway down to the stand's connector at (x, connectorY): foundation dragged over the tiles between, a line of
         // nodes on it; the stand is then opened in its panel.
-        private static void LayTaxiway(StandModel stand, float x, float connectorY, bool holdingPoint)
+        internal static void LayTaxiway(StandModel stand, float x, float connectorY, bool holdingPoint)
         {
             Build("Infrastructure", "Taxiway", x, 412f, x, connectorY);
             Build("Infrastructure", "TaxiwayNode", x, 416f, x, connectorY, end: false);
@@ -102,8 +102,7 @@ namespace AirportCEO.Tests
         }
 
         // A terminal built up to the stand's left edge (foundations from x = 723 to wall, walled on its rim, y 375..394): an open zone in the
-        // south (y 376..383) with a check-in desk, a secure zone in the north (384..393) behind a security station, and in it a boarding desk
-        // joined to the stand with the desk panel's connect tool; the stand then takes commercial flights.
+        // south (y 376..383) with a check-in desk, a secure zone in the north (384..393) behind a security station, and in it the gate.
         private static void BuildTerminal(StandModel stand, float wall)
         {
             Build("Structures", "TerminalFoundation", 724f, 392f, wall - 2f, 376f);
@@ -111,8 +110,14 @@ namespace AirportCEO.Tests
             Build("Areas", "SecureZone", 724f, 393f, wall - 1f, 384f);
             Build("Items", "SmallSecurityStation", 728f, 382.5f);
             Build("Items", "CheckInDesk", 731f, 378f);
-            Build("Items", "BoardingDesk", wall - 3f, 387f);
-            Select(wall - 2.5f, 387f);
+            BuildGate(stand, wall - 3f, 387f);
+        }
+
+        // A boarding desk at (x, y) in a secure zone, joined to the stand with the desk panel's connect tool; the stand then takes commercial flights.
+        internal static void BuildGate(StandModel stand, float x, float y)
+        {
+            Build("Items", "BoardingDesk", x, y);
+            Select(x + 0.5f, y);
             Click(PanelButton("CONNECT STAND"));
             Select(stand.transform.position.x, stand.transform.position.y);
             // The first click after joining only ends the connect tool; the next opens the stand's panel.
@@ -124,7 +129,7 @@ namespace AirportCEO.Tests
 
         // Signs the first airline the contract panel offers that flies the aircraft asked for (reached through the status bar's e-mail button
         // and the economy tab).
-        private static AirlineModel SignAirline(Enums.ThreeStepScale aircraft)
+        internal static AirlineModel SignAirline(Enums.ThreeStepScale aircraft)
         {
             Click(StatusBar.Find("PanelButtons/EmailButton"));
             Transform management = ManagementPanelController.Instance.transform;
@@ -147,7 +152,7 @@ namespace AirportCEO.Tests
         }
 
         // Opens the flight planner (key F) and the signed airline's flights in its allocation list.
-        private static List<FlightSlotContainerUI> OpenPlanner()
+        internal static List<FlightSlotContainerUI> OpenPlanner()
         {
             Input.PressKey(KeyCode.F);
             RunUntil(() => FlightPlannerPanelUI.Instance.isDisplayed, 100);
@@ -159,7 +164,7 @@ namespace AirportCEO.Tests
 
         // Drags a flight from the allocation list onto the stand's row of the schedule (a unit a minute) so that it arrives at the given minute
         // of the day; confirms it with its button when the planner takes it there. Returns the message the planner shows while it is dragged, if any.
-        private static string Allocate(FlightSlotContainerUI slot, int arrivalMinute)
+        internal static string Allocate(FlightSlotContainerUI slot, int arrivalMinute)
         {
             var drag = slot.GetComponent<FlightSlotContainerInteractionHandler>();
             var pointer = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };

@@ -133,16 +133,23 @@ namespace AirportCEO.Tests
 
         private static IEnumerable<EmployeeController> Listed(Transform list) => list.Cast<Transform>().Select(row => row.GetComponent<EmployeeContainerUI>().employee);
 
-        [Fact]
-        public void StaffHiredInTheStaffPanelArriveByBusOrCarAndTakeTheirTasks()
+        // A clerk, a security officer and a janitor hired from the applicants' list once each kind has applied.
+        private static List<EmployeeController> HireStaff()
         {
-            BuildTerminal();
-            Click(StatusBar, "TimeControl/TripleTimeButton");
             var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor };
             RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied)), 3000);
             var hired = types.Select(type => SetEmployment(StaffList("ApplicantsButton").Cast<Transform>()
                 .First(row => row.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == type))).ToList();
             Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
+            return hired;
+        }
+
+        [Fact]
+        public void StaffHiredInTheStaffPanelArriveByBusOrCarAndTakeTheirTasks()
+        {
+            BuildTerminal();
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            var hired = HireStaff();
 
             // They come by car or bus to the drop-off or stop and get off there; the officer claims the station's job task.
             var arrived = new Dictionary<EmployeeController, Vector3>();
@@ -209,6 +216,62 @@ namespace AirportCEO.Tests
             RunUntil(() => orders.All(order => order.hasBeenDelivered), 1000);
             RunUntil(() => terminal.All(piece => piece.isBuilt), 1500);
             RunUntil(() => ConstructionController.Instance.GetOrderQueueCount() == 0, 100);
+            Assert.Empty(exceptions);
+        }
+
+
+        private static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
+            .Where(p => p.PassengerModel.flightReferenceID == flight.referenceID && p.PassengerModel.travelDirection == direction).ToList();
+
+        private static JobTaskModelEmployee Task(EmployeeController employee) =>
+            JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(employee.EmployeeModel.currentJobTaskReferenceID);
+
+        [Fact]
+        public void PassengersOfTwoScheduledFlightsArriveCheckInPassSecurityAndBoardAndTheArrivingOnesLeave()
+        {
+            // The terminal, and the airside as the flight tests build it: a stand east of the terminal's secure half, its boarding desk
+            // inside joined to it; staff hired; an airline signed and two of its flights allocated in the planner, one after the other.
+            BuildTerminal();
+            FlightTests.BuildRunwayAndTower();
+            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
+            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
+            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
+            FlightTests.BuildGate(stand, 739f, 195f);
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            List<EmployeeController> staff = HireStaff();
+            UIController.Instance.ShowHideManagementPanel(false);
+            FlightTests.SignAirline(Enums.ThreeStepScale.Small);
+            List<FlightSlotContainerUI> slots = FlightTests.OpenPlanner();
+            int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
+            CommercialFlightModel flight = slots[0].flight, next = slots[1].flight;
+            FlightTests.Allocate(slots[0], first);
+            FlightTests.Allocate(slots[1], first + (int)flight.turnaroundTime.TotalMinutes + 30);
+            Assert.True(flight.isAllocated && next.isAllocated);
+            PressKey(KeyCode.F);
+            // The janitor is watched all along for a cleaning task (toilets, sinks and seats get dirty with use, floors with walking).
+            JobTaskModelEmployee cleaning = null;
+            bool Watch(bool done)
+            {
+                if (Task(staff[2]) is { } task && (task.employeeJobTaskType == Enums.EmployeeJobTaskType.ObjectCleaning || task.employeeJobTaskType == Enums.EmployeeJobTaskType.FloorCleaning)) cleaning = task;
+                return done;
+            }
+
+            // The first flight's departing passengers come by bus or car, check in at the desk the clerk staffs, and pass the officer's station.
+            RunUntil(() => Watch(Passengers(flight, Enums.TravelDirection.Departure).Any(p => p.PassengerModel.isCheckedIn)), 3000);
+            Assert.Equal(Enums.EmployeeJobTaskType.CheckInDesk, Task(staff[0]).employeeJobTaskType);
+            Assert.True(BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single().isOperated);
+            RunUntil(() => Watch(Passengers(flight, Enums.TravelDirection.Departure).Count(p => p.PassengerModel.currentGenericZoneType == Enums.GenericZoneType.SecureZone) == flight.totalNbrOfDepartingPassengers), 3000);
+            Assert.All(Passengers(flight, Enums.TravelDirection.Departure), p => Assert.True(p.PassengerModel.isCheckedIn));
+
+            // Its aircraft lands; the arriving passengers leave the secure zone through the exit and go home by bus or car.
+            RunUntil(() => Watch(flight.deboardingCompleted), 3000);
+            RunUntil(() => Watch(Passengers(flight, Enums.TravelDirection.Arrival).Count == 0), 2000);
+
+            // The next flight's passengers check in and pass security while the first boards.
+            RunUntil(() => Watch(Passengers(next, Enums.TravelDirection.Departure).Count == next.totalNbrOfDepartingPassengers
+                && Passengers(next, Enums.TravelDirection.Departure).All(p => p.PassengerModel.isCheckedIn && p.PassengerModel.currentGenericZoneType == Enums.GenericZoneType.SecureZone)), 2000);
+            RunUntil(() => Watch(flight.nbrOfBoardedPassengers > 0), 1000);
+            Assert.NotNull(cleaning);
             Assert.Empty(exceptions);
         }
     }
