@@ -38,7 +38,8 @@ namespace AirportCEO.Player
             building.conveyorBelt = belt.gameObject;
             placeablePanel.GetComponent<UpgradeButtonController>().conveyorBeltSystemButtonTransform = BuildButton("Items", belt.gameObject, "conveyor", "belt").transform;
 
-            // A 1x2 boarding desk facing a stand to its right: the employee point behind it, the passenger point and the queue in front.
+            // A 1x2 boarding desk facing a stand to its right: the employee point behind it, the passenger point in front; passengers crowd
+            // to it in a dynamic queue, as the passenger code queues for a boarding desk.
             var gate = Item<BoardingDeskController>("BoardingDesk", Enums.ItemType.BoardingDesk, new Vector2(1f, 2f), new Vector2(0.5f, 0f),
                 "{BoardingCall,BoardingBeep}:AudioSource", "Sprite/BoardingLight:SpriteRenderer", "InteractionPoints/{EmployeePoint,PassengerPoint}",
                 "Queue/QueueAreaTransform", "Queue/QueueAnchorPoint", "Queue:QueueController");
@@ -48,7 +49,7 @@ namespace AirportCEO.Player
             gatePoints.Find("EmployeePoint").localPosition = new Vector3(-1.5f, 0f);
             gatePoints.Find("PassengerPoint").localPosition = new Vector3(1.5f, 0f);
             var gateQueue = gate.GetComponentInChildren<QueueController>(true);
-            gateQueue.queueType = Enums.QueueType.Static;
+            gateQueue.queueType = Enums.QueueType.Dynamic;
             gateQueue.queueAnchorPoint = gateQueue.transform.Find("QueueAnchorPoint");
             gateQueue.queueAnchorPoint.localPosition = new Vector3(-2.5f, 0f);
             gate.itemPlacementArea = Enums.ItemPlacementArea.Inside;

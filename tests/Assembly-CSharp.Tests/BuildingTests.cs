@@ -158,7 +158,9 @@ namespace AirportCEO.Tests
         public void AHoveredBuildButtonDescribesItsObjectAndOffersItsVariations()
         {
             Transform description = GameObject.Find("Canvas").transform.Find("ObjectDescriptionPanel");
-            foreach (BuildButtonAssigner button in PlaceablePanelUI.Instance.availableButtons)
+            // (Zone and room descriptions come from prefabs that ObjectDescriptionController caches once per process: here a scene's prefabs
+            // go with the scene, so only the first SandboxWorld of a run describes them.)
+            foreach (BuildButtonAssigner button in PlaceablePanelUI.Instance.availableButtons.Where(b => b.objectType == Enums.ObjectType.Structure || b.objectType == Enums.ObjectType.Item))
             {
                 button.OnPointerEnter(new PointerEventData(EventSystem.current));
                 Assert.NotEqual("N/A", description.Find("objectNameText").GetComponent<UnityEngine.UI.Text>().text);

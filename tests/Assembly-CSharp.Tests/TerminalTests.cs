@@ -270,7 +270,7 @@ namespace AirportCEO.Tests
             // The next flight's passengers check in and pass security while the first boards.
             RunUntil(() => Watch(Passengers(next, Enums.TravelDirection.Departure).Count == next.totalNbrOfDepartingPassengers
                 && Passengers(next, Enums.TravelDirection.Departure).All(p => p.PassengerModel.isCheckedIn && p.PassengerModel.currentGenericZoneType == Enums.GenericZoneType.SecureZone)), 2000);
-            RunUntil(() => Watch(flight.nbrOfBoardedPassengers > 0), 1000);
+            RunUntil(() => Watch(flight.nbrOfBoardedPassengers == flight.totalNbrOfDepartingPassengers), 1500);
             Assert.NotNull(cleaning);
             Assert.Empty(exceptions);
         }
