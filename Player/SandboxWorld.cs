@@ -209,19 +209,26 @@ namespace AirportCEO.Player
             return aircraft.gameObject;
         }
 
-        // A placeable structure prefab: its sprite, the overlay OverlayHandler reads and a boundary around gridSize tiles centred on it; it costs 1,000.
-        private static T Structure<T>(string name, Enums.StructureType type, Vector2 gridSize, params string[] specs) where T : PlaceableStructure
+        // A placeable prefab: its sprite, the overlay OverlayHandler reads and a boundary around gridSize tiles centred on it, at the given cost.
+        private static T Placeable<T>(string name, Vector2 gridSize, float cost, IEnumerable<string> specs) where T : PlaceableObject
         {
-            var structure = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
+            var placeable = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
                 "Overlay/OverlayEffect:ParticleSystem", "Overlay:OverlayHandler", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler" }.Concat(specs)
                 .Append(":" + typeof(T).Name).ToArray()).GetComponent<T>();
+            placeable.objectName = name;
+            placeable.objectGridSize = gridSize;
+            placeable.hasOverlaySprite = true;
+            placeable.objectCost = cost;
+            placeable.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
+            placeable.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
+            return placeable;
+        }
+
+        // A placeable structure prefab; it costs 1,000.
+        private static T Structure<T>(string name, Enums.StructureType type, Vector2 gridSize, params string[] specs) where T : PlaceableStructure
+        {
+            var structure = Placeable<T>(name, gridSize, 1000f, specs);
             structure.structureType = type;
-            structure.objectName = name;
-            structure.objectGridSize = gridSize;
-            structure.hasOverlaySprite = true;
-            structure.objectCost = 1000f;
-            structure.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
-            structure.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
             return structure;
         }
 

@@ -57,18 +57,9 @@ namespace AirportCEO.Player
             building.boardingDesk = gate.gameObject;
             BuildButton("Items", gate.gameObject, "boarding", "desk", "gate");
 
-            // A one-tile generic zone (open or secure), dragged over a square of tiles; its overlay shows where it goes.
-            var zone = Tree(Prefab("GenericZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
-                "Overlay/OverlayEffect:ParticleSystem", "Overlay:OverlayHandler", "Boundary/{Border,PersonGrid}/{Start,End}", "Boundary:BoundaryHandler", ":GenericZone").GetComponent<GenericZone>();
-            foreach (string corner in new[] { "Border", "PersonGrid" })
-            {
-                zone.transform.Find("Boundary/" + corner + "/Start").localPosition = new Vector3(-0.5f, -0.5f);
-                zone.transform.Find("Boundary/" + corner + "/End").localPosition = new Vector3(0.5f, 0.5f);
-            }
-            zone.hasOverlaySprite = zone.affectsPassengerGrid = true;
-            zone.objectGridSize = new Vector2(1f, 1f);
-            zone.objectCost = 100f;
-            Placement(zone, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
+            // A generic zone (open or secure); its person grid takes the zone's tag.
+            var zone = Area<GenericZone>("GenericZone");
+            PersonGrid(zone, "PersonGrid", new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f), true);
             building.genericZone = zone.gameObject;
             foreach (var (type, tag) in new[] { (Enums.GenericZoneType.OpenZone, "open"), (Enums.GenericZoneType.SecureZone, "secure") })
             {

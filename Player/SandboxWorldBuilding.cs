@@ -67,23 +67,22 @@ namespace AirportCEO.Player
             BuildButton("Items", desk.gameObject, "check-in", "desk");
         }
 
-        // An item prefab: its sprite, overlay and a boundary of gridSize tiles, placed one at a time on whole tiles shifted by snapOffset;
-        // it costs 100 and the player selects it to open its panel.
+        // An item prefab placed one at a time on whole tiles shifted by snapOffset; it costs 100 and the player selects it to open its panel.
         private static T Item<T>(string name, Enums.ItemType type, Vector2 gridSize, Vector2 snapOffset, params string[] specs) where T : PlaceableItem
         {
-            var item = Tree(Prefab(name), new[] { "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay",
-                "Overlay/OverlayEffect:ParticleSystem", "Overlay:OverlayHandler", "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler" }.Concat(specs)
-                .Append(":" + typeof(T).Name).ToArray()).GetComponent<T>();
+            var item = Placeable<T>(name, gridSize, 100f, specs);
             item.itemType = type;
-            item.objectName = name;
-            item.objectGridSize = gridSize;
-            item.hasOverlaySprite = true;
-            item.objectCost = 100f;
             item.isClickable = true;
-            item.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-gridSize.x / 2f, -gridSize.y / 2f);
-            item.transform.Find("Boundary/Border/End").localPosition = new Vector3(gridSize.x / 2f, gridSize.y / 2f);
             Placement(item, Enums.PlacementType.NonDragable, 1f, snapOffset);
             return item;
+        }
+
+        // A one-tile area (zone or room) dragged over a square of tiles: placing it scales it to the dragged tiles. It costs 100.
+        private static T Area<T>(string name, params string[] specs) where T : PlaceableObject
+        {
+            var area = Placeable<T>(name, new Vector2(1f, 1f), 100f, specs);
+            Placement(area, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
+            return area;
         }
 
         private static void Placement(PlaceableObject placeable, Enums.PlacementType type, float snapSize, Vector2 snapOffset)

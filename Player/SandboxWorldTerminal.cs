@@ -88,24 +88,16 @@ namespace AirportCEO.Player
 
         private static void BuildRoomsAndZones(BuildingController building)
         {
-            // A room is dragged over the terminal; placing it scales it to the dragged tiles, so its border spans one tile.
-            var room = Tree(Prefab("Room"), "Sprite:SpriteRenderer", "OverlayLight:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay", "Overlay:OverlayHandler",
-                "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler", "Audio:AudioSource", "Canvas:RectTransform,Canvas", "Canvas/{Sign}:Image", "Canvas/RoomText:Text",
-                ":PlaceableRoom").GetComponent<PlaceableRoom>();
-            room.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-0.5f, -0.5f);
-            room.transform.Find("Boundary/Border/End").localPosition = new Vector3(0.5f, 0.5f);
+            // A room is dragged over the terminal like a zone.
+            var room = Area<PlaceableRoom>("Room", "OverlayLight:SpriteRenderer", "Audio:AudioSource", "Canvas:RectTransform,Canvas", "Canvas/{Sign}:Image", "Canvas/RoomText:Text");
             room.audioSource = room.transform.Find("Audio").GetComponent<AudioSource>();
             room.roomSpriteRenderer = room.transform.Find("Sprite").GetComponent<SpriteRenderer>();
             room.overlayLightImage = room.transform.Find("OverlayLight").GetComponent<SpriteRenderer>();
             room.signImage = room.transform.Find("Canvas/Sign").GetComponent<Image>();
             room.roomText = room.transform.Find("Canvas/RoomText").GetComponent<Text>();
             room.rectTransform = (RectTransform)room.transform.Find("Canvas");
-            room.objectName = "Room";
             room.objectType = Enums.ObjectType.Room;
-            room.objectGridSize = new Vector2(1f, 1f);
-            room.hasOverlaySprite = room.isClickable = true;
-            room.objectCost = 100f;
-            Placement(room, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
+            room.isClickable = true;
             building.room = room.gameObject;
             var upgrades = placeablePanel.GetComponent<UpgradeButtonController>();
             var roomButtons = new[] { (Enums.RoomType.Bathroom, "bathroom"), (Enums.RoomType.StaffRoom, "staff"), (Enums.RoomType.PriorityRoom, "priority"),
@@ -118,17 +110,10 @@ namespace AirportCEO.Player
                 });
             upgrades.baggageClaimAreaTransform = roomButtons[Enums.RoomType.DomesticBaggageClaimArea];
 
-            // A one-tile specific zone (staff, priority), dragged like the generic zones; its grid tag gives the tiles their zone.
-            var zone = Tree(Prefab("SpecificZone"), "Sprite:SpriteRenderer", "Overlay/OverlaySprite:SpriteRenderer", "Overlay/ConstructionOverlay", "Overlay:OverlayHandler",
-                "Boundary/Border/{Start,End}", "Boundary:BoundaryHandler", ":SpecificZone").GetComponent<SpecificZone>();
-            zone.transform.Find("Boundary/Border/Start").localPosition = new Vector3(-0.5f, -0.5f);
-            zone.transform.Find("Boundary/Border/End").localPosition = new Vector3(0.5f, 0.5f);
+            // A specific zone (staff, priority), dragged like the generic zones; its grid tag gives the tiles their zone.
+            var zone = Area<SpecificZone>("SpecificZone");
             PersonGrid(zone, "PersonGrid", new Vector2(-0.5f, -0.5f), new Vector2(0.5f, 0.5f), true);
             zone.objectType = Enums.ObjectType.Zone;
-            zone.hasOverlaySprite = true;
-            zone.objectGridSize = new Vector2(1f, 1f);
-            zone.objectCost = 100f;
-            Placement(zone, Enums.PlacementType.SquareDragable, 1f, Vector2.zero);
             building.specificZone = zone.gameObject;
             foreach (var (type, tag) in new[] { (Enums.SpecificZoneType.StaffZone, "staff"), (Enums.SpecificZoneType.PriorityZone, "priority") })
             {
