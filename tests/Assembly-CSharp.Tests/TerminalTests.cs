@@ -245,7 +245,7 @@ namespace AirportCEO.Tests
             int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
             CommercialFlightModel flight = slots[0].flight, next = slots[1].flight;
             FlightTests.Allocate(slots[0], first);
-            FlightTests.Allocate(slots[1], first + (int)flight.turnaroundTime.TotalMinutes + 30);
+            FlightTests.Allocate(slots[1], first + (int)flight.turnaroundTime.TotalMinutes + 5);
             Assert.True(flight.isAllocated && next.isAllocated);
             PressKey(KeyCode.F);
             // The janitor is watched all along for a cleaning task (toilets, sinks and seats get dirty with use, floors with walking).
@@ -272,6 +272,10 @@ namespace AirportCEO.Tests
                 && Passengers(next, Enums.TravelDirection.Departure).All(p => p.PassengerModel.isCheckedIn && p.PassengerModel.currentGenericZoneType == Enums.GenericZoneType.SecureZone)), 2000);
             RunUntil(() => Watch(flight.nbrOfBoardedPassengers == flight.totalNbrOfDepartingPassengers), 1500);
             Assert.NotNull(cleaning);
+
+            // The next flight, landed as the first left, boards at the same gate once its boarding opens, (30 + passengers) minutes before it
+            // departs three hours after landing.
+            RunUntil(() => next.nbrOfBoardedPassengers == next.totalNbrOfDepartingPassengers, 4000);
             Assert.Empty(exceptions);
         }
     }
