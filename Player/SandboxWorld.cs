@@ -192,6 +192,8 @@ namespace AirportCEO.Player
                 taxiSpeed = 8f, liftOffSpeed = 20f + 10f * (int)weightClass, thrust = 10f + 5f * (int)weightClass
             };
             aircraft.GetComponentInChildren<ShadowRotator>(true).referenceTransform = aircraft.transform;
+            // A fuel truck parks off the left wing (the nose points along x).
+            aircraft.transform.Find("ServicePoints/Vehicle/FuelTruck").localPosition = new Vector3(1f, 3f);
             // The point ahead of the nose that path following checks against the turn boundaries.
             aircraft.turnPosition = aircraft.transform.Find("TurnPosition");
             aircraft.turnPosition.localPosition = new Vector3(2f, 0f);

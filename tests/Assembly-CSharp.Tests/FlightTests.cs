@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -351,54 +352,105 @@ namespace AirportCEO.Tests
             Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
             Assert.Empty(exceptions);
         }
-        // Issue 12: the Avgas fuel service bought in procurement (a procurement director places the order) brings the fuel depot's build button;
-        // behind a road checkpoint a service road leads past a vehicle depot and the fuel depot to the stand; a fuel supplier signed in the
-        // contract panel fills the depot. (A fuel truck refuelling an aircraft at the stand is not reached yet.)
+        // Issue 12: the fuel services bought in procurement (a procurement director places the orders) bring the fuel depot's build button, a
+        // variation for each fuel; behind a road checkpoint a service road leads past a vehicle depot and the two fuel depots to the stand; a fuel
+        // supplier signed in the contract panel fills them. A fuel truck for each fuel, bought in procurement, loads at its depot; with refuelling
+        // on in the operations panel, the truck of the GA aircraft's fuel drives to the stand and refuels it. (The airport is made in the main
+        // menu's wizard, on the map in the south of Sweden: its GA flights come the short hop from Stockholm and land wanting fuel.)
         [Fact]
-        public void TheFuelServiceBoughtInProcurementBringsTheFuelDepotWhichASignedFuelSupplierFills()
+        public void AFuelTruckBoughtInProcurementLoadsAtTheDepotASignedSupplierFillsAndRefuelsAGAAircraftAtTheStand()
         {
-            BuildAirfield();
+            SceneManager.LoadScene("MainMenuWorld");
+            PlayerLoopRunner.RunFrame();
+            MainMenuWorldTests.LaunchNewAirport(mapPress: new Vector2(19f, 95f));
+            Assert.Equal("SE", GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.city.country.countryCode);
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+            (RunwayModel runway, StandModel stand) = BuildAirfield();
             HireExecutives(Enums.EmployeeType.ProcurementDirector);
             Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
-            Click(management.Find("MainTopPanel/EconomyButton"));
-            Click(economy.Find("HeaderButtons/ProcurementButton"));
+            void OpenProcurement()
+            {
+                Click(StatusBar.Find("PanelButtons/EmailButton"));
+                Click(management.Find("MainTopPanel/EconomyButton"));
+                Click(economy.Find("HeaderButtons/ProcurementButton"));
+            }
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
-            RunUntil(() => Product("Avgas 100 LL Fuel Service") != null, 300);
-            Click(Product("Avgas 100 LL Fuel Service").Find("OrderButton"));
-            // The service is delivered after 6 hours: the development panel (F10) sets the night, the game runs past midnight, then the morning.
+            void Order(string title)
+            {
+                RunUntil(() => Product(title) != null, 300);
+                Click(Product(title).Find("OrderButton"));
+            }
+            OpenProcurement();
+            Order("Avgas 100 LL Fuel Service");
+            Order("Jet A1 Fuel Service");
+            // The services are delivered after 6 hours: the development panel (F10) sets the night, the game runs past midnight, then the morning.
             PressKey(KeyCode.F10);
             Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
             Click(dayStates.Find("NightButton"));
             Click(StatusBar.Find("TimeControl/TripleTimeButton"));
             RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
             Click(dayStates.Find("MorningButton"));
+            PressKey(KeyCode.F10);
             var buttons = Singleton<UpgradeButtonController>.Instance;
             RunUntil(() => buttons.fuelButtonTransform.gameObject.activeSelf, 300);
 
-            // A checkpoint at the end of the road, a service road from it north to below the stand, the depots beside it.
+            // A checkpoint at the end of the road, a service road from it north to below the stand, the depots beside it; the fuel depot's second
+            // variation (offered on its build button) houses Jet A1.
             Build("Infrastructure", "RoadCheckPoint", 752.5f, 120.5f);
             Build("Infrastructure", "ServiceRoad", 752.5f, 124.5f, 752.5f, 368.5f);
             Build("Infrastructure", "ServiceRoad", 756.5f, 368.5f, 760.5f, 368.5f);
             Build("Structures", "BasicVehicleDepot", 762f, 200f);
             Build("Structures", "BasicFuelDepot", 762f, 240f);
-            var fuelDepot = Single<FuelDepotController>(Enums.StructureType.BasicFuelDepot);
-            Assert.True(AirportController.Instance.HasRoadCheckpoint() && AirportController.Instance.HasVehicleDepot() && fuelDepot.isBuilt);
-            Assert.Equal(Enums.FuelType.Avgas100LL, fuelDepot.housedFuelType);
+            buttons.fuelButtonTransform.GetComponent<BuildButtonAssigner>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(Canvas.Find("ObjectDescriptionPanel/Variations/Grid").GetChild(1));
+            PointAt(762f, 280f);
+            Press(0);
+            EndPlacing();
+            List<FuelDepotController> depots = BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BasicFuelDepot).Cast<FuelDepotController>().ToList();
+            Assert.True(AirportController.Instance.HasRoadCheckpoint() && AirportController.Instance.HasVehicleDepot() && depots.All(d => d.isBuilt));
+            Assert.Equal(new[] { Enums.FuelType.Avgas100LL, Enums.FuelType.JetA1 }, depots.Select(d => d.housedFuelType).OrderBy(f => f));
             Select(762f, 240f);
             // A depot is open once built: its panel offers to close it.
             Assert.NotNull(PanelButton("CLOSE"));
-            Assert.True(fuelDepot.isActivated);
+            Assert.True(depots.All(d => d.isActivated));
             Sign<AviationFuelSupplierModel>(supplier => true);
-            // The supplier's truck comes up the road, through the checkpoint and along the service road, parks at the depot and fills its tank.
-            FuelTruckController supplyTruck = null;
-            RunUntil(() => (supplyTruck = TrafficController.Instance.GetVehicleList().Values.OfType<FuelTruckController>()
-                .FirstOrDefault(v => v.ServiceVehicleModel.vehicleType == Enums.VehicleType.AviationFuelSupplyTruck)) != null, 300);
-            Assert.True(fuelDepot.fuelDeliveryInProgress);
-            RunUntil(() => fuelDepot.GetTotalFuelDepotLoad() > 0f, 1500);
-            Assert.True(supplyTruck.ServiceVehicleModel.isAtAirport);
-            RunUntil(() => !fuelDepot.isLoadingFuel, 1500);
-            Assert.True(fuelDepot.GetTotalFuelDepotLoad() > 0f);
+            OpenProcurement();
+            Order("Fjord Fuel Truck (Avgas 100 LL)");
+            Order("Fjord Fuel Truck (Jet A1)");
+
+            // The supplier's trucks come up the road, through the checkpoint and along the service road, park at the depots and fill their tanks.
+            IEnumerable<FuelTruckController> Trucks(bool supply) => TrafficController.Instance.GetVehicleList().Values.OfType<FuelTruckController>()
+                .Where(v => (v.ServiceVehicleModel.vehicleType == Enums.VehicleType.AviationFuelSupplyTruck) == supply);
+            RunUntil(() => Trucks(supply: true).Any(), 300);
+            RunUntil(() => depots.All(d => d.GetTotalFuelDepotLoad() > 0f && !d.isLoadingFuel), 4000);
+            // The bought trucks come in the same way, load at the depot of their fuel and wait in the vehicle depot.
+            var depot = Single<VehicleDepotController>(Enums.StructureType.BasicVehicleDepot);
+            List<FuelTruckController> trucks = null;
+            RunUntil(() => (trucks = Trucks(supply: false).ToList()).Count == 2 &&
+                trucks.All(t => t.GetModel<FuelTruckModel>().GetFuelPercentage() > 0.1f && depot.storedVehiclesReferenceIDs.Contains(t.ReferenceID)), 4000);
+
+            // Refuelling is switched on in the operations panel; a GA flight accepted in the GA panel lands wanting fuel.
+            var operations = Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true);
+            operations.avgas100LLRefuelingSlider.value = operations.jetA1RefuelingSlider.value = 1f;
+            RunUntil(() => AirTrafficController.GAFlightAwaiting, 3000);
+            Click(StatusBar.Find("PanelButtons/GAButton"));
+            PlayerLoopRunner.Run(30);
+            Click(Canvas.Find("TopPanel/GAPanel/MainPanel/ButtonPanel/AcceptButton"));
+            var flight = (GeneralFlightModel)AirTrafficController.Instance.GetFlightList().Values.Single();
+            RunUntil(() => flight.AircraftIsAssigned && flight.Aircraft.am.aircraftAction == Enums.AircraftAction.ShutDown, 3000);
+            AircraftController aircraft = flight.Aircraft;
+            Assert.True(flight.refuelingRequested);
+            FuelTruckController truck = trucks.Single(t => t.GetModel<FuelTruckModel>().hauledFuelType == aircraft.am.fuelType);
+            float fuel = aircraft.am.currentFuelTankLevelLiters, load = truck.GetModel<FuelTruckModel>().currentQuantityDelivered;
+            // It leaves the vehicle depot, drives along the service road to the stand, parks at the aircraft and fills its tank as asked.
+            RunUntil(() => !depot.storedVehiclesReferenceIDs.Contains(truck.ReferenceID), 300);
+            RunUntil(() => stand.CurrentFuelTruck == truck, 1000);
+            Assert.True(Vector2.Distance(truck.transform.position, aircraft.fuelTruckPoint.position) < 1f);
+            RunUntil(() => flight.refuelingCompleted, 2000);
+            Assert.True(aircraft.am.currentFuelTankLevelLiters > fuel);
+            Assert.Equal(aircraft.am.currentFuelTankLevelLiters - fuel, load - truck.GetModel<FuelTruckModel>().currentQuantityDelivered, 1);
+            Assert.Equal(1f, flight.RequestedFuelPercentage);
             Assert.Empty(exceptions);
         }
     }

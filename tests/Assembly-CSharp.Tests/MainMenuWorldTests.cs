@@ -78,8 +78,9 @@ namespace AirportCEO.Tests
         }
 
         // A new airport made in the wizard as the player makes it, from the shown main menu to the launched SandboxWorld game: the CEO's
-        // names (atTheCEOPanel may use the avatar's buttons), the airport's spot chosen by a press on the map, its name, code and difficulty.
-        internal static void LaunchNewAirport(Action<Transform> atTheCEOPanel = null, Action atTheMap = null)
+        // names (atTheCEOPanel may use the avatar's buttons), the airport's spot chosen by a press on the map (mapPress pixels off its centre),
+        // its name, code and difficulty.
+        internal static void LaunchNewAirport(Action<Transform> atTheCEOPanel = null, Action atTheMap = null, Vector2? mapPress = null)
         {
             PlayerLoopRunner.Run(100);
             AirportCreationMenuUI creation = AirportCreationMenuUI.Instance;
@@ -88,7 +89,8 @@ namespace AirportCEO.Tests
             Type(creation.createCEOPanel, "CEOLastName", "Lovelace");
             atTheCEOPanel?.Invoke(creation.createCEOPanel);
             Click(creation.createCEOPanel.Find("ContinueButton"));
-            Input.mousePosition = new Vector3(Screen.width / 2f + 60f, Screen.height / 2f + 30f);
+            Vector2 press = mapPress ?? new Vector2(60f, 30f);
+            Input.mousePosition = new Vector3(Screen.width / 2f + press.x, Screen.height / 2f + press.y);
             Input.PressMouseButton(0);
             PlayerLoopRunner.Run(2);
             atTheMap?.Invoke();
