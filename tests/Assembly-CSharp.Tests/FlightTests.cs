@@ -365,7 +365,7 @@ namespace AirportCEO.Tests
             MainMenuWorldTests.LaunchNewAirport(mapPress: new Vector2(19f, 95f));
             Assert.Equal("SE", GameDataController.Instance.GetUpdatedPlayerSessionProfileData().playerAirport.city.country.countryCode);
             RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
-            (RunwayModel runway, StandModel stand) = BuildAirfield();
+            (_, StandModel stand) = BuildAirfield();
             HireExecutives(Enums.EmployeeType.ProcurementDirector);
             Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
             void OpenProcurement()
