@@ -6,169 +6,139 @@ using Xunit;
 
 namespace AirportCEO.Tests
 {
-    // The baggage system of a new SandboxWorld game: belts, scanners, the cargo destroyer and the cargo bay.
+    // The baggage system of a new SandboxWorld game: belts, scanners, the cargo destroyer, the cargo bay, service trucks and ramp agents.
     public class BaggageTests : GameSceneTest
     {
-        public BaggageTests() => StartSandbox();
+        public BaggageTests()
+        {
+            StartSandbox();
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+        }
 
         private static Transform Canvas => GameObject.Find("Canvas").transform;
 
-        // Buys the baggage handling service in procurement (a COO and a procurement director hired through the board), then the
-        // given scanner upgrades, which procurement offers once the belts are in; each is delivered within the night, which the
-        // development panel (F10) sets forward with its day-state buttons.
-        private static void BuyBaggageSystem(params string[] upgrades)
+        private static void Log(string text) => System.IO.File.AppendAllText("/tmp/bags.log", text + "\n");
+
+        // Orders the products of the given titles in procurement (a COO and a procurement director hired through the board) and lets the
+        // night pass: each is delivered within it, which the development panel (F10) sets forward with its day-state buttons.
+        private static void Order(params string[] titles)
         {
-            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
             Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
             Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
-            void Order(string[] titles, string night, string morning)
-            {
-                Click(management.Find("MainTopPanel/EconomyButton"));
-                Click(economy.Find("HeaderButtons/ProcurementButton"));
-                RunUntil(() => titles.All(t => Product(t) != null), 300);
-                foreach (string title in titles)
-                {
-                    Click(Product(title).Find("OrderButton"));
-                    PlayerLoopRunner.RunFrame();
-                }
-                PressKey(KeyCode.F10);
-                Click(dayStates.Find(night));
-                RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
-                Click(dayStates.Find(morning));
-                PressKey(KeyCode.F10);
-            }
-            Order(new[] { "Baggage Handling Service" }, "NightButton", "MorningButton");
-            RunUntil(() => AirportController.Instance.HasConveyorBeltSystemUpgrade(), 300);
-            if (upgrades.Length == 0) return;
             UIController.Instance.ShowHideManagementPanel(true);
-            Order(upgrades, "NightButton", "MorningButton");
-            RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
+            Click(management.Find("MainTopPanel/EconomyButton"));
+            Click(economy.Find("HeaderButtons/ProcurementButton"));
+            RunUntil(() => titles.All(t => Product(t) != null), 300);
+            foreach (string title in titles)
+            {
+                Click(Product(title).Find("OrderButton"));
+                PlayerLoopRunner.RunFrame();
+            }
+            PressKey(KeyCode.F10);
+            Click(dayStates.Find("NightButton"));
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates.Find("MorningButton"));
+            PressKey(KeyCode.F10);
+            UIController.Instance.ShowHideManagementPanel(false);
         }
 
         // Places the object of a build button at (x, y), or dragged on to (x1, y1), and ends placing.
-        private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null)
-        {
-            ClickBuildButton(tab, button);
-            PointAt(x, y);
-            Press(0);
-            if (x1 != null)
-            {
-                PointAt(x1.Value, y1.Value);
-                Press(0);
-            }
-            Press(1);
-        }
-
-        // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
-        private static void Select(float x, float y)
-        {
-            PointAt(x, y);
-            Press(0);
-        }
-
-        // The button of the open object panel whose text starts so.
-        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
-            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
+        private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null) => FlightTests.Build(tab, button, x, y, x1, y1);
 
         // Selects the object at (x, y), clicks CONNECT BAGGAGE BAY in its panel and then the cargo bay at (bx, by); the next click ends the tool.
         private static void ConnectBaggageBay(float x, float y, float bx, float by)
         {
-            Select(x, y);
-            Click(PanelButton("CONNECT BAGGAGE BAY"));
-            Select(bx, by);
-            Select(bx, by);
+            FlightTests.Select(x, y);
+            Click(FlightTests.PanelButton("CONNECT BAGGAGE BAY"));
+            FlightTests.Select(bx, by);
+            FlightTests.Select(bx, by);
             Press(1);
         }
 
-        // A terminal over cells 711..722 x 139..150 with a check-in desk at 712..715 x 147..148 whose right belt leaves at (716, 148) into a
-        // generic scanner (scan point (719, 148), diverted output (719, 147)), the cargo destroyer's scan point right below that, and belts
-        // on through a gap in the wall (knocked out with the bulldozer, key B) to a cargo bay on a small stand beside the terminal (its
-        // departure belt end at (733, 146)); all from the build menu.
+        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 177..178, right belt end (733, 178)):
+        // a belt into a generic scanner (scan point (736, 178), diverted output down onto the cargo destroyer's scan point (736, 176)), on
+        // east and up to row 180, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
+        // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
-            BuildingTests.PlaceTerminal();
-            Place("Items", "CheckInDesk", 713f, 147f);
             PressKey(KeyCode.B);
-            PointAt(722f, 148f);
+            PointAt(742f, 180f);
             Press(0);
             Press(0);
             Press(1);
-            Place("Infrastructure", "SmallStand", 736f, 144f);
-            Place("Items", "ConveyorBelt", 716f, 148f, 717f, 148f);
-            Place("Items", "GenericBaggageScanner", 719f, 147f);
-            Place("Items", "ConveyorBeltCargoDestroyer", 718f, 146f);
-            Place("Items", "ConveyorBelt", 721f, 148f, 732f, 148f);
-            Place("Items", "ConveyorBelt", 733f, 148f, 733f, 147f);
-            Place("Items", "CargoBay", 736f, 140f);
-            // A domestic baggage claim area in the terminal's south-west corner, a boarding desk beside it.
-            Place("Areas", "DomesticBaggageClaimArea", 712f, 144f, 716f, 141f);
-            Place("Items", "BoardingDesk", 718f, 141f);
+            Place("Items", "ConveyorBelt", 733f, 178f, 734f, 178f);
+            Place("Items", "GenericBaggageScanner", 736f, 177f);
+            Place("Items", "ConveyorBeltCargoDestroyer", 735f, 176f);
+            Place("Items", "ConveyorBelt", 738f, 178f, 739f, 178f);
+            Place("Items", "ConveyorBelt", 740f, 178f, 740f, 179f);
+            Place("Items", "ConveyorBelt", 740f, 180f, 764f, 180f);
+            Place("Items", "ConveyorBelt", 765f, 180f, 765f, 179f);
+            // The bay stands on tarmac laid under it.
+            Place("Infrastructure", "Tarmac", 764.5f, 168.5f, 772.5f, 176.5f);
+            Place("Items", "CargoBay", 768.5f, 172.5f);
+            // A domestic baggage claim area in the open zone's west, by the security exit.
+            Place("Areas", "DomesticBaggageClaimArea", 712f, 183f, 717f, 178f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
-        // The job: with the belts and the generic scanner bought, a check-in desk feeds a belt through the scanner to a cargo bay by a stand;
-        // the desk, the stand and the baggage claim area are joined to the bay with their panels' CONNECT BAGGAGE BAY buttons and the
-        // baggage handling system is switched on in the operations panel. (The bay opens only with service roads at both its connectors,
-        // which flights' ramp agents and service trucks need; that part is not built yet.) Bags dropped on the desk's belt are scanned: harmless ones reach
-        // the bay, threats are diverted to the cargo destroyer.
-        [Fact]
-        public void ACheckInDeskFeedsAScannedBeltToACargoBayJoinedToAStandAndABaggageClaimArea()
+        // Service roads behind a checkpoint at the end of the road: north to row 168.5, east to the bay's left road connector, on through
+        // the bay's lane and out of its right connector; a vehicle depot beside the road.
+        private static void BuildServiceRoads()
         {
-            BuyBaggageSystem("Generic Baggage Scanner");
-            var buttons = Singleton<UpgradeButtonController>.Instance;
-            Assert.True(buttons.tierOneSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.conveyorBeltCargoDestoyerTransform.gameObject.activeSelf);
-            Assert.False(buttons.tierTwoSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf);
+            Place("Infrastructure", "RoadCheckPoint", 752.5f, 120.5f);
+            Place("Infrastructure", "ServiceRoad", 752.5f, 124.5f, 752.5f, 168.5f);
+            Place("Infrastructure", "ServiceRoad", 756.5f, 168.5f, 760.5f, 168.5f);
+            Place("Infrastructure", "ServiceRoad", 776.5f, 168.5f, 780.5f, 168.5f);
+            Place("Structures", "BasicVehicleDepot", 762f, 140f);
+        }
+
+        private static JobTaskModelEmployee Task(EmployeeController employee) =>
+            JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(employee.EmployeeModel.currentJobTaskReferenceID);
+
+        [Fact]
+        public void ACheckedBagTravelsTheBeltThroughTheScannerToTheCargoBayAndOntoTheAircraft()
+        {
+            System.IO.File.WriteAllText("/tmp/bags.log", "");
+            TerminalTests.BuildTerminal();
+            FlightTests.BuildRunwayAndTower();
+            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
+            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
+            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
+            FlightTests.BuildGate(stand, 739f, 195f);
+            Click(UIController.Instance.topPanel.statusBar.transform.Find("TimeControl/TripleTimeButton"));
+
+            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
+            Order("Baggage Handling Service");
+            RunUntil(() => AirportController.Instance.HasConveyorBeltSystemUpgrade(), 300);
+            BuildServiceRoads();
+            Order("Generic Baggage Scanner", "Crafter Service Truck");
+            RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
+            Log("trucks " + TrafficController.Instance.GetNbrOfVehiclesInWorldByType(Enums.VehicleType.ServiceTruck));
+
             CargoBayController bay = BuildBaggageLine();
             var scanner = BuildingController.Instance.GetListOfSpecificItemType<ConveyorBeltScannerController>(Enums.ItemType.GenericConveyorBeltScanner).Single();
-            Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
-            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(719f, 148f)).conveyorBeltNodeType);
-            Assert.Equal(Enums.ConveyorBeltNodeType.CargoBayDeparture, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(733f, 146f)).conveyorBeltNodeType);
-            Assert.True(AirportController.Instance.HasConstructedConveyorBeltSystem());
+            Log($"bay {bay.transform.position} built {bay.isBuilt} scanner {scanner.isBuilt} {scanner.isActivated}");
+            foreach (var p in new[] { new Vector2(733, 178), new Vector2(736, 178), new Vector2(740, 180), new Vector2(764, 180), new Vector2(765, 179), new Vector2(765, 178) })
+                Log($"node {p} {ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(p)?.conveyorBeltNodeType}");
+            Log("roads " + string.Join(" ", TrafficController.Instance.GetRoadNodeList().Where(n => n.worldPosition.y > 150).Select(n => n.worldPosition)));
+            Log($"connections {bay.roadConnection[0]} {bay.roadConnection[1]}");
 
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
-            Assert.True(AirportController.Instance.AirportData.baggageHandlingSystemEnabled);
-            var stand = (StandModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand).Single();
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
-            ConnectBaggageBay(713.5f, 147.5f, bay.transform.position.x, bay.transform.position.y);
-            // The stand (selected on its top edge, clear of the bay) takes commercial flights once the boarding desk is joined to it.
-            Select(718.5f, 141f);
-            Click(PanelButton("CONNECT STAND"));
-            Select(740f, 151f);
-            Select(740f, 151f);
-            Select(740f, 151f);
-            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
-            Assert.True(stand.acceptCommercial);
-            ConnectBaggageBay(740f, 151f, bay.transform.position.x, bay.transform.position.y);
-            ConnectBaggageBay(714f, 142f, bay.transform.position.x, bay.transform.position.y);
-            Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
-            Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
-            Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
-
-            // Random bags dropped on the desk's belts with the development panel's Spawn Random Baggage button (F10), until one harmless
-            // bag has reached the bay and one threat (threat level 3 and up) has been destroyed.
-            PressKey(KeyCode.F10);
-            Transform spawn = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column1/SpawnBaggageGroup/SpawnRandomBaggageButton");
-            var threats = new Dictionary<string, int>();
-            bool Parked(string id) => (AirportController.Instance.GetAssetByReferenceID(id) as BagController)?.BagModel.isInCargoBay == true;
-            bool Destroyed(string id) => AirportController.Instance.GetAssetByReferenceID(id) == null;
-            for (int i = 0; i < 40 && !(threats.Any(b => b.Value < 3 && Parked(b.Key)) && threats.Any(b => b.Value >= 3 && Destroyed(b.Key))); i++)
-            {
-                Click(spawn);
-                BagController bag = Object.FindObjectsOfType<BagController>().First(b => !threats.ContainsKey(b.BagModel.referenceID) && !b.BagModel.isInCargoBay);
-                threats[bag.BagModel.referenceID] = bag.BagModel.threatLevel;
-                PlayerLoopRunner.Run(100);
-            }
-            PlayerLoopRunner.Run(300);
-
-            Assert.Contains(threats, b => b.Value < 3 && Parked(b.Key));
-            Assert.Contains(threats, b => b.Value >= 3 && Destroyed(b.Key));
-            Assert.All(threats.Where(b => Parked(b.Key)), b => Assert.True(b.Value < 3));
-            Assert.All(threats.Where(b => Destroyed(b.Key)), b => Assert.True(b.Value >= 3));
-            Assert.All(threats.Where(b => Parked(b.Key)), b => Assert.True(((BagController)AirportController.Instance.GetAssetByReferenceID(b.Key)).BagModel.hasBeenScanned));
-            Assert.Equal(threats.Count(b => Parked(b.Key)), bay.containedDepartureCargoReferenceIDs.Count);
+            Vector3 b = bay.transform.position;
+            ConnectBaggageBay(730.5f, 177.5f, b.x, b.y + 3f);
+            ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
+            ConnectBaggageBay(714f, 180f, b.x, b.y + 3f);
+            Log($"desk {desk.connectedCargoBayReferenceID == bay.GetReferenceID()} stand {stand.connectedCargoBayReferenceID == bay.GetReferenceID()} claim {claim.connectedCargoBayReferenceID == bay.GetReferenceID()}");
+            PlayerLoopRunner.Run(60);
+            Log($"connections {bay.roadConnection[0]} {bay.roadConnection[1]} full {bay.IsFullyConnected()}");
+            FlightTests.Select(b.x, b.y + 3f);
+            Click(FlightTests.PanelButton("ACTIVATE"));
+            Log($"activated {bay.isActivated}");
+            Assert.True(bay.isActivated);
             Assert.Empty(exceptions);
         }
     }

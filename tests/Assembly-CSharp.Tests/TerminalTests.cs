@@ -48,7 +48,7 @@ namespace AirportCEO.Tests
         // open zone over the south half (y 171..185, the door's row too), secure zone over the north half (186..202) split by a security
         // station at x 724 and an exit at x 718; a check-in desk, a gate with seating, a bathroom with toilet and sink; the bus stop and
         // car drop-off by the road, joined to the door by a sidewalk (persons other than contractors keep to zoned ground).
-        private void BuildTerminal()
+        internal static void BuildTerminal()
         {
             Drag("Structures", "TerminalFoundation", 712f, 200f, 740f, 172f);
             PlaceAt("Structures", "SmallDoor", 738f, 171f);
@@ -133,11 +133,11 @@ namespace AirportCEO.Tests
 
         private static IEnumerable<EmployeeController> Listed(Transform list) => list.Cast<Transform>().Select(row => row.GetComponent<EmployeeContainerUI>().employee);
 
-        // A clerk, a security officer and a janitor hired from the applicants' list once each kind has applied.
-        private static List<EmployeeController> HireStaff()
+        // A clerk, a security officer and a janitor (and any more kinds asked for) hired from the applicants' list once each kind has applied.
+        internal static List<EmployeeController> HireStaff(params Enums.EmployeeType[] more)
         {
-            var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor };
-            RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied)), 3000);
+            var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor }.Concat(more).ToArray();
+            RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Count(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied) >= types.Count(t => t == type)), 3000);
             var hired = types.Select(type => SetEmployment(StaffList("ApplicantsButton").Cast<Transform>()
                 .First(row => row.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == type))).ToList();
             Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
@@ -220,7 +220,7 @@ namespace AirportCEO.Tests
         }
 
 
-        private static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
+        internal static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
             .Where(p => p.PassengerModel.flightReferenceID == flight.referenceID && p.PassengerModel.travelDirection == direction).ToList();
 
         private static JobTaskModelEmployee Task(EmployeeController employee) =>
