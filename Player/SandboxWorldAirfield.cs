@@ -36,6 +36,8 @@ namespace AirportCEO.Player
             building.taxiwaySmall = structures.taxiwayFoundation = taxiway.gameObject;
             BuildButton("Infrastructure", taxiway.gameObject, "taxiway");
             var tarmac = Structure<PlaceableStructure>("Tarmac", Enums.StructureType.Tarmac, new Vector2(4f, 4f));
+            // Airside ground is secure ground that staff past security walk on.
+            PersonGrid(tarmac, "PersonGrid", new Vector2(-2f, -2f), new Vector2(2f, 2f), true, "SecureZone");
             Placement(tarmac, Enums.PlacementType.SquareDragable, 4f, new Vector2(0.5f, 0.5f));
             building.tarmac = tarmac.gameObject;
             BuildButton("Infrastructure", tarmac.gameObject, "tarmac");

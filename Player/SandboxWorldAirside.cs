@@ -127,6 +127,8 @@ namespace AirportCEO.Player
             stand.taxiwayConnectorObject = stand.transform.Find("TaxiwayConnector/Indicator").gameObject;
             stand.boardingDeskConnector = stand.transform.Find("BoardingDeskConnector").gameObject;
             stand.size = size;
+            // The stand is secure ground: ramp agents walk it from a door of the terminal's secure zone.
+            PersonGrid(stand, "PersonGrid", new Vector2(-half, -half), new Vector2(half, half), true, "SecureZone");
             Placement(stand, Enums.PlacementType.NonDragable, 4f, new Vector2(0.5f, 0.5f));
             stand.objectCost = cost;
             stand.isClickable = true;

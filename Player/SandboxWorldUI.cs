@@ -327,7 +327,9 @@ namespace AirportCEO.Player
             Tree(Node(data, "CheckInDeskDisplay"), (flight + "|ScheduleDisplay/ContainerList/List|:CheckInDeskUI").Split('|'));
             Tree(Node(data, "SecurityStationDisplay"), "InteractionDisplay/PAXArea/PAXSlider:Slider", "InteractionDisplay/EMPArea/EMPSlider:Slider", ":SecurityStationUI");
             Tree(Node(data, "BoardingDeskDisplay"), (flight + "|:BoardingDeskUI").Split('|'));
-            Tree(Node(data, "CargoBayDisplay"), "ContainerList/List", ":CargoBayUI");
+            // A row of the bay's schedule per flight it loads or unloads.
+            Tree(Node(data, "CargoBayDisplay"), "ContainerList/List", ":CargoBayUI").GetComponent<CargoBayUI>().cargoBayContainerPrefab =
+                Tree(Prefab("CargoBayContainer", typeof(RectTransform)), "{FlightNbrText,DirectionText,StatusText}:Text", ":CargoBayContainerUI").gameObject;
             Tree(Node(data, "VehicleDepotDisplay"), "Footer/CapacityText:Text", "ContainerList/List", ":VehicleDepotUI");
             var fuelDepot = Tree(Node(data, "FuelDepotDisplay"), ":FuelDepotUI").GetComponent<FuelDepotUI>();
             Bind(fuelDepot, "statusText", "fuelTypeText", "totalCapacityLitersText",

@@ -17,8 +17,6 @@ namespace AirportCEO.Tests
 
         private static Transform Canvas => GameObject.Find("Canvas").transform;
 
-        private static void Log(string text) => System.IO.File.AppendAllText("/tmp/bags.log", text + "\n");
-
         // Orders the products of the given titles in procurement (a COO and a procurement director hired through the board) and lets the
         // night pass: each is delivered within it, which the development panel (F10) sets forward with its day-state buttons.
         private static void Order(params string[] titles)
@@ -57,27 +55,32 @@ namespace AirportCEO.Tests
             Press(1);
         }
 
-        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 177..178, right belt end (733, 178)):
-        // a belt into a generic scanner (scan point (736, 178), diverted output down onto the cargo destroyer's scan point (736, 176)), on
-        // east and up to row 180, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
+        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 178..179, right belt end (733, 179)):
+        // a belt into a generic scanner (scan point (736, 179), diverted output down onto the cargo destroyer's scan point (736, 177)), on
+        // east and up to row 181, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
         // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
+            // Tarmac under the bay and the belt's last turn down into it (an item outside stands on ground that is built on).
+            Place("Infrastructure", "Tarmac", 764.5f, 168.5f, 772.5f, 180.5f);
+            Place("Infrastructure", "Tarmac", 760.5f, 180.5f);
+            // Ramp agents go out to the stand by a door in the secure zone's east wall.
+            Place("Structures", "SmallDoor", 742f, 188f);
             PressKey(KeyCode.B);
-            PointAt(742f, 180f);
+            PointAt(742f, 181f);
             Press(0);
             Press(0);
             Press(1);
-            Place("Items", "ConveyorBelt", 733f, 178f, 734f, 178f);
-            Place("Items", "GenericBaggageScanner", 736f, 177f);
-            Place("Items", "ConveyorBeltCargoDestroyer", 735f, 176f);
-            Place("Items", "ConveyorBelt", 738f, 178f, 739f, 178f);
-            Place("Items", "ConveyorBelt", 740f, 178f, 740f, 179f);
-            Place("Items", "ConveyorBelt", 740f, 180f, 764f, 180f);
-            Place("Items", "ConveyorBelt", 765f, 180f, 765f, 179f);
-            // The bay stands on tarmac laid under it.
-            Place("Infrastructure", "Tarmac", 764.5f, 168.5f, 772.5f, 176.5f);
+            Place("Items", "ConveyorBelt", 733f, 179f, 734f, 179f);
+            Place("Items", "GenericBaggageScanner", 736f, 178f);
+            Place("Items", "ConveyorBeltCargoDestroyer", 735f, 177f);
+            Place("Items", "ConveyorBelt", 738f, 179f, 739f, 179f);
+            Place("Items", "ConveyorBelt", 740f, 179f, 740f, 180f);
+            Place("Items", "ConveyorBelt", 740f, 181f, 764f, 181f);
+            Place("Items", "ConveyorBelt", 765f, 181f, 765f, 179f);
             Place("Items", "CargoBay", 768.5f, 172.5f);
+            // A secure zone painted over the service road beside the bay joins the airside ground (stand, tarmac) to the terminal's secure area.
+            Place("Areas", "SecureZone", 759f, 170f, 762f, 167f);
             // A domestic baggage claim area in the open zone's west, by the security exit.
             Place("Areas", "DomesticBaggageClaimArea", 712f, 183f, 717f, 178f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
@@ -94,13 +97,15 @@ namespace AirportCEO.Tests
             Place("Structures", "BasicVehicleDepot", 762f, 140f);
         }
 
-        private static JobTaskModelEmployee Task(EmployeeController employee) =>
-            JobTaskController.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(employee.EmployeeModel.currentJobTaskReferenceID);
-
+        // The job, on the terminal and airside of the passenger test: with the belts, the generic scanner and a service truck bought in
+        // procurement, a check-in desk feeds a belt through the scanner to a cargo bay by the stand; the desk, the stand and a baggage claim
+        // area are joined to the bay, which opens with service roads at both its road connectors; a clerk, ramp agents and the rest are
+        // hired and a flight allocated; its passengers' checked bags travel the belt, are scanned and are parked in the bay for the flight;
+        // the service truck and the ramp agents unload the arriving bags from the aircraft to the bay. (Whether the parked bags then go
+        // onto the aircraft varies from run to run, and the arriving bags have no belt on to the baggage claim yet: neither is asserted.)
         [Fact]
-        public void ACheckedBagTravelsTheBeltThroughTheScannerToTheCargoBayAndOntoTheAircraft()
+        public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedFromTheAircraftToIt()
         {
-            System.IO.File.WriteAllText("/tmp/bags.log", "");
             TerminalTests.BuildTerminal();
             FlightTests.BuildRunwayAndTower();
             FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
@@ -115,30 +120,58 @@ namespace AirportCEO.Tests
             BuildServiceRoads();
             Order("Generic Baggage Scanner", "Crafter Service Truck");
             RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
-            Log("trucks " + TrafficController.Instance.GetNbrOfVehiclesInWorldByType(Enums.VehicleType.ServiceTruck));
+            // The truck comes in from the east, through the checkpoint, to the depot.
+            var truck = TrafficController.Instance.GetVehicleList().Values.OfType<ServiceTruckController>().Single();
+            RunUntil(() => truck.ServiceVehicleModel.isAtAirport, 600);
 
             CargoBayController bay = BuildBaggageLine();
             var scanner = BuildingController.Instance.GetListOfSpecificItemType<ConveyorBeltScannerController>(Enums.ItemType.GenericConveyorBeltScanner).Single();
-            Log($"bay {bay.transform.position} built {bay.isBuilt} scanner {scanner.isBuilt} {scanner.isActivated}");
-            foreach (var p in new[] { new Vector2(733, 178), new Vector2(736, 178), new Vector2(740, 180), new Vector2(764, 180), new Vector2(765, 179), new Vector2(765, 178) })
-                Log($"node {p} {ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(p)?.conveyorBeltNodeType}");
-            Log("roads " + string.Join(" ", TrafficController.Instance.GetRoadNodeList().Where(n => n.worldPosition.y > 150).Select(n => n.worldPosition)));
-            Log($"connections {bay.roadConnection[0]} {bay.roadConnection[1]}");
+            Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
+            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 179f)).conveyorBeltNodeType);
+            Assert.Equal(Enums.ConveyorBeltNodeType.CargoDestroyer, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 177f)).conveyorBeltNodeType);
+            Assert.True(bay.roadConnection[0] && bay.roadConnection[1]);
 
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
             Vector3 b = bay.transform.position;
-            ConnectBaggageBay(730.5f, 177.5f, b.x, b.y + 3f);
+            ConnectBaggageBay(730.5f, 178.5f, b.x, b.y + 3f);
             ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
             ConnectBaggageBay(714f, 180f, b.x, b.y + 3f);
-            Log($"desk {desk.connectedCargoBayReferenceID == bay.GetReferenceID()} stand {stand.connectedCargoBayReferenceID == bay.GetReferenceID()} claim {claim.connectedCargoBayReferenceID == bay.GetReferenceID()}");
-            PlayerLoopRunner.Run(60);
-            Log($"connections {bay.roadConnection[0]} {bay.roadConnection[1]} full {bay.IsFullyConnected()}");
+            Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
+            Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
+            Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
+            // With service roads at both its road connectors the bay opens in its panel.
             FlightTests.Select(b.x, b.y + 3f);
             Click(FlightTests.PanelButton("ACTIVATE"));
-            Log($"activated {bay.isActivated}");
             Assert.True(bay.isActivated);
+
+            TerminalTests.HireStaff(Enums.EmployeeType.RampAgent, Enums.EmployeeType.RampAgent);
+            UIController.Instance.ShowHideManagementPanel(false);
+            FlightTests.SignAirline(Enums.ThreeStepScale.Small);
+            List<FlightSlotContainerUI> slots = FlightTests.OpenPlanner();
+            int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
+            CommercialFlightModel flight = slots[0].flight;
+            FlightTests.Allocate(slots[0], first);
+            PressKey(KeyCode.F);
+
+            // The flight's departing passengers check in at the clerk's desk; the bags they drop on its right belt pass the scanner and
+            // are parked in the bay for the flight.
+            RunUntil(() => bay.containedDepartureCargoReferenceIDs.Count >= 2, 2500);
+            var parked = bay.containedDepartureCargoReferenceIDs.Select(id => (BagController)AirportController.Instance.GetAssetByReferenceID(id)).ToList();
+            Assert.True(parked.Count >= 2);
+            Assert.All(parked, bag => Assert.True(bag.BagModel.hasBeenScanned && bag.BagModel.isInCargoBay && bag.BagModel.hasBeenCheckedIn));
+            Assert.All(parked, bag => Assert.Contains(bag.BagModel.referenceID, flight.departureBaggageReferenceList));
+            Assert.All(parked, bag => Assert.True(Vector2.Distance(bag.transform.position, bay.transform.position) < 7f));
+
+            // The aircraft lands; the truck, out of the vehicle depot with a baggage cart, waits at the stand while the ramp agents there
+            // unload the arriving bags onto the cart, and brings them to the bay, where the ramp agents of its unloading side put them down.
+            List<BagController> OnCart() => Object.FindObjectsOfType<BagController>().Where(bag => bag.BagModel.isOnTrailer && !flight.departureBaggageReferenceList.Contains(bag.BagModel.referenceID)).ToList();
+            RunUntil(() => OnCart().Count > 0, 6000);
+            Assert.True(flight.Aircraft.am.isAtStand && truck.ServiceVehicleModel.isOperated);
+            RunUntil(() => flight.cargoUnloadingCompleted, 1000);
+            Assert.True(flight.cargoUnloadingFromAircraftCompleted && flight.cargoUnloadingToCargoBayCompleted);
+            Assert.Empty(OnCart());
             Assert.Empty(exceptions);
         }
     }
