@@ -6,169 +6,172 @@ using Xunit;
 
 namespace AirportCEO.Tests
 {
-    // The baggage system of a new SandboxWorld game: belts, scanners, the cargo destroyer and the cargo bay.
+    // The baggage system of a new SandboxWorld game: belts, scanners, the cargo destroyer, the cargo bay, service trucks and ramp agents.
     public class BaggageTests : GameSceneTest
     {
-        public BaggageTests() => StartSandbox();
+        public BaggageTests()
+        {
+            StartSandbox();
+            RunUntil(() => AirportController.Instance.hasDeliverySite, 300);
+        }
 
         private static Transform Canvas => GameObject.Find("Canvas").transform;
 
-        // Buys the baggage handling service in procurement (a COO and a procurement director hired through the board), then the
-        // given scanner upgrades, which procurement offers once the belts are in; each is delivered within the night, which the
-        // development panel (F10) sets forward with its day-state buttons.
-        private static void BuyBaggageSystem(params string[] upgrades)
+        // Orders the products of the given titles in procurement (a COO and a procurement director hired through the board) and lets the
+        // night pass: each is delivered within it, which the development panel (F10) sets forward with its day-state buttons.
+        private static void Order(params string[] titles)
         {
-            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
             Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
             Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
-            void Order(string[] titles, string night, string morning)
-            {
-                Click(management.Find("MainTopPanel/EconomyButton"));
-                Click(economy.Find("HeaderButtons/ProcurementButton"));
-                RunUntil(() => titles.All(t => Product(t) != null), 300);
-                foreach (string title in titles)
-                {
-                    Click(Product(title).Find("OrderButton"));
-                    PlayerLoopRunner.RunFrame();
-                }
-                PressKey(KeyCode.F10);
-                Click(dayStates.Find(night));
-                RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
-                Click(dayStates.Find(morning));
-                PressKey(KeyCode.F10);
-            }
-            Order(new[] { "Baggage Handling Service" }, "NightButton", "MorningButton");
-            RunUntil(() => AirportController.Instance.HasConveyorBeltSystemUpgrade(), 300);
-            if (upgrades.Length == 0) return;
             UIController.Instance.ShowHideManagementPanel(true);
-            Order(upgrades, "NightButton", "MorningButton");
-            RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
+            Click(management.Find("MainTopPanel/EconomyButton"));
+            Click(economy.Find("HeaderButtons/ProcurementButton"));
+            RunUntil(() => titles.All(t => Product(t) != null), 300);
+            foreach (string title in titles)
+            {
+                Click(Product(title).Find("OrderButton"));
+                PlayerLoopRunner.RunFrame();
+            }
+            PressKey(KeyCode.F10);
+            Click(dayStates.Find("NightButton"));
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates.Find("MorningButton"));
+            PressKey(KeyCode.F10);
+            UIController.Instance.ShowHideManagementPanel(false);
         }
 
         // Places the object of a build button at (x, y), or dragged on to (x1, y1), and ends placing.
-        private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null)
-        {
-            ClickBuildButton(tab, button);
-            PointAt(x, y);
-            Press(0);
-            if (x1 != null)
-            {
-                PointAt(x1.Value, y1.Value);
-                Press(0);
-            }
-            Press(1);
-        }
-
-        // Clicks the world at (x, y) with the left mouse button, as the player selects what is there.
-        private static void Select(float x, float y)
-        {
-            PointAt(x, y);
-            Press(0);
-        }
-
-        // The button of the open object panel whose text starts so.
-        private static Transform PanelButton(string text) => Canvas.Find("ObjectPanel/ObjectUIArea/ObjectUIList").Cast<Transform>()
-            .Single(row => row.GetComponent<Button>() != null && row.GetComponentInChildren<Text>().text.StartsWith(text));
+        private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null) => FlightTests.Build(tab, button, x, y, x1, y1);
 
         // Selects the object at (x, y), clicks CONNECT BAGGAGE BAY in its panel and then the cargo bay at (bx, by); the next click ends the tool.
         private static void ConnectBaggageBay(float x, float y, float bx, float by)
         {
-            Select(x, y);
-            Click(PanelButton("CONNECT BAGGAGE BAY"));
-            Select(bx, by);
-            Select(bx, by);
+            FlightTests.Select(x, y);
+            Click(FlightTests.PanelButton("CONNECT BAGGAGE BAY"));
+            FlightTests.Select(bx, by);
+            FlightTests.Select(bx, by);
             Press(1);
         }
 
-        // A terminal over cells 711..722 x 139..150 with a check-in desk at 712..715 x 147..148 whose right belt leaves at (716, 148) into a
-        // generic scanner (scan point (719, 148), diverted output (719, 147)), the cargo destroyer's scan point right below that, and belts
-        // on through a gap in the wall (knocked out with the bulldozer, key B) to a cargo bay on a small stand beside the terminal (its
-        // departure belt end at (733, 146)); all from the build menu.
+        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 178..179, right belt end (733, 179)):
+        // a belt into a generic scanner (scan point (736, 179), diverted output down onto the cargo destroyer's scan point (736, 177)), on
+        // east and up to row 181, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
+        // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
-            BuildingTests.PlaceTerminal();
-            Place("Items", "CheckInDesk", 713f, 147f);
+            // Tarmac under the bay and the belt's last turn down into it (an item outside stands on ground that is built on).
+            Place("Infrastructure", "Tarmac", 764.5f, 168.5f, 772.5f, 180.5f);
+            Place("Infrastructure", "Tarmac", 760.5f, 180.5f);
+            // Ramp agents go out to the stand by a door in the secure zone's east wall.
+            Place("Structures", "SmallDoor", 742f, 188f);
             PressKey(KeyCode.B);
-            PointAt(722f, 148f);
+            PointAt(742f, 181f);
             Press(0);
             Press(0);
             Press(1);
-            Place("Infrastructure", "SmallStand", 736f, 144f);
-            Place("Items", "ConveyorBelt", 716f, 148f, 717f, 148f);
-            Place("Items", "GenericBaggageScanner", 719f, 147f);
-            Place("Items", "ConveyorBeltCargoDestroyer", 718f, 146f);
-            Place("Items", "ConveyorBelt", 721f, 148f, 732f, 148f);
-            Place("Items", "ConveyorBelt", 733f, 148f, 733f, 147f);
-            Place("Items", "CargoBay", 736f, 140f);
-            // A domestic baggage claim area in the terminal's south-west corner, a boarding desk beside it.
-            Place("Areas", "DomesticBaggageClaimArea", 712f, 144f, 716f, 141f);
-            Place("Items", "BoardingDesk", 718f, 141f);
+            Place("Items", "ConveyorBelt", 733f, 179f, 734f, 179f);
+            Place("Items", "GenericBaggageScanner", 736f, 178f);
+            Place("Items", "ConveyorBeltCargoDestroyer", 735f, 177f);
+            Place("Items", "ConveyorBelt", 738f, 179f, 739f, 179f);
+            Place("Items", "ConveyorBelt", 740f, 179f, 740f, 180f);
+            Place("Items", "ConveyorBelt", 740f, 181f, 764f, 181f);
+            Place("Items", "ConveyorBelt", 765f, 181f, 765f, 179f);
+            Place("Items", "CargoBay", 768.5f, 172.5f);
+            // A secure zone painted over the service road beside the bay joins the airside ground (stand, tarmac) to the terminal's secure area.
+            Place("Areas", "SecureZone", 759f, 170f, 762f, 167f);
+            // A domestic baggage claim area in the open zone's west, by the security exit.
+            Place("Areas", "DomesticBaggageClaimArea", 712f, 183f, 717f, 178f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
-        // The job: with the belts and the generic scanner bought, a check-in desk feeds a belt through the scanner to a cargo bay by a stand;
-        // the desk, the stand and the baggage claim area are joined to the bay with their panels' CONNECT BAGGAGE BAY buttons and the
-        // baggage handling system is switched on in the operations panel. (The bay opens only with service roads at both its connectors,
-        // which flights' ramp agents and service trucks need; that part is not built yet.) Bags dropped on the desk's belt are scanned: harmless ones reach
-        // the bay, threats are diverted to the cargo destroyer.
-        [Fact]
-        public void ACheckInDeskFeedsAScannedBeltToACargoBayJoinedToAStandAndABaggageClaimArea()
+        // Service roads behind a checkpoint at the end of the road: north to row 168.5, east to the bay's left road connector, on through
+        // the bay's lane and out of its right connector; a vehicle depot beside the road.
+        private static void BuildServiceRoads()
         {
-            BuyBaggageSystem("Generic Baggage Scanner");
-            var buttons = Singleton<UpgradeButtonController>.Instance;
-            Assert.True(buttons.tierOneSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.conveyorBeltCargoDestoyerTransform.gameObject.activeSelf);
-            Assert.False(buttons.tierTwoSecureConveyorBeltSystemButtonTransform.gameObject.activeSelf);
+            Place("Infrastructure", "RoadCheckPoint", 752.5f, 120.5f);
+            Place("Infrastructure", "ServiceRoad", 752.5f, 124.5f, 752.5f, 168.5f);
+            Place("Infrastructure", "ServiceRoad", 756.5f, 168.5f, 760.5f, 168.5f);
+            Place("Infrastructure", "ServiceRoad", 776.5f, 168.5f, 780.5f, 168.5f);
+            Place("Structures", "BasicVehicleDepot", 762f, 140f);
+        }
+
+        // The job, on the terminal and airside of the passenger test: with the belts, the generic scanner and a service truck bought in
+        // procurement, a check-in desk feeds a belt through the scanner to a cargo bay by the stand; the desk, the stand and a baggage claim
+        // area are joined to the bay, which opens with service roads at both its road connectors; a clerk, ramp agents and the rest are
+        // hired and a flight allocated; its passengers' checked bags travel the belt, are scanned and are parked in the bay for the flight;
+        // the service truck and the ramp agents unload the arriving bags from the aircraft to the bay. (Whether the parked bags then go
+        // onto the aircraft varies from run to run, and the arriving bags have no belt on to the baggage claim yet: neither is asserted.)
+        [Fact]
+        public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedFromTheAircraftToIt()
+        {
+            TerminalTests.BuildTerminal();
+            FlightTests.BuildRunwayAndTower();
+            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
+            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
+            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
+            FlightTests.BuildGate(stand, 739f, 195f);
+            Click(UIController.Instance.topPanel.statusBar.transform.Find("TimeControl/TripleTimeButton"));
+
+            HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
+            Order("Baggage Handling Service");
+            RunUntil(() => AirportController.Instance.HasConveyorBeltSystemUpgrade(), 300);
+            BuildServiceRoads();
+            Order("Generic Baggage Scanner", "Crafter Service Truck");
+            RunUntil(() => AirportController.Instance.HasProcuredSecureConveyorBeltSystem(), 300);
+            // The truck comes in from the east, through the checkpoint, to the depot.
+            var truck = TrafficController.Instance.GetVehicleList().Values.OfType<ServiceTruckController>().Single();
+            RunUntil(() => truck.ServiceVehicleModel.isAtAirport, 600);
+
             CargoBayController bay = BuildBaggageLine();
             var scanner = BuildingController.Instance.GetListOfSpecificItemType<ConveyorBeltScannerController>(Enums.ItemType.GenericConveyorBeltScanner).Single();
             Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
-            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(719f, 148f)).conveyorBeltNodeType);
-            Assert.Equal(Enums.ConveyorBeltNodeType.CargoBayDeparture, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(733f, 146f)).conveyorBeltNodeType);
-            Assert.True(AirportController.Instance.HasConstructedConveyorBeltSystem());
+            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 179f)).conveyorBeltNodeType);
+            Assert.Equal(Enums.ConveyorBeltNodeType.CargoDestroyer, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 177f)).conveyorBeltNodeType);
+            Assert.True(bay.roadConnection[0] && bay.roadConnection[1]);
 
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
-            Assert.True(AirportController.Instance.AirportData.baggageHandlingSystemEnabled);
-            var stand = (StandModel)BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand).Single();
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
-            ConnectBaggageBay(713.5f, 147.5f, bay.transform.position.x, bay.transform.position.y);
-            // The stand (selected on its top edge, clear of the bay) takes commercial flights once the boarding desk is joined to it.
-            Select(718.5f, 141f);
-            Click(PanelButton("CONNECT STAND"));
-            Select(740f, 151f);
-            Select(740f, 151f);
-            Select(740f, 151f);
-            Canvas.GetComponentInChildren<StandUI>().transform.Find("InteractionDisplay/COMArea/COMSlider").GetComponent<Slider>().value = 1f;
-            Assert.True(stand.acceptCommercial);
-            ConnectBaggageBay(740f, 151f, bay.transform.position.x, bay.transform.position.y);
-            ConnectBaggageBay(714f, 142f, bay.transform.position.x, bay.transform.position.y);
+            Vector3 b = bay.transform.position;
+            ConnectBaggageBay(730.5f, 178.5f, b.x, b.y + 3f);
+            ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
+            ConnectBaggageBay(714f, 180f, b.x, b.y + 3f);
             Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
+            // With service roads at both its road connectors the bay opens in its panel.
+            FlightTests.Select(b.x, b.y + 3f);
+            Click(FlightTests.PanelButton("ACTIVATE"));
+            Assert.True(bay.isActivated);
 
-            // Random bags dropped on the desk's belts with the development panel's Spawn Random Baggage button (F10), until one harmless
-            // bag has reached the bay and one threat (threat level 3 and up) has been destroyed.
-            PressKey(KeyCode.F10);
-            Transform spawn = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column1/SpawnBaggageGroup/SpawnRandomBaggageButton");
-            var threats = new Dictionary<string, int>();
-            bool Parked(string id) => (AirportController.Instance.GetAssetByReferenceID(id) as BagController)?.BagModel.isInCargoBay == true;
-            bool Destroyed(string id) => AirportController.Instance.GetAssetByReferenceID(id) == null;
-            for (int i = 0; i < 40 && !(threats.Any(b => b.Value < 3 && Parked(b.Key)) && threats.Any(b => b.Value >= 3 && Destroyed(b.Key))); i++)
-            {
-                Click(spawn);
-                BagController bag = Object.FindObjectsOfType<BagController>().First(b => !threats.ContainsKey(b.BagModel.referenceID) && !b.BagModel.isInCargoBay);
-                threats[bag.BagModel.referenceID] = bag.BagModel.threatLevel;
-                PlayerLoopRunner.Run(100);
-            }
-            PlayerLoopRunner.Run(300);
+            TerminalTests.HireStaff(Enums.EmployeeType.RampAgent, Enums.EmployeeType.RampAgent);
+            UIController.Instance.ShowHideManagementPanel(false);
+            FlightTests.SignAirline(Enums.ThreeStepScale.Small);
+            List<FlightSlotContainerUI> slots = FlightTests.OpenPlanner();
+            int first = ((int)TimeController.Instance.GetCurrentContinuousTime().TimeOfDay.TotalMinutes + 190) / 5 * 5;
+            CommercialFlightModel flight = slots[0].flight;
+            FlightTests.Allocate(slots[0], first);
+            PressKey(KeyCode.F);
 
-            Assert.Contains(threats, b => b.Value < 3 && Parked(b.Key));
-            Assert.Contains(threats, b => b.Value >= 3 && Destroyed(b.Key));
-            Assert.All(threats.Where(b => Parked(b.Key)), b => Assert.True(b.Value < 3));
-            Assert.All(threats.Where(b => Destroyed(b.Key)), b => Assert.True(b.Value >= 3));
-            Assert.All(threats.Where(b => Parked(b.Key)), b => Assert.True(((BagController)AirportController.Instance.GetAssetByReferenceID(b.Key)).BagModel.hasBeenScanned));
-            Assert.Equal(threats.Count(b => Parked(b.Key)), bay.containedDepartureCargoReferenceIDs.Count);
+            // The flight's departing passengers check in at the clerk's desk; the bags they drop on its right belt pass the scanner and
+            // are parked in the bay for the flight.
+            RunUntil(() => bay.containedDepartureCargoReferenceIDs.Count >= 2, 2500);
+            var parked = bay.containedDepartureCargoReferenceIDs.Select(id => (BagController)AirportController.Instance.GetAssetByReferenceID(id)).ToList();
+            Assert.True(parked.Count >= 2);
+            Assert.All(parked, bag => Assert.True(bag.BagModel.hasBeenScanned && bag.BagModel.isInCargoBay && bag.BagModel.hasBeenCheckedIn));
+            Assert.All(parked, bag => Assert.Contains(bag.BagModel.referenceID, flight.departureBaggageReferenceList));
+            Assert.All(parked, bag => Assert.True(Vector2.Distance(bag.transform.position, bay.transform.position) < 7f));
+
+            // The aircraft lands; the truck, out of the vehicle depot with a baggage cart, waits at the stand while the ramp agents there
+            // unload the arriving bags onto the cart, and brings them to the bay, where the ramp agents of its unloading side put them down.
+            List<BagController> OnCart() => Object.FindObjectsOfType<BagController>().Where(bag => bag.BagModel.isOnTrailer && !flight.departureBaggageReferenceList.Contains(bag.BagModel.referenceID)).ToList();
+            RunUntil(() => OnCart().Count > 0, 6000);
+            Assert.True(flight.Aircraft.am.isAtStand && truck.ServiceVehicleModel.isOperated);
+            RunUntil(() => flight.cargoUnloadingCompleted, 1000);
+            Assert.True(flight.cargoUnloadingFromAircraftCompleted && flight.cargoUnloadingToCargoBayCompleted);
+            Assert.Empty(OnCart());
             Assert.Empty(exceptions);
         }
     }
