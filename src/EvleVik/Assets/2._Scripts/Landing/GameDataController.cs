@@ -99,7 +99,7 @@ public class GameDataController : MonoBehaviour
 
     public PlayerSessionProfileData GetTemporaryTestPlayerSessionProfileData()
     {
-        return new PlayerSessionProfileData("Elin", "Musk", null, 0, new Vector2(55.71592F,  13.25883F), "Lund International", "LUX", Enums.DifficultySetting.Easy, false);
+        return new PlayerSessionProfileData("Elin", "Musk", null, 0, new Vector2(13.25883F,  55.71592F), "Lund International", "LUX", Enums.DifficultySetting.Easy, false);
     }
 
     public void UpdateInGamePlayerAvatar()
