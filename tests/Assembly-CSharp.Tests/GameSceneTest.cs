@@ -64,7 +64,10 @@ namespace AirportCEO.Tests
         {
             Transform canvas = GameObject.Find("Canvas").transform;
             Click(canvas.Find("BottomPanel/BuildButtons/" + tab + "Button"));
-            Click(canvas.Find("PlaceablePanel/" + tab + "Viewport/" + name + "Button"));
+            Transform button = canvas.Find("PlaceablePanel/" + tab + "Viewport/" + name + "Button");
+            // The pointer passes over the button on its way: its description comes up and resets the chosen variation.
+            button.GetComponent<BuildButtonAssigner>().OnPointerEnter(new PointerEventData(EventSystem.current));
+            Click(button);
             PlayerLoopRunner.Run(2);
         }
 
