@@ -34,6 +34,8 @@ namespace AirportCEO.Player
             // A conveyor belt tile; its node carries bags on in the direction the belt is turned (0: to the right).
             var belt = Item<ConveyorBeltModel>("ConveyorBelt", Enums.ItemType.ConveyorBelt, new Vector2(1f, 1f), Vector2.zero, "ArrowSprite/Sprite:SpriteRenderer");
             Tree(belt.transform, ":ConveyorBeltNodeAttacher,ConveyorBeltBuilder");
+            // In a baggage claim area a passenger waits for a bag on either side of a belt tile.
+            Points(belt, ("PassengerPoint1", 0f, 1f, Enums.PersonType.Passenger), ("PassengerPoint2", 0f, -1f, Enums.PersonType.Passenger));
             Placement(belt, Enums.PlacementType.LineDragable, 1f, Vector2.zero);
             building.conveyorBelt = belt.gameObject;
             placeablePanel.GetComponent<UpgradeButtonController>().conveyorBeltSystemButtonTransform = BuildButton("Items", belt.gameObject, "conveyor", "belt").transform;

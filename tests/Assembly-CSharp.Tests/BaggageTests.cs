@@ -58,7 +58,9 @@ namespace AirportCEO.Tests
         // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 178..179, right belt end (733, 179)):
         // a belt into a generic scanner (scan point (736, 179), diverted output down onto the cargo destroyer's scan point (736, 177)), on
         // east and up to row 181, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
-        // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); all from the build menu.
+        // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); from its arrival belt end at (772, 178)
+        // a belt up to row 182 and west through a second gap into a domestic baggage claim area in the open zone's north-east corner (cells
+        // 734..740 x 182..184, beside the security station's lane); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
             // Tarmac under the bay and the belt's last turn down into it (an item outside stands on ground that is built on).
@@ -67,9 +69,12 @@ namespace AirportCEO.Tests
             // Ramp agents go out to the stand by a door in the secure zone's east wall.
             Place("Structures", "SmallDoor", 742f, 188f);
             PressKey(KeyCode.B);
-            PointAt(742f, 181f);
-            Press(0);
-            Press(0);
+            foreach (float y in new[] { 181f, 182f })
+            {
+                PointAt(742f, y);
+                Press(0);
+                Press(0);
+            }
             Press(1);
             Place("Items", "ConveyorBelt", 733f, 179f, 734f, 179f);
             Place("Items", "GenericBaggageScanner", 736f, 178f);
@@ -81,8 +86,10 @@ namespace AirportCEO.Tests
             Place("Items", "CargoBay", 768.5f, 172.5f);
             // A secure zone painted over the service road beside the bay joins the airside ground (stand, tarmac) to the terminal's secure area.
             Place("Areas", "SecureZone", 759f, 170f, 762f, 167f);
-            // A domestic baggage claim area in the open zone's west, by the security exit.
-            Place("Areas", "DomesticBaggageClaimArea", 712f, 183f, 717f, 178f);
+            // A domestic baggage claim area by the east wall; the belt from the bay's arrival end comes in through the second gap.
+            Place("Areas", "DomesticBaggageClaimArea", 734f, 184f, 740f, 182f);
+            Place("Items", "ConveyorBelt", 772f, 179f, 772f, 181f);
+            Place("Items", "ConveyorBelt", 772f, 182f, 734f, 182f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
@@ -101,10 +108,11 @@ namespace AirportCEO.Tests
         // procurement, a check-in desk feeds a belt through the scanner to a cargo bay by the stand; the desk, the stand and a baggage claim
         // area are joined to the bay, which opens with service roads at both its road connectors; a clerk, ramp agents and the rest are
         // hired and a flight allocated; its passengers' checked bags travel the belt, are scanned and are parked in the bay for the flight;
-        // the service truck and the ramp agents unload the arriving bags from the aircraft to the bay. (Whether the parked bags then go
-        // onto the aircraft varies from run to run, and the arriving bags have no belt on to the baggage claim yet: neither is asserted.)
+        // the service truck and the ramp agents unload the arriving bags from the aircraft to the bay, whose arrival belt takes them to the
+        // baggage claim area, where their passengers collect them. (Whether the parked bags then go onto the aircraft varies from run to
+        // run: not asserted.)
         [Fact]
-        public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedFromTheAircraftToIt()
+        public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedToItAndBeltedToTheBaggageClaim()
         {
             TerminalTests.BuildTerminal();
             FlightTests.BuildRunwayAndTower();
@@ -134,10 +142,11 @@ namespace AirportCEO.Tests
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
+            Assert.Equal(7, claim.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.ConveyorBelt).Count);
             Vector3 b = bay.transform.position;
             ConnectBaggageBay(730.5f, 178.5f, b.x, b.y + 3f);
             ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
-            ConnectBaggageBay(714f, 180f, b.x, b.y + 3f);
+            ConnectBaggageBay(737f, 184f, b.x, b.y + 3f);
             Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
@@ -146,7 +155,8 @@ namespace AirportCEO.Tests
             Click(FlightTests.PanelButton("ACTIVATE"));
             Assert.True(bay.isActivated);
 
-            TerminalTests.HireStaff(Enums.EmployeeType.RampAgent, Enums.EmployeeType.RampAgent);
+            // More ramp agents than the bay has places for, so that some work the stand.
+            TerminalTests.HireStaff(Enumerable.Repeat(Enums.EmployeeType.RampAgent, 6).ToArray());
             UIController.Instance.ShowHideManagementPanel(false);
             FlightTests.SignAirline(Enums.ThreeStepScale.Small);
             List<FlightSlotContainerUI> slots = FlightTests.OpenPlanner();
@@ -172,6 +182,13 @@ namespace AirportCEO.Tests
             RunUntil(() => flight.cargoUnloadingCompleted, 1000);
             Assert.True(flight.cargoUnloadingFromAircraftCompleted && flight.cargoUnloadingToCargoBayCompleted);
             Assert.Empty(OnCart());
+
+            // The bags travel the belt to the baggage claim area, where their passengers pick them up from it.
+            Assert.Equal(claim.GetReferenceID(), flight.cargoClaimAreaReferenceID);
+            List<BagController> Claimed() => flight.arrivalBaggageReferenceList.Select(id => AirportController.Instance.GetAssetByReferenceID(id) as BagController)
+                .Where(bag => bag != null && bag.BagModel.hasArrivedToCargoClaimArea && bag.BagModel.isBeingHandledByOwner).ToList();
+            RunUntil(() => Claimed().Count > 0, 3000);
+            Assert.NotEmpty(Claimed());
             Assert.Empty(exceptions);
         }
     }
