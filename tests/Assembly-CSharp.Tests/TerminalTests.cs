@@ -133,13 +133,17 @@ namespace AirportCEO.Tests
 
         private static IEnumerable<EmployeeController> Listed(Transform list) => list.Cast<Transform>().Select(row => row.GetComponent<EmployeeContainerUI>().employee);
 
-        // A clerk, a security officer and a janitor (and any more kinds asked for) hired from the applicants' list once each kind has applied.
+        // A clerk, a security officer and a janitor (and any more kinds asked for) hired one by one from the applicants' list, each once one
+        // of its kind has applied (the game keeps at most five applicants of a kind waiting).
         internal static List<EmployeeController> HireStaff(params Enums.EmployeeType[] more)
         {
-            var types = new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor }.Concat(more).ToArray();
-            RunUntil(() => types.All(type => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Count(e => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied) >= types.Count(t => t == type)), 3000);
-            var hired = types.Select(type => SetEmployment(StaffList("ApplicantsButton").Cast<Transform>()
-                .First(row => row.GetComponent<EmployeeContainerUI>().employee.EmployeeModel.employeeType == type))).ToList();
+            var hired = new List<EmployeeController>();
+            foreach (Enums.EmployeeType type in new[] { Enums.EmployeeType.AirportStaff, Enums.EmployeeType.Security, Enums.EmployeeType.Janitor }.Concat(more))
+            {
+                bool Applicant(EmployeeController e) => e.EmployeeModel.employeeType == type && e.EmployeeModel.hasApplied && !e.EmployeeModel.isHired;
+                RunUntil(() => AirportController.Instance.GetDictionaryOfPersonType<EmployeeController>().Values.Any(Applicant), 3000);
+                hired.Add(SetEmployment(StaffList("ApplicantsButton").Cast<Transform>().First(row => Applicant(row.GetComponent<EmployeeContainerUI>().employee))));
+            }
             Assert.All(hired, e => Assert.True(e.EmployeeModel.isHired));
             return hired;
         }
