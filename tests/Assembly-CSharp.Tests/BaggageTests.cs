@@ -55,12 +55,13 @@ namespace AirportCEO.Tests
             Press(1);
         }
 
-        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 178..179, right belt end (733, 179)):
-        // a belt into a generic scanner (scan point (736, 179), diverted output down onto the cargo destroyer's scan point (736, 177)), on
-        // east and up to row 181, out through a gap in the east wall (knocked out with the bulldozer, key B) and along below the stand to a
-        // cargo bay south-east of it (cells 763..774 x 167..178, its departure belt end at (765, 178)); from its arrival belt end at (772, 178)
-        // a belt up to row 182 and west through a second gap into a domestic baggage claim area in the open zone's north-east corner (cells
-        // 734..740 x 182..184, beside the security station's lane); all from the build menu.
+        // The baggage line of the terminal TerminalTests builds (its check-in desk at cells 729..732 x 178..179, its belt ends (728, 179)
+        // leading west and (733, 179) leading east): from each end a belt up to row 181, where the two join and run east into a generic
+        // scanner (scan point (737, 181), diverted output down onto the cargo destroyer's scan point (737, 179)), on out through a gap in
+        // the east wall (knocked out with the bulldozer, key B) and along below the stand to a cargo bay south-east of it (cells 763..774 x
+        // 167..178, its departure belt end at (765, 178)); from its arrival belt end at (772, 178) a belt up to row 182 and west through a
+        // second gap into a domestic baggage claim area in the open zone's north-east corner (cells 734..740 x 182..184, beside the
+        // security station's lane); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
             // Tarmac under the bay and the belt's last turn down into it (an item outside stands on ground that is built on).
@@ -76,12 +77,12 @@ namespace AirportCEO.Tests
                 Press(0);
             }
             Press(1);
-            Place("Items", "ConveyorBelt", 733f, 179f, 734f, 179f);
-            Place("Items", "GenericBaggageScanner", 736f, 178f);
-            Place("Items", "ConveyorBeltCargoDestroyer", 735f, 177f);
-            Place("Items", "ConveyorBelt", 738f, 179f, 739f, 179f);
-            Place("Items", "ConveyorBelt", 740f, 179f, 740f, 180f);
-            Place("Items", "ConveyorBelt", 740f, 181f, 764f, 181f);
+            Place("Items", "ConveyorBelt", 727f, 179f, 727f, 180f);
+            Place("Items", "ConveyorBelt", 734f, 179f, 734f, 180f);
+            Place("Items", "ConveyorBelt", 727f, 181f, 735f, 181f);
+            Place("Items", "GenericBaggageScanner", 737f, 180f);
+            Place("Items", "ConveyorBeltCargoDestroyer", 736f, 179f);
+            Place("Items", "ConveyorBelt", 739f, 181f, 764f, 181f);
             Place("Items", "ConveyorBelt", 765f, 181f, 765f, 179f);
             Place("Items", "CargoBay", 768.5f, 172.5f);
             // A secure zone painted over the service road beside the bay joins the airside ground (stand, tarmac) to the terminal's secure area.
@@ -135,8 +136,8 @@ namespace AirportCEO.Tests
             CargoBayController bay = BuildBaggageLine();
             var scanner = BuildingController.Instance.GetListOfSpecificItemType<ConveyorBeltScannerController>(Enums.ItemType.GenericConveyorBeltScanner).Single();
             Assert.True(scanner.isBuilt && scanner.isActivated && bay.isBuilt);
-            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 179f)).conveyorBeltNodeType);
-            Assert.Equal(Enums.ConveyorBeltNodeType.CargoDestroyer, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(736f, 177f)).conveyorBeltNodeType);
+            Assert.Equal(Enums.ConveyorBeltNodeType.Scanner, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(737f, 181f)).conveyorBeltNodeType);
+            Assert.Equal(Enums.ConveyorBeltNodeType.CargoDestroyer, ConveyorBeltSystemController.Instance.GetConveyorBeltNodeAtPosition(new Vector2(737f, 179f)).conveyorBeltNodeType);
             Assert.True(bay.roadConnection[0] && bay.roadConnection[1]);
 
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
@@ -165,7 +166,7 @@ namespace AirportCEO.Tests
             FlightTests.Allocate(slots[0], first);
             PressKey(KeyCode.F);
 
-            // The flight's departing passengers check in at the clerk's desk; the bags they drop on its right belt pass the scanner and
+            // The flight's departing passengers check in at the clerk's desk; the bags they drop on either of its belts pass the scanner and
             // are parked in the bay for the flight.
             RunUntil(() => bay.containedDepartureCargoReferenceIDs.Count >= 2, 2500);
             var parked = bay.containedDepartureCargoReferenceIDs.Select(id => (BagController)AirportController.Instance.GetAssetByReferenceID(id)).ToList();
