@@ -18,13 +18,12 @@ namespace AirportCEO.Tests
         private static Transform Canvas => GameObject.Find("Canvas").transform;
 
         // Orders the products of the given titles in procurement (a COO and a procurement director hired through the board) and lets the
-        // night pass: each is delivered within it, which the development panel (F10) sets forward with its day-state buttons.
+        // night pass: each is delivered within it.
         private static void Order(params string[] titles)
         {
             Transform management = ManagementPanelController.Instance.transform, economy = management.Find("EconomyPanel");
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             Transform Product(string title) => products.Cast<Transform>().FirstOrDefault(p => p.Find("TitleText").GetComponent<Text>().text == title);
-            Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
             UIController.Instance.ShowHideManagementPanel(true);
             Click(management.Find("MainTopPanel/EconomyButton"));
             Click(economy.Find("HeaderButtons/ProcurementButton"));
@@ -34,11 +33,7 @@ namespace AirportCEO.Tests
                 Click(Product(title).Find("OrderButton"));
                 PlayerLoopRunner.RunFrame();
             }
-            PressKey(KeyCode.F10);
-            Click(dayStates.Find("NightButton"));
-            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
-            Click(dayStates.Find("MorningButton"));
-            PressKey(KeyCode.F10);
+            PassTheNight();
             UIController.Instance.ShowHideManagementPanel(false);
         }
 
@@ -115,13 +110,7 @@ namespace AirportCEO.Tests
         [Fact]
         public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedToItAndBeltedToTheBaggageClaim()
         {
-            TerminalTests.BuildTerminal();
-            FlightTests.BuildRunwayAndTower();
-            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
-            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
-            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
-            FlightTests.BuildGate(stand, 739f, 195f);
-            Click(UIController.Instance.topPanel.statusBar.transform.Find("TimeControl/TripleTimeButton"));
+            StandModel stand = TerminalTests.BuildTerminalAndAirside();
 
             HireExecutives(Enums.EmployeeType.ProcurementDirector, Enums.EmployeeType.COO);
             Order("Baggage Handling Service");

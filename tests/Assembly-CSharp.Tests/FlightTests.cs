@@ -384,14 +384,9 @@ namespace AirportCEO.Tests
             OpenProcurement();
             Order("Avgas 100 LL Fuel Service");
             Order("Jet A1 Fuel Service");
-            // The services are delivered after 6 hours: the development panel (F10) sets the night, the game runs past midnight, then the morning.
-            PressKey(KeyCode.F10);
-            Transform dayStates = Canvas.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
-            Click(dayStates.Find("NightButton"));
+            // The services are delivered after 6 hours.
             Click(StatusBar.Find("TimeControl/TripleTimeButton"));
-            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
-            Click(dayStates.Find("MorningButton"));
-            PressKey(KeyCode.F10);
+            PassTheNight();
             var buttons = Singleton<UpgradeButtonController>.Instance;
             RunUntil(() => buttons.fuelButtonTransform.gameObject.activeSelf, 300);
 

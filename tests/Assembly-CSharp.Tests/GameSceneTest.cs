@@ -96,6 +96,18 @@ namespace AirportCEO.Tests
             }
         }
 
+        // Lets the night pass, in which procurement delivers: the development panel (F10) sets the clock forward to the night (22:00), the
+        // game runs past midnight, and the development panel sets the next morning (06:00).
+        protected static void PassTheNight()
+        {
+            Transform dayStates = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
+            PressKey(KeyCode.F10);
+            Click(dayStates.Find("NightButton"));
+            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
+            Click(dayStates.Find("MorningButton"));
+            PressKey(KeyCode.F10);
+        }
+
         // Puts the mouse over a world position, with the view scrolled there as the player would.
         protected static void PointAt(float x, float y)
         {

@@ -335,13 +335,8 @@ namespace AirportCEO.Tests
             Assert.Equal(funds - 250000f - 50000f, Economy.funds);
             Assert.Equal("IN PROGRESS", Text(Product("Shop Upgrade"), "OrderButton/Text"));
 
-            // They are delivered after 6 and 20 hours. The development panel (F10) sets the clock forward to the night (22:00), the
-            // game runs at triple speed past midnight, and the development panel sets the next morning (06:00).
-            PressKey(KeyCode.F10);
-            Transform dayStates = GameObject.Find("Canvas").transform.Find("DevelopmentPanel/ActionDisplay/Columns/Column2/DayStateGroup");
-            Click(dayStates, "NightButton");
-            RunUntil(() => TimeController.Instance.GetCurrentWorldTime().Time.Hour == 0, 2500);
-            Click(dayStates, "MorningButton");
+            // They are delivered after 6 and 20 hours.
+            PassTheNight();
             RunUntil(() => buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.shopButtonTransforms[0].gameObject.activeSelf, 300);
             Assert.Empty(exceptions);
         }

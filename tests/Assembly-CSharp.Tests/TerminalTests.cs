@@ -224,6 +224,20 @@ namespace AirportCEO.Tests
         }
 
 
+        // The terminal and the airside as the flight tests build them: a stand east of the terminal's secure half, its boarding desk inside
+        // joined to it; then the game at triple speed.
+        internal static StandModel BuildTerminalAndAirside()
+        {
+            BuildTerminal();
+            FlightTests.BuildRunwayAndTower();
+            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
+            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
+            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
+            FlightTests.BuildGate(stand, 739f, 195f);
+            Click(StatusBar, "TimeControl/TripleTimeButton");
+            return stand;
+        }
+
         internal static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
             .Where(p => p.PassengerModel.flightReferenceID == flight.referenceID && p.PassengerModel.travelDirection == direction).ToList();
 
@@ -233,15 +247,8 @@ namespace AirportCEO.Tests
         [Fact]
         public void PassengersOfTwoScheduledFlightsArriveCheckInPassSecurityAndBoardAndTheArrivingOnesLeave()
         {
-            // The terminal, and the airside as the flight tests build it: a stand east of the terminal's secure half, its boarding desk
-            // inside joined to it; staff hired; an airline signed and two of its flights allocated in the planner, one after the other.
-            BuildTerminal();
-            FlightTests.BuildRunwayAndTower();
-            FlightTests.Build("Infrastructure", "SmallStand", 752f, 192f);
-            var stand = FlightTests.Single<StandModel>(Enums.StructureType.AircraftStand);
-            FlightTests.LayTaxiway(stand, 752f, 204f, holdingPoint: true);
-            FlightTests.BuildGate(stand, 739f, 195f);
-            Click(StatusBar, "TimeControl/TripleTimeButton");
+            // The terminal and the airside; staff hired; an airline signed and two of its flights allocated in the planner, one after the other.
+            BuildTerminalAndAirside();
             List<EmployeeController> staff = HireStaff();
             UIController.Instance.ShowHideManagementPanel(false);
             FlightTests.SignAirline(Enums.ThreeStepScale.Small);
