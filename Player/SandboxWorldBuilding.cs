@@ -55,10 +55,10 @@ namespace AirportCEO.Player
             desk.transform.Find("Sprite/Belts/Right").localPosition = new Vector3(1f, 0f);
             desk.transform.Find("Sprite/Belts/Left").localPosition = new Vector3(-1f, 0f);
             desk.transform.Find("AttachedBaggageNodes/OutputNodeA").localPosition = new Vector3(2.5f, 0.5f);
-            desk.transform.Find("AttachedBaggageNodes/OutputNodeB").localPosition = new Vector3(-2.5f, 0.5f);
             // The left belt end leads away from the desk, to the west.
-            desk.transform.Find("AttachedBaggageNodes/OutputNodeB").localEulerAngles = new Vector3(0f, 0f, 180f);
-            desk.transform.Find("AttachedBaggageNodes/OutputNodeB").GetComponent<ConveyorBeltNodeAttacher>().inputConveyorBeltRotation = new Vector3(0f, 0f, 180f);
+            Transform leftEnd = desk.transform.Find("AttachedBaggageNodes/OutputNodeB");
+            leftEnd.localPosition = new Vector3(-2.5f, 0.5f);
+            leftEnd.localEulerAngles = leftEnd.GetComponent<ConveyorBeltNodeAttacher>().inputConveyorBeltRotation = new Vector3(0f, 0f, 180f);
             var queue = desk.GetComponentInChildren<QueueController>(true);
             queue.queueType = Enums.QueueType.Static;
             queue.queueAnchorPoint = queue.transform.Find("QueueAnchorPoint");

@@ -48,7 +48,7 @@ namespace AirportCEO.Tests
         // open zone over the south half (y 171..185, the door's row too), secure zone over the north half (186..202) split by a security
         // station at x 724 and an exit at x 718; a check-in desk, a gate with seating, a bathroom with toilet and sink; the bus stop and
         // car drop-off by the road, joined to the door by a sidewalk (persons other than contractors keep to zoned ground).
-        internal static void BuildTerminal()
+        private static void BuildTerminal()
         {
             Drag("Structures", "TerminalFoundation", 712f, 200f, 740f, 172f);
             PlaceAt("Structures", "SmallDoor", 738f, 171f);
@@ -238,7 +238,7 @@ namespace AirportCEO.Tests
             return stand;
         }
 
-        internal static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
+        private static List<PassengerController> Passengers(FlightModel flight, Enums.TravelDirection direction) => AirportController.Instance.GetDictionaryOfPersonType<PassengerController>().Values
             .Where(p => p.PassengerModel.flightReferenceID == flight.referenceID && p.PassengerModel.travelDirection == direction).ToList();
 
         private static JobTaskModelEmployee Task(EmployeeController employee) =>
