@@ -56,7 +56,7 @@ namespace AirportCEO.Tests
         // the east wall (knocked out with the bulldozer, key B) and along below the stand to a cargo bay south-east of it (cells 763..774 x
         // 167..178, its departure belt end at (765, 178)); from its arrival belt end at (772, 178) a belt up to row 182 and west through a
         // second gap into a domestic baggage claim area in the open zone's north-east corner (cells 734..740 x 182..184, beside the
-        // security station's lane); all from the build menu.
+        // security station's lane), where it turns into a loop round the area (bags circle it until collected); all from the build menu.
         private static CargoBayController BuildBaggageLine()
         {
             // Tarmac under the bay and the belt's last turn down into it (an item outside stands on ground that is built on).
@@ -85,7 +85,10 @@ namespace AirportCEO.Tests
             // A domestic baggage claim area by the east wall; the belt from the bay's arrival end comes in through the second gap.
             Place("Areas", "DomesticBaggageClaimArea", 734f, 184f, 740f, 182f);
             Place("Items", "ConveyorBelt", 772f, 179f, 772f, 181f);
-            Place("Items", "ConveyorBelt", 772f, 182f, 734f, 182f);
+            Place("Items", "ConveyorBelt", 772f, 182f, 735f, 182f);
+            Place("Items", "ConveyorBelt", 734f, 182f, 734f, 183f);
+            Place("Items", "ConveyorBelt", 734f, 184f, 739f, 184f);
+            Place("Items", "ConveyorBelt", 740f, 184f, 740f, 183f);
             return BuildingController.Instance.GetListOfSpecificItemType<CargoBayController>(Enums.ItemType.CargoBay).Single();
         }
 
@@ -105,10 +108,9 @@ namespace AirportCEO.Tests
         // area are joined to the bay, which opens with service roads at both its road connectors; a clerk, ramp agents and the rest are
         // hired and a flight allocated; its passengers' checked bags travel the belt, are scanned and are parked in the bay for the flight;
         // the service truck and the ramp agents unload the arriving bags from the aircraft to the bay, whose arrival belt takes them to the
-        // baggage claim area, where their passengers collect them. (Whether the parked bags then go onto the aircraft varies from run to
-        // run: not asserted.)
+        // baggage claim area, where their passengers collect them; the truck brings the parked bags to the aircraft.
         [Fact]
-        public void CheckedBagsTravelTheScannedBeltToACargoBayAndArrivingBagsAreTruckedToItAndBeltedToTheBaggageClaim()
+        public void CheckedBagsTravelTheScannedBeltToACargoBayAndOntoTheAircraftAndArrivingBagsAreTruckedToItAndBeltedToTheBaggageClaim()
         {
             StandModel stand = TerminalTests.BuildTerminalAndAirside();
 
@@ -132,11 +134,11 @@ namespace AirportCEO.Tests
             Canvas.GetComponentInChildren<OperationsOverviewPanelUI>(true).baggageHandlingSystemSlider.value = 1f;
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
-            Assert.Equal(7, claim.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.ConveyorBelt).Count);
+            Assert.Equal(16, claim.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.ConveyorBelt).Count);
             Vector3 b = bay.transform.position;
             ConnectBaggageBay(730.5f, 178.5f, b.x, b.y + 3f);
             ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
-            ConnectBaggageBay(737f, 184f, b.x, b.y + 3f);
+            ConnectBaggageBay(737f, 183f, b.x, b.y + 3f);
             Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
@@ -169,6 +171,7 @@ namespace AirportCEO.Tests
             List<BagController> OnCart() => Object.FindObjectsOfType<BagController>().Where(bag => bag.BagModel.isOnTrailer && !flight.departureBaggageReferenceList.Contains(bag.BagModel.referenceID)).ToList();
             RunUntil(() => OnCart().Count > 0, 6000);
             Assert.True(flight.Aircraft.am.isAtStand && truck.ServiceVehicleModel.isOperated);
+            AircraftModel aircraft = flight.Aircraft.am;
             RunUntil(() => flight.cargoUnloadingCompleted, 1000);
             Assert.True(flight.cargoUnloadingFromAircraftCompleted && flight.cargoUnloadingToCargoBayCompleted);
             Assert.Empty(OnCart());
@@ -179,6 +182,10 @@ namespace AirportCEO.Tests
                 .Where(bag => bag != null && bag.BagModel.hasArrivedToCargoClaimArea && bag.BagModel.isBeingHandledByOwner).ToList();
             RunUntil(() => Claimed().Count > 0, 3000);
             Assert.NotEmpty(Claimed());
+
+            // The ramp agents of the bay's loading side put the parked bags on the truck's cart, and those at the stand load them onto the
+            // aircraft.
+            RunUntil(() => flight.cargoLoadingCompleted && aircraft.LoadedCargo >= parked.Count, 2000);
             Assert.Empty(exceptions);
         }
     }

@@ -171,15 +171,15 @@ public class AssetController : MonoBehaviour, IPoolableObject, IGameWorldClickHa
                 }
             }
 
-            // Returns whether the asset fits one of the free carrying positions of a person
+            // Returns whether a person with these free carrying positions can take the asset: one for the hands (or anywhere) goes on
+            // any free position, as ramp agents take up to three bags a trip (EmployeeController); others need their own position
             public bool IsCarryingPossible(List<Enums.AssetCarryType> possibleCarryingTypes)
             {
                 switch (assetModel.carryType)
                 {
                     case Enums.AssetCarryType.Any:
-                        return possibleCarryingTypes.Count > 0;
                     case Enums.AssetCarryType.AnyHand:
-                        return possibleCarryingTypes.Contains(Enums.AssetCarryType.AnyHand) || possibleCarryingTypes.Contains(Enums.AssetCarryType.RightHand) || possibleCarryingTypes.Contains(Enums.AssetCarryType.LeftHand);
+                        return possibleCarryingTypes.Count > 0;
                     default:
                         return possibleCarryingTypes.Contains(assetModel.carryType);
                 }
