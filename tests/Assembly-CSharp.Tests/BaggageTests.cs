@@ -170,8 +170,8 @@ namespace AirportCEO.Tests
             // unload the arriving bags onto the cart, and brings them to the bay, where the ramp agents of its unloading side put them down.
             List<BagController> OnCart() => Object.FindObjectsOfType<BagController>().Where(bag => bag.BagModel.isOnTrailer && !flight.departureBaggageReferenceList.Contains(bag.BagModel.referenceID)).ToList();
             RunUntil(() => OnCart().Count > 0, 6000);
-            Assert.True(flight.Aircraft.am.isAtStand && truck.ServiceVehicleModel.isOperated);
             AircraftModel aircraft = flight.Aircraft.am;
+            Assert.True(aircraft.isAtStand && truck.ServiceVehicleModel.isOperated);
             RunUntil(() => flight.cargoUnloadingCompleted, 1000);
             Assert.True(flight.cargoUnloadingFromAircraftCompleted && flight.cargoUnloadingToCargoBayCompleted);
             Assert.Empty(OnCart());
