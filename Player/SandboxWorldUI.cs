@@ -23,6 +23,8 @@ namespace AirportCEO.Player
             var placeable = Tree(Node(canvas, "PlaceablePanel"), "StructuresViewport", "InfrastructureViewport", "ItemsViewport", "AreasViewport", "SearchField:InputField",
                 "SearchViewport/SearchPanel/SearchResultGroup", ":PlaceablePanelUI,UpgradeButtonController");
             placeablePanel = placeable;
+            // Typing into the search field lists the build buttons whose search tags start with the text.
+            placeable.Find("SearchField").GetComponent<InputField>().onValueChanged.AddPersistentListener(placeable.GetComponent<PlaceablePanelUI>().SearchButtons);
             var upgrades = placeable.GetComponent<UpgradeButtonController>();
             // The upgrade buttons are those of SandboxWorldTerminal.cs, SandboxWorldBaggage.cs and SandboxWorldAirfield.cs (fuel).
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
@@ -129,7 +131,8 @@ namespace AirportCEO.Player
                 "SelectedEmailPanel/SelectedEmail/TextArea/{ToText,FromText,SubjectText,MessageText1,MessageText2,SignatureText}:Text",
                 "SelectedEmailPanel/SelectedEmail/TextArea/Image:Image,LayoutElement", "SelectedEmailPanel/ActionBar/{SentTimeText,SentDateText}:Text",
                 "SelectedEmailPanel/ActionBar/{ReturnButton,FlagButton,SaveButton,TrashButton}:Button", ":EmailPanelUI").GetComponent<EmailPanelUI>();
-            // The folder tabs, the empty-trash button and the opened e-mail's action bar.
+            // The folder tabs, the empty-trash button and the opened e-mail's action bar; the search field filters the listed e-mails as it is typed into.
+            email.transform.Find("HeaderButtons/SearchField").GetComponent<InputField>().onValueChanged.AddPersistentListener(email.SearchEmails);
             OnClick(email.transform, "TopPanel/InboxButton", email.DisplayInbox);
             OnClick(email.transform, "TopPanel/SavedMessagesButton", email.DisplaySaved);
             OnClick(email.transform, "TopPanel/TrashButton", email.DisplayTrash);
@@ -218,6 +221,8 @@ namespace AirportCEO.Player
                 "ProductImage:Image", "QuantityInputField:InputField", "QuantityInputField/Placeholder:Text", "OrderButton:Button", "OrderButton/Text:Text", "CompletionSlider:Slider",
                 "CompletionSlider/StatusText:Text", ":ProcurementContainerUI");
             product.Find("QuantityInputField").GetComponent<InputField>().placeholder = product.Find("QuantityInputField/Placeholder").GetComponent<Text>();
+            // A typed quantity updates the row's cost.
+            product.Find("QuantityInputField").GetComponent<InputField>().onValueChanged.AddPersistentListener(product.GetComponent<ProcurementContainerUI>().UpdatePrice);
             product.Find("CompletionSlider").GetComponent<Slider>().maxValue = 100f;
             procurement.GetComponent<ProcurementPanelUI>().procurementContainerPrefab = product.gameObject;
             var economyPanel = Tree(economy, ":EconomyPanelUI", "HeaderButtons/{BudgetButton,LoansButton,ContractsButton,ProcurementButton}:Button",
@@ -239,7 +244,14 @@ namespace AirportCEO.Player
                 "skipNightButton", "baggageMainTransform");
             overview.closeAllSecuritySlider = Tree(overview.transform, "CloseAllSecurity:Text", "CloseAllSecurity/Slider:Slider").Find("CloseAllSecurity/Slider").GetComponent<Slider>();
             Tree(Node(operations, "JobTasksPanel"), "JobTasksDisplay:Image", "JobTasksDisplay/JobTaskList", "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}:Button",
+                "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}/Text:Text",
                 "HeaderButtons/{SortByJobTaskTypeDropdown,SortByJobTaskStatusDropdown}:Dropdown", ":JobTasksPanelUI");
+            // A job task's row: its type, operator, place, status and times, with the prioritize and locate buttons shown while hovered.
+            var jobTasks = operations.Find("JobTasksPanel").GetComponent<JobTasksPanelUI>();
+            jobTasks.jobTaskContainerPrefab = Tree(Prefab("JobTaskContainer", typeof(RectTransform), typeof(Image)), "JobTaskIcon/IconImage:Image",
+                "{TypeText,OperatorIdentifierValueText,LocationValueText,StatusValueText}:Text", "JobTaskTimeData/{StartTimeValueText,LengthTimeValueText,EndTimeValueText}:Text",
+                "{SetPriorityButton,LocateJobTaskButton}:Button", ":JobTaskContainerUI").gameObject;
+            (jobTasks.jobTaskContainerLightColor, jobTasks.jobTaskContainerDarkColor) = (new Color(0.93f, 0.93f, 0.93f), new Color(0.85f, 0.85f, 0.85f));
             Bind(Tree(Node(operations, "ConstructionPanel"), ":ConstructionPanelUI").GetComponent<ConstructionPanelUI>(), "deployContractorsButton",
                 "deployMoreContractorsButton", "deployLessContractorsButton", "deployContractorsButtonText", "deployAllContractorsButton", "dismissContractorsButton",
                 "dismissMoreContractorsButton", "dismissLessContractorsButton", "dismissContractorsButtonText", "dismissAllContractorsButton", "currentConstructionDemandText",

@@ -150,6 +150,18 @@ namespace AirportCEO.Tests
             // Upgrades not bought yet: their build buttons stay hidden.
             Assert.False(placeable.Find("ItemsViewport/ConveyorBeltButton").gameObject.activeSelf);
             Assert.All(UpgradeButtonController.Instance.shopButtonTransforms, button => Assert.False(button.gameObject.activeSelf));
+
+            // "desk" typed into the search field gathers the buttons with a search tag starting so; cleared, they go back to their tabs.
+            var search = placeable.Find("SearchField").GetComponent<UnityEngine.UI.InputField>();
+            Transform results = placeable.Find("SearchViewport/SearchPanel/SearchResultGroup");
+            search.text = "desk";
+            Assert.True(results.gameObject.activeInHierarchy && !placeable.Find("AreasViewport").gameObject.activeSelf);
+            BuildButtonAssigner[] found = results.GetComponentsInChildren<BuildButtonAssigner>();
+            Assert.Contains(found, button => button.itemType == Enums.ItemType.CheckInDesk);
+            Assert.All(found, button => Assert.Contains(button.searchTags, tag => tag.StartsWith("desk")));
+            search.text = "";
+            Assert.Equal(0, results.childCount);
+            Assert.True(placeable.Find("AreasViewport").gameObject.activeSelf && placeable.Find("ItemsViewport/CheckInDeskButton") != null);
             Assert.Empty(exceptions);
         }
 

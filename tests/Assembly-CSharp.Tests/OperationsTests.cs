@@ -210,6 +210,17 @@ namespace AirportCEO.Tests
             Click(economy, "HeaderButtons/ProcurementButton");
             Transform products = economy.Find("ProcurementPanel/ProcureableProductPanel/ProductList");
             RunUntil(() => products.Cast<Transform>().Any(p => p.Find("TitleText").GetComponent<Text>().text == "Shop Upgrade"), 300);
+
+            // The operations panel's job-tasks tab lists each kind's task types in its filter, and stays open for an hour.
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/JobTasksButton");
+            Transform jobTasks = management.Find("OperationsPanel/JobTasksPanel");
+            Dropdown typeFilter = jobTasks.Find("HeaderButtons/SortByJobTaskTypeDropdown").GetComponent<Dropdown>();
+            Click(jobTasks, "HeaderButtons/DisplayVehicleJobTasksButton");
+            Assert.Equal(Enum.GetNames(typeof(Enums.VehicleJobTaskType)).Length, typeFilter.options.Count);
+            Click(jobTasks, "HeaderButtons/DisplayEmployeeJobTasksButton");
+            Assert.Equal(Enum.GetNames(typeof(Enums.EmployeeJobTaskType)).Length, typeFilter.options.Count);
+            PassHour();
             Assert.Empty(exceptions);
         }
 
@@ -271,6 +282,14 @@ namespace AirportCEO.Tests
             EmailModel email = EmailController.Instance.emailData.allEmails.First(e => e.isSent);
             Transform row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
             Assert.Equal(email.subject, Text(row, "SubjectText"));
+
+            // A word typed into the search field leaves only the e-mails whose subject holds it.
+            InputField search = panel.Find("HeaderButtons/SearchField").GetComponent<InputField>();
+            string word = email.subject.Split(' ').OrderByDescending(w => w.Length).First();
+            search.text = word;
+            Assert.True(row.gameObject.activeSelf);
+            Assert.All(list.Cast<Transform>(), c => Assert.Equal(c.GetComponent<EmailContainerUI>().emailModel.subject.ToLower().Contains(word.ToLower()), c.gameObject.activeSelf));
+            search.text = "";
 
             row.GetComponent<EmailContainerUI>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.True(panel.Find("SelectedEmailPanel").gameObject.activeSelf);
@@ -338,6 +357,12 @@ namespace AirportCEO.Tests
             // They are delivered after 6 and 20 hours.
             PassTheNight();
             RunUntil(() => buttons.conveyorBeltSystemButtonTransform.gameObject.activeSelf && buttons.shopButtonTransforms[0].gameObject.activeSelf, 300);
+
+            // The conveyor belt system brings the service truck; a quantity of 2 typed into its row shows twice the cost of one.
+            Click(economy, "HeaderButtons/ProcurementButton");
+            RunUntil(() => Product("Crafter Service Truck") != null, 300);
+            Product("Crafter Service Truck").Find("QuantityInputField").GetComponent<InputField>().text = "2";
+            Assert.Equal("COST: 2000$ + 50$/H", Text(Product("Crafter Service Truck"), "CostValueText"));
             Assert.Empty(exceptions);
         }
 
