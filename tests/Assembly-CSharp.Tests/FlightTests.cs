@@ -444,7 +444,7 @@ namespace AirportCEO.Tests
             Assert.True(Vector2.Distance(truck.transform.position, aircraft.fuelTruckPoint.position) < 1f);
             RunUntil(() => flight.refuelingCompleted, 2000);
             Assert.True(aircraft.am.currentFuelTankLevelLiters > fuel);
-            Assert.Equal(aircraft.am.currentFuelTankLevelLiters - fuel, load - truck.GetModel<FuelTruckModel>().currentQuantityDelivered, 1);
+            Assert.Equal(aircraft.am.currentFuelTankLevelLiters - fuel, load - truck.GetModel<FuelTruckModel>().currentQuantityDelivered, tolerance: 0.1f);
             Assert.Equal(1f, flight.RequestedFuelPercentage);
             Assert.Empty(exceptions);
         }
