@@ -11,6 +11,8 @@ namespace AirportCEO.Player
     public static partial class Scenes
     {
         private static Dictionary<string, Type> componentTypes;
+        // The light and dark backgrounds that the rows of a list alternate between.
+        private static readonly (Color, Color) listRowColors = (new Color(0.93f, 0.93f, 0.93f), new Color(0.85f, 0.85f, 0.85f));
 
         private static void BuildSandboxUI()
         {
@@ -160,7 +162,7 @@ namespace AirportCEO.Player
             var manuals = Tree(Node(management, "ManualsPanel"), "HeaderText:Text", "ReturnButton:Button", "TutorialBranchesDisplay:ListColorAlternater",
                 "TutorialStepsDisplay/TutorialStepsViewport/TutorialStepsList:ListColorAlternater", ":ManualsPanelUI").GetComponent<ManualsPanelUI>();
             foreach (var alternater in manuals.GetComponentsInChildren<ListColorAlternater>(true))
-                (alternater.color1, alternater.color2) = (new Color(0.93f, 0.93f, 0.93f), new Color(0.85f, 0.85f, 0.85f));
+                (alternater.color1, alternater.color2) = listRowColors;
             // A course (tutorial branch) with its completion bar, and a step of the opened course.
             manuals.tutorialBranchContainerPrefab = Tree(Prefab("TutorialBranchContainer", typeof(RectTransform), typeof(Image), typeof(Button)), "TutorialBranchIcon:Image",
                 "{TutorialHeaderText,TutorialDescriptionText}:Text", "CompletionBar:Image", "CompletionBar/StatusText:Text", ":TutorialBranchContainerUI").gameObject;
@@ -220,9 +222,10 @@ namespace AirportCEO.Player
             var product = Tree(Prefab("ProcurementContainer", typeof(RectTransform), typeof(Image)), "{TitleText,QuantityText,InfoText,CostValueText,DeliveryTimeLengthValueText,RequirementsValueText}:Text",
                 "ProductImage:Image", "QuantityInputField:InputField", "QuantityInputField/Placeholder:Text", "OrderButton:Button", "OrderButton/Text:Text", "CompletionSlider:Slider",
                 "CompletionSlider/StatusText:Text", ":ProcurementContainerUI");
-            product.Find("QuantityInputField").GetComponent<InputField>().placeholder = product.Find("QuantityInputField/Placeholder").GetComponent<Text>();
+            var quantity = product.Find("QuantityInputField").GetComponent<InputField>();
+            quantity.placeholder = product.Find("QuantityInputField/Placeholder").GetComponent<Text>();
             // A typed quantity updates the row's cost.
-            product.Find("QuantityInputField").GetComponent<InputField>().onValueChanged.AddPersistentListener(product.GetComponent<ProcurementContainerUI>().UpdatePrice);
+            quantity.onValueChanged.AddPersistentListener(product.GetComponent<ProcurementContainerUI>().UpdatePrice);
             product.Find("CompletionSlider").GetComponent<Slider>().maxValue = 100f;
             procurement.GetComponent<ProcurementPanelUI>().procurementContainerPrefab = product.gameObject;
             var economyPanel = Tree(economy, ":EconomyPanelUI", "HeaderButtons/{BudgetButton,LoansButton,ContractsButton,ProcurementButton}:Button",
@@ -243,15 +246,14 @@ namespace AirportCEO.Player
                 "cateringServiceSlider", "cateringServiceStatusText", "cleaningServiceSlider", "cleaningServiceStatusText", "deIcingServiceSlider", "deIcingServiceStatusText",
                 "skipNightButton", "baggageMainTransform");
             overview.closeAllSecuritySlider = Tree(overview.transform, "CloseAllSecurity:Text", "CloseAllSecurity/Slider:Slider").Find("CloseAllSecurity/Slider").GetComponent<Slider>();
-            Tree(Node(operations, "JobTasksPanel"), "JobTasksDisplay:Image", "JobTasksDisplay/JobTaskList", "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}:Button",
+            var jobTasks = Tree(Node(operations, "JobTasksPanel"), "JobTasksDisplay:Image", "JobTasksDisplay/JobTaskList", "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}:Button",
                 "HeaderButtons/{DisplayEmployeeJobTasksButton,DisplayVehicleJobTasksButton}/Text:Text",
-                "HeaderButtons/{SortByJobTaskTypeDropdown,SortByJobTaskStatusDropdown}:Dropdown", ":JobTasksPanelUI");
+                "HeaderButtons/{SortByJobTaskTypeDropdown,SortByJobTaskStatusDropdown}:Dropdown", ":JobTasksPanelUI").GetComponent<JobTasksPanelUI>();
             // A job task's row: its type, operator, place, status and times, with the prioritize and locate buttons shown while hovered.
-            var jobTasks = operations.Find("JobTasksPanel").GetComponent<JobTasksPanelUI>();
             jobTasks.jobTaskContainerPrefab = Tree(Prefab("JobTaskContainer", typeof(RectTransform), typeof(Image)), "JobTaskIcon/IconImage:Image",
                 "{TypeText,OperatorIdentifierValueText,LocationValueText,StatusValueText}:Text", "JobTaskTimeData/{StartTimeValueText,LengthTimeValueText,EndTimeValueText}:Text",
                 "{SetPriorityButton,LocateJobTaskButton}:Button", ":JobTaskContainerUI").gameObject;
-            (jobTasks.jobTaskContainerLightColor, jobTasks.jobTaskContainerDarkColor) = (new Color(0.93f, 0.93f, 0.93f), new Color(0.85f, 0.85f, 0.85f));
+            (jobTasks.jobTaskContainerLightColor, jobTasks.jobTaskContainerDarkColor) = listRowColors;
             Bind(Tree(Node(operations, "ConstructionPanel"), ":ConstructionPanelUI").GetComponent<ConstructionPanelUI>(), "deployContractorsButton",
                 "deployMoreContractorsButton", "deployLessContractorsButton", "deployContractorsButtonText", "deployAllContractorsButton", "dismissContractorsButton",
                 "dismissMoreContractorsButton", "dismissLessContractorsButton", "dismissContractorsButtonText", "dismissAllContractorsButton", "currentConstructionDemandText",

@@ -361,8 +361,9 @@ namespace AirportCEO.Tests
             // The conveyor belt system brings the service truck; a quantity of 2 typed into its row shows twice the cost of one.
             Click(economy, "HeaderButtons/ProcurementButton");
             RunUntil(() => Product("Crafter Service Truck") != null, 300);
-            Product("Crafter Service Truck").Find("QuantityInputField").GetComponent<InputField>().text = "2";
-            Assert.Equal("COST: 2000$ + 50$/H", Text(Product("Crafter Service Truck"), "CostValueText"));
+            Transform truck = Product("Crafter Service Truck");
+            truck.Find("QuantityInputField").GetComponent<InputField>().text = "2";
+            Assert.Equal("COST: 2000$ + 50$/H", Text(truck, "CostValueText"));
             Assert.Empty(exceptions);
         }
 

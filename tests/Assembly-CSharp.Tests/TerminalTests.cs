@@ -174,9 +174,10 @@ namespace AirportCEO.Tests
             RunUntil(() => station.XRaySystemEmployeeMonitorActivated, 1000);
             Assert.True(Vector2.Distance(station.GetInteractionPointByIndexAndPersonType(0, Enums.PersonType.Employee).position, hired[1].transform.position) < 0.2f);
             // The operations panel's job-tasks tab lists his task with him as its operator.
-            Click(ManagementPanelController.Instance.transform, "MainTopPanel/OperationsButton");
-            Click(ManagementPanelController.Instance.transform, "OperationsPanel/HeaderButtons/JobTasksButton");
-            Transform task = ManagementPanelController.Instance.transform.Find("OperationsPanel/JobTasksPanel/JobTasksDisplay/JobTaskList").Cast<Transform>()
+            Transform management = ManagementPanelController.Instance.transform;
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/JobTasksButton");
+            Transform task = management.Find("OperationsPanel/JobTasksPanel/JobTasksDisplay/JobTaskList").Cast<Transform>()
                 .Single(row => row.GetComponent<JobTaskContainerUI>().currentJobTask.referenceID == hired[1].EmployeeModel.currentJobTaskReferenceID);
             Assert.Equal("Operate Security Station: Operate X-Ray", task.Find("TypeText").GetComponent<Text>().text);
             Assert.Equal(hired[1].EmployeeModel.fullName, task.Find("OperatorIdentifierValueText").GetComponent<Text>().text);
