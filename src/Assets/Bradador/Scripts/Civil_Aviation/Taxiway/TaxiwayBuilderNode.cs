@@ -214,6 +214,7 @@ public class TaxiwayBuilderNode : MonoBehaviour, IBuilderObject, IObserverOnPlac
                 #region STRAIGHT ORIENTATION MARKINGS
 
                 // off airport runway side markings
+                obj = null;
 
                 if(connectionFront && connectionFront.structureType == Enums.StructureType.Runway)
                 {
