@@ -312,6 +312,20 @@ namespace AirportCEO.Tests
                 && Mathf.Abs(step.First.worldPosition.y - step.Second.worldPosition.y) <= 1f));
             Assert.DoesNotContain(path, node => GridController.Instance.CheckIfStructureTypeExistOnPos(node.worldPosition, Enums.StructureType.TerminalWall));
             Assert.Contains(path, node => node.worldPosition.y < 139f || node.worldPosition.y > 150f);
+
+            // A secure zone one tile wide across the terminal: a person who may not enter it finds no way from one side to the other.
+            ClickBuildButton("Areas", "SecureZone");
+            PointAt(716f, 139f);
+            Press(0);
+            PointAt(716f, 150f);
+            Press(0);
+            Press(1);
+            path = null;
+            var permissions = new PersonPermissions();
+            permissions.AddToAllowedGenericZoneType(Enums.GenericZoneType.GlobalZone);
+            PathRequestManagerPerson.Instance.RequestPath(new Vector2(714f, 145f), new Vector2(718f, 145f), (nodes, success) => { path = nodes; found = success; }, permissions);
+            RunUntil(() => path != null, 10);
+            Assert.False(found);
             Assert.Empty(exceptions);
         }
 

@@ -152,7 +152,7 @@ public class PathFindingPerson : MonoBehaviour {
             for (int a = 0; a < neighbours.Count; a++) {
                 if (neighbours[a] == null) continue;
                 if (neighbours[a].closed) continue;
-                if (!request.permissions.HasAccess(currentNode.genericZoneType, currentNode.specificZoneType)) continue;
+                if (!request.permissions.HasAccess(neighbours[a].genericZoneType, neighbours[a].specificZoneType)) continue;
 
                 countNeighbours++;
                 expandedNodes.Add(neighbours[a]);
@@ -305,7 +305,7 @@ public class PathFindingPerson : MonoBehaviour {
             for (int a = 0; a < neighbours.Count; a++) {
                 if (neighbours[a] == null) continue;
                 if (neighbours[a].closed) continue;
-                if (!request.permissions.HasAccess(currentNode.genericZoneType, currentNode.specificZoneType)) continue;
+                if (!request.permissions.HasAccess(neighbours[a].genericZoneType, neighbours[a].specificZoneType)) continue;
 
                 countNeighbours++;
                 expandedNodes.Add(neighbours[a]);
@@ -412,6 +412,8 @@ public class PathFindingPerson : MonoBehaviour {
             yield return null;
         }
 
+        calculationsOngoing++;
+
         if (enableCachedPaths) {
             cachedPath = pathFinderCache.TryGetCachedPath(request.startNode, request.targetNode);
             if (cachedPath != null && pathFinderCache.ValidatePersonCachedPath(cachedPath, request.permissions)) {
@@ -423,7 +425,6 @@ public class PathFindingPerson : MonoBehaviour {
 
         originalStartPos = request.originalStartPos;
 
-        calculationsOngoing++;
         startOpenSet.ResetHeap(GridController.Instance.MaxSize);
         startClosedSet.Clear();
         neighbours.Clear();
