@@ -87,7 +87,7 @@ public class CEOPanelUI : ManagementPanelUI
         overallAirportApprovalValueText.text = Singleton<StatisticsRepository>.Instance.AirportApprovalRating.ToString("N0") + "%";
         totalRunwaysValueText.text = Singleton<BuildingController>.Instance.GetListOfSpecificStructureType(Enums.StructureType.Runway).Count.ToString();
         totalAirportWorthValueText.text = "$" + Singleton<BuildingController>.Instance.GetTotalAirportWorth();
-        totalCompanyNetWorthValueText.text = "$" + (Singleton<BuildingController>.Instance.GetTotalAirportWorth() + Singleton<BuildingController>.Instance.GetTotalAirportWorth() * Singleton<StatisticsRepository>.Instance.boardApprovalRating);
+        totalCompanyNetWorthValueText.text = "$" + (Singleton<BuildingController>.Instance.GetTotalAirportWorth() + Singleton<BuildingController>.Instance.GetTotalAirportWorth() * (Singleton<StatisticsRepository>.Instance.boardApprovalRating / 100f));
 
         airportLogo.sprite = Singleton<DataPlaceholder>.Instance.airportLogos[playerSessionProfileData.playerAirportLogoIndex];
     }
