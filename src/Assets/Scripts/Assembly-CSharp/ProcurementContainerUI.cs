@@ -180,7 +180,7 @@ public class ProcurementContainerUI : MonoBehaviour, IPointerEnterHandler, IPoin
         {
             orderButton.interactable = false;
         }
-        else
+        else if (ProcurementController.Instance.CanBeProcured(procurement.type))
         {
             orderButton.interactable = (Singleton<AirportController>.Instance.GetExecutiveByType(Enums.EmployeeType.ProcurementDirector) != null);
         }
@@ -228,7 +228,7 @@ public class ProcurementContainerUI : MonoBehaviour, IPointerEnterHandler, IPoin
             return;
         }
 
-        if (EconomyController.Instance.CanAffordObject(procurement.fixedCost))
+        if (EconomyController.Instance.CanAffordObject(procurement.fixedCost * GetQuantity()))
         {
             canProcure = true;
         }
@@ -267,5 +267,6 @@ public class ProcurementContainerUI : MonoBehaviour, IPointerEnterHandler, IPoin
     {
         ResetContainer();
         isHighlighted = false;
+        Singleton<PlayerInputController>.Instance.allowPlayerKeyboardInput = true;
     }
 }
