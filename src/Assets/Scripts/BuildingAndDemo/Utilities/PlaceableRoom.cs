@@ -725,7 +725,7 @@ public class PlaceableRoom : PlaceableObject, IObjectConnectable, IJobTaskObject
             }
             else if (tempItemList[i] is InteractionItemModel)
             {
-                if (!(tempItemList[i] as ConveyorBeltModel).IsOccupied(string.Empty))
+                if (!(tempItemList[i] as InteractionItemModel).IsOccupied(string.Empty))
                     tempItem = tempItemList[i];
             }
         }
