@@ -800,7 +800,7 @@ public class PassengerController : PersonController
 					GetInteractionItem(PassengerModel.currentInteractionItemGroupDependency, Enums.DistanceType.Random, currentRoom);  
 				if(currentInteractionItem == null) 
 					GetInteractionItem(PassengerModel.currentInteractionItemGroupDependency, Enums.DistanceType.Nearest, null); 
-				if(dependencyObject == null) 
+				if(currentInteractionItem == null) 
 					nullCheckWithDependencyObject = false; 
 				else 
 					dependencyObject = currentInteractionItem; 
@@ -1897,16 +1897,19 @@ public class PassengerController : PersonController
 		// add queueing actions before current action 
 		PassengerModel.currentActionDescriptionList.Insert(0, Enums.PassengerAction.MoveThroughStaticQueue); 
 		PassengerActionOrder moveThroughtStaticQueue = new PassengerActionOrder(); 
+		moveThroughtStaticQueue.passengerAction = Enums.PassengerAction.MoveThroughStaticQueue; 
 		moveThroughtStaticQueue.coroutineAction = MoveThroughStaticQueue(); 
 		actionList.Insert(0, moveThroughtStaticQueue); 
  
 		PassengerModel.currentActionDescriptionList.Insert(0, Enums.PassengerAction.EnterQueue); 
 		PassengerActionOrder enterQueue = new PassengerActionOrder(); 
+		enterQueue.passengerAction = Enums.PassengerAction.EnterQueue; 
 		enterQueue.coroutineAction = EnterQueue(); 
 		actionList.Insert(0, enterQueue); 
  
 		PassengerModel.currentActionDescriptionList.Insert(0, Enums.PassengerAction.MoveToQueueEntryPoint); 
 		PassengerActionOrder moveToQueue = new PassengerActionOrder(); 
+		moveToQueue.passengerAction = Enums.PassengerAction.MoveToQueueEntryPoint; 
 		moveToQueue.coroutineAction = MoveToQueueEntryPoint(); 
 		actionList.Insert(0, moveToQueue); 
  
