@@ -106,6 +106,12 @@ public class DialogPanel : MonoBehaviour
 
     public void ShowMessagePanel(string message)
     {
+        closeButton.gameObject.SetActive(false);
+
+        OKButton.onClick.RemoveAllListeners();
+
+        OKButton.onClick.AddListener(delegate { HidePanel(); });
+
         OKButton.gameObject.SetActive(true);
 
         yesButton.gameObject.SetActive(false);
