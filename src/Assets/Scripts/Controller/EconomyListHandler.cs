@@ -27,7 +27,7 @@ public class EconomyListHandler : MonoBehaviour
 
             int textSize = 14;
 
-            if (transform.name.StartsWith("Total"))
+            if (transform.GetChild(i).name.StartsWith("Total"))
             {
                 layoutElement.minHeight = headerHeight;
 
@@ -40,7 +40,7 @@ public class EconomyListHandler : MonoBehaviour
                 textSize = elementTextSize;
             }
 
-            Text[] texts = GetComponentsInChildren<Text>();
+            Text[] texts = transform.GetChild(i).GetComponentsInChildren<Text>();
 
             for (int j = 0; j < texts.Length; j++)
             {
