@@ -124,7 +124,7 @@ public class ServiceTruckController : ServiceVehicleController
 
         if (currentJobTask.flightJobTaskDirection == Enums.TravelDirection.Departure)
         {
-            while (!(CurrentFlight as CommercialFlightModel).cargoLoadingFromCargoBayCompleted)
+            while (true)
             {
                 if ((CurrentFlight as CommercialFlightModel).cargoLoadingFromCargoBayCompleted)
                 {
@@ -132,6 +132,8 @@ public class ServiceTruckController : ServiceVehicleController
                     {
                         yield return Utils.oneSecondWait;
                     }
+
+                    break;
                 }
 
 
