@@ -759,6 +759,10 @@ public class GridController : Singleton<GridController>
     public bool IsPositionWalkable(Vector2 requestedPosition, Enums.ItemPlacementArea requestedPlacementArea, Enums.GenericZoneType genericZoneType)
     {
         personNode = GetPersonNodeFromPosition(requestedPosition);
+        if (personNode == null)
+        {
+            return false;
+        }
 
         if (requestedPlacementArea == Enums.ItemPlacementArea.Inside || requestedPlacementArea == Enums.ItemPlacementArea.Both)
         {
@@ -899,7 +903,7 @@ public class GridController : Singleton<GridController>
 
             if (!ZoneAreaExists(gridRef.personNode.worldPosition))
             {
-                CreateZoneArea(gridRef.personNode, new ZoneArea(listOfZoneAreas.Count), array.Length);
+                CreateZoneArea(gridRef.personNode, new ZoneArea(GetNextZoneAreaNbr()), array.Length);
             }
         }
     }
@@ -923,7 +927,7 @@ public class GridController : Singleton<GridController>
 
                 if (!ZoneAreaExists(gridRef.personNode.worldPosition))
                 {
-                    CreateZoneArea(gridRef.personNode, new ZoneArea(listOfZoneAreas.Count), MaxSize);
+                    CreateZoneArea(gridRef.personNode, new ZoneArea(GetNextZoneAreaNbr()), MaxSize);
                 }
             }
         }
@@ -1009,7 +1013,7 @@ public class GridController : Singleton<GridController>
                     {
                         gr.personNode.specificZoneType = Enums.SpecificZoneType.StaffZone;
                     }
-                    else
+                    else if (gr.personNode.specificZoneType != Enums.SpecificZoneType.StaffZone && gr.personNode.specificZoneType != Enums.SpecificZoneType.RestrictedZone)
                     {
                         gr.personNode.specificZoneType = Enums.SpecificZoneType.None;
                     }
@@ -1393,6 +1397,11 @@ public class GridController : Singleton<GridController>
         return false;
     }
 
+    private int GetNextZoneAreaNbr()
+    {
+        return listOfZoneAreas.Count == 0 ? 0 : listOfZoneAreas.Max(z => z.nbr) + 1;
+    }
+
     public void RemoveFromZoneArea(Vector3 position)
     {
         ZoneArea zoneArea = GetZoneAreaFromPosition(position);
@@ -1448,7 +1457,7 @@ public class GridController : Singleton<GridController>
 
     public void TryCreateAreaFromItem(PlaceableObject plo)
     {
-        ZoneArea holderArea = new ZoneArea(listOfZoneAreas.Count);
+        ZoneArea holderArea = new ZoneArea(GetNextZoneAreaNbr());
         ZoneArea zoneArea;
         Vector3[] positions = plo.boundary.GetAllBorderPositions();
 
