@@ -1024,7 +1024,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
     /// <param name="abandonAsset"></param>
     public void StopCarryingAssetByContentType(Enums.DeliveryContentType contentType, bool abandonAsset, bool destroyAsset)
     {
-        for (int i = 0; i < personModel.carriedAssetsReferenceList.Count; i++)
+        for (int i = personModel.carriedAssetsReferenceList.Count - 1; i >= 0; i--)
         {
             tempAsset = Singleton<AirportController>.Instance.GetAssetByReferenceID(personModel.carriedAssetsReferenceList[i]);
 
@@ -1045,7 +1045,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
     /// <param name="abandonAsset"></param>
     public void StopCarryingAssetByContainerType(Enums.DeliveryContainerType containerType, bool abandonAsset, bool destroyAsset)
     {
-        for (int i = 0; i < personModel.carriedAssetsReferenceList.Count; i++)
+        for (int i = personModel.carriedAssetsReferenceList.Count - 1; i >= 0; i--)
         {
             tempAsset = Singleton<AirportController>.Instance.GetAssetByReferenceID(personModel.carriedAssetsReferenceList[i]);
 
@@ -2399,7 +2399,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
                 NotificationsController.Instance.AttemptSendNotification("An employee can't find a suitable staff room!", transform.position, Enums.NotificationType.Operations, Enums.MessageSeverity.Medium, identifyingReferenceID + "employeeStaffRoomProblem", GetPersonReferenceID(), Enums.NotificationObjectType.Person, personProblem);
                 break;
             case Enums.PersonProblem.CanNotReachWorkPosition:
-                NotificationsController.Instance.AttemptSendNotification("An employee can't reach it's work position!", transform.position, Enums.NotificationType.Operations, Enums.MessageSeverity.Critical, "employeeWorkPositionProblem", GetPersonReferenceID(), Enums.NotificationObjectType.Person, personProblem);
+                NotificationsController.Instance.AttemptSendNotification("An employee can't reach it's work position!", transform.position, Enums.NotificationType.Operations, Enums.MessageSeverity.Critical, identifyingReferenceID + "employeeWorkPositionProblem", GetPersonReferenceID(), Enums.NotificationObjectType.Person, personProblem);
                 speechBubble.Speak(Enums.IconType.Confused, false);
                 break;
             case Enums.PersonProblem.CanNotRelievSelf:

@@ -655,7 +655,7 @@ public class ContractorController : PersonController
         {
             case Enums.EmployeeActivity.Work:
             {
-                ResolvePersonProblem(Enums.PersonProblem.CanNotReachWorkPosition, EmployeeModel.currentJobTaskReferenceID);
+                ResolvePersonProblem(Enums.PersonProblem.CanNotReachWorkPosition, GetPersonReferenceID());
                 break;
             }
             

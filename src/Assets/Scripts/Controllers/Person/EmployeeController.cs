@@ -1940,7 +1940,7 @@ public class EmployeeController : PersonController {
     private void AttemptResolveEmployeeProblem(Enums.EmployeeActivity employeeActivity) {
         switch (employeeActivity) {
             case Enums.EmployeeActivity.Work:
-                ResolvePersonProblem(Enums.PersonProblem.CanNotReachWorkPosition, EmployeeModel.currentJobTaskReferenceID);
+                ResolvePersonProblem(Enums.PersonProblem.CanNotReachWorkPosition, GetPersonReferenceID());
                 break;
 
             case Enums.EmployeeActivity.GoToStaffRoom:
