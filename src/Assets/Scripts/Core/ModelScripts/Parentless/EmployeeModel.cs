@@ -167,6 +167,7 @@ public class EmployeeModel : PersonModel {
         hasApplied = false;
         isHired = false;
         isWorking = false;
+        isPerformingJobTask = false;
         isAtStaffRoom = false;
         isAtJobTaskLocation = false;
 
