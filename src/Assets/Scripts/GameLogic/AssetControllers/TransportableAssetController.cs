@@ -804,7 +804,7 @@ public class TransportableAssetController : AssetController
 
                             // Get the required target waypoint from the current positionTransform
                             targetWaypoint = ConveyorBeltSystemController.Instance.GetTravelableConveyorBeltNode(positioningTransform);
-                            nextNode = ConveyorBeltSystemController.Instance.GetNearestConveyorBeltNode(targetWaypoint.worldPosition);
+                            nextNode = targetWaypoint != null ? ConveyorBeltSystemController.Instance.GetNearestConveyorBeltNode(targetWaypoint.worldPosition) : null;
                         }
 
                         // Moving to the next waypoint, so unoccupy the current waypoint and wait
