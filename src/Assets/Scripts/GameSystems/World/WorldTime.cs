@@ -38,7 +38,7 @@ public class WorldTime {
     int tempCounter;
     int quotient;
     public WorldTime AddDays(int nbrOfDays) {
-        quotient = (int)Mathf.Floor(nbrOfDays / 12);
+        quotient = (int)Mathf.Floor((day + nbrOfDays - 1) / 12);
         if (day + nbrOfDays > 12) {
             tempCounter = day + nbrOfDays - 12 * quotient;
         } else {
