@@ -18,6 +18,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
     private StandModel currentStandFound;
     private StandModel previouslyStandFound;
+    private Coroutine boardingAnalysisCoroutine;
 
     public CommercialFlightModel CurrentFlight
     {
@@ -113,7 +114,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
             stationedEmployees.Remove(employee);
         }
 
-        StartCoroutine(AnalyzeBoardingCompletion());
+        if (boardingAnalysisCoroutine != null) StopCoroutine(boardingAnalysisCoroutine);
 
         if (status)
         {
@@ -130,7 +131,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
             boardingCallAudio.Play();
             CurrentFlight.isBoarding = true;
             CurrentFlight.boardingClosed = false;
-            StartCoroutine(AnalyzeBoardingCompletion());
+            boardingAnalysisCoroutine = StartCoroutine(AnalyzeBoardingCompletion());
         }
         else if (!status && isOperated)
         {
@@ -164,9 +165,9 @@ public class BoardingDeskController : DeskController, IObjectConnectable
                     {
                         JobTaskController.Instance.CompleteJobTask(tempJobTask);
                     }
-
-                    yield break;
                 }
+
+                yield break;
             }
 
             yield return Utils.oneSecondWait;
@@ -404,7 +405,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
         if (isOperated)
         {
-            StartCoroutine(AnalyzeBoardingCompletion());
+            boardingAnalysisCoroutine = StartCoroutine(AnalyzeBoardingCompletion());
         }
     }
 }
