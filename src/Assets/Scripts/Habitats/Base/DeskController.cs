@@ -154,7 +154,7 @@ public class DeskController : InteractionItemModel, IObserverOnPlaced, IEmployee
 
             tempJobTask = Singleton<JobTaskController>.Instance.GetJobTaskModelByReferenceID<JobTaskModelEmployee>(employee.currentJobTaskReferenceID);
 
-            if (tempJobTask.jobTaskLocationData.jobTaskObjectReferenceIDs.Length > 1)
+            if (tempJobTask != null && tempJobTask.jobTaskLocationData.jobTaskObjectReferenceIDs.Length > 1)
             {
                 tempPlaceableRoom = Singleton<BuildingController>.Instance.GetObjectByReferenceID<PlaceableRoom>(tempJobTask.jobTaskLocationData.jobTaskObjectReferenceIDs[1]);
                 if(tempPlaceableRoom != null)
