@@ -688,7 +688,7 @@ public static class Utils
 
             if (incrementValue < 0)
             {
-                return Math.Abs(incrementValue);
+                return 360 + incrementValue;
             }
             else
             {

@@ -211,7 +211,7 @@ public class CargoBayController : PlaceableItem, IObserverOnPlaced,  IVehicleAcc
         {
             for (int i = 0; i < attachedConveyorBeltNodeAttachers.Count; i++)
             {
-                attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation = new Vector3(0f, 0f, Utils.AlterAngleValueByInputValue((int)attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation.z, parentAngle, Enums.DirectionNonCompass.Front));
+                attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation = new Vector3(0f, 0f, Utils.AlterAngleValueByInputValue((int)attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation.z, parentAngle, Enums.DirectionNonCompass.Left));
             }
         }
 

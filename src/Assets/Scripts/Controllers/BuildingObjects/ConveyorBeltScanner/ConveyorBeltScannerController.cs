@@ -76,7 +76,7 @@ public class ConveyorBeltScannerController : PlaceableItem, IObserverOnPlaced, I
         {
             for(int i = 0; i < attachedConveyorBeltNodeAttachers.Count; i++)
             {
-                attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation = new Vector3(0, 0, Utils.AlterAngleValueByInputValue((int)attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation.z, rotationOffset, Enums.DirectionNonCompass.Front));
+                attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation = new Vector3(0, 0, Utils.AlterAngleValueByInputValue((int)attachedConveyorBeltNodeAttachers[i].inputConveyorBeltRotation.z, rotationOffset, Enums.DirectionNonCompass.Left));
             }
         }
     }
