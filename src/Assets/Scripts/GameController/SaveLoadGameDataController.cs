@@ -61,7 +61,7 @@ public class SaveLoadGameDataController : Singleton<SaveLoadGameDataController>,
     {
         base.Awake();
 
-        var test = String.Empty;
+        var test = Application.persistentDataPath + "/Saves";
         if (SystemInfo.operatingSystem.ToLower().Contains("windows"))
             test = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Zalreno Studios/Airport CEO/Saves";
         else if (SystemInfo.operatingSystem.ToLower().Contains("mac"))

@@ -22,7 +22,7 @@ public class MainMenuWorldLoadHandler : MonoBehaviour
 
 
         // Allows for users to save their saves in folders for future updates.
-        string directoryPath = string.Empty;
+        string directoryPath = Application.persistentDataPath + "/Saves";
         if (SystemInfo.operatingSystem.ToLower().Contains("windows"))
         {
             directoryPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Contoso Games/Airport CEO/Saves";
