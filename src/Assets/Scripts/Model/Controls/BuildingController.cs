@@ -308,6 +308,7 @@ public class BuildingController : Singleton<BuildingController> {
         cachedPlaceableDoors.Clear();
         cachedTransitStructures.Clear();
         cachedFuelDepots.Clear();
+        cachedRoads.Clear();
         JobTaskController.Instance.iJobTaskModelDict.Clear();
     }
 
