@@ -44,7 +44,7 @@ public class VehicleDepotController : PlaceableStructure, IObserverOnPlaced {
             tempVehicleController = Singleton<TrafficController>.Instance.GetVehicleByReferenceID<VehicleController>(storedVehiclesReferenceIDs[i]);
 
             //Need Maintenance now 
-            if (tempVehicleController.GetModel<VehicleModel>().health >= 0.5f && !tempVehicleController.GetModel<VehicleModel>().needsMaintenance) {
+            if (tempVehicleController.GetModel<VehicleModel>().health < 0.5f && !tempVehicleController.GetModel<VehicleModel>().needsMaintenance) {
                 tempVehicleController.GetModel<VehicleModel>().needsMaintenance = true;
                 vehiclesToMaintainReferenceIDs.Add(tempVehicleController.GetModel<VehicleModel>().referenceID);
             }
@@ -59,6 +59,7 @@ public class VehicleDepotController : PlaceableStructure, IObserverOnPlaced {
     }
 
     private IEnumerator MaintainVehicles() {
+        while (true) {
         AnalyzeVehicleStock();
         if (isActivated) {
             for (int i = 0; i < vehiclesToMaintainReferenceIDs.Count; i++) {
@@ -75,6 +76,7 @@ public class VehicleDepotController : PlaceableStructure, IObserverOnPlaced {
             }
         }
         yield return new WaitForSeconds(1);
+        }
     }
 
     public void StoreVehicle(string vehicleReferenceID) {
