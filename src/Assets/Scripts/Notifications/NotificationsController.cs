@@ -146,7 +146,7 @@ public class NotificationsController : MonoBehaviour
                 {
                     if (item.hasBeenSeen == false)
                     {
-                        unseenGenericNotificationsExist = true;
+                        unseenContractNotificationsExist = true;
                     }
                 }
 
