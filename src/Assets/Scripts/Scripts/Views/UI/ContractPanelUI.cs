@@ -80,6 +80,7 @@ public class ContractPanelUI : MonoBehaviour
         HighlightButton(displayAcceptedContractsButton);
         ClearContractContainers();
         GenerateContainers();
+        SortContractsByType();
     }
 
     public void DisplayOfferedContracts()
@@ -88,6 +89,7 @@ public class ContractPanelUI : MonoBehaviour
         HighlightButton(displayOfferedContractsButton);
         ClearContractContainers();
         GenerateContainers();
+        SortContractsByType();
     }
 
     private void OpenContract(ContractContainerUI contractContainer)
