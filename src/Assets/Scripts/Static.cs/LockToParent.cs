@@ -2,6 +2,6 @@ using UnityEngine;
 
 public class LockToParent : MonoBehaviour {
 	void Update () {
-        transform.parent.eulerAngles = transform.eulerAngles;
+        transform.eulerAngles = transform.parent.eulerAngles;
 	}
 }
