@@ -197,6 +197,24 @@ public class RunwayModel : PlaceableStructure, IFoundation
                 }
             }
         }
+        else if (direction == Enums.Direction.S)
+        {
+            if (runwayDirectionIndex == 0)
+            {
+                if (position.y < touchDownZones[0].position.y)
+                {
+                    return true;
+                }
+            }
+
+            if (runwayDirectionIndex == 1)
+            {
+                if (position.y > touchDownZones[1].position.y)
+                {
+                    return true;
+                }
+            }
+        }
         else
         {
             if (runwayDirectionIndex == 0)
