@@ -231,6 +231,7 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 			order.claimingDeliveringObjectReferenceID = tempDeliveryVehicle.ReferenceID;
 			item.Value.orderReferenceIDs.Add(order.referenceID);
 			tempDeliveryVehicle.VehicleModel.currentQuantityDelivered += order.quantity;
+			break;
 		}
 	}
 
@@ -317,6 +318,10 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 				while (enumerator2.MoveNext())
 				{
 					tempOrder = GetOrderByReferenceID<Order>(enumerator2.Current);
+					if (tempOrder == null)
+					{
+						continue;
+					}
 					tempOrder.claimingDeliveringObjectReferenceID = string.Empty;
 					tempOrder.hasBeenClaimed = false;
 				}
