@@ -259,6 +259,10 @@ namespace AirportCEO.Tests
             Click(DialogPanel.Instance.transform, "YesButton");
             Assert.False(contractor.contract.isAccepted);
             Assert.DoesNotContain(contractor, list.Cast<Transform>().Select(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness));
+            // With no contractor, the construction panel no longer offers to send the workers home.
+            Click(management, "MainTopPanel/OperationsButton");
+            Click(management, "OperationsPanel/HeaderButtons/ConstructionButton");
+            Assert.False(management.Find("OperationsPanel/ConstructionPanel/dismissAllContractorsButton").GetComponent<Button>().interactable);
             Assert.Empty(exceptions);
         }
 

@@ -83,6 +83,11 @@ public class ConstructionPanelUI : MonoBehaviour {
             maxNbrOfContractorsToDeploy = BusinessController.Instance.CurrentContractor.maxContractors - ConstructionController.Instance.constructionSimulationData.nbrOfDeployedContractors;
             maxNbrOfContractorsToDismiss = ConstructionController.Instance.constructionSimulationData.nbrOfDeployedContractors;
 
+        } else {
+
+            maxNbrOfContractorsToDeploy = 0;
+            maxNbrOfContractorsToDismiss = 0;
+
         }
 
         SetPanelInteractionStatus();
