@@ -93,6 +93,11 @@ public class FlightScheduleUI : TopPanelDropDownUI, IDropDownPanel
     private void AddFlightToScheduleList(FlightModel fm, Enums.TravelDirection travelDirection)
     {
         tempFlightScheduleContainer = containerList.First();
+        if (tempFlightScheduleContainer.activeSelf)
+        {
+            tempFlightScheduleContainer = Instantiate(flightScheduleContainerPrefab);
+            containerList.AddFirst(tempFlightScheduleContainer);
+        }
         containerList.RemoveFirst();
         containerList.AddLast(tempFlightScheduleContainer);
 
