@@ -60,6 +60,8 @@ public class NotificationsPanelUI : TopPanelDropDownUI, IDropDownPanel
 
         for (int i = 0; i <  allNotificationsList.Count; i++)
         {
+            inputFoundAlready = false;
+
             if (allNotificationsList[i] == null)
                 continue;
 
@@ -76,7 +78,7 @@ public class NotificationsPanelUI : TopPanelDropDownUI, IDropDownPanel
             }
 
             if (inputFoundAlready)
-                break;
+                continue;
 
             tempNotificationContainer = GetNotificationContainerByNotification(allNotificationsList[i]);
 
