@@ -295,6 +295,11 @@ namespace AirportCEO.Tests
             Assert.All(list.Cast<Transform>(), c => Assert.Equal(c.GetComponent<EmailContainerUI>().emailModel.subject.ToLower().Contains(word.ToLower()), c.gameObject.activeSelf));
             search.text = "";
 
+            // The inbox shown again lists its e-mails anew.
+            Click(panel, "TopPanel/InboxButton");
+            PlayerLoopRunner.RunFrame();
+            row = list.Cast<Transform>().Single(c => c.GetComponent<EmailContainerUI>().emailModel == email);
+
             row.GetComponent<EmailContainerUI>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.True(panel.Find("SelectedEmailPanel").gameObject.activeSelf);
             Assert.Equal(email.message1, Text(panel, "SelectedEmailPanel/SelectedEmail/TextArea/MessageText1"));

@@ -392,9 +392,11 @@ public class EmailPanelUI : ManagementPanelUI
     private void DestroyContainers()
 
     {
-        for (int i = 0; i < this.emailList.childCount; i++)
+        for (int i = this.emailList.childCount - 1; i >= 0; i--)
         {
-            UnityEngine.Object.Destroy(this.emailList.GetChild(i).gameObject);
+            Transform child = this.emailList.GetChild(i);
+            child.SetParent(null, false);
+            UnityEngine.Object.Destroy(child.gameObject);
         }
     }
 }
