@@ -61,7 +61,7 @@ public class BoundaryHandler : MonoBehaviour
 
             if(boundaryType == BoundaryType.PersonGrid) {
                 parentGO.tag = zoneType.ToString();
-                parentGO.layer = layer.value;
+                parentGO.layer = LayerIndexFromMask(layer.value);
             }
 
             GameObject startPos = new GameObject();
@@ -97,7 +97,7 @@ public class BoundaryHandler : MonoBehaviour
     public int BorderDiagonalLength { get {
             Transform[] borders = GetBorder();
 
-            if (borders.Length > 0) {
+            if (borders != null && borders.Length > 0) {
 
                 float maxX = Utils.GetMaxFloat(borders[0].position.x, borders[1].position.x);
                 float minX = Utils.GetMinFloat(borders[0].position.x, borders[1].position.x);
@@ -227,6 +227,15 @@ public class BoundaryHandler : MonoBehaviour
 
     private Enums.SpecificZoneType ParseToSpecificZone(string zoneType) {
         return (Enums.SpecificZoneType) System.Enum.Parse(typeof(Enums.SpecificZoneType), zoneType);
+    }
+
+    private int LayerIndexFromMask(int mask) {
+        for (int i = 0; i < 32; i++) {
+            if ((mask & (1 << i)) != 0) {
+                return i;
+            }
+        }
+        return 0;
     }
 
     private Enums.GenericZoneType ParseToGenericZone(string zoneType) {
