@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.EventSystems;
 
 public class StaffRoomUI : RoomUI
 {
@@ -27,6 +28,11 @@ public class StaffRoomUI : RoomUI
         #region Listeners
         clearAll.onClick.AddListener(() => { ClearAll(); });
         selectAll.onClick.AddListener(() => { SelectAll(); });
+
+        EventTrigger dropdownTrigger = allowedStaffTypesDropdown.gameObject.AddComponent<EventTrigger>();
+        EventTrigger.Entry dropdownClickEntry = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
+        dropdownClickEntry.callback.AddListener((BaseEventData data) => { LoadDropdown(); });
+        dropdownTrigger.triggers.Add(dropdownClickEntry);
         #endregion
 
         tempEnumStrings = new List<string>();
