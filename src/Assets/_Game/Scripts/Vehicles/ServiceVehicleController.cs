@@ -531,6 +531,10 @@ public class ServiceVehicleController : VehicleController
                 dependencyObject = currentFuelDepot;
                 break;
 
+            case Enums.ServiceVehicleActivity.Roam:
+                tempInteractionDependencyValidationData.interactionDependencyIssueFound = false;
+                return tempInteractionDependencyValidationData;
+
             default:
                 tempInteractionDependencyValidationData.interactionDependencyIssueFound = false;
                 break;
