@@ -183,6 +183,10 @@ public class PlayerInputController : Singleton<PlayerInputController>
     private void Awake()
     {
         base.Awake();
+        forward = KeyCode.W;
+        backward = KeyCode.S;
+        right = KeyCode.D;
+        left = KeyCode.A;
         rotateRight = KeyCode.E;
         rotateLeft = KeyCode.Q;
         pause = KeyCode.P;
