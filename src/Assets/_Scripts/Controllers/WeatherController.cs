@@ -1123,22 +1123,27 @@ public class WeatherController : MonoBehaviour
             }
         }
 
+        for (int i = 0; i < climateData.weatherDays.Count; i++)
+        {
+            for (int j = 0; j < weathersToRemove.Count; j++)
+            {
+                if (climateData.weatherDays[i].weatherList.Contains(weathersToRemove[j]))
+                {
+                    climateData.weatherDays[i].weatherList.Remove(weathersToRemove[j]);
+                }
+            }
+
+            if (climateData.weatherDays[i].weatherList.Count == 0 && !weatherDaysToRemove.Contains(climateData.weatherDays[i]))
+            {
+                weatherDaysToRemove.Add(climateData.weatherDays[i]);
+            }
+        }
+
         for (int i = 0; i < weatherDaysToRemove.Count; i++)
         {
             if (climateData.weatherDays.Contains(weatherDaysToRemove[i]))
             {
                 climateData.weatherDays.Remove(weatherDaysToRemove[i]);
-            }
-
-            else
-            {
-                for (int j = 0; j < weathersToRemove.Count; j++)
-                {
-                    if (climateData.weatherDays[i].weatherList.Contains(weathersToRemove[j]))
-                    {
-                        climateData.weatherDays[i].weatherList.Remove(weathersToRemove[j]);
-                    }
-                }
             }
         }
     }
