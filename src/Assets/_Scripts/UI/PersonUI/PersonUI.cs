@@ -48,7 +48,7 @@ public class PersonUI : GenericObjectPanelUI
 
 		}
 
-		if (Singleton<AirportController>.Instance.hasTrailScanner) {
+		if (trail != null && Singleton<AirportController>.Instance.hasTrailScanner) {
 			trail.ShowTrail ();
 		}
 
