@@ -31,7 +31,7 @@ public class VehicleLightManager : MonoBehaviour
 		rearLightRight = this.transform.Find("RearLightRight").GetComponent<Light>();
 		rearLightLeft = this.transform.Find("RearLightLeft").GetComponent<Light>();
 
-		warningLightsTransform = this.transform.Find("WarningLights").transform;
+		warningLightsTransform = this.transform.Find("WarningLights");
 		warningLights = new List<Light>();
 		if (warningLightsTransform != null && warningLightsTransform.childCount > 0) {
 			hasWarningLights = true;
@@ -39,7 +39,7 @@ public class VehicleLightManager : MonoBehaviour
 		decorationLightsTransform = this.transform.Find("DecorationLights").transform;
 		decorationLights = new List<SpriteRenderer>();
 		
-		for (int i = 0; i < warningLightsTransform.childCount; i++) {
+		for (int i = 0; warningLightsTransform != null && i < warningLightsTransform.childCount; i++) {
 			warningLights.Add(warningLightsTransform.GetChild(i).GetComponent<Light>());
 		}
 		for (int i = 0; i < decorationLightsTransform.childCount; i++) {
