@@ -418,7 +418,14 @@ namespace AirportCEO.Tests
             IEnumerable<FuelTruckController> Trucks(bool supply) => TrafficController.Instance.GetVehicleList().Values.OfType<FuelTruckController>()
                 .Where(v => (v.ServiceVehicleModel.vehicleType == Enums.VehicleType.AviationFuelSupplyTruck) == supply);
             RunUntil(() => Trucks(supply: true).Any(), 300);
-            RunUntil(() => depots.All(d => d.GetTotalFuelDepotLoad() > 0f && !d.isLoadingFuel), 4000);
+            // The fuel they unload is owed to the supplier (paid with the hour's expenses).
+            bool owed = false;
+            RunUntil(() =>
+            {
+                owed |= BusinessController.Instance.supplierFuelDebtAmount > 0f;
+                return depots.All(d => d.GetTotalFuelDepotLoad() > 0f && !d.isLoadingFuel);
+            }, 4000);
+            Assert.True(owed);
             // The bought trucks come in the same way, load at the depot of their fuel and wait in the vehicle depot.
             var depot = Single<VehicleDepotController>(Enums.StructureType.BasicVehicleDepot);
             List<FuelTruckController> trucks = null;

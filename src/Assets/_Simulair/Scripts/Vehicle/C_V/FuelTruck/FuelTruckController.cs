@@ -170,7 +170,7 @@ public class FuelTruckController : ServiceVehicleController {
 	public IEnumerator WaitForAviationFuelSupplyTruckRefuelingCompletion() {
 		SetCurrentFuelDepot();
 		SetCurrentParkingSpace();
-		currentFuelDepot.StartFuelTransitProcess(Enums.TransitDirection.Unloading, GetModel<FuelTruckModel>(), GetModel<FuelTruckModel>().fuelType, 
+		currentFuelDepot.StartFuelTransitProcess(Enums.TransitDirection.Unloading, GetModel<FuelTruckModel>(), GetModel<FuelTruckModel>().hauledFuelType, 
 			currentParkingSpace.parkingSpaceIndex);
 
 		// Calculate angle offset
