@@ -187,6 +187,7 @@ public class PassengerUI : PersonUI
         if (PassengerModel == null)
         {
             HidePanel();
+            return;
         }
 
         // Passport
