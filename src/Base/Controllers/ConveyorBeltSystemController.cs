@@ -162,19 +162,19 @@ public class ConveyorBeltSystemController : Singleton<ConveyorBeltSystemControll
 	{
         neighbour = null;
 
-		if ((int)referenceTransform.localEulerAngles.z == 0 || (int)referenceTransform.localEulerAngles.z == 360)
+		if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 0 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 360)
 		{
             neighbour = GetConveyorBeltNodeAtPosition(new Vector2(referenceTransform.position.x + GridController.nodeDiameter, referenceTransform.position.y));
 		}
-		else if ((int)referenceTransform.localEulerAngles.z == 90 || (int)referenceTransform.localEulerAngles.z == -270)
+		else if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 90 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -270)
 		{
             neighbour = GetConveyorBeltNodeAtPosition(new Vector2(referenceTransform.position.x, referenceTransform.position.y + GridController.nodeDiameter));
 		}
-		else if ((int)referenceTransform.localEulerAngles.z == 180 || (int)referenceTransform.localEulerAngles.z == -180)
+		else if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 180 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -180)
 		{
 			neighbour = GetConveyorBeltNodeAtPosition(new Vector2(referenceTransform.position.x - GridController.nodeDiameter, referenceTransform.position.y));
 		}
-		else if ((int)referenceTransform.localEulerAngles.z == 270 || (int)referenceTransform.localEulerAngles.z == -90)
+		else if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 270 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -90)
 		{
             neighbour = GetConveyorBeltNodeAtPosition(new Vector2(referenceTransform.position.x, referenceTransform.position.y - GridController.nodeDiameter));
 		}
@@ -185,28 +185,28 @@ public class ConveyorBeltSystemController : Singleton<ConveyorBeltSystemControll
 			return null;
 		}
 
-		if ((int)referenceTransform.localEulerAngles.z == 0 || (int)referenceTransform.localEulerAngles.z == 360)
+		if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 0 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 360)
 		{
 			if ((int)neighbour.beltRotation.z == 180 || (int)neighbour.beltRotation.z == -180)
 			{
 				return null;
 			}
 		}
-		if ((int)referenceTransform.localEulerAngles.z == 90 || (int)referenceTransform.localEulerAngles.z == -270)
+		if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 90 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -270)
 		{
 			if ((int)neighbour.beltRotation.z == 270 || (int)neighbour.beltRotation.z == -90)
 			{
 				return null;
 			}
 		}
-		if ((int)referenceTransform.localEulerAngles.z == 180 || (int)referenceTransform.localEulerAngles.z == -180)
+		if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 180 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -180)
 		{
 			if ((int)neighbour.beltRotation.z == 0 || (int)neighbour.beltRotation.z == -360)
 			{
 				return null;
 			}
 		}
-		if ((int)referenceTransform.localEulerAngles.z == 270 || (int)referenceTransform.localEulerAngles.z == -90)
+		if (Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == 270 || Mathf.RoundToInt(referenceTransform.localEulerAngles.z) == -90)
 		{
 			if ((int)neighbour.beltRotation.z == 90 || (int)neighbour.beltRotation.z == -270)
 			{

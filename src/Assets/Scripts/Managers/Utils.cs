@@ -411,7 +411,7 @@ public static class Utils
     /// </summary>
     public static Vector2 GetPositionBehind(Transform referenceTransform, bool oppositeDirection, float distanceSpan, bool generateOffset)
     {
-        int rotation = (int)referenceTransform.eulerAngles.z;
+        int rotation = Mathf.RoundToInt(referenceTransform.eulerAngles.z);
 
         if (oppositeDirection)
         {
@@ -471,7 +471,7 @@ public static class Utils
     public static Vector2 GetNearestNodePositionInFront(Transform referenceTransform, float amount)
     {
 
-        int rotation = RoundAngleToQuarterValue(CorrectNegativeAngleValue((int)referenceTransform.eulerAngles.z));
+        int rotation = RoundAngleToQuarterValue(CorrectNegativeAngleValue(Mathf.RoundToInt(referenceTransform.eulerAngles.z)));
 
         if (rotation == 0)
         {

@@ -206,7 +206,7 @@ public class CargoBayController : PlaceableItem, IObserverOnPlaced,  IVehicleAcc
 
     public void NotifyOnPlaced()
     {
-        int parentAngle = Utils.CorrectNegativeAngleValue((int)(transform.eulerAngles.z));
+        int parentAngle = Utils.CorrectNegativeAngleValue(Mathf.RoundToInt(transform.eulerAngles.z));
         if (parentAngle != 0)
         {
             for (int i = 0; i < attachedConveyorBeltNodeAttachers.Count; i++)

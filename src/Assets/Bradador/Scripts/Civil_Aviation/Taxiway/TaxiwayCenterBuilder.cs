@@ -50,7 +50,7 @@ public class TaxiwayCenterBuilder : Builder, IBuilderObject
             case Enums.BuilderPieceType.Straight:
                 if(rotation == 90)
                 {
-                    if((int)plo.transform.eulerAngles.z == 180) // flip this straight taxiway piece
+                    if(Mathf.RoundToInt(plo.transform.eulerAngles.z) == 180) // flip this straight taxiway piece
                     {
                         rotation = 270;
                     }
@@ -58,7 +58,7 @@ public class TaxiwayCenterBuilder : Builder, IBuilderObject
 
                 if(rotation == 0)
                 {
-                    if((int)plo.transform.eulerAngles.z == 180) // flip this straight taxiway piece
+                    if(Mathf.RoundToInt(plo.transform.eulerAngles.z) == 180) // flip this straight taxiway piece
                     {
                         rotation = 180;
                     }

@@ -71,7 +71,7 @@ public class ConveyorBeltScannerController : PlaceableItem, IObserverOnPlaced, I
 
 	public void NotifyOnPlaced()
     {
-        int rotationOffset = Utils.CorrectNegativeAngleValue((int)transform.eulerAngles.z);
+        int rotationOffset = Utils.CorrectNegativeAngleValue(Mathf.RoundToInt(transform.eulerAngles.z));
         if(rotationOffset != 0)
         {
             for(int i = 0; i < attachedConveyorBeltNodeAttachers.Count; i++)
