@@ -809,7 +809,7 @@ public abstract class VehicleController : MonoBehaviour, IPoolableObject, IGameW
                 currentAttachedTrailer.AttachTrailer(nbrOftrailersToAttach);
             }
 
-            StartCoroutine(UpdateAttachedTrailerPositioning());
+            StartCoroutine("UpdateAttachedTrailerPositioning");
         }
     }
 
@@ -842,7 +842,7 @@ public abstract class VehicleController : MonoBehaviour, IPoolableObject, IGameW
     {
         currentAttachedTrailer = trailer;
         currentAttachedTrailer.transform.position = trailerAttachmentPoint.position;
-        StartCoroutine(UpdateAttachedTrailerPositioning());
+        StartCoroutine("UpdateAttachedTrailerPositioning");
     }
 
     protected void SetCurrentAttachedTrailer()
