@@ -201,6 +201,7 @@ public class ProcurementPanelUI : MonoBehaviour
         this.tempProcureableProductCategory = (Enums.ProcureableProductCategory)System.Enum.Parse(typeof(Enums.ProcureableProductCategory), category);
         this.tempProcureableProductSubCategory = (Enums.ProcureableProductSubCategory)System.Enum.Parse(typeof(Enums.ProcureableProductSubCategory), subCategory);
 
+        StopAllCoroutines();
         StartCoroutine(this.SimulatePanelLoading(this.tempProcureableProductCategory, this.tempProcureableProductSubCategory, (this.UISearchPath + "products/" + this.tempProcureableProductCategory.ToString() + "/" + this.tempProcureableProductSubCategory.ToString() + "/"), false));
     }
 
