@@ -161,6 +161,8 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
    public bool slowDownForPathEnd;
    public bool speedUpForPathStart;
    public bool pathRequestInProgress;
+   private Coroutine followPathRoutine;
+   private Coroutine activityRoutine;
 
    private float turnSpeed = 1.8f;
    private float turnDst = 1f;
@@ -312,22 +314,22 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
          {
             switch (am.aircraftAction) {
                case AircraftAction.Landing:
-                  StartCoroutine(Landing());
+                  activityRoutine = StartCoroutine(Landing());
                   aircraftLightManager.ConfigureLightsForActivity(AircraftAction.Landing);
                   am.travelDirection = TravelDirection.Arrival;
                   break;
                case AircraftAction.VacateRunway:
-                  StartCoroutine(VacateRunway());
+                  activityRoutine = StartCoroutine(VacateRunway());
                   aircraftLightManager.ConfigureLightsForActivity(AircraftAction.VacateRunway);
                   am.travelDirection = TravelDirection.Arrival;
                   break;
                case AircraftAction.TaxiingToStand:
-                  StartCoroutine(TaxiToStand());
+                  activityRoutine = StartCoroutine(TaxiToStand());
                   aircraftLightManager.ConfigureLightsForActivity(AircraftAction.TaxiingToStand);
                   am.travelDirection = TravelDirection.Arrival;
                   break;
                case AircraftAction.Parking:
-                  StartCoroutine(Parking());
+                  activityRoutine = StartCoroutine(Parking());
                   aircraftLightManager.ConfigureLightsForActivity(AircraftAction.Parking);
                   am.travelDirection = TravelDirection.Arrival;
 
@@ -840,6 +842,11 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
       AttemptPlotPath(transform.position, RunwayModel.takeoffPoints[am.runwayDirectionIndex].position, false);
 
       while (!am.pathFound) {
+         if (!pathRequestInProgress) {
+            Think("Cannot find a path to takeoff point");
+            yield return Utils.oneSecondWait;
+            AttemptPlotPath(transform.position, RunwayModel.takeoffPoints[am.runwayDirectionIndex].position, false);
+         }
          yield return waitForFixedUpdate;
       }
 
@@ -1241,9 +1248,11 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
       //if this function is called multiple times, which will be the case when navigating far around an airport
       //Ensure the code momentarilly stop the current navigation iteration in favour of a new one
 
-      StopCoroutine("FollowPath");
+      if (followPathRoutine != null) {
+         StopCoroutine(followPathRoutine);
+      }
 
-      StartCoroutine(FollowPath(followingNodeBasedPath));
+      followPathRoutine = StartCoroutine(FollowPath(followingNodeBasedPath));
 
       while (!am.hasReachedPosition) {
          //while still not there and there is still time available
@@ -1505,7 +1514,8 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
    public void SendAwayAircraft() {
       switch (am.aircraftAction) {
          case AircraftAction.Landing:
-            StopCoroutine(Landing());
+            StopActivity();
+            if (canEnterRunway) ReportRunwayExit(RunwayModel);
             //Abort landing, if touchdown has not occured
             //otherwise if landing has already occured, vacate runway
             if (!am.touchDown) {
@@ -1513,25 +1523,28 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
                am.aircraftAction = AircraftAction.Liftoff;
             }
             else {
+               rb.velocity = Vector2.zero;
+               rb.simulated = false;
                am.readyForNextActivity = true;
                am.aircraftAction = AircraftAction.TaxiingToRunway;
                am.travelDirection = TravelDirection.Departure;
             }
             break;
          case AircraftAction.VacateRunway:
-            StopCoroutine(VacateRunway());
+            StopActivity();
+            if (canEnterRunway) ReportRunwayExit(RunwayModel);
             am.readyForNextActivity = true;
             am.aircraftAction = AircraftAction.TaxiingToRunway;
             am.travelDirection = TravelDirection.Departure;
             break;
          case AircraftAction.TaxiingToStand:
-            StopCoroutine(TaxiToStand());
+            StopActivity();
             am.readyForNextActivity = true;
             am.aircraftAction = AircraftAction.TaxiingToRunway;
             am.travelDirection = TravelDirection.Departure;
             break;
          case AircraftAction.Parking:
-            StopCoroutine(Parking());
+            StopActivity();
             StartUpAircraft();
             break;
          case AircraftAction.ShutDown:
@@ -1539,6 +1552,15 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
             break;
          default:
             break;
+      }
+   }
+
+   private void StopActivity() {
+      if (activityRoutine != null) {
+         StopCoroutine(activityRoutine);
+      }
+      if (followPathRoutine != null) {
+         StopCoroutine(followPathRoutine);
       }
    }
 
