@@ -393,7 +393,7 @@ public class DevelopmentActionController : MonoBehaviour {
         var cargoBays = Singleton<BuildingController>.Instance
             .GetListOfSpecificItemType<PlaceableItem>(Enums.ItemType.CargoBay);
 
-        if (checkInDesks.Count > 0) {
+        if (checkInDesks.Count > 0 && cargoBays.Count > 0) {
 
             var cid = checkInDesks[Utils.RandomRangeI(0, checkInDesks.Count() - 1)] as CheckInDeskController;
             var cb = cargoBays[Utils.RandomRangeI(0, cargoBays.Count() - 1)] as CargoBayController;
@@ -437,7 +437,7 @@ public class DevelopmentActionController : MonoBehaviour {
 
             baggageController.Launch();
         } else {
-            print("No check-in desks found, can't spawn baggage!");
+            print("No check-in desks or cargo bays found, can't spawn baggage!");
         }
     }
 
@@ -498,17 +498,17 @@ public class DevelopmentActionController : MonoBehaviour {
                         }
 
                         if (bag.gameObject == Singleton<AirportController>.Instance
-                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetRightHandReferenceID).gameObject)
+                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetRightHandReferenceID)?.gameObject)
                         {
                             passenger.PassengerModel.carriedAssetRightHandReferenceID = string.Empty;
                         }
                         else if (bag.gameObject == Singleton<AirportController>.Instance
-                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetBackReferenceID).gameObject)
+                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetBackReferenceID)?.gameObject)
                         {
                             passenger.PassengerModel.carriedAssetBackReferenceID = string.Empty;
                         }
                         else if (bag.gameObject == Singleton<AirportController>.Instance
-                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetLeftHandReferenceID).gameObject)
+                            .GetAssetByReferenceID(passenger.PassengerModel.carriedAssetLeftHandReferenceID)?.gameObject)
                         {
                             passenger.PassengerModel.carriedAssetLeftHandReferenceID = string.Empty;
                         }
