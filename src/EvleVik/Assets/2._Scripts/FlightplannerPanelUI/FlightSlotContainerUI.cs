@@ -374,7 +374,7 @@ public class FlightSlotContainerUI : MonoBehaviour, UnityEngine.EventSystems.IPo
             hourString++;
         }
             
-        DateTime newFlightTime = new System.DateTime(newTime.Year, newTime.Month, newTime.Day, hourString, minuteString, 0);
+        DateTime newFlightTime = new System.DateTime(newTime.Year, newTime.Month, newTime.Day).AddHours(hourString).AddMinutes(minuteString);
 
         return newFlightTime;
     }
