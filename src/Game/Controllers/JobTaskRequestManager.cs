@@ -44,7 +44,7 @@ public class JobTaskRequestManager
     // Cargo loading
     public static void RequestCargoLoading(CommercialFlightModel cfm, StandModel stand, CargoBayController cargoBay)
     {
-        JobTaskController.Instance.CreateGenericFlightJobTask(new System.TimeSpan(cfm.arrivalTimeDT.Hour + (cfm.turnaroundTime.Hours/2), cfm.arrivalTimeDT.Minute, cfm.arrivalTimeDT.Second), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Departure, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoLoading, new string[]{cfm.Stand.GetReferenceID(), cfm.DepartureCargoBay.GetReferenceID()}, cargoBay.vehicleEntryPointLoading.position, cargoBay.vehicleEntryPointLoading.eulerAngles, true, true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfDepartingPassengers, 40));
+        JobTaskController.Instance.CreateGenericFlightJobTask(cfm.arrivalTimeDT.TimeOfDay.Add(new System.TimeSpan(cfm.turnaroundTime.Ticks / 2)), cfm.turnaroundTime, cfm.referenceID, Enums.TravelDirection.Departure, Enums.VehicleType.ServiceTruck, Enums.VehicleJobTaskType.CargoLoading, new string[]{cfm.Stand.GetReferenceID(), cfm.DepartureCargoBay.GetReferenceID()}, cargoBay.vehicleEntryPointLoading.position, cargoBay.vehicleEntryPointLoading.eulerAngles, true, true, Enums.TrailerType.BaggageCart, Utils.DivideRoundingUp(cfm.totalNbrOfDepartingPassengers, 40));
     }
 
     // Belt loader
