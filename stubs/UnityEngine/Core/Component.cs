@@ -63,8 +63,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            var method = PlayerLoopRunner.FindMethod(GetType(), methodName);
-            object result = method.Invoke(this, method.GetParameters().Length == 0 ? null : new[] { value });
+            var method = PlayerLoopRunner.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+            object result = method.Invoke(this, value == null ? null : new[] { value });
             return StartCoroutine((IEnumerator)result);
         }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> running = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
-        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly HashSet<GameObject> constructing = new HashSet<GameObject>();
         private static string pendingScene;
         private static bool loadingScene;
@@ -194,13 +194,13 @@ namespace UnityEngine
                 if (b.started && FindMethod(b.GetType(), message) != null && IsLive(b)) Send(b, message);
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        internal static MethodInfo FindMethod(Type type, string name, int parameterCount = 0)
         {
-            if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
+            if (methods.TryGetValue((type, name, parameterCount), out MethodInfo found)) return found;
             for (Type t = type; t != null && found == null; t = t.BaseType)
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 0);
-            return methods[(type, name)] = found;
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount);
+            return methods[(type, name, parameterCount)] = found;
         }
 
         private static void Send(MonoBehaviour behaviour, string message)

@@ -1146,7 +1146,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
     {
         if (status)
         {
-            StartCoroutine(RefuelingProcess(fuelTruck));
+            StartCoroutine("RefuelingProcess", fuelTruck);
         }
         else
         {
@@ -1408,6 +1408,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
                 if (!IsHandlingFlight)
                 {
                     CompleteCargoTransfer(Enums.TravelDirection.Departure);
+                    return;
                 }
                 transferredAsset.transform.position = CurrentFlight.Aircraft.GetCargoPoint().position;
                 transferredAsset.AssetModel.isOnAircraft = true;
