@@ -222,9 +222,9 @@ public class DashboardPanelUI : ManagementPanelUI
 
         allNotificationsList = NotificationsController.Instance.allNotifications.Values.ToList();
 
-        for (int i = 0; i < allNotificationsList.Count; i++)
+        for (int i = 0, shown = 0; i < allNotificationsList.Count; i++)
         {
-            if(i > 4)
+            if(shown > 4)
                 break;
 
             if(allNotificationsList[i] == null)
@@ -233,6 +233,7 @@ public class DashboardPanelUI : ManagementPanelUI
             if (allNotificationsList[i].notificationType != Enums.NotificationType.Operations)
                 continue;
 
+            shown++;
             tempNotificationContainer = GetNotificationContainerByNotification(allNotificationsList[i]);
 
             if (tempNotificationContainer == null)
