@@ -55,16 +55,16 @@ public class SalariesPanelUI : MonoBehaviour
         {
             Utils.AttemptEnableDisableGameObject(infoPanel, true);
 
-            airportStaffSliderContainer.slider.value = 0;
-            securityStaffSliderContainer.slider.value = 0;
-            rampAgentSliderContainer.slider.value = 0;
-            mechanicSliderContainer.slider.value = 0;
-            janitorSliderContainer.slider.value = 0;
-            CEOSliderContainer.slider.value = 0;
+            airportStaffSliderContainer.slider.SetValueWithoutNotify(0);
+            securityStaffSliderContainer.slider.SetValueWithoutNotify(0);
+            rampAgentSliderContainer.slider.SetValueWithoutNotify(0);
+            mechanicSliderContainer.slider.SetValueWithoutNotify(0);
+            janitorSliderContainer.slider.SetValueWithoutNotify(0);
+            CEOSliderContainer.slider.SetValueWithoutNotify(0);
 
-            operationsPerformanceSliderContainer.slider.value = 0;
-            maintenancePerformanceSliderContainer.slider.value = 0;
-            executivePerformanceSliderContainer.slider.value = 0;
+            operationsPerformanceSliderContainer.slider.SetValueWithoutNotify(0);
+            maintenancePerformanceSliderContainer.slider.SetValueWithoutNotify(0);
+            executivePerformanceSliderContainer.slider.SetValueWithoutNotify(0);
 
             airportStaffSliderContainer.slider.interactable = false;
             securityStaffSliderContainer.slider.interactable = false;
