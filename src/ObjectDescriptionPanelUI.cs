@@ -67,6 +67,14 @@ public class ObjectDescriptionPanelUI : MonoBehaviour, IPointerExitHandler, IPoi
 
 	public void ShowPanel(Transform buttonTransform, string header, string description)
 	{
+		if (!gameObject.activeInHierarchy)
+		{
+			gameObject.SetActive(true);
+
+			StopAllCoroutines();
+			StartCoroutine(CheckPanelStatus());
+		}
+
 		SetText(header, description);
 		transform.position = new Vector2(buttonTransform.position.x + offset.x, buttonTransform.position.y + offset.y);
 	}
