@@ -173,6 +173,8 @@ public class AirportController : Singleton<AirportController>
             hasRunway = false;
             hasATC = false;
             hasBusstop = false;
+            hasCarDropOff = false;
+            hasSidewalk = false;
             hasFuelDepot = false;
             hasTerminal = false;
             hasCheckIn = false;
