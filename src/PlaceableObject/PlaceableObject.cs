@@ -680,7 +680,7 @@ public abstract class PlaceableObject : MonoBehaviour, ISubjectOnPlaced, ISubjec
             EnableDisableAdjustableObjects(true);
         }
 
-        if (!isFixedObject && GameController.Instance.gameLaunched)
+        if (!isFixedObject && hasOverlaySprite && GameController.Instance.gameLaunched)
         {
             overlay.TriggerPlacementEffect();
         }
