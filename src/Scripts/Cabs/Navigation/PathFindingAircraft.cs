@@ -34,7 +34,7 @@ public class PathFindingAircraft : MonoBehaviour
         currentProcessedNode = null;
         currentNeighbourNode = null;
         
-        Array.Clear(waypoints, 0, 0);
+        waypoints = new TaxiwayNode[0];
 
         bool pathSuccess = false;
 
