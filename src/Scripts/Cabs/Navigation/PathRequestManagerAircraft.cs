@@ -61,7 +61,7 @@ public class PathRequestManagerAircraft : MonoBehaviour {
     }
 
     public void FinishedProcessingPath(TaxiwayNode[] path, bool success) {
-        success = (path.Length > 0);
+        success = success && (path.Length > 0);
         currentPathRequest.callback(path, success);
         isProcessingPath = false;
         TryProcessNext();
