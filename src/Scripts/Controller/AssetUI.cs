@@ -69,6 +69,7 @@ public class AssetUI : GenericObjectPanelUI
         updateTextFrequency = 1;
 
         ownerPersonController = Singleton<AirportController>.Instance.GetPersonByReferenceID<PersonController>(assetModel.owningParentReferenceID);
+        ownerTickets = new List<Ticket>();
 
         if (ownerPersonController != null)
         {
