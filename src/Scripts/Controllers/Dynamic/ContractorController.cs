@@ -233,7 +233,7 @@ public class ContractorController : PersonController
             }
         }
 
-        CancelActionListProcessing(true);
+        CancelActionListProcessing(!ShouldBreakActionListCoroutine());
     }
 
     private void CancelActionListProcessing(bool activitySuccessful)
@@ -388,6 +388,8 @@ public class ContractorController : PersonController
 
         for(int i = 0; i < EmployeeModel.currentActionDescriptionList.Count; i++)
         {
+            actionList[i].employeeAction = EmployeeModel.currentActionDescriptionList[i];
+
             switch(EmployeeModel.currentActionDescriptionList[i])
             {
                 case Enums.EmployeeAction.MoveToQueueEntryPoint:
@@ -633,16 +635,19 @@ public class ContractorController : PersonController
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.MoveThroughStaticQueue);
         EmployeeActionOrder tempActionOrder = new EmployeeActionOrder();
         tempActionOrder.coroutineAction = MoveThroughStaticQueue();
+        tempActionOrder.employeeAction = Enums.EmployeeAction.MoveThroughStaticQueue;
         actionList.Insert(0, tempActionOrder);
 
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.EnterQueue);
         tempActionOrder = new EmployeeActionOrder();
         tempActionOrder.coroutineAction = EnterQueue();
+        tempActionOrder.employeeAction = Enums.EmployeeAction.EnterQueue;
         actionList.Insert(0, tempActionOrder);
 
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.MoveToQueueEntryPoint);
         tempActionOrder = new EmployeeActionOrder();
         tempActionOrder.coroutineAction = MoveToQueueEntryPoint();
+        tempActionOrder.employeeAction = Enums.EmployeeAction.MoveToQueueEntryPoint;
         actionList.Insert(0, tempActionOrder);
 
         EmployeeModel.currentQueuePointIndex = -1;
@@ -1133,9 +1138,6 @@ public class ContractorController : PersonController
             EmployeeModel.currentRoomReferenceID = string.Empty;
             currentRoom = null;
         }
-
-        EmployeeModel.currentRoomReferenceID = string.Empty;
-        currentRoom = null;
 
         EmployeeModel.currentInteractionItemGroupDependency = Enums.InteractionItemGroup.None;
         EmployeeModel.currentInteractionItemReferenceID = string.Empty;

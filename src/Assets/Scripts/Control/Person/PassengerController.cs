@@ -360,7 +360,7 @@ public class PassengerController : PersonController
 			actionListIndex++; 
 		} 
  
-		CancelActionListProcessing(true); 
+		CancelActionListProcessing(!ShouldBreakActionListCoroutine()); 
 	} 
  
 	void CancelActionListProcessing(bool activitySuccessful) 

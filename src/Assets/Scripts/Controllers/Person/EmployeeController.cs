@@ -448,7 +448,7 @@ public class EmployeeController : PersonController {
             actionListIndex += 1;
         }
 
-        CancelActionListProcessing(true);
+        CancelActionListProcessing(!ShouldBreakActionListCoroutine());
     }
 
     /// <summary>
@@ -586,6 +586,7 @@ public class EmployeeController : PersonController {
         }
 
         for (int i = 0; i < EmployeeModel.currentActionDescriptionList.Count; i++) {
+            actionList[i].employeeAction = EmployeeModel.currentActionDescriptionList[i];
             switch (EmployeeModel.currentActionDescriptionList[i]) {
                 case Enums.EmployeeAction.MoveToQueueEntryPoint:
                     actionList[i].coroutineAction = MoveToQueueEntryPoint();
@@ -1915,16 +1916,19 @@ public class EmployeeController : PersonController {
 
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.MoveThroughStaticQueue);
         EmployeeActionOrder MoveThroughStaticQueueOrder = new EmployeeActionOrder();
+        MoveThroughStaticQueueOrder.employeeAction = Enums.EmployeeAction.MoveThroughStaticQueue;
         MoveThroughStaticQueueOrder.coroutineAction = MoveThroughStaticQueue();
         actionList.Insert(0, MoveThroughStaticQueueOrder);
 
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.EnterQueue);
         EmployeeActionOrder EnterQueueOrder = new EmployeeActionOrder();
+        EnterQueueOrder.employeeAction = Enums.EmployeeAction.EnterQueue;
         EnterQueueOrder.coroutineAction = EnterQueue();
         actionList.Insert(0, EnterQueueOrder);
 
         EmployeeModel.currentActionDescriptionList.Insert(0, Enums.EmployeeAction.MoveToQueueEntryPoint);
         EmployeeActionOrder MoveToQueueEntryOrder = new EmployeeActionOrder();
+        MoveToQueueEntryOrder.employeeAction = Enums.EmployeeAction.MoveToQueueEntryPoint;
         MoveToQueueEntryOrder.coroutineAction = MoveToQueueEntryPoint();
         actionList.Insert(0, MoveToQueueEntryOrder);
 

@@ -185,7 +185,7 @@ public class ServiceVehicleController : VehicleController
             if (ServiceVehicleModel.currentActionDescriptionList.Count > 0 && !shouldBreakActionListCoroutine) ServiceVehicleModel.currentActionDescriptionList.RemoveAt(0);
         }
 
-        CancelActionListProcessing(true);
+        CancelActionListProcessing(!ShouldBreakActionListCoroutine());
     }
 
     void CancelActionListProcessing(bool activitySuccessful)
