@@ -372,7 +372,7 @@ public class SecurityStationController : DeskController, IObserverOnPlaced, IJob
 
         if (status)
         {
-            StartCoroutine(MetalDetectorGoStopLightController());
+            StartCoroutine("MetalDetectorGoStopLightController");
         }
         else
         {
