@@ -42,6 +42,7 @@ namespace Serializers
         /// </summary>
         private static void SerializeRooms(List<PlaceableRoom> roomsList)
         {
+            roomsList = roomsList.Where(r => r != null).ToList();
             Wrapper<PlaceableRoomSerializable> roomDataObject = new Wrapper<PlaceableRoomSerializable>();
             roomDataObject.array = new PlaceableRoomSerializable[roomsList.Count];
             PlaceableRoom line = null;
