@@ -56,7 +56,7 @@ public class SelectedContractUI : Singleton<SelectedContractUI> {
             rejectBtn = signArea.Find("RejectButton").GetComponent<Button>();
             cancelBtn = signArea.Find("CancelButton").GetComponent<Button>();
 
-            closeBtn.onClick.AddListener(() => {
+            if (closeBtn != null) closeBtn.onClick.AddListener(() => {
                 gameObject.SetActive(false);
             });
 
@@ -343,9 +343,9 @@ public class SelectedContractUI : Singleton<SelectedContractUI> {
     // Cancels an active contract from the contract container and resets the contract visual/data
     private void AttemptCancelContract(bool value) {
         if (value) {
-            UpdateOtherPanels();
             ToggleSelectedContract(false);
             ContractPanelUI.Instance.CancelContract(businessReferenceID);
+            UpdateOtherPanels();
         }
     }
 
