@@ -177,6 +177,9 @@ namespace AirportCEO.Tests
             Transform management = ManagementPanelController.Instance.transform;
             Click(management, "MainTopPanel/OperationsButton");
             Click(management, "OperationsPanel/HeaderButtons/JobTasksButton");
+            // The employee tasks button clicked again lists them anew.
+            Click(management, "OperationsPanel/JobTasksPanel/HeaderButtons/DisplayEmployeeJobTasksButton");
+            PlayerLoopRunner.RunFrame();
             Transform task = management.Find("OperationsPanel/JobTasksPanel/JobTasksDisplay/JobTaskList").Cast<Transform>()
                 .Single(row => row.GetComponent<JobTaskContainerUI>().currentJobTask.referenceID == hired[1].EmployeeModel.currentJobTaskReferenceID);
             Assert.Equal("Operate Security Station: Operate X-Ray", task.Find("TypeText").GetComponent<Text>().text);

@@ -142,6 +142,7 @@ public class JobTasksPanelUI : MonoBehaviour
 			sortByJobTaskTypeList.Add(Utils.ConvertEnumStringToReadableString(allVehicleJobTaskTypes[i].ToString()));
 		}
 		sortByJobTaskTypeDropdown.AddOptions(sortByJobTaskTypeList);
+		SortJobTaskByType();
 	}
 	#endregion
 
@@ -294,9 +295,11 @@ public class JobTasksPanelUI : MonoBehaviour
 	// Destroy all job task containers
 	private void DestroyContainers ()
 	{
-		for(int i = 0; i < jobTaskList.childCount; i++)
+		for(int i = jobTaskList.childCount - 1; i >= 0; i--)
 		{
-			Destroy(jobTaskList.GetChild(i).gameObject);
+			Transform child = jobTaskList.GetChild(i);
+			child.SetParent(null);
+			Destroy(child.gameObject);
 		}
 	}
 		
