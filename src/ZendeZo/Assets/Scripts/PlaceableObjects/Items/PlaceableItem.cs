@@ -41,6 +41,7 @@ public class PlaceableItem : PlaceableObject
 		bool isWithinGenericZoneStatus = false;
 		bool isWithinSpecificZoneStatus = false;
 		bool isWithinItemPlacementAreaStatus = false;
+		bool isOutsideBlocked = false;
 
 		ResetZoneAndRoomTypes();
 		collidingObjects = Singleton<GridController>.Instance.GetListOfAllObjectsFromVectorArray<PlaceableObject>(positionArray);
@@ -87,10 +88,11 @@ public class PlaceableItem : PlaceableObject
 				if (collidingObjects[i] is PlaceableTerminal || collidingObjects[i] is PlaceableRoad)
 				{
 					isWithinItemPlacementAreaStatus = false;
+					isOutsideBlocked = true;
 				}
 				else
 				{
-					isWithinItemPlacementAreaStatus = true;
+					isWithinItemPlacementAreaStatus = !isOutsideBlocked;
 				}
 			}
 			else if (itemPlacementArea == ItemPlacementArea.Inside)
