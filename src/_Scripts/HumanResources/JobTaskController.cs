@@ -733,7 +733,11 @@ public class JobTaskController : Singleton<JobTaskController>
             switch ((currentJobTask as JobTaskModelEmployee).employeeJobTaskType)
             {
                 case Enums.EmployeeJobTaskType.CheckInDesk:
-                    return "Operate Check-In Desk of " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).departureFlightNbr;
+                    if (Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID) != null)
+                    {
+                        return "Operate Check-In Desk of " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).departureFlightNbr;
+                    }
+                    break;
                 case Enums.EmployeeJobTaskType.SecurityStationHelp:
                     return "Operate Security Station: Assist Passengers";
                 case Enums.EmployeeJobTaskType.SecurityStationMetalDetector:
@@ -745,7 +749,11 @@ public class JobTaskController : Singleton<JobTaskController>
                 case Enums.EmployeeJobTaskType.InformationDesk:
                     return "Operate Information Desk";
                 case Enums.EmployeeJobTaskType.BoardingDesk:
-                    return "Operate Boarding Desk of " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).departureFlightNbr;
+                    if (Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID) != null)
+                    {
+                        return "Operate Boarding Desk of " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).departureFlightNbr;
+                    }
+                    break;
                 case Enums.EmployeeJobTaskType.FranchiseStaffing:
                     return "Operate Franchise Room";
                 case Enums.EmployeeJobTaskType.ConveyorBeltScanningStation:
@@ -754,7 +762,11 @@ public class JobTaskController : Singleton<JobTaskController>
                 case Enums.EmployeeJobTaskType.CargoBayUnloading:
                     return "Operate Baggage Bay";
                 case Enums.EmployeeJobTaskType.ServiceRound:
-                    return Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Service Round";
+                    if (Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID) != null)
+                    {
+                        return Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Service Round";
+                    }
+                    break;
                 case Enums.EmployeeJobTaskType.ObjectCleaning:
                     return "Cleaning of " + Singleton<BuildingController>.Instance.GetObjectByReferenceID<PlaceableObject>(currentJobTask.jobTaskLocationData.jobTaskObjectReferenceIDs[0]).ObjectName;
                 case Enums.EmployeeJobTaskType.FloorCleaning:
@@ -776,9 +788,17 @@ public class JobTaskController : Singleton<JobTaskController>
                     }
                     break;
                 case Enums.VehicleJobTaskType.CargoLoading:
-                    return "Collect " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Bags for Loading";
+                    if (Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID) != null)
+                    {
+                        return "Collect " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Bags for Loading";
+                    }
+                    break;
                 case Enums.VehicleJobTaskType.CargoUnloading:
-                    return "Collect " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Bags for Unloading";
+                    if (Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID) != null)
+                    {
+                        return "Collect " + Singleton<AirTrafficController>.Instance.GetFlightByReferenceID(currentJobTask.businessObjectReferenceID).arrivalFlightNbr + " Bags for Unloading";
+                    }
+                    break;
                 case Enums.VehicleJobTaskType.CargoTransit:
                     return "Belt loader assistance";
                 default:
