@@ -91,6 +91,7 @@ public class GameplaySettingsPanel : MonoBehaviour
 	{
 		gameObject.SetActive(true);
 		autoSaveToggle.isOn = Singleton<GameController>.Instance.gameSettings.autoSave;
+		unitSystemDropdown.value = Array.IndexOf(Enum.GetValues(typeof(Enums.UnitSystem)), Singleton<GameController>.Instance.gameSettings.unitSystem);
 		unitSystemDropdown.captionText.text = Utils.ConvertEnumStringToReadableString(Singleton<GameController>.Instance.gameSettings.unitSystem.ToString()); 
 		edgeScrollToggle.isOn = Singleton<GameController>.Instance.gameSettings.edgeScroll;
 	}
