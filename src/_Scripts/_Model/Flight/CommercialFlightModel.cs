@@ -217,7 +217,7 @@ public class CommercialFlightModel : FlightModel
       return seats[Utils.RandomRangeI(0, seats.Count - 1)];
     }
 
-    return seats[Utils.RandomRangeI(0, seats.Count - 1)];
+    return string.Empty;
   }
 
   public PassengerController GetPassenger(Enums.TravelDirection travelDirection, Enums.PersonWealthClass wealthClass)
