@@ -292,7 +292,7 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
-        // Issue 3: the A* base at work through the person path finder; the terminal's walls block the straight way.
+        // The A* base at work through the person path finder; the terminal's walls block the straight way.
         [Fact]
         public void APersonPathGoesAroundTheTerminalWalls()
         {
@@ -329,7 +329,7 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
-        // Issue 4: interaction points of a placed desk and its queue point, taken and released as the person code does.
+        // Interaction points of a placed desk and its queue point, taken and released as the person code does.
         [Fact]
         public void ADeskHandsOutItsPassengerPointsUntilTakenAndAgainOnceReleased()
         {

@@ -255,7 +255,7 @@ namespace AirportCEO.Tests
             Assert.Empty(exceptions);
         }
 
-        // Issue 13: a landing fee set in the fees panel, which a CFO unlocks, is charged when an aircraft lands.
+        // A landing fee set in the fees panel, which a CFO unlocks, is charged when an aircraft lands.
         [Fact]
         public void WithACFOHiredALandingFeeSetInTheFeesPanelIsChargedWhenTheAircraftLands()
         {
@@ -352,7 +352,7 @@ namespace AirportCEO.Tests
             Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
             Assert.Empty(exceptions);
         }
-        // Issue 12: the fuel services bought in procurement (a procurement director places the orders) bring the fuel depot's build button, a
+        // The fuel services bought in procurement (a procurement director places the orders) bring the fuel depot's build button, a
         // variation for each fuel; behind a road checkpoint a service road leads past a vehicle depot and the two fuel depots to the stand; a fuel
         // supplier signed in the contract panel fills them. A fuel truck for each fuel, bought in procurement, loads at its depot; with refuelling
         // on in the operations panel, the truck of the GA aircraft's fuel drives to the stand and refuels it. (The airport is made in the main
