@@ -299,8 +299,7 @@ namespace AirportCEO.Player
             building.gateSeating = Seat("GateSeating", Enums.ItemType.GateSeating, 3, passenger, 200f, "gate", "seating");
             building.sofa = Seat("Sofa", Enums.ItemType.Sofa, 2, any, 200f, "sofa");
             building.armchair = Seat("Armchair", Enums.ItemType.Armchair, 1, any, 100f, "armchair");
-            var office = Seat("OfficeDesk", Enums.ItemType.OfficeDesk, 1, employee, 200f, "office", "desk");
-            building.officeDesk = office;
+            building.officeDesk = Seat("OfficeDesk", Enums.ItemType.OfficeDesk, 1, employee, 200f, "office", "desk");
 
             building.smallTable = Furniture<PlaceableItem>("SmallTable", Enums.ItemType.SmallTable, new Vector2(1f, 1f), 100f, "table").gameObject;
             building.smallPlant = Furniture<PlaceableItem>("SmallPlant", Enums.ItemType.SmallPlant, new Vector2(1f, 1f), 100f, "plant").gameObject;

@@ -27,7 +27,6 @@ namespace AirportCEO.Player
             placeablePanel = placeable;
             // Typing into the search field lists the build buttons whose search tags start with the text.
             placeable.Find("SearchField").GetComponent<InputField>().onValueChanged.AddPersistentListener(placeable.GetComponent<PlaceablePanelUI>().SearchButtons);
-            var upgrades = placeable.GetComponent<UpgradeButtonController>();
             // The upgrade buttons are those of SandboxWorldTerminal.cs, SandboxWorldBaggage.cs and SandboxWorldAirfield.cs (fuel).
             Tree(Node(canvas, "GameMenuPanel"), "{SaveGameButton,LoadGameButton,GameplaySettingsButton,GraphicsSettingsButton,AudioSettingsButton,QuitToMenuButton,QuitGameButton}:Button",
                 ":Animator,GameMenuPanelUI");
