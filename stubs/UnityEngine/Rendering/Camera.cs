@@ -18,11 +18,9 @@ namespace UnityEngine
         private float aspect => (float)Screen.width / Screen.height;
         private float halfHeightAtDistance(float distance) => orthographic ? orthographicSize : distance * (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
 
-        private static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            Vector3 local = Inverse(transform.rotation) * (position - transform.position);
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             float halfHeight = halfHeightAtDistance(local.z);
             if (halfHeight == 0f) return new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, local.z);
             return new Vector3((local.x / (halfHeight * aspect) * 0.5f + 0.5f) * Screen.width, (local.y / halfHeight * 0.5f + 0.5f) * Screen.height, local.z);
