@@ -32,7 +32,7 @@ namespace UnityEngine
             if (orthographic)
             {
                 Vector3 origin = transform.position + transform.rotation * new Vector3(nx * orthographicSize * aspect, ny * orthographicSize, nearClipPlane);
-                return new Ray(origin, transform.rotation * new Vector3(0f, 0f, 1f));
+                return new Ray(origin, transform.rotation * Vector3.forward);
             }
             float t = halfHeightAtDistance(1f);
             Vector3 direction = new Vector3(nx * t * aspect, ny * t, 1f);

@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture mainTexture;
-        public Vector2 mainTextureScale = new Vector2(1f, 1f);
+        public Vector2 mainTextureScale = Vector2.one;
         public Material() { }
         public Material(Material source)
         {

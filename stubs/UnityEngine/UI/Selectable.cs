@@ -13,7 +13,7 @@ namespace UnityEngine.UI
 
         public static ColorBlock defaultColorBlock => new ColorBlock
         {
-            normalColor = new Color(1f, 1f, 1f, 1f),
+            normalColor = Color.white,
             highlightedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
             pressedColor = new Color(0.78f, 0.78f, 0.78f, 1f),
             selectedColor = new Color(0.96f, 0.96f, 0.96f, 1f),
