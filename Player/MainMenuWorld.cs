@@ -42,7 +42,7 @@ namespace AirportCEO.Player
             Create("Sun", environment.transform, typeof(Light));
             Create("Sky", environment.transform, typeof(SpriteRenderer));
             Create("Clouds", environment.transform);
-            Create("LoadingScreenBackground", environment.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().color = new Color(0f, 0f, 0f, 0f);
+            Create("LoadingScreenBackground", environment.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().color = Color.clear;
             environment.skyMorningColor = new Color(0.98f, 0.8f, 0.6f);
             environment.skyDayColor = new Color(0.55f, 0.78f, 0.95f);
             environment.skyDawnColor = new Color(0.95f, 0.55f, 0.4f);
