@@ -105,7 +105,7 @@ namespace AirportCEO.Player
                 "LocationPoints/AircraftParkingPath/{0,1}", "LocationPoints/{ServiceVehicleEntryPoint,ServiceTruckEntryPath/0,ServiceTruckEntryPath/1}",
                 "LocationPoints/{RampAgentIdlePoints/0,RampAgentIdlePoints/1,PassengerTransitPath/0,PassengerTransitPath/1}",
                 "LocationPoints/{BoardingPoint,PushbackPosition}:SpriteRenderer", "TaxiwayConnector/Indicator", "BoardingDeskConnector", "TaxiwayBuilderNodes");
-            float k = half / 10f;
+            float scale = half / 10f;
             stand.transform.Find("TaxiwayConnector").localPosition = new Vector3(-0.5f, connector - 0.5f);
             stand.transform.Find("BoardingDeskConnector").localPosition = new Vector3(-deskConnector - 0.5f, -0.5f);
             foreach (var (path, x, y) in new[] { ("LocationPoints/AircraftParkingPath/0", 0f, 6f), ("LocationPoints/AircraftParkingPath/1", 0f, 0f),
@@ -113,7 +113,7 @@ namespace AirportCEO.Player
                 ("LocationPoints/ServiceVehicleEntryPoint", 10f, -10f), ("LocationPoints/ServiceTruckEntryPath/0", 8f, -6f), ("LocationPoints/ServiceTruckEntryPath/1", 5f, -2f),
                 ("LocationPoints/RampAgentIdlePoints/0", 6f, 6f), ("LocationPoints/RampAgentIdlePoints/1", -6f, 6f),
                 ("LocationPoints/PassengerTransitPath/0", -8f, 0f), ("LocationPoints/PassengerTransitPath/1", -4f, 0f) })
-                stand.transform.Find(path).localPosition = new Vector3(k * x, k * y);
+                stand.transform.Find(path).localPosition = new Vector3(scale * x, scale * y);
             stand.transform.Find("Sprite/GateDoor/GateDoorWallA").localPosition = new Vector3(0f, -1f);
             stand.transform.Find("Sprite/GateDoor/GateDoorWallB").localPosition = new Vector3(0f, 1f);
             stand.taxiwayConnector = stand.transform.Find("TaxiwayConnector");
