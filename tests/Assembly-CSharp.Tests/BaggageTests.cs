@@ -40,13 +40,13 @@ namespace AirportCEO.Tests
         // Places the object of a build button at (x, y), or dragged on to (x1, y1), and ends placing.
         private static void Place(string tab, string button, float x, float y, float? x1 = null, float? y1 = null) => FlightTests.Build(tab, button, x, y, x1, y1);
 
-        // Selects the object at (x, y), clicks CONNECT BAGGAGE BAY in its panel and then the cargo bay at (bx, by); the next click ends the tool.
-        private static void ConnectBaggageBay(float x, float y, float bx, float by)
+        // Selects the object at (x, y), clicks CONNECT BAGGAGE BAY in its panel and then the cargo bay at (bayX, bayY); the next click ends the tool.
+        private static void ConnectBaggageBay(float x, float y, float bayX, float bayY)
         {
             FlightTests.Select(x, y);
             Click(FlightTests.PanelButton("CONNECT BAGGAGE BAY"));
-            FlightTests.Select(bx, by);
-            FlightTests.Select(bx, by);
+            FlightTests.Select(bayX, bayY);
+            FlightTests.Select(bayX, bayY);
             Press(1);
         }
 
@@ -135,15 +135,15 @@ namespace AirportCEO.Tests
             var desk = BuildingController.Instance.GetListOfSpecificItemType<CheckInDeskController>(Enums.ItemType.CheckInDesk).Single();
             PlaceableRoom claim = BuildingController.Instance.GetListOfSpecificRoomType(Enums.RoomType.DomesticBaggageClaimArea).Single();
             Assert.Equal(16, claim.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.ConveyorBelt).Count);
-            Vector3 b = bay.transform.position;
-            ConnectBaggageBay(730.5f, 178.5f, b.x, b.y + 3f);
-            ConnectBaggageBay(752f, 195f, b.x, b.y + 3f);
-            ConnectBaggageBay(737f, 183f, b.x, b.y + 3f);
+            Vector3 bayPosition = bay.transform.position;
+            ConnectBaggageBay(730.5f, 178.5f, bayPosition.x, bayPosition.y + 3f);
+            ConnectBaggageBay(752f, 195f, bayPosition.x, bayPosition.y + 3f);
+            ConnectBaggageBay(737f, 183f, bayPosition.x, bayPosition.y + 3f);
             Assert.Equal(bay.GetReferenceID(), desk.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), stand.connectedCargoBayReferenceID);
             Assert.Equal(bay.GetReferenceID(), claim.connectedCargoBayReferenceID);
             // With service roads at both its road connectors the bay opens in its panel.
-            FlightTests.Select(b.x, b.y + 3f);
+            FlightTests.Select(bayPosition.x, bayPosition.y + 3f);
             Click(FlightTests.PanelButton("ACTIVATE"));
             Assert.True(bay.isActivated);
 
