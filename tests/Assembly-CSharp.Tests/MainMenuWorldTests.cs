@@ -85,8 +85,8 @@ namespace AirportCEO.Tests
             PlayerLoopRunner.Run(100);
             AirportCreationMenuUI creation = AirportCreationMenuUI.Instance;
             Click(GameObject.Find("LaunchAirportButton").transform);
-            Type(creation.createCEOPanel, "CEOFirstName", "Ada");
-            Type(creation.createCEOPanel, "CEOLastName", "Lovelace");
+            TypeInto(creation.createCEOPanel, "CEOFirstName", "Ada");
+            TypeInto(creation.createCEOPanel, "CEOLastName", "Lovelace");
             atTheCEOPanel?.Invoke(creation.createCEOPanel);
             Click(creation.createCEOPanel.Find("ContinueButton"));
             Vector2 press = mapPress ?? new Vector2(60f, 30f);
@@ -95,8 +95,8 @@ namespace AirportCEO.Tests
             PlayerLoopRunner.Run(2);
             atTheMap?.Invoke();
             Click(creation.setAirportLocationPanel.Find("ContinueButton"));
-            Type(creation.createAirportPanel, "AirportName", "Lovelace International");
-            Type(creation.createAirportPanel, "AirportIATA", "lvl");
+            TypeInto(creation.createAirportPanel, "AirportName", "Lovelace International");
+            TypeInto(creation.createAirportPanel, "AirportIATA", "lvl");
             creation.createAirportPanel.Find("DifficultySetting/Slider").GetComponent<Slider>().value = 2f;
             Click(creation.createAirportPanel.Find("StartGameButton"));
             RunUntil(() => SceneManager.GetActiveScene().name == "SandboxWorld" && GameController.Instance != null && GameController.Instance.gameLaunched, 700);
@@ -105,7 +105,7 @@ namespace AirportCEO.Tests
         private static string FlipRowText(string button) =>
             new string(GameObject.Find(button).GetComponentsInChildren<FlipTileUI>().Select(t => t.GetCurrentFlipTileCharacter()).ToArray()).Trim();
 
-        private static void Type(Transform panel, string field, string text) => panel.Find(field + "/InputField").GetComponent<InputField>().text = text;
+        private static void TypeInto(Transform panel, string field, string text) => panel.Find(field + "/InputField").GetComponent<InputField>().text = text;
 
     }
 }
