@@ -154,7 +154,7 @@ namespace AirportCEO.Player
             building.vegetation = Structure<EnvironmentTerrainObject>("Vegetation", Enums.StructureType.Vegetation, new Vector2(1f, 1f), "Shadow:SpriteRenderer").gameObject;
             building.contractorLoadingSite = DeliverySite("ContractorDeliverySite", Enums.StructureType.ContractorDeliverySite);
             building.deliverySite = DeliverySite("DeliverySite", Enums.StructureType.DeliverySite);
-            BuildBuildMenuPrefabs(building);
+            BuildFoundationWallAndDeskPrefabs(building);
             BuildAirsidePrefabs(building, controllers);
             BuildBaggagePrefabs(building, controllers);
             BuildTerminalPrefabs(building);

@@ -9,7 +9,7 @@ namespace AirportCEO.Player
 {
     public static partial class Scenes
     {
-        private static void BuildBuildMenuPrefabs(BuildingController building)
+        private static void BuildFoundationWallAndDeskPrefabs(BuildingController building)
         {
             var foundation = Structure<PlaceableTerminal>("TerminalFoundation", Enums.StructureType.TerminalFoundation, new Vector2(4f, 4f),
                 "Sprite/{ConsolidatedMesh,ConsolidatedTopRight,ConsolidatedBottomRight,ConsolidatedBottomLeft,ConsolidatedTopLeft}:MeshRenderer");
