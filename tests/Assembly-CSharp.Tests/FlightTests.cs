@@ -352,6 +352,7 @@ namespace AirportCEO.Tests
             Assert.Contains(slot.flight, Planner.Find("AllocationPanel/AllocationDisplay/AllocationList").GetComponentsInChildren<FlightSlotContainerUI>().Select(s => s.flight));
             Assert.Empty(exceptions);
         }
+
         // The fuel services bought in procurement (a procurement director places the orders) bring the fuel depot's build button, a
         // variation for each fuel; behind a road checkpoint a service road leads past a vehicle depot and the two fuel depots to the stand; a fuel
         // supplier signed in the contract panel fills them. A fuel truck for each fuel, bought in procurement, loads at its depot; with refuelling

@@ -106,6 +106,5 @@ namespace AirportCEO.Tests
             new string(GameObject.Find(button).GetComponentsInChildren<FlipTileUI>().Select(t => t.GetCurrentFlipTileCharacter()).ToArray()).Trim();
 
         private static void TypeInto(Transform panel, string field, string text) => panel.Find(field + "/InputField").GetComponent<InputField>().text = text;
-
     }
 }

@@ -193,6 +193,7 @@ namespace AirportCEO.Tests
             Assert.Contains(hired[0], Listed(StaffList("StaffButton")));
             Assert.Empty(exceptions);
         }
+
         [Fact]
         public void ContractorsCalledFromOperationsBuildAPlacedTerminalWithDeliveredMaterials()
         {
@@ -233,7 +234,6 @@ namespace AirportCEO.Tests
             RunUntil(() => ConstructionController.Instance.GetOrderQueueCount() == 0, 100);
             Assert.Empty(exceptions);
         }
-
 
         // The terminal and the airside as the flight tests build them: a stand east of the terminal's secure half, its boarding desk inside
         // joined to it; then the game at triple speed.
