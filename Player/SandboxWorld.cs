@@ -57,7 +57,6 @@ namespace AirportCEO.Player
 
         private static T Add<T>(string name, Transform parent) where T : Component => Create(name, parent, typeof(T)).GetComponent<T>();
 
-
         private static void BuildDataPlaceholders()
         {
             var data = Create("DataPlaceholders", null).transform;
