@@ -75,6 +75,5 @@ namespace UnityEngine
         }
 
         public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
     }
 }
