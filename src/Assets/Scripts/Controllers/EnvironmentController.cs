@@ -831,8 +831,8 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
             startPos = CameraController.Instance.GetMousePostionSnapped(offset, new Vector2(4, 4));
 
             arrayIndex = 0;
-            var neutralX = (int)-20;
-            var neutralY = (int)-20;
+            var neutralX = -20;
+            var neutralY = -20;
             for (int i = (int)startPos.x - nbrOfGrids * offset; i <= (int)startPos.x + nbrOfGrids * offset; i += offset)
             {
                 for (int j = (int)startPos.y - nbrOfGrids * offset; j <= (int)startPos.y + nbrOfGrids * offset; j += offset)
@@ -844,12 +844,12 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
                         var checkY = neutralY;
 
                         //Fix for middle point
-                        if (checkX <= 1 && checkX >= (int)-1)
+                        if (checkX <= 1 && checkX >= -1)
                         {
                             checkX = 2;
                         }
 
-                        if (checkY <= 1 && checkY >= (int)-1)
+                        if (checkY <= 1 && checkY >= -1)
                         {
                             checkY = 2;
                         }
@@ -861,10 +861,10 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
                         arrayIndex += 1;
                     }
 
-                    neutralY += (int)1;
+                    neutralY += 1;
                 }
-                neutralY = (int)-20;
-                neutralX += (int)1;
+                neutralY = -20;
+                neutralX += 1;
             }
 
             yield return null;

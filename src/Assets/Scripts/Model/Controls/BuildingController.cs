@@ -1109,7 +1109,7 @@ public class BuildingController : Singleton<BuildingController> {
 
 	public void CreateNewZone(Vector3 position, Enums.GenericZoneType genericZoneType)
 	{
-		GameObject go = (GameObject)Instantiate(genericZone, FolderController.Instance.GetFolder());
+		GameObject go = Instantiate(genericZone, FolderController.Instance.GetFolder());
 
 		go.transform.position = position;
 
@@ -1134,7 +1134,7 @@ public class BuildingController : Singleton<BuildingController> {
 
 	public void CreateNewZone(Vector3 position, Enums.SpecificZoneType specificZoneType)
 	{
-		GameObject go = (GameObject)Instantiate(specificZone, FolderController.Instance.GetFolder());
+		GameObject go = Instantiate(specificZone, FolderController.Instance.GetFolder());
 
 		go.transform.position = position;
 

@@ -391,7 +391,7 @@ public class ObjectPoolController : MonoBehaviour {
         tmpQueue = DetermineQueue(objectType);
         tmpTransform = DetermineTransform(objectType);
 
-        GameObject spawnedObject = (GameObject)Instantiate(referenceObject);
+        GameObject spawnedObject = Instantiate(referenceObject);
 
         if (objectType == Enums.ObjectPoolType.Passenger) {
             spawnedObject.AddComponent<PassengerModel>();
