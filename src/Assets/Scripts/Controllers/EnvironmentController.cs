@@ -795,9 +795,9 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
     private void InstantiateGrid()
     {
         int amountOfGridItems = 0;
-        for (int i = -20; i <= nbrOfGrids; i++)
+        for (int i = -nbrOfGrids; i <= nbrOfGrids; i++)
         {
-            for (int j = -20; j <= nbrOfGrids; j++)
+            for (int j = -nbrOfGrids; j <= nbrOfGrids; j++)
             {
                 amountOfGridItems += 1;
             }
@@ -831,8 +831,8 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
             startPos = CameraController.Instance.GetMousePostionSnapped(offset, new Vector2(4, 4));
 
             arrayIndex = 0;
-            var neutralX = -20;
-            var neutralY = -20;
+            var neutralX = -nbrOfGrids;
+            var neutralY = -nbrOfGrids;
             for (int i = (int)startPos.x - nbrOfGrids * offset; i <= (int)startPos.x + nbrOfGrids * offset; i += offset)
             {
                 for (int j = (int)startPos.y - nbrOfGrids * offset; j <= (int)startPos.y + nbrOfGrids * offset; j += offset)
@@ -863,7 +863,7 @@ public class EnvironmentController : Singleton<EnvironmentController>, IObserver
 
                     neutralY += 1;
                 }
-                neutralY = -20;
+                neutralY = -nbrOfGrids;
                 neutralX += 1;
             }
 
