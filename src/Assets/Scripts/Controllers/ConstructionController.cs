@@ -591,9 +591,7 @@ public class ConstructionController : MonoBehaviour
     }
     public ConstructionOrder GetRandomConstructionOrder(string claimingContractorReferenceID)
     {
-        ConstructionOrder randomConstructionOrder = null;
-
-        return randomConstructionOrder;
+        return null;
     }
     public void OrderConstructionMaterial(PlaceableObject constructionObject)
     {

@@ -314,18 +314,14 @@ public class GridController : Singleton<GridController>
     {
         List<GridReference> listOfGridRefs = GetGridReferencesFromPositions(positions);
 
-        List<T> listOfPlaceableObjects = GetListOfAllObjectsFromListGridReference<T>(listOfGridRefs);
-
-        return listOfPlaceableObjects;
+        return GetListOfAllObjectsFromListGridReference<T>(listOfGridRefs);
     }
 
     public List<T> GetListOfAllObjectsFromVector<T>(Vector3 position) where T : PlaceableObject
     {
         GridReference gridRef = GetGridReferenceFromPosition(position, true);
 
-        List<T> listOfPlaceableObjects = GetListOfAllObjectsFromGridReference<T>(gridRef);
-
-        return listOfPlaceableObjects;
+        return GetListOfAllObjectsFromGridReference<T>(gridRef);
     }
 
     private List<T> GetListOfAllObjectsFromGridReference<T>(GridReference gridRef) where T : PlaceableObject

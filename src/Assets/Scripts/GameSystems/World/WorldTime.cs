@@ -45,15 +45,11 @@ public class WorldTime {
             tempCounter = day + nbrOfDays;
         }
 
-        WorldTime worldTime = new WorldTime(Time.AddDays(nbrOfDays), quotient + Year, tempCounter);
-
-        return worldTime;
+        return new WorldTime(Time.AddDays(nbrOfDays), quotient + Year, tempCounter);
     }
 
     public WorldTime AddYears(int nbrOfYears) {
-        WorldTime worldTime = new WorldTime(Time.AddDays(12 * nbrOfYears), Year + nbrOfYears, Day);
-
-        return worldTime;
+        return new WorldTime(Time.AddDays(12 * nbrOfYears), Year + nbrOfYears, Day);
     }
 
     public string ToShortTimeString() {

@@ -86,13 +86,11 @@ public class ContractGridContainerUI : ContractContainerUI {
         businessLogo.sprite = business.BusinessLogo;
 
         if (business is ContractorModel) {
-            ContractorModel cm = (ContractorModel)business;
             businessTypeText.text = "Type: Building";
             requirementsText.text = "Requirements: Fulfilled.";
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.contractorIcon;
         }
         else if (business is AviationFuelSupplierModel) {
-            AviationFuelSupplierModel afs = (AviationFuelSupplierModel)business;
             businessTypeText.text = "Type: Fuel";
             requirementsText.text = "Requirements: Fulfilled.";
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.aviationFuelSupplierIcon;
@@ -105,7 +103,6 @@ public class ContractGridContainerUI : ContractContainerUI {
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.airlineIcon;
         }
         else if (business is FranchiseModel) {
-            FranchiseModel cm = (FranchiseModel)business;
             businessTypeText.text = "Type: Franchise";
             requirementsText.text = "Requirements: Fulfilled.";
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.franchiseIcon;
