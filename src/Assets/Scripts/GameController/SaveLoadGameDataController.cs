@@ -61,18 +61,18 @@ public class SaveLoadGameDataController : Singleton<SaveLoadGameDataController>,
     {
         base.Awake();
 
-        var test = Application.persistentDataPath + "/Saves";
+        var savesFolderPath = Application.persistentDataPath + "/Saves";
         if (SystemInfo.operatingSystem.ToLower().Contains("windows"))
-            test = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Zalreno Studios/Airport CEO/Saves";
+            savesFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "/Zalreno Studios/Airport CEO/Saves";
         else if (SystemInfo.operatingSystem.ToLower().Contains("mac"))
-            test = Application.persistentDataPath + "/Saves";
-        Directory.CreateDirectory(test);
+            savesFolderPath = Application.persistentDataPath + "/Saves";
+        Directory.CreateDirectory(savesFolderPath);
 
         useLocalSaves = true;
 
         // base path of save, point folder path at the same location you want to find your save folder
         if (useLocalSaves)
-            userSavedDataSearchPath = test + "/";
+            userSavedDataSearchPath = savesFolderPath + "/";
         else if (SystemInfo.operatingSystem.ToLower().Contains("windows"))
             userSavedDataSearchPath = "D:/DropBox/Dropbox/Airport_CEO/UserSavedData/";
         else if (SystemInfo.operatingSystem.ToLower().Contains("mac"))
@@ -202,21 +202,21 @@ public class SaveLoadGameDataController : Singleton<SaveLoadGameDataController>,
         savePath = savePath.Replace("/", string.Empty);
         sw.Start();
 
-        var biggestTestPath = Singleton<SaveLoadGameDataController>.Instance.GetUserSavedDataSearchPath() + savePath;
-        Directory.CreateDirectory(biggestTestPath);
-        File.Open(biggestTestPath + "/AircraftData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/AssetData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/GameData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/ItemData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/PersonData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/RoomData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/StructureData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/VehicleData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/ZoneData.json", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/save.txt", FileMode.OpenOrCreate).Close();
-        File.Open(biggestTestPath + "/WARNING! CHANGE OF DATA HERE MIGHT BREAK SAVES.txt", FileMode.OpenOrCreate)
+        var saveFolderPath = Singleton<SaveLoadGameDataController>.Instance.GetUserSavedDataSearchPath() + savePath;
+        Directory.CreateDirectory(saveFolderPath);
+        File.Open(saveFolderPath + "/AircraftData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/AssetData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/GameData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/ItemData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/PersonData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/RoomData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/StructureData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/VehicleData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/ZoneData.json", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/save.txt", FileMode.OpenOrCreate).Close();
+        File.Open(saveFolderPath + "/WARNING! CHANGE OF DATA HERE MIGHT BREAK SAVES.txt", FileMode.OpenOrCreate)
             .Close();
-        File.WriteAllText(biggestTestPath + "/save.txt", Utils.GetStringFromDateTime(DateTime.Now));
+        File.WriteAllText(saveFolderPath + "/save.txt", Utils.GetStringFromDateTime(DateTime.Now));
 
         if (serializeStructures) StructureSerializer.StartStructureSerializer(debugPrints, savePath);
         if (serializeZones)

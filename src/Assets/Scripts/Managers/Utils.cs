@@ -327,10 +327,10 @@ public static class Utils
 
             for (int i = 0; i < listToIterate.Length; i++)
             {
-                var noweDistance = Vector3.Distance(listToIterate[i], transform.position);
-                if (noweDistance < distance)
+                var currentDistance = Vector3.Distance(listToIterate[i], transform.position);
+                if (currentDistance < distance)
                 {
-                    distance = noweDistance;
+                    distance = currentDistance;
                     elementToReturnFrom = i;
                 }
 

@@ -66,7 +66,7 @@ public class PathFindingPerson : MonoBehaviour {
     //Astar variables
     private int BY_START = 1;
     private int BY_END = 2;
-    double f = Math.Sqrt(2) - 1.0;
+    double octileDiagonalFactor = Math.Sqrt(2) - 1.0;
 
     private List<PlaceableDoor> pldList;
 
@@ -578,7 +578,7 @@ public class PathFindingPerson : MonoBehaviour {
     }
 
     private int Octile(int dx, int dy) {
-        return (dx < dy ? (int)(f * dx + dy) : (int)(f * dy + dx));
+        return (dx < dy ? (int)(octileDiagonalFactor * dx + dy) : (int)(octileDiagonalFactor * dy + dx));
     }
 
     public int Abs(int x) { return (x ^ (x >> 31)) - (x >> 31); }

@@ -97,7 +97,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
         if (ConnectedStand != null)
         {
-            PlaceaGateDoor();
+            PlaceGateDoor();
         }
 
         base.ChangeToPlaced(setFolder);
@@ -284,7 +284,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
 
                 assignedStandReferenceID = connectedObjectReferenceID;
                 ConnectedStand.boardingDeskReferenceIDs.Add(referenceID);
-                PlaceaGateDoor();
+                PlaceGateDoor();
 
                 break;
         }
@@ -309,7 +309,7 @@ public class BoardingDeskController : DeskController, IObjectConnectable
         return BuildingController.Instance.DoesObjectExistByReferenceID(assignedStandReferenceID, false, false);
     }
 
-    private void PlaceaGateDoor()
+    private void PlaceGateDoor()
     {
         Vector2 position1 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallA").position, 0.5f);
         Vector2 position2 = Utils.RoundVectorByValue(ConnectedStand.GateDoor.Find("GateDoorWallB").position, 0.5f);

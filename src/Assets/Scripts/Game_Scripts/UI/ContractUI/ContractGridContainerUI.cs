@@ -96,8 +96,8 @@ public class ContractGridContainerUI : ContractContainerUI {
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.aviationFuelSupplierIcon;
         }
         else if (business is AirlineModel) {
-            AirlineModel cm = (AirlineModel)business;
-            businessLogo.sprite = DataPlaceholder.GetAirlineLogo(cm.businessName);
+            AirlineModel airline = (AirlineModel)business;
+            businessLogo.sprite = DataPlaceholder.GetAirlineLogo(airline.businessName);
             businessTypeText.text = "Type: Airline";
             requirementsText.text = "Requirements: Fulfilled.";
             contractTypeIcon.sprite = Singleton<DataPlaceholder>.Instance.airlineIcon;
