@@ -123,10 +123,6 @@ public class MainMenuWorldController : Singleton<MainMenuWorldController>
         DeleteGamePanel.Instance.ShowPanel();
     }
 
-
-
-
-
     public void LaunchAirportSequence()
     {
         if (!airportCreationMenuPanelDisplayed)
