@@ -85,14 +85,14 @@ public class NotificationsController : MonoBehaviour
     {
         if (NotificationExists(notificationSituationReferenceID))
         {
-            RemoveNotification(GetNotificationByNotificationObjectReferenceID(notificationSituationReferenceID).referenceID);
+            RemoveNotification(GetNotificationBySituationReferenceID(notificationSituationReferenceID).referenceID);
         }
     }
     public void AttemptRemoveNotification(string notificationSituationReferenceID, Enums.PersonProblem personProblem)
     {
         if (NotificationExists(notificationSituationReferenceID))
         {
-            RemoveNotification(GetNotificationByNotificationObjectReferenceID(notificationSituationReferenceID).referenceID);
+            RemoveNotification(GetNotificationBySituationReferenceID(notificationSituationReferenceID).referenceID);
         }
     }
 
@@ -206,7 +206,7 @@ public class NotificationsController : MonoBehaviour
 
         return false;
     }
-    Notification GetNotificationByNotificationObjectReferenceID(string notificationSituationReferenceID)
+    Notification GetNotificationBySituationReferenceID(string notificationSituationReferenceID)
     {
         foreach (var item in allNotifications)
         {
