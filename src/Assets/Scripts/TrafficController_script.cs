@@ -46,7 +46,7 @@ public class TrafficController : Singleton<TrafficController>
     private GameObject tempVehicleObject;
     private VehicleController tmpVehicle;
     public List<VehicleController> vehicleQueue;
-    private int spawnCoolDownSeconds;
+    private int spawnCoolDownMinutes;
     private DateTime lastTimeSpawned;
     private TimeSpan spawnSpan;
 
@@ -70,7 +70,7 @@ public class TrafficController : Singleton<TrafficController>
         tmpPosList = new List<Vector3>();
         roadLocationPointsFolder = transform.Find("RoadLocationPoints").transform;
         vehicleQueue = new List<VehicleController>();
-        spawnCoolDownSeconds = 5;
+        spawnCoolDownMinutes = 5;
 	}
 
 	public void InitializeTrafficController()
@@ -332,7 +332,7 @@ public class TrafficController : Singleton<TrafficController>
     private bool IsEntryPointAvailable(EntryExitPointPair entryExitPointPair)
     {
         spawnSpan = TimeController.Instance.GetCurrentContinuousTime() - entryExitPointPair.timeLastSpawned;
-        if (spawnSpan.TotalMinutes >= spawnCoolDownSeconds)
+        if (spawnSpan.TotalMinutes >= spawnCoolDownMinutes)
         {
             entryExitPointPair.timeLastSpawned = TimeController.Instance.GetCurrentContinuousTime();
             return true;
