@@ -237,9 +237,9 @@ public class ConveyorBeltSystemController : Singleton<ConveyorBeltSystemControll
 	}
 
 	// remove node from world
-	public void RemoveConveyorBeltNode(ConveyorBeltNode rn)
+	public void RemoveConveyorBeltNode(ConveyorBeltNode bn)
 	{
-		allConveyorBeltNodes.Remove(rn.worldPosition);
+		allConveyorBeltNodes.Remove(bn.worldPosition);
 	}
 
     // get
