@@ -85,19 +85,19 @@ public class FuelDepotUI : MonoBehaviour, IObjectPanel {
             // Instanitate main depot fuel tank UIs
             for (int i = 0; i < fuelDepotController.mainFuelTanks.Count; i++)
             {
-                GameObject newprefab = GameObject.Instantiate(mainFuelTankContainerPrefab) as GameObject;
-                newprefab.transform.SetParent(mainDepotTanksTransform);
-                this.mainFuelTankUIs.Add(newprefab.GetComponent<FuelTankContainerUI>());
-                newprefab.GetComponent<RectTransform>().localScale = Vector3.one;
+                GameObject tankContainer = GameObject.Instantiate(mainFuelTankContainerPrefab) as GameObject;
+                tankContainer.transform.SetParent(mainDepotTanksTransform);
+                this.mainFuelTankUIs.Add(tankContainer.GetComponent<FuelTankContainerUI>());
+                tankContainer.GetComponent<RectTransform>().localScale = Vector3.one;
             }
 
             // Instanitate attachable fuel tanks UIs
             for (int i = 0; i < fuelDepotController.attachedFuelTanksReferenceIDs.Count; i++)
             {
-                GameObject newprefab = GameObject.Instantiate(attachableFuelTankContainerPrefab) as GameObject;
-                newprefab.transform.SetParent(attachableTanksTansform);
-                this.attachableFuelTankUIs.Add(newprefab.GetComponent<FuelTankContainerUI>());
-                newprefab.GetComponent<RectTransform>().localScale = Vector3.one;
+                GameObject tankContainer = GameObject.Instantiate(attachableFuelTankContainerPrefab) as GameObject;
+                tankContainer.transform.SetParent(attachableTanksTansform);
+                this.attachableFuelTankUIs.Add(tankContainer.GetComponent<FuelTankContainerUI>());
+                tankContainer.GetComponent<RectTransform>().localScale = Vector3.one;
             }
 
 			gameObject.SetActive(true);
