@@ -183,8 +183,8 @@ public class SaveLoadPanelUI : MonoBehaviour
     /// <returns> True if exists </returns>
     private bool SaveExists(string savePath)
     {
-        string saveFile = Singleton<SaveLoadGameDataController>.Instance.GetUserSavedDataSearchPath();
-        string[] directories = Directory.GetDirectories(saveFile);
+        string savesFolder = Singleton<SaveLoadGameDataController>.Instance.GetUserSavedDataSearchPath();
+        string[] directories = Directory.GetDirectories(savesFolder);
 
         for (int i = 0; i < directories.Length; i++)
         {
