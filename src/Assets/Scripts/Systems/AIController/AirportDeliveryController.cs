@@ -82,13 +82,13 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 				}
 			}
 			deliveriesToRemove.Clear();
-			foreach (KeyValuePair<string, Delivery> item2 in allDeliveriesList)
+			foreach (KeyValuePair<string, Delivery> delivery in allDeliveriesList)
 			{
-				if (item2.Value.hasBeenDelivered)
+				if (delivery.Value.hasBeenDelivered)
 				{
-					deliveriesToRemove.Add(item2.Value);
+					deliveriesToRemove.Add(delivery.Value);
 				}
-				else if (item2.Value.orderContainerTypes.Contains(Enums.DeliveryContainerType.DeliveryBox) && !item2.Value.hasBeenClaimed && !item2.Value.hasBeenLost)
+				else if (delivery.Value.orderContainerTypes.Contains(Enums.DeliveryContainerType.DeliveryBox) && !delivery.Value.hasBeenClaimed && !delivery.Value.hasBeenLost)
 				{
 					if (Singleton<TrafficController>.Instance.GetNbrOfVehiclesInQueueByType(Enums.VehicleType.DeliveryTruck) == 0 && Singleton<TrafficController>.Instance.GetNbrOfVehiclesInWorldByType(Enums.VehicleType.DeliveryTruck) < 5)
 					{
@@ -97,13 +97,13 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 					break;
 				}
 			}
-			foreach (KeyValuePair<string, Order> item3 in allOrdersList)
+			foreach (KeyValuePair<string, Order> order in allOrdersList)
 			{
-				if (item3.Value.containerType != Enums.DeliveryContainerType.DeliveryBox || item3.Value.hasBeenClaimed || item3.Value.hasBeenDelivered)
+				if (order.Value.containerType != Enums.DeliveryContainerType.DeliveryBox || order.Value.hasBeenClaimed || order.Value.hasBeenDelivered)
 				{
 					continue;
 				}
-				tempTimeSpan = Utils.GetDateTimeFromString(item3.Value.deliveryDateString) - Singleton<TimeController>.Instance.GetCurrentContinuousTime();
+				tempTimeSpan = Utils.GetDateTimeFromString(order.Value.deliveryDateString) - Singleton<TimeController>.Instance.GetCurrentContinuousTime();
 				if (tempTimeSpan.TotalMinutes <= 30.0)
 				{
 					if (Singleton<TrafficController>.Instance.GetNbrOfVehiclesInQueueByType(Enums.VehicleType.DeliveryTruck) == 0 && Singleton<TrafficController>.Instance.GetNbrOfVehiclesInWorldByType(Enums.VehicleType.DeliveryTruck) < 5)
@@ -141,9 +141,9 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 				return true;
 			}
 		}
-		foreach (KeyValuePair<string, Order> item2 in allOrdersList)
+		foreach (KeyValuePair<string, Order> order in allOrdersList)
 		{
-			if (!item2.Value.hasBeenClaimed && (Utils.GetDateTimeFromString(item2.Value.deliveryDateString) - Singleton<TimeController>.Instance.GetCurrentContinuousTime()).TotalMinutes <= 5.0 && allowedContainerTypes.Contains(item2.Value.containerType))
+			if (!order.Value.hasBeenClaimed && (Utils.GetDateTimeFromString(order.Value.deliveryDateString) - Singleton<TimeController>.Instance.GetCurrentContinuousTime()).TotalMinutes <= 5.0 && allowedContainerTypes.Contains(order.Value.containerType))
 			{
 				return true;
 			}
@@ -417,15 +417,15 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 
 	public int GetNbrOfOrdersByContentType(Enums.DeliveryContentType contentType)
 	{
-		int num = 0;
+		int nbrOfOrders = 0;
 		foreach (KeyValuePair<string, Order> item in allOrdersList)
 		{
 			if (item.Value.contentType == contentType)
 			{
-				num++;
+				nbrOfOrders++;
 			}
 		}
-		return num;
+		return nbrOfOrders;
 	}
 
 	public T GetDeliveryByReferenceID<T>(string referenceID) where T : Delivery
@@ -450,11 +450,11 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 
 	public void SetAllOrders(List<Order> allOrdersList)
 	{
-		foreach (Order allOrders in allOrdersList)
+		foreach (Order order in allOrdersList)
 		{
-			if (!allOrders.hasBeenDelivered)
+			if (!order.hasBeenDelivered)
 			{
-				AddToOrdersList(allOrders);
+				AddToOrdersList(order);
 			}
 		}
 	}
@@ -474,11 +474,11 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 
 	public void SetAllDeliveries(List<Delivery> allDeliveriesList)
 	{
-		foreach (Delivery allDeliveries in allDeliveriesList)
+		foreach (Delivery delivery in allDeliveriesList)
 		{
-			if (!allDeliveries.hasBeenDelivered)
+			if (!delivery.hasBeenDelivered)
 			{
-				AddToDeliveriesList(allDeliveries);
+				AddToDeliveriesList(delivery);
 			}
 		}
 	}
