@@ -201,15 +201,15 @@ public abstract class PersonModel : MonoBehaviour{
 
 	public  float TotalNeedScore{
 		get{
-			float ts = Bladder + Energy;
+			float totalNeedScore = Bladder + Energy;
 			if(Singleton<AirportController>.Instance.AirportData.HasUpgrade(Enums.UpgradeCategories.FoodUpgrade)){
-				ts += Hunger;
+				totalNeedScore += Hunger;
 			}
 			if(Singleton<AirportController>.Instance.AirportData.HasUpgrade(Enums.UpgradeCategories.ShopUpgrade)){
-				ts += Fun;
+				totalNeedScore += Fun;
 			}
 
-			return ts;
+			return totalNeedScore;
 		}
 	}
 
