@@ -102,22 +102,22 @@ public class StatusBarUI : MonoBehaviour
 
         pauseTimeButton.onClick.AddListener(() =>
         {
-            (TimeController.Instance as TimeController).StopTime();
+            TimeController.Instance.StopTime();
         });
 
         normalTimeButton.onClick.AddListener(() =>
         {
-            (TimeController.Instance as TimeController).NormalTime();
+            TimeController.Instance.NormalTime();
         });
 
         doubleTimeButton.onClick.AddListener(() =>
         {
-            (TimeController.Instance as TimeController).DoubleTime();
+            TimeController.Instance.DoubleTime();
         });
 
         tripleTimeButton.onClick.AddListener(() =>
         {
-            (TimeController.Instance as TimeController).TripleTime();
+            TimeController.Instance.TripleTime();
             
         });
 
@@ -187,7 +187,7 @@ public class StatusBarUI : MonoBehaviour
         weekdayText.text = Utils.SafeSubstring(currentTime.Time.DayOfWeek.ToString(), 0,3).ToUpper();
         timeText.text = currentTime.FormattedTime;
         dateText.text = "DAY " + currentTime.Day + " " + "(YEAR " + currentTime.Year + ")";
-        seasonIcon.sprite = (WeatherController.Instance as WeatherController).GetCurrentSeasonIcon();
+        seasonIcon.sprite = WeatherController.Instance.GetCurrentSeasonIcon();
     }
 
     public void UpdateTimeButtonColors()
