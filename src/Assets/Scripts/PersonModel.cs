@@ -419,20 +419,20 @@ public abstract class PersonModel : MonoBehaviour{
 	}
 
 	public void GeneratePersonVisualData(){
-		personApperance.headTopDownIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.headTypes.Length-1);
-		personApperance.hairTopDownIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.hairStyles.Length-1);
-		personApperance.footwearIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personShoes.Length-1);
+		personApperance.headTopDownIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.headTypes.Length-1);
+		personApperance.hairTopDownIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.hairStyles.Length-1);
+		personApperance.footwearIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personShoes.Length-1);
 		personApperance.personSkinColor = Singleton<DataPlaceholderPerson>.Instance.personSkinColor[Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personSkinColor.Length-1)];
 		personApperance.personHairColor = Singleton<DataPlaceholderPerson>.Instance.hairColors[Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.hairColors.Length-1)];
 
 		personApperance.photoFaceIndex = 0;
 		personApperance.photoMouthIndex = 0;
-		personApperance.photoEyeIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoEyes.Length-1);
+		personApperance.photoEyeIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoEyes.Length-1);
 
 		if(gender == Enums.Gender.Male){
-			personApperance.photoHairIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoHairsMale.Length - 1);
+			personApperance.photoHairIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoHairsMale.Length - 1);
 		}else{
-			personApperance.photoHairIndex = (int)Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoHairsFemale.Length -1);
+			personApperance.photoHairIndex = Utils.RandomRangeI(0, Singleton<DataPlaceholderPerson>.Instance.personPhotoHairsFemale.Length -1);
 
 		}
 

@@ -398,7 +398,7 @@ public class TrafficController : Singleton<TrafficController>
         secondPos = new Vector2(Utils.RoundToNearestGivenNumber(secondPos.x + (globalRoadNodeOffset / 2), 0.5f), Utils.RoundToNearestGivenNumber(secondPos.y + (globalRoadNodeOffset / 2), 0.5f));
         float xRange = (float)System.Math.Round((firstPos.x - secondPos.x) / globalRoadNodeOffset);
         float yRange = (float)System.Math.Round((firstPos.y - secondPos.y) / globalRoadNodeOffset);
-        Vector2 gridSize = new Vector2((float)System.Math.Abs(xRange) + 1, (float)System.Math.Abs(yRange) + 1);
+        Vector2 gridSize = new Vector2(System.Math.Abs(xRange) + 1, System.Math.Abs(yRange) + 1);
         for (int x = -1; x < gridSize.x + 1; x++)
         {
             for (int y = -1; y < gridSize.y + 1; y++)

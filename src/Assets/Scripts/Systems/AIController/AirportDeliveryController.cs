@@ -188,7 +188,7 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 			}
 			while (enumerator.MoveNext())
 			{
-				if ((float)tempOrderQuantityCounter >= maxDeliveryCapacity)
+				if (tempOrderQuantityCounter >= maxDeliveryCapacity)
 				{
 					break;
 				}
@@ -223,7 +223,7 @@ public class AirportDeliveryController : Singleton<AirportDeliveryController>
 	{
 		foreach (KeyValuePair<string, Delivery> item in allDeliveriesList)
 		{
-			if (!item.Value.hasBeenClaimed || !((tempDeliveryVehicle = Singleton<TrafficController>.Instance.GetVehicleByReferenceID<VehicleController>(item.Value.claimingDeliveringObjectReferenceID)) != null) || (float)(tempDeliveryVehicle.VehicleModel.currentQuantityDelivered + order.quantity) > tempDeliveryVehicle.VehicleModel.maxDeliveryQuantityCapacity || !item.Value.deliverySiteReferenceID.Equals(order.deliverySiteReferenceID) || !tempDeliveryVehicle.VehicleModel.allowedDeliveryContainers.Contains(order.containerType))
+			if (!item.Value.hasBeenClaimed || !((tempDeliveryVehicle = Singleton<TrafficController>.Instance.GetVehicleByReferenceID<VehicleController>(item.Value.claimingDeliveringObjectReferenceID)) != null) || tempDeliveryVehicle.VehicleModel.currentQuantityDelivered + order.quantity > tempDeliveryVehicle.VehicleModel.maxDeliveryQuantityCapacity || !item.Value.deliverySiteReferenceID.Equals(order.deliverySiteReferenceID) || !tempDeliveryVehicle.VehicleModel.allowedDeliveryContainers.Contains(order.containerType))
 			{
 				continue;
 			}

@@ -44,7 +44,7 @@ public class Order
 		this.containerType = containerType;
 		this.contentType = contentType;
 		this.quantity = quantity;
-		this.articleWeightKG = (float)quantity * articleWeightKG;
+		this.articleWeightKG = quantity * articleWeightKG;
 		claimingDeliveringObjectReferenceID = string.Empty;
 	}
 

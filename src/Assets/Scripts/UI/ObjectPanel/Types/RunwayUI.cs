@@ -135,7 +135,7 @@ public class RunwayUI : MonoBehaviour, IObjectPanel
             flightsInPatternText.text = "FLIGHTS IN PATTERN: " + rm.GetCurrentInQueue().ToString();
 
             conditionPercentageSlider.value = rm.Condition * 100;
-            conditionSliderImage.color = Utils.BrightRedToGreenLerp((float)(conditionPercentageSlider.value / conditionPercentageSlider.maxValue));
+            conditionSliderImage.color = Utils.BrightRedToGreenLerp(conditionPercentageSlider.value / conditionPercentageSlider.maxValue);
             conditionPercentageText.text = (rm.Condition * 100).ToString("F0") + " %";
             operationsCostText.text = "OPERATIONAL COSTS: " + rm.OperationsCost.ToString("N0") + " $/H";
             lengthText.text = "LENGTH: " + rm.LengthAsString;
