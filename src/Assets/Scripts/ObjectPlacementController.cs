@@ -27,7 +27,7 @@ public class ObjectPlacementController : MonoBehaviour {
 			return;
 		}
 
-		GameObject o = Instantiate(structure) as GameObject;
+		GameObject o = Instantiate(structure);
 		PlaceableStructure plsScript = o.GetComponent<PlaceableStructure>();
 
 		plsScript.CorrectObjectRotation(rotation);
@@ -93,7 +93,7 @@ public class ObjectPlacementController : MonoBehaviour {
 			return;
 		}
 
-		GameObject o = Instantiate(item) as GameObject;
+		GameObject o = Instantiate(item);
 		PlaceableItem pliScript = o.GetComponent<PlaceableItem>();
 
 		pliScript.CorrectObjectRotation(rotation);
@@ -157,7 +157,7 @@ public class ObjectPlacementController : MonoBehaviour {
 			return;
 		}
 
-		GameObject o = Instantiate(zone) as GameObject;
+		GameObject o = Instantiate(zone);
 		GenericZone zsScript = o.GetComponent<GenericZone>();
 
 		currentZoneType = Enums.ZoneType.GenericZoneType;
@@ -171,7 +171,7 @@ public class ObjectPlacementController : MonoBehaviour {
 	}
 
 	public void SetZone (GameObject zone, Enums.SpecificZoneType specificZoneType) {
-		GameObject o = Instantiate(zone) as GameObject;
+		GameObject o = Instantiate(zone);
 		SpecificZone zsScript = o.GetComponent<SpecificZone>();
 
 		currentZoneType = Enums.ZoneType.SpecificZoneType;
@@ -185,7 +185,7 @@ public class ObjectPlacementController : MonoBehaviour {
 	}
 	
 	public void SetZone (GameObject zone, int rotation) {
-		GameObject o = Instantiate(zone) as GameObject;
+		GameObject o = Instantiate(zone);
 
 		if (currentZoneType == Enums.ZoneType.GenericZoneType) {
 			GenericZone zsScript = o.GetComponent<GenericZone>();
@@ -246,7 +246,7 @@ public class ObjectPlacementController : MonoBehaviour {
 			return;
 		}
 
-		GameObject o = Instantiate(room) as GameObject;
+		GameObject o = Instantiate(room);
 		PlaceableRoom plrScript = o.GetComponent<PlaceableRoom>();
 
 		plrScript.roomType = roomType;

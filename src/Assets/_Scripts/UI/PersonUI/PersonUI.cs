@@ -23,7 +23,7 @@ public class PersonUI : GenericObjectPanelUI
 		});
 
 		personPhotoPosition = transform.Find ("PersonPhotoPos");
-		GameObject personPhotoObj = (GameObject)Instantiate (Singleton<DataPlaceholderPerson>.Instance.personPhotoContainer, personPhotoPosition);
+		GameObject personPhotoObj = Instantiate (Singleton<DataPlaceholderPerson>.Instance.personPhotoContainer, personPhotoPosition);
 		personPhotoUI = personPhotoObj.GetComponent<PersonPhotoUI> ();
 		personPhotoUI.InitializePersonPhoto ();
 		personPhotoObj.transform.localPosition = Vector3.zero;

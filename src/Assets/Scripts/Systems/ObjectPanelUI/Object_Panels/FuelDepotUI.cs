@@ -85,7 +85,7 @@ public class FuelDepotUI : MonoBehaviour, IObjectPanel {
             // Instanitate main depot fuel tank UIs
             for (int i = 0; i < fuelDepotController.mainFuelTanks.Count; i++)
             {
-                GameObject tankContainer = GameObject.Instantiate(mainFuelTankContainerPrefab) as GameObject;
+                GameObject tankContainer = GameObject.Instantiate(mainFuelTankContainerPrefab);
                 tankContainer.transform.SetParent(mainDepotTanksTransform);
                 this.mainFuelTankUIs.Add(tankContainer.GetComponent<FuelTankContainerUI>());
                 tankContainer.GetComponent<RectTransform>().localScale = Vector3.one;
@@ -94,7 +94,7 @@ public class FuelDepotUI : MonoBehaviour, IObjectPanel {
             // Instanitate attachable fuel tanks UIs
             for (int i = 0; i < fuelDepotController.attachedFuelTanksReferenceIDs.Count; i++)
             {
-                GameObject tankContainer = GameObject.Instantiate(attachableFuelTankContainerPrefab) as GameObject;
+                GameObject tankContainer = GameObject.Instantiate(attachableFuelTankContainerPrefab);
                 tankContainer.transform.SetParent(attachableTanksTansform);
                 this.attachableFuelTankUIs.Add(tankContainer.GetComponent<FuelTankContainerUI>());
                 tankContainer.GetComponent<RectTransform>().localScale = Vector3.one;

@@ -391,7 +391,7 @@ public class FlightPlannerPanelUI : MonoBehaviour, IObserverMinutesTime, IObserv
 
         for (int i = 0; i < allAirlines.Count; i++)
         {
-            GameObject airlineContainerClone = Instantiate(airlineContainerPrefab, allocationList) as GameObject;
+            GameObject airlineContainerClone = Instantiate(airlineContainerPrefab, allocationList);
             airlineContainerUI = airlineContainerClone.GetComponent<AirlineContainerUI>();
             airlineContainerUI.SetContainerValues(allAirlines[i]);
             airlineContainerUI.rectTransform.localScale = new Vector3(1f, 1f, 1f);
@@ -425,7 +425,7 @@ public class FlightPlannerPanelUI : MonoBehaviour, IObserverMinutesTime, IObserv
 
             airline.flightList[i].allocationProcessStarted = false;
 
-            GameObject flightSlotContainerClone = Instantiate(flightSlotContainerPrefab, allocationList) as GameObject;
+            GameObject flightSlotContainerClone = Instantiate(flightSlotContainerPrefab, allocationList);
             flightSlotContainerUI = flightSlotContainerClone.GetComponent<FlightSlotContainerUI>();
             flightSlotContainerUI.SetContainerValues(airline.flightList[i], string.Empty);
             flightSlotContainerUI.rectTransform.localScale = new Vector3(1f, 1f, 1f);
@@ -488,7 +488,7 @@ public class FlightPlannerPanelUI : MonoBehaviour, IObserverMinutesTime, IObserv
             return;
         }
 
-        GameObject flightSlotContainerClone = Instantiate(flightSlotContainerPrefab, tempRow.transform) as GameObject;
+        GameObject flightSlotContainerClone = Instantiate(flightSlotContainerPrefab, tempRow.transform);
         flightSlotContainerUI = flightSlotContainerClone.GetComponent<FlightSlotContainerUI>();
         flightSlotContainerUI.rectTransform.localScale = Vector3.one;
         flightSlotContainerUI.SetContainerValues(flight, flight.assignedStandReferenceID);
