@@ -262,7 +262,7 @@ public class TrafficController : Singleton<TrafficController>
                         tempVehicle.transform.eulerAngles = tempEntryExitPointPair.entryPoint.transform.eulerAngles;
                         tempVehicle.GetModel<VehicleModel>().assignedExitPoint = tempEntryExitPointPair.exitPoint.position;
                         tempVehicle.GetModel<VehicleModel>().currentSpeed = tempVehicle.GetModel<VehicleModel>().topSpeed;
-                        ((IPoolableObject)tempVehicle).Launch();
+                        tempVehicle.Launch();
 					}
 				}
 			}
