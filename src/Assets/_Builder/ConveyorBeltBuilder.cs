@@ -76,7 +76,7 @@ public class ConveyorBeltBuilder : Builder, IBuilderObject, IObserverOnPlaced
 
         conveyorBeltNodeAttacher.plo.boundary.SetAllPersonGridValue(true);
 
-        conveyorBeltNodeAttacher.plo.boundary.SetAllPersonGridTag("Untagged");
+        conveyorBeltNodeAttacher.plo.boundary.SetAllPersonGridTag(GridController.untaggedString);
 
         spriteRenderer.gameObject.SetActive(false);
 

@@ -192,7 +192,7 @@ public class BoundaryHandler : MonoBehaviour
         List<Boundary> list = GetAllPersonGrid();
 
         for (int i = 0; i < list.Count; i++) {
-            if (!list[i].gameObject.CompareTag("Untagged")) {
+            if (!list[i].gameObject.CompareTag(GridController.untaggedString)) {
 
                 Enums.GenericZoneType genericZoneType = Enums.GenericZoneType.GlobalZone;
                 Enums.SpecificZoneType specificZoneType = Enums.SpecificZoneType.None;
@@ -249,7 +249,7 @@ public class BoundaryHandler : MonoBehaviour
         List<PlaceableObject> listOfObjects = new List<PlaceableObject>();
 
         for (int i = 0; i < list.Count; i++) {
-            if (!list[i].gameObject.CompareTag("Untagged")) {
+            if (!list[i].gameObject.CompareTag(GridController.untaggedString)) {
 
                 Enums.SpecificZoneType specificZoneType = Enums.SpecificZoneType.None;
                 try {
