@@ -148,7 +148,7 @@ public class PersonModelSerializable {
 		maxActivityWaitingTimeMinutes = pm.maxActivityWaitingTimeMinutes;
 		timeStartedWaitingForActivityString = Utils.GetStringFromDateTime(pm.timeStartedWaitingForActivity);
 		currentTransitStructureReferenceID = pm.currentTransitStructureReferenceID;
-		currentInteractionItemReferenceID = pm.currentInteractionItemReferenceID;;
+		currentInteractionItemReferenceID = pm.currentInteractionItemReferenceID;
 		currentInteractionItemGroupDependency = pm.currentInteractionItemGroupDependency;
 		currentInteractionPointIndex = pm.currentInteractionPointIndex;
 		currentRoomReferenceID = pm.currentRoomReferenceID;
