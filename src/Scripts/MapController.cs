@@ -11,7 +11,7 @@ public class MapController : MonoBehaviour
 
     private RectTransform rectTransform;
 
-    private Text loadingTextTransform;
+    private Text loadingText;
 
     private void Awake()
     {
@@ -23,8 +23,8 @@ public class MapController : MonoBehaviour
 
         rectTransform = transform.GetComponent<RectTransform>();
 
-        loadingTextTransform = transform.Find("LoadingText").GetComponent<Text>();
-        loadingTextTransform.gameObject.SetActive(false);
+        loadingText = transform.Find("LoadingText").GetComponent<Text>();
+        loadingText.gameObject.SetActive(false);
     }
 
     public void LoadMap(Enums.MapDisplayType mapDisplayType, Transform parentTransform)

@@ -45,7 +45,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
     private List<CommercialFlightModel> tempCommercialFlightList = new List<CommercialFlightModel>();
 
     //Temp vars
-    private List<Vector3> list = new List<Vector3>();
+    private List<Vector3> searchedHoldingPointPositions = new List<Vector3>();
 
     #region  Initialization
 
@@ -416,7 +416,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
                 if (closedSet.Contains(adjacentTaxiNodes[i].worldPosition)) continue;
                 if (!openLinkedList.Contains(adjacentTaxiNodes[i]))
                 {
-                    list.Add(adjacentTaxiNodes[i].worldPosition);
+                    searchedHoldingPointPositions.Add(adjacentTaxiNodes[i].worldPosition);
                     if (travelDirection == Enums.TravelDirection.Arrival && !allowNodesBehind)
                     {
                         switch (landingDirection)
@@ -940,9 +940,9 @@ public class AirTrafficController : Singleton<AirTrafficController>
 
     void OnDrawGizmos()
     {
-        for(int i = 0; i < list.Count; i++)
+        for(int i = 0; i < searchedHoldingPointPositions.Count; i++)
         {
-            Gizmos.DrawSphere(list[i], 1f);
+            Gizmos.DrawSphere(searchedHoldingPointPositions[i], 1f);
         }
     }
 }

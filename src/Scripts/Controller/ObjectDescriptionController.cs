@@ -50,13 +50,13 @@ public class ObjectDescriptionController
 
     public PlaceableObject GetObjectDescription(Enums.StructureType structureType)
     {
-        GameObject floorPrefab = Singleton<BuildingController>.Instance.GetStructureGameObject(structureType);
-        if (!floorPrefab)
+        GameObject structurePrefab = Singleton<BuildingController>.Instance.GetStructureGameObject(structureType);
+        if (!structurePrefab)
         {
             return null;
         }
 
-        return floorPrefab.GetComponent<PlaceableObject>();
+        return structurePrefab.GetComponent<PlaceableObject>();
     }
 
     public PlaceableObject GetObjectDescription(Enums.ItemType itemType)

@@ -112,10 +112,10 @@ public class TaxiwayController : MonoBehaviour {
     // Return an nearest node (or null) for that position. Will consider the World Diagonal for the distance search.
     public TaxiwayNode GetNearestNode (Vector3 position) {
         taxiwayNode = null;
-        float grassDiagonal = GridController.Instance.WorldDiagonal;            // Well diagonal distance of the world to search for to assert
+        float worldDiagonal = GridController.Instance.WorldDiagonal;            // Well diagonal distance of the world to search for to assert
                                                                                 // distance operations
 
-        taxiwayNode = TaxiwayController.Instance.SearchForNearest(grassDiagonal, ((Vector2)position).RoundVectorByValue(0.5f));
+        taxiwayNode = TaxiwayController.Instance.SearchForNearest(worldDiagonal, ((Vector2)position).RoundVectorByValue(0.5f));
 
         return taxiwayNode;
     }

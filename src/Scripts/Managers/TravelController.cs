@@ -292,13 +292,13 @@ public class TravelController : MonoBehaviour {
     private double GetDistanceBetweenCoordinates(double latitude1, double longitude1, double latitude2, double longitude2, char unit) {
         double dist;
         double theta = longitude1 - longitude2;
-        double dellatitude = Math.Sin(ConvertDecimalDegreesToRadians(latitude1)) * Math.Sin(ConvertDecimalDegreesToRadians(latitude2))
+        double centralAngle = Math.Sin(ConvertDecimalDegreesToRadians(latitude1)) * Math.Sin(ConvertDecimalDegreesToRadians(latitude2))
             + Math.Cos(ConvertDecimalDegreesToRadians(latitude1))
             * Math.Cos(ConvertDecimalDegreesToRadians(latitude2))
             * Math.Cos(ConvertDecimalDegreesToRadians(theta));
-        dellatitude = Math.Acos(dellatitude);
-        dellatitude = ConvertRadiansToDegrees(dellatitude);
-        dist = dellatitude * 60 * 1.1515;
+        centralAngle = Math.Acos(centralAngle);
+        centralAngle = ConvertRadiansToDegrees(centralAngle);
+        dist = centralAngle * 60 * 1.1515;
         switch (unit) {
             case 'K':
                 dist *= 1.609344;

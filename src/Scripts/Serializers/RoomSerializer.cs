@@ -45,16 +45,16 @@ namespace Serializers
             roomsList = roomsList.Where(r => r != null).ToList();
             Wrapper<PlaceableRoomSerializable> roomDataObject = new Wrapper<PlaceableRoomSerializable>();
             roomDataObject.array = new PlaceableRoomSerializable[roomsList.Count];
-            PlaceableRoom line = null;
+            PlaceableRoom room = null;
             PlaceableRoomSerializable roomSerizlizeable = null;
             for (int i = 0; i < roomsList.Count; i++)
             {
                 if (roomsList[i] == null)
                     continue;
 
-                line = roomsList[i];
+                room = roomsList[i];
                 roomSerizlizeable = new PlaceableRoomSerializable();
-                roomSerizlizeable.SetPlaceableRoomForSerializer(line);
+                roomSerizlizeable.SetPlaceableRoomForSerializer(room);
                 roomDataObject.array[i] = roomSerizlizeable;
             }
 

@@ -151,22 +151,22 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
     // Loads business models from subdirectories
     private void LoadBusinessModels<T>(string folder) where T : Business
     {
-        string[] files = System.IO.Directory.GetDirectories(folder);
+        string[] businessFolders = System.IO.Directory.GetDirectories(folder);
 
-        for (int i = 0; i < files.Length; i++)
+        for (int i = 0; i < businessFolders.Length; i++)
         {
-            string[] f = System.IO.Directory.GetFiles(files[i], "*.json");
+            string[] jsonFiles = System.IO.Directory.GetFiles(businessFolders[i], "*.json");
 
-            if (f.Length > 0)
+            if (jsonFiles.Length > 0)
             {
-                string filePath = f[0].Replace("\\", "/");
+                string filePath = jsonFiles[0].Replace("\\", "/");
 
                 try
                 {
                     T business = Utils.CreateFromJSON<T>(Utils.ReadFileToJson(filePath));
 
                     // Modify image path
-                    string imagePath = files[i] + "/" + business.logoPath;
+                    string imagePath = businessFolders[i] + "/" + business.logoPath;
                     business.logoPath = imagePath.Substring(Application.dataPath.Length, imagePath.Length - Application.dataPath.Length);
 
                     // Add to business list
@@ -1314,11 +1314,11 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
 
             for (int i = 0; i < subSubDirectories.Length; i++)
             {
-                string[] f = System.IO.Directory.GetFiles(subSubDirectories[i], "*.json");
+                string[] jsonFiles = System.IO.Directory.GetFiles(subSubDirectories[i], "*.json");
 
-                for (int j = 0; j < f.Length; j++)
+                for (int j = 0; j < jsonFiles.Length; j++)
                 {
-                    string filePath = f[j].Replace("\\", "/");
+                    string filePath = jsonFiles[j].Replace("\\", "/");
 
                     try
                     {

@@ -493,20 +493,20 @@ public class SecurityStationController : DeskController, IObserverOnPlaced, IJob
         
 #endregion
 
-    public void SetObjectFromSerializer(SecurityStationSerializable cds)
+    public void SetObjectFromSerializer(SecurityStationSerializable sss)
     {
         metalDetectorOccupied = false;
         XRaySystemOccupied = false;
 
-        metalDetectorEmployeeActivated = cds.metalDetectorEmployeeActivated;
-        XRaySystemEmployeeSearchActivated = cds.XRaySystemEmployeeSearchActivated;
-        XRaySystemEmployeeMonitorActivated = cds.XRaySystemEmployeeMonitorActivated;
-        XRaySystemEmployeeHelpActivated = cds.XRaySystemEmployeeHelpActivated;
+        metalDetectorEmployeeActivated = sss.metalDetectorEmployeeActivated;
+        XRaySystemEmployeeSearchActivated = sss.XRaySystemEmployeeSearchActivated;
+        XRaySystemEmployeeMonitorActivated = sss.XRaySystemEmployeeMonitorActivated;
+        XRaySystemEmployeeHelpActivated = sss.XRaySystemEmployeeHelpActivated;
 
-        acceptPAX = cds.acceptPAX;
-        acceptEMP = cds.acceptEMP;
+        acceptPAX = sss.acceptPAX;
+        acceptEMP = sss.acceptEMP;
 
-        base.SetObjectFromSerializer(cds);
+        base.SetObjectFromSerializer(sss);
 
         ActivateDeactivateSecurityStation(isOperated);
     }

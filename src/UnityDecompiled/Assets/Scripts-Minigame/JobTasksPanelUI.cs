@@ -33,7 +33,7 @@ public class JobTasksPanelUI : MonoBehaviour
 	// Button highlight panel
 	private Button currentlyClickedButton;
 	private Button previouslyClickedButton;
-	private ColorBlock currentlyClickedEmailButtonOriginalColorBlock;
+	private ColorBlock currentlyClickedButtonOriginalColorBlock;
 	private ColorBlock tempColorBlock;
 
 	private Color previousContainerColor;
@@ -151,7 +151,7 @@ public class JobTasksPanelUI : MonoBehaviour
 	{
 		previouslyClickedButton = currentlyClickedButton;
 		currentlyClickedButton = button;
-		currentlyClickedEmailButtonOriginalColorBlock = button.colors;
+		currentlyClickedButtonOriginalColorBlock = button.colors;
 		ColorBlock modifiedColorBlock = currentlyClickedButton.colors;
 		modifiedColorBlock.normalColor = jobTaskListBackgroundColor;
 		modifiedColorBlock.highlightedColor = jobTaskListBackgroundColor;
@@ -160,7 +160,7 @@ public class JobTasksPanelUI : MonoBehaviour
 		currentlyClickedButton.GetComponentInChildren<Text>().color = Utils.GetReadableTextColorByComponentBackgroundColor(modifiedColorBlock.normalColor);
 		if(previouslyClickedButton != null)
 		{
-			previouslyClickedButton.colors = currentlyClickedEmailButtonOriginalColorBlock;
+			previouslyClickedButton.colors = currentlyClickedButtonOriginalColorBlock;
 			previouslyClickedButton.GetComponentInChildren<Text>().color = Utils.GetReadableTextColorByComponentBackgroundColor(previouslyClickedButton.colors.normalColor);
 		}
 	}

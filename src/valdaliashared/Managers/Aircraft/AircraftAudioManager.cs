@@ -54,25 +54,25 @@ public class AircraftAudioManager : MonoBehaviour
 	
 	public void SetupSFX(Enums.AircraftEngineType type)
 	{
-		AudioClip lerp;
+		AudioClip engineLoop;
 		if(type == Enums.AircraftEngineType.Prop)
 		{
 			takeOffSound.clip = Singleton<DataPlaceholderAudio>.Instance.propTakeoffSounds[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.propTakeoffSounds.Length - 1)];
-			lerp = Singleton<DataPlaceholderAudio>.Instance.propLoops[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.propLoops.Length - 1)];
+			engineLoop = Singleton<DataPlaceholderAudio>.Instance.propLoops[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.propLoops.Length - 1)];
 			audioStart.clip = Singleton<DataPlaceholderAudio>.Instance.propStartUp1;
 			audioShut.clip = Singleton<DataPlaceholderAudio>.Instance.propShutDown1;
 		}
 		else
 		{
 			takeOffSound.clip = Singleton<DataPlaceholderAudio>.Instance.jetTakeoffSounds[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.jetTakeoffSounds.Length - 1)];
-			lerp = Singleton<DataPlaceholderAudio>.Instance.jetLoops[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.jetLoops.Length - 1)];
+			engineLoop = Singleton<DataPlaceholderAudio>.Instance.jetLoops[Utils.RandomRangeI(0,Singleton<DataPlaceholderAudio>.Instance.jetLoops.Length - 1)];
 			audioStart.clip = Singleton<DataPlaceholderAudio>.Instance.jetStartUp1;
 			audioShut.clip = Singleton<DataPlaceholderAudio>.Instance.jetShutDown1;
 		}
 		
 		for(int x = 0 ; x < engines.Length ; x++)
 		{ 
-			engines[x].clip = lerp;
+			engines[x].clip = engineLoop;
 			if(!engines[x].isPlaying)
 			{
 				engines[x].Play();

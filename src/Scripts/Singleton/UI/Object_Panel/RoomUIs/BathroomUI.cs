@@ -65,11 +65,11 @@ public class BathroomUI : RoomUI
 
     private void SetDropDownIndex(int index)
     {
-        Enums.Gender retVal = (Enums.Gender)Enum.GetValues(typeof(Enums.Gender)).GetValue(index);
+        Enums.Gender selectedGender = (Enums.Gender)Enum.GetValues(typeof(Enums.Gender)).GetValue(index);
 
         if (currentRoom != null)
         {
-            currentRoom.allowedGender = retVal;
+            currentRoom.allowedGender = selectedGender;
         }
     }
 }

@@ -1080,11 +1080,11 @@ public class AirportController : Singleton<AirportController>
 
         while (enumerator.MoveNext())
         {
-            T eList = enumerator.Current as T;
+            T person = enumerator.Current as T;
 
-            if(eList != null)
+            if(person != null)
             {
-                tList.Add(eList.GetPersonReferenceID(), eList);
+                tList.Add(person.GetPersonReferenceID(), person);
             }
         }
 
@@ -1392,10 +1392,10 @@ public class AirportController : Singleton<AirportController>
         IEnumerator<AssetController> enumerator = allAssets.Values.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            T eList = enumerator.Current as T;
-            if (eList != null)
+            T asset = enumerator.Current as T;
+            if (asset != null)
             {
-                tList.Add(eList.GetAssetReferenceID(), eList);
+                tList.Add(asset.GetAssetReferenceID(), asset);
             }
         }
 
