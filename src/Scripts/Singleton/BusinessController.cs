@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 
 public class BusinessController : Singleton<BusinessController>, IObserverHoursTime, IObserverMinutesTime
@@ -188,30 +187,24 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
         while (true)
         {
             // Contractors
-            ThreadStart contractorThread = delegate { GenerateContractorsThread(); };
-            contractorThread.Invoke();
+            GenerateContractorsThread();
 
 
             // Airlines
-            ThreadStart airlinesThread = delegate { GenerateAirlinesThread(); };
-            airlinesThread.Invoke();
+            GenerateAirlinesThread();
 
             // Aviation Fuel Suppliers
-            ThreadStart fuelSuppliersThread = delegate { GenerateFuelSuppliersThread(); };
-            fuelSuppliersThread.Invoke();
+            GenerateFuelSuppliersThread();
 
 
             // Banks
-            ThreadStart bankThread = delegate { GenerateBanksThread(); };
-            bankThread.Invoke();
+            GenerateBanksThread();
 
             // Shops
-            ThreadStart shopThread = delegate { GenerateShopsThread(); };
-            shopThread.Invoke();
+            GenerateShopsThread();
 
             // Food
-            ThreadStart foodThread = delegate { GenerateFoodThread(); };
-            foodThread.Invoke();
+            GenerateFoodThread();
 
             yield return Utils.fiveSecondWait;
         }

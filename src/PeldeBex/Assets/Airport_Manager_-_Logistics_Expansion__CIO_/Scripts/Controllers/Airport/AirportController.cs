@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using System;
 using System.Linq;
-using System.Threading;
 
 public class AirportController : Singleton<AirportController>
 {
@@ -150,13 +149,7 @@ public class AirportController : Singleton<AirportController>
 
         while (true)
         {
-            ThreadStart thread;
-
-            thread = new ThreadStart(() => {
-                UpdateAirportStatusThread();
-            });
-
-            thread();
+            UpdateAirportStatusThread();
 
             yield return Utils.threeSecondWait;
         }
