@@ -232,9 +232,6 @@ public class TravelController : MonoBehaviour {
 
     // Get a city within the airport range.
     public City GetRandomCityWithinAirportRange (Airport airport) {
-        // Return city.
-        City retCity;
-
         // Clear temp City List.
         tempCityList.Clear();
 
@@ -252,10 +249,7 @@ public class TravelController : MonoBehaviour {
         }
 
         // Return a random city within this range.
-        retCity = tempCityList[Utils.RandomRangeI(0, tempCityList.Count - 1)];
-
-        // Return the city.
-        return retCity;
+        return tempCityList[Utils.RandomRangeI(0, tempCityList.Count - 1)];
     }
 
     // Get a random city by country code.

@@ -247,7 +247,7 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
     {
         // Banks
         businessClassToGenerate = GetBusinessClassByRating();
-        BusinessModel cm4 = GenerateBusiness(Enums.BusinessType.Bank, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)]);
+        GenerateBusiness(Enums.BusinessType.Bank, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)]);
     }
 
     private void GenerateShopsThread()
@@ -255,7 +255,7 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
         if (Singleton<AirportController>.Instance.hasShopRoom)
         {
             businessClassToGenerate = GetBusinessClassByRating();
-            BusinessModel cm5 = GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("Shop"));
+            GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("Shop"));
         }
     }
 
@@ -267,11 +267,11 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
             businessClassToGenerate = GetBusinessClassByRating();
             if (Utils.RandomRangeF(0f, 1f) <= 0.5)
             {
-                BusinessModel cm6 = GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("Cafe"));
+                GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("Cafe"));
             }
             else
             {
-                BusinessModel cm7 = GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("restaurant"));
+                GenerateBusiness(Enums.BusinessType.Franchise, businessClassToGenerate[Utils.RandomRangeI(0, businessClassToGenerate.Length - 1)], CustomEnums.FranchiseType("restaurant"));
             }
         }
     }

@@ -26,13 +26,12 @@ public class DraggerManager : MonoBehaviour
         transform.position = new Vector3(mousePosition.x + steps.x / 2, mousePosition.y + steps.y / 2, 0);
 
         // Update scale
-        Vector3 temp = new Vector3()
+        transform.localScale = new Vector3()
         {
             x = snapSize - snapOffset.x + Math.Abs(steps.x),
             y = snapSize - snapOffset.y + Math.Abs(steps.y),
             z = 1
         };
-        transform.localScale = temp;
 
 
         // Update grid values
@@ -59,13 +58,12 @@ public class DraggerManager : MonoBehaviour
             transform.position = new Vector3(mousePosition.x + steps.x / 2, startPos.y, 0);
 
             // Update scale
-            Vector3 temp = new Vector3()
+            transform.localScale = new Vector3()
             {
                 x = objectGridSize.x + (int)Math.Abs(steps.x),
                 y = objectGridSize.y,
                 z = 1
             };
-            transform.localScale = temp;
             draggerText.text = String.Empty;
         }
         else
@@ -74,13 +72,12 @@ public class DraggerManager : MonoBehaviour
             transform.position = new Vector3(startPos.x, mousePosition.y + steps.y / 2, 0);
 
             // Update scale
-            Vector3 temp = new Vector3()
+            transform.localScale = new Vector3()
             {
                 x = objectGridSize.y,
                 y = objectGridSize.x + (int)Math.Abs(steps.y),
                 z = 1
             };
-            transform.localScale = temp;
             draggerText.text = String.Empty;
         }
 

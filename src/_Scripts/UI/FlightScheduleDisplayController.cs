@@ -88,15 +88,12 @@ public class FlightScheduleDisplayController : MonoBehaviour
 
 	public TimeSpan GetMinuteValueFromRectTransform(float xValue)
 	{
-		TimeSpan time = TimeSpan.FromMinutes((int)xValue);
-
-		return time;
+		return TimeSpan.FromMinutes((int)xValue);
 	}
 
 	public float GetContainerXPositionFromDateTime(DateTime flightTime)
 	{
-		int containerXValue = flightTime.Hour * 60 + flightTime.Minute;
-		return containerXValue;
+		return flightTime.Hour * 60 + flightTime.Minute;
 	}
 
 	public Row GetRowTransformByStandReferenceID(string assignedStandReferenceID)

@@ -1323,14 +1323,14 @@ public class AirportController : Singleton<AirportController>
     public int GetHireEmployeeCount()
     {
 
-        List<KeyValuePair<string, EmployeeController>> controllers = GetDictionaryOfPersonType<EmployeeController>().Where(e => { bool y = true; return e.Value.EmployeeModel.isHired == y; }).ToList();
+        List<KeyValuePair<string, EmployeeController>> controllers = GetDictionaryOfPersonType<EmployeeController>().Where(e => e.Value.EmployeeModel.isHired).ToList();
 
         return controllers.Count;
     }
 
     public int GetHireEmployeeByTypeCount(Enums.EmployeeType employeeType)
     {
-        List<KeyValuePair<string, EmployeeController>> controllers = GetDictionaryOfPersonType<EmployeeController>().Where(e => { bool y = true; return e.Value.EmployeeModel.isHired == y; })
+        List<KeyValuePair<string, EmployeeController>> controllers = GetDictionaryOfPersonType<EmployeeController>().Where(e => e.Value.EmployeeModel.isHired)
             .Where(d => { return d.Value.EmployeeModel.employeeType == employeeType; }).ToList();
 
         return controllers.Count;
