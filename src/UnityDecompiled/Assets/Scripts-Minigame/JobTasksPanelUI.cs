@@ -235,7 +235,7 @@ public class JobTasksPanelUI : MonoBehaviour
 			if(generatedContainer == null)
 			{
 				// Generate container if it the container does not exist
-				generatedContainer = Instantiate(jobTaskContainerPrefab, jobTaskList) as GameObject;
+				generatedContainer = Instantiate(jobTaskContainerPrefab, jobTaskList);
 				tempJobTaskContainerUI = generatedContainer.GetComponent<JobTaskContainerUI>();
 				tempJobTaskContainerUI.InitializeContainer();
 				tempJobTaskContainerUI.rectTransform.localScale = Vector3.one;

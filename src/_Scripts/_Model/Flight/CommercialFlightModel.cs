@@ -113,8 +113,8 @@ public class CommercialFlightModel : FlightModel
     turnaroundTime = Singleton<AirTrafficController>.Instance.GetTurnaroundTime(aircraftType);
     checkInDuration = GetAirline().checkInDuration;
 
-    totalNbrOfArrivingPassengers = Utils.RandomRangeI((float)(aircraftModel.MaxPax * .6f), (float)aircraftModel.MaxPax);
-    totalNbrOfDepartingPassengers = Utils.RandomRangeI((float)(aircraftModel.MaxPax * .6f), (float)aircraftModel.MaxPax);
+    totalNbrOfArrivingPassengers = Utils.RandomRangeI(aircraftModel.MaxPax * .6f, (float)aircraftModel.MaxPax);
+    totalNbrOfDepartingPassengers = Utils.RandomRangeI(aircraftModel.MaxPax * .6f, (float)aircraftModel.MaxPax);
 
     int seatIndex = 1;
     for (int maxRows = Singleton<AirTrafficController>.Instance.GetAircraftModel(aircraftType).seatRows, k = 0; k < totalNbrOfArrivingPassengers / maxRows; k++)

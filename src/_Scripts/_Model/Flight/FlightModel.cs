@@ -268,7 +268,7 @@ public class FlightModel
     Aircraft = aircraftController;
     if (Aircraft != null)
     {
-      float tankRequirementMultiplier = (float)TravelController.Instance.GetRouteDistance(arrivalRoute) / Aircraft.am.rangeKM;
+      float tankRequirementMultiplier = TravelController.Instance.GetRouteDistance(arrivalRoute) / Aircraft.am.rangeKM;
       aircraftStartingFuelTankLevelLiters = Aircraft.am.fuelTankCapacityLiters * tankRequirementMultiplier * Utils.RandomRangeF(.9f, 1.1f);
 
       Aircraft.am.currentFuelTankLevelLiters = aircraftStartingFuelTankLevelLiters;

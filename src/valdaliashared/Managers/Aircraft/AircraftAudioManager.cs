@@ -35,7 +35,7 @@ public class AircraftAudioManager : MonoBehaviour
 		
 		if(takeOffSound == null)
 		{
-			GameObject tempTakeoff = (GameObject)UnityEngine.Object.Instantiate(Singleton<DataPlaceholderAudio>.Instance.takeoffSFXObject, transform);
+			GameObject tempTakeoff = UnityEngine.Object.Instantiate(Singleton<DataPlaceholderAudio>.Instance.takeoffSFXObject, transform);
 			tempTakeoff.transform.localPosition = Vector3.zero;
 			takeOffSound = tempTakeoff.GetComponent<AudioSource>();
 			takeOffSound.mute = false;

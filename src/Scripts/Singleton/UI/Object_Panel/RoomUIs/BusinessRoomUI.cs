@@ -174,7 +174,7 @@ public class BusinessRoomUI : RoomUI
 
     public void AddToContractRoomList(FranchiseModel fm)
     {
-        GameObject container = Instantiate(franchiseContractContainerPrefab) as GameObject;
+        GameObject container = Instantiate(franchiseContractContainerPrefab);
         ContractRoomContainerUI crc = container.GetComponent<ContractRoomContainerUI>();
 
         crc.SetContractContainerValues(fm);
