@@ -1046,7 +1046,7 @@ public class BusinessController : Singleton<BusinessController>, IObserverHoursT
     private void SendBusinessEmail(BusinessModel bm)
     {
         EmailModel email = new EmailModel();
-        email.from = bm.businessName + " Legal Division <legal@" + bm.businessName.ToString().Replace(" ", string.Empty).ToLower() + ".com>";
+        email.from = bm.businessName + " Legal Division <legal@" + bm.businessName.Replace(" ", string.Empty).ToLower() + ".com>";
         email.subject = "Contract Proposal from " + bm.businessName;
         email.signature = "Best Regards, \n \n" + bm.businessName + " Legal Division";
     }

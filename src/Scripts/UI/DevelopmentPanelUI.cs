@@ -36,7 +36,7 @@ public class DevelopmentPanelUI : MonoBehaviour
     public void HideConsoleDisplay()
     {
         consoleDisplay.gameObject.SetActive(false);
-        consoleDisplay.GetComponent<DevelopmentConsoleUI>().ClearAllLogMessageEntries();
+        consoleDisplay.ClearAllLogMessageEntries();
     }
 
     #endregion

@@ -110,7 +110,7 @@ public class FlightModel
 
   public FlightModel()
   {
-    referenceID = System.Guid.NewGuid().ToString().ToString();
+    referenceID = System.Guid.NewGuid().ToString();
   }
 
   public string CurrentFlightNumber
