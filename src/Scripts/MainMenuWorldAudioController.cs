@@ -75,7 +75,7 @@ public class MainMenuWorldAudioController : MonoBehaviour {
 		{
 			StartCoroutine(FadeAudioSourceVolume(allAudioSources[i], 0));
 		}
-		yield return new WaitForSeconds(5);
+		yield return Utils.fiveSecondWait;
 	}
 	private IEnumerator PlayEffect(AudioSource audioSource, AudioClip audioClip)
 	{

@@ -82,7 +82,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
                 if (AirportController.Instance.AirportData.alwaysAcceptGA)
                 {
                     UIController.Instance.topPanel.statusBar.ToggleGAButtonColor(true);
-                    yield return new WaitForSeconds(1f);
+                    yield return Utils.oneSecondWait;
                     UIController.Instance.topPanel.statusBar.ToggleGAButtonColor(false);
                     SpawnGAFlight();
                 }

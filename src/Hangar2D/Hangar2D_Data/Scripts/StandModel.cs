@@ -1527,7 +1527,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
 
             OpenCloseDoors(true);
 
-            yield return new WaitForSeconds(3f);
+            yield return Utils.threeSecondWait;
 
             if (!IsHandlingFlight)
             {
@@ -1608,7 +1608,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
         }
 
         if (!bootedFromSerializer)
-            yield return new WaitForSeconds(2f);
+            yield return Utils.twoSecondWait;
 
         // Set correct passenger exit point
         if (hasJetway)
@@ -1619,7 +1619,7 @@ public class StandModel : PlaceableStructure, IObserverMinutesTime, IVehicleAcce
         CommercialFlightModel fm = CurrentFlight as CommercialFlightModel;
         while (fm.isBoarding || CurrentBoarders > 0)
         {
-            yield return new WaitForSeconds(0.1f);
+            yield return Utils.veryShortWait;
         }
 
         OpenCloseDoors(false);

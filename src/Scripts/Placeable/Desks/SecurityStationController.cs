@@ -454,7 +454,7 @@ public class SecurityStationController : DeskController, IObserverOnPlaced, IJob
         metalDetectorLightisFlashing = true;
 
         metalDetectorDetectionLight.enabled = true;
-        yield return new WaitForSeconds(0.1f);
+        yield return lightFlashWait;
         metalDetectorDetectionLight.enabled = false;
 
         metalDetectorLightisFlashing = false;

@@ -300,7 +300,7 @@ public class SelectedContractUI : Singleton<SelectedContractUI> {
             CEOsignature.gameObject.SetActive(true);
             businessSignature.gameObject.SetActive(true);
 
-            yield return new WaitForSeconds(1f);
+            yield return Utils.oneSecondWait;
 
             UpdateOtherPanels();
 

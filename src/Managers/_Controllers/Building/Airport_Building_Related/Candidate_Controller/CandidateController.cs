@@ -132,7 +132,7 @@ public class CandidateController : MonoBehaviour
     /// </summary>
     private IEnumerator SendApplications()
     {
-        yield return new WaitForSeconds(5.0f); // A pause is needed to let the game catch up.
+        yield return Utils.fiveSecondWait; // A pause is needed to let the game catch up.
 
         while (true)
         {
