@@ -22,7 +22,7 @@ public class AircraftAudioManager : MonoBehaviour
 	private void Awake()
 	{
 		audioShut.mute = false;
-		audioStart.mute = false;;
+		audioStart.mute = false;
 		for (int i = 0; i < engines.Length; i++)
 		{
 			engines[i].mute = false;
