@@ -605,7 +605,6 @@ public class AircraftController : MonoBehaviour, IGameWorldClickHandler
 
       path = new SmoothPath<Nodes.TaxiwayNode>(Utils.ConvertTransformToVector(Stand.aircraftParkingPath), transform.position, turnDst, stoppingDst);
 
-      StopCoroutine("FollowPath");
       speedUpForPathStart = false;
       slowDownForPathEnd = true;
 
