@@ -482,7 +482,7 @@ public class EmployeeModel : PersonModel {
                 break;
         }
 
-        Utils.ClampInfMax(salary, 5.5f);
+        salary = Utils.ClampInfMax(salary, 5.5f);
         GenerateResume();
     }
 
