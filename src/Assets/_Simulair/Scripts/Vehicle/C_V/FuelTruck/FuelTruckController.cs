@@ -160,7 +160,7 @@ public class FuelTruckController : ServiceVehicleController {
 	public IEnumerator WaitForFuelTruckRefuelingCompletion() {
 		SetCurrentFuelDepot();
 		SetCurrentParkingSpace();
-		currentFuelDepot.StartFuelTransitProcess(Enums.TransitDirection.Loading, GetModel<FuelTruckModel>(), GetModel<FuelTruckModel>().fuelType, 
+		currentFuelDepot.StartFuelTransitProcess(Enums.TransitDirection.Loading, GetModel<FuelTruckModel>(), GetModel<FuelTruckModel>().hauledFuelType, 
 			currentParkingSpace.parkingSpaceIndex);
 		while (GetModel<FuelTruckModel>().fuelTransitInProgress) {
 			yield return Utils.threeSecondWait;
