@@ -82,6 +82,9 @@ namespace AirportCEO.Tests
             PlaceableRoom bathroom = BuildingController.Instance.cachedRooms.Values.Single();
             Assert.Equal(Enums.RoomType.Bathroom, bathroom.roomType);
             Assert.Equal(2, bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Toilet).Count + bathroom.GetListOfRoomItems<PlaceableItem>(Enums.ItemType.Sink).Count);
+            // A room dragged over the terminal's east wall is refused.
+            Drag("Areas", "Bathroom", 737f, 182f, 742f, 178f);
+            Assert.Single(BuildingController.Instance.cachedRooms.Values);
             Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.BusStop));
             Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.CarDropOff));
 

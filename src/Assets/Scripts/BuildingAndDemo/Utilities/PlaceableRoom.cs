@@ -152,7 +152,6 @@ public class PlaceableRoom : PlaceableObject, IObjectConnectable, IJobTaskObject
             //third, check if we're adjacent to a terminal
             if (collidingObjects[i] is PlaceableTerminal)
             {
-                islegal = true;
                 terminalCounter++;
             }
 
