@@ -288,6 +288,11 @@ namespace AirportCEO.Tests
             (RunwayModel runway, StandModel stand) = BuildAirfield();
             BuildTerminal(stand, 742f);
             AirlineModel airline = SignAirline(Enums.ThreeStepScale.Small);
+            // The signed airline is listed with an expiry after the day of its offer.
+            Transform contracts = ManagementPanelController.Instance.transform.Find("EconomyPanel/ContractPanel");
+            Click(contracts.Find("HeaderButtons/DisplayAcceptedContractsButton"));
+            Transform row = contracts.Find("ContractDisplay/ContractViewport/ContractList").Cast<Transform>().Single(c => c.GetComponent<ContractGridContainerUI>().CurrentBusiness == airline);
+            Assert.NotEqual("Expires: " + airline.contract.offerDate.ToShortDateString(), row.Find("InformationList/TextArea/ExpiryDateText").GetComponent<Text>().text);
             List<FlightSlotContainerUI> slots = OpenPlanner();
             Assert.Equal(airline.flightList.Count, slots.Count);
 

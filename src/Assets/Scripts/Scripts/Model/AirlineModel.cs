@@ -23,6 +23,7 @@ public class AirlineModel : BusinessModel
         this.businessClass = businessClass;
         this.airlineFlightNbr = airline.flightPrefix.ToUpper();
         contract.contractLength = new TimeSpan(Utils.RandomRangeI(2, 4), 0, 0, 0);
+        contract.expiryDate = contract.offerDate.AddDays(contract.contractLength.Days);
         this.flightList = new List<CommercialFlightModel>();
         this.aircraftFleetModels = new List<Enums.AircraftType>();
         this.nbrOfFlights = (int)BusinessController.Instance.GetFlightsPerContract(businessClass);

@@ -29,6 +29,7 @@ public class FranchiseModel : BusinessModel {
         this.assignedEmployeeReferenceIDs = new List<string>();
         this.currentSales = 0;
         contract.contractLength = new TimeSpan(Utils.RandomRangeI(3, 7), Utils.RandomRangeI(0, 12), 0, 0);
+        contract.expiryDate = contract.offerDate.AddDays(contract.contractLength.Days);
         this.passengerSalesPercentage = BusinessController.Instance.GetFranchiseCut(businessClass);
         this.completionBonus = (int)Utils.RoundToNearestGivenNumber(BusinessController.Instance.GetCompletionBonus(businessClass),100);
         this.offeredRentPerSqrMeter = (int)BusinessController.Instance.GetOfferedRentPerSqrMeter(businessClass);
