@@ -31,7 +31,7 @@ public class PlaceableStructure : PlaceableObject
                 }
                 else if ((collidingObjects[j] as PlaceableStructure).structureType == Enums.StructureType.Tarmac)
                 {
-                    legalPositionBool = true;
+                    // Tarmac can be built over, so the current result is kept
                 }
                 else
                 {

@@ -279,6 +279,18 @@ namespace AirportCEO.Tests
             Press(1);
             var stand = GridController.Instance.GetStructureByTypeFromPosition<StandModel>(new Vector3(752f, 384f), Enums.StructureType.AircraftStand);
             RunUntil(() => stand.isBuilt, 100);
+            // A second stand, half over the first and half over tarmac, is refused.
+            ClickBuildButton("Infrastructure", "Tarmac");
+            PointAt(728.5f, 372.5f);
+            Press(0);
+            PointAt(736.5f, 396.5f);
+            Press(0);
+            Press(1);
+            ClickBuildButton("Infrastructure", "SmallStand");
+            PointAt(740f, 384f);
+            Press(0);
+            Press(1);
+            Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand));
             PointAt(752f, 384f);
             Press(0);
             Assert.True(panel.Find("DataDisplay/StandDisplay").gameObject.activeSelf);
