@@ -403,7 +403,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
             openLinkedList.RemoveFirst();
             closedSet.Add(currentNode.worldPosition);
 
-            if (currentNode.isHoldingPoint)
+            if (currentNode.isHoldingPoint && (allowOccupied || !currentNode.IsOccupied()))
             {
                 return currentNode;
             }
@@ -447,7 +447,7 @@ public class AirTrafficController : Singleton<AirTrafficController>
                                 break;
                         }
                     }
-                    if (!openLinkedList.Contains(adjacentTaxiNodes[i]))
+                    else if (!openLinkedList.Contains(adjacentTaxiNodes[i]))
                     {
                         if ((Vector2.Distance(adjacentTaxiNodes[i].worldPosition, targetPos) < (Vector2.Distance(currentNode.worldPosition, targetPos) - originalDistanceFromTarget)) || openLinkedList.First == null)
                         {
