@@ -165,6 +165,11 @@ namespace AirportCEO.Tests
             Assert.All(parked, bag => Assert.True(bag.BagModel.hasBeenScanned && bag.BagModel.isInCargoBay && bag.BagModel.hasBeenCheckedIn));
             Assert.All(parked, bag => Assert.Contains(bag.BagModel.referenceID, flight.departureBaggageReferenceList));
             Assert.All(parked, bag => Assert.True(Vector2.Distance(bag.transform.position, bay.transform.position) < 7f));
+            // A parked bag clicked shows its kind and, as it has been scanned, its content.
+            FlightTests.Select(parked[0].transform.position.x, parked[0].transform.position.y);
+            Transform assetData = UIController.Instance.assetPanel.transform.Find("AssetDataDisplay");
+            Assert.Equal("Checked In Baggage", assetData.Find("TypeValueText").GetComponent<Text>().text.Trim());
+            Assert.Equal("YES", assetData.Find("ScannedValueText").GetComponent<Text>().text);
 
             // The aircraft lands; the truck, out of the vehicle depot with a baggage cart, waits at the stand while the ramp agents there
             // unload the arriving bags onto the cart, and brings them to the bay, where the ramp agents of its unloading side put them down.

@@ -128,7 +128,7 @@ public class AssetUI : GenericObjectPanelUI
         }
 
 
-        typeValueText.text = Utils.ConvertEnumStringToReadableString(assetModel.contentType.ToString());
+        typeValueText.text = Utils.ConvertEnumStringToReadableString(assetModel.containerType.ToString());
 
         if (ownerPersonController != null)
         {
