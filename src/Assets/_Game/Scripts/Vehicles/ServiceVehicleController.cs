@@ -602,7 +602,7 @@ public class ServiceVehicleController : VehicleController
 
         yield return Utils.threeSecondWait;
         if (ServiceVehicleModel.roadType == Enums.RoadType.NormalRoad) yield return StartCoroutine(GoToPosition(Enums.MovementMethod.Direct, currentCheckPoint.normalRoadExitPoint.position));
-        else yield return StartCoroutine(GoToPosition(Enums.MovementMethod.Direct, currentCheckPoint.serviceRoadEntryPoint.position));
+        else yield return StartCoroutine(GoToPosition(Enums.MovementMethod.Direct, currentCheckPoint.serviceRoadExitPoint.position));
 
         if (ServiceVehicleModel.roadType == Enums.RoadType.NormalRoad)
         {
