@@ -87,6 +87,7 @@ public class PersonModelSerializable {
 	public string carriedAssetRightHandReferenceID;
 	public string carriedAssetLeftHandReferenceID;
 	public string carriedAssetBackReferenceID;
+	public string carriedAssetFrontReferenceID;
 
 	public PersonAppearance personApperance;
 
@@ -175,6 +176,7 @@ public class PersonModelSerializable {
 		carriedAssetRightHandReferenceID = pm.carriedAssetRightHandReferenceID;
 		carriedAssetLeftHandReferenceID = pm.carriedAssetLeftHandReferenceID;
 		carriedAssetBackReferenceID = pm.carriedAssetBackReferenceID;
+		carriedAssetFrontReferenceID = pm.carriedAssetFrontReferenceID;
 
 		personApperance = pm.personApperance;
 

@@ -2954,6 +2954,7 @@ public abstract class PersonController : MonoBehaviour, IPoolableObject, IGameWo
         PersonModel.carriedAssetRightHandReferenceID = pms.carriedAssetRightHandReferenceID;
         PersonModel.carriedAssetLeftHandReferenceID = pms.carriedAssetLeftHandReferenceID;
         PersonModel.carriedAssetBackReferenceID = pms.carriedAssetBackReferenceID;
+        PersonModel.carriedAssetFrontReferenceID = pms.carriedAssetFrontReferenceID;
         PersonModel.personApperance = pms.personApperance;
     }
 
