@@ -280,16 +280,8 @@ namespace AirportCEO.Tests
             var stand = GridController.Instance.GetStructureByTypeFromPosition<StandModel>(new Vector3(752f, 384f), Enums.StructureType.AircraftStand);
             RunUntil(() => stand.isBuilt, 100);
             // A second stand, half over the first and half over tarmac, is refused.
-            ClickBuildButton("Infrastructure", "Tarmac");
-            PointAt(728.5f, 372.5f);
-            Press(0);
-            PointAt(736.5f, 396.5f);
-            Press(0);
-            Press(1);
-            ClickBuildButton("Infrastructure", "SmallStand");
-            PointAt(740f, 384f);
-            Press(0);
-            Press(1);
+            FlightTests.Build("Infrastructure", "Tarmac", 728.5f, 372.5f, 736.5f, 396.5f);
+            FlightTests.Build("Infrastructure", "SmallStand", 740f, 384f);
             Assert.Single(BuildingController.Instance.GetListOfSpecificStructureType(Enums.StructureType.AircraftStand));
             PointAt(752f, 384f);
             Press(0);
